@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Common base for scene roots, used by SceneManager.LoadSceneUI.
+/// </summary>
+public class BaseScene : MonoBehaviour
+{
+    
+}

@@ -1,0 +1,8 @@
+public enum ePVP_REWARD_TYPE
+{
+	eNONE, 
+	eCASH, 
+	eGOLD, 
+	eGACHA, 
+	eITEM
+}
