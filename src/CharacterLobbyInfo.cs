@@ -280,7 +280,7 @@ public class CharacterLobbyInfo
         for (int i = 0; i < characterInfo.items.Count; i++)
         {
             ItemData item = NetworkManager.instance.ParseItemInfo(characterInfo.items[i]);
-            if (characterInfo.items[i].status == ItemStatus.ItemStatus_Equip)
+            if (characterInfo.items[i].status == blame_messages.ItemStatus.Worn)
             {
                 // An equipped item whose sub kind has no slot shows a popup but is still added to
                 // the inventory list below.

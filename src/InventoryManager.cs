@@ -174,7 +174,7 @@ public class InventoryManager : IxbeTra
 		int Index = m_inventoryItems.IndexOf(oldItem);
 		m_inventoryItems[Index] = newItem;
 
-		if(newItem.m_eState == ItemStatus.EQUIP) {
+		if(newItem.m_eState == blame_messages.ItemStatus.Worn) {
 			PlayerManager.instance.m_PlayerInfo[ 0 ].curEquipItems
 			                    .SetEquip( newItem );
 		}
@@ -200,7 +200,7 @@ public class InventoryManager : IxbeTra
 		int Index = GetIndexOfInvenItemlist(oldItem.m_lServerUniqueId);
 		m_inventoryItems[Index] = newItem;
 		
-		if(newItem.m_eState == ItemStatus.EQUIP) {
+		if(newItem.m_eState == blame_messages.ItemStatus.Worn) {
 			PlayerManager.instance.m_PlayerInfo[ 0 ].curEquipItems
 			                    .SetEquip( newItem );
 		}
@@ -868,7 +868,7 @@ public class InventoryManager : IxbeTra
 	private int CompareItemState( ItemData itemA, ItemData itemB ){
 		if (itemA.m_eState != itemB.m_eState)
 		{
-			if (itemA.m_eState == ItemStatus.EQUIP)
+			if (itemA.m_eState == blame_messages.ItemStatus.Worn)
 				return -1;
 			else
 				return 1;

@@ -19,7 +19,7 @@ public class ItemData
 	public long m_nCurrentStackCount;
 	public int m_lLevel;
 	public float m_fExp;
-	public ItemStatus m_eState;
+	public blame_messages.ItemStatus m_eState;
 	public ItemData[] m_jewels;
 	public long m_lGetTime;
 

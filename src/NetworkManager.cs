@@ -870,7 +870,7 @@ public class NetworkManager : IxbeTra
         for (int itemIdx = 0; itemIdx < memberInfo.items.Count; ++itemIdx)
         {
             ItemData item = ParseItemInfo(memberInfo.items[itemIdx]);
-            if (memberInfo.items[itemIdx].status == blame_messages.ItemStatus.IST_EQUIP)
+            if (memberInfo.items[itemIdx].status == blame_messages.ItemStatus.Worn)
             {
                 raidMemberInfo.rMemInfo.curEquipItems.SetEquip(item);
             }

@@ -272,7 +272,7 @@ public partial class NetworkReceiver
                     ItemData item = InventoryManager.instance.GetInventoryItemUid((int)uid);
                     // The item is equipped locally only when the request asked for equipment. Any
                     // other requested status only refreshes the shader.
-                    if (InventoryManager.instance.m_equipSendMessage.want_status == ItemStatus.IS_EQUIPMENT)
+                    if (InventoryManager.instance.m_equipSendMessage.want_status == blame_messages.ItemStatus.Worn)
                     {
                         InventoryManager.instance.EquipInvenItem(item);
                     }

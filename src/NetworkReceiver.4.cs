@@ -547,9 +547,9 @@ public partial class NetworkReceiver
         {
             var item = NetworkManager.instance.ParseItemInfo(message.userinfo.items[i]);
                
-            // Every item is parsed, but only items with kEquip status are put in the equipment
+            // Every item is parsed, but only items with Worn status are put in the equipment
             // set.
-            if(message.userinfo.items[i].status == ItemStatus.kEquip)
+            if(message.userinfo.items[i].status == blame_messages.ItemStatus.Worn)
                 info.curEquipItems.SetEquip(item);
         }
 

@@ -751,9 +751,9 @@ public partial class NetworkReceiver
 				for(int i=0; i < receiveMessage.remove_item_uids.Count; i++)
 				{
 					ItemData itemData = InventoryManager.instance.GetInventoryItemUid((int)receiveMessage.remove_item_uids[i]);
-					// An item is removed, one unit, only while its state is INVENTORY. Items in
+					// An item is removed, one unit, only while its state is Normal. Items in
 					// any other state stay where they are.
-					if(itemData.m_eState == blame_messages.ItemStatus.INVENTORY)
+					if(itemData.m_eState == blame_messages.ItemStatus.Normal)
 					{
 						InventoryManager.instance.InventoryItemRemove(itemData, 1);
 					}

@@ -667,7 +667,7 @@ public class NetworkSender
 	
 	#region==================================================================== !<Equip Req>
 			
-			public void SendEquipItem(long nUniqueID, ItemStatus itemStatus)
+			public void SendEquipItem(long nUniqueID, blame_messages.ItemStatus itemStatus)
 			{
 				SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Indicator);
 				EquipItemReq kMessage = new EquipItemReq();

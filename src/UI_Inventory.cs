@@ -221,7 +221,7 @@ public class UI_Inventory : BaseUIComponent
 
                 // Only unequipped items can be picked for sale; anything else shows a message and
                 // is not selected.
-                if (itemData.m_eState == ItemStatus.ITEM_UN_EQUIP) //일반아이템일 경우만 판매가 가능하다
+                if (itemData.m_eState == blame_messages.ItemStatus.Normal) //일반아이템일 경우만 판매가 가능하다
                 {
                     if (itemData.itemIsLock) //잠금된 아이템은 판매 불가능
                     {

@@ -907,12 +907,12 @@ public class UI_InventoryItems : BaseUIComponent
 
     void ClickWholeSell()
     {
-        // Only items whose state is NONE are added. The items come from the current tab's sorted
+        // Only items whose state is Normal are added. The items come from the current tab's sorted
         // list after the excluded items were removed, and they are appended to any selection that
         // is already there.
         for (int i = 0; i < m_currentSortedItems.Count; ++i)
         {
-            if (m_currentSortedItems[i].m_eState == blame_messages.ItemStatus.NONE)
+            if (m_currentSortedItems[i].m_eState == blame_messages.ItemStatus.Normal)
             {
                 InventoryManager.instance.m_selectedItems.Add(m_currentSortedItems[i]);
             }

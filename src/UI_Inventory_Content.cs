@@ -360,7 +360,7 @@ public class UI_Inventory_Content : MonoBehaviour
             // Upgrade is offered only on equipped items. When gold drops below the price while a
             // hold is running, the repeat coroutine is stopped and the blocked button is shown
             // instead.
-            if(itemData.m_eState == ItemStatus.ORIGINAL_ITEM_STATUS_EQUIP)
+            if(itemData.m_eState == blame_messages.ItemStatus.Worn)
             {
                 m_goEquiped.SetActive(true);
                 // The price is compared once, when the slot is filled. It is rechecked only on the
@@ -637,7 +637,7 @@ public class UI_Inventory_Content : MonoBehaviour
     void ClickEquipItem(ItemData item)
     {
         InventoryManager.instance.m_IngameEquipItem = true;
-        NetworkManager.instance.networkSender.SendEquipItem(item.m_lServerUniqueId, ItemStatus.ORIGINAL_ITEM_STATUS_EQUIP);
+        NetworkManager.instance.networkSender.SendEquipItem(item.m_lServerUniqueId, blame_messages.ItemStatus.Worn);
     }
 
     void SetItemLockButton(ItemData kItemData)

@@ -33,7 +33,7 @@ public class UI_Inventory_ItemPopup : BaseUIComponent
 		OFF,
 	}
 	/// <summary>
-	/// Position text is "inventory" only for ItemStatus_NORMAL; every other state shows as
+	/// Position text is "inventory" only for Normal; every other state shows as
 	/// "equipped".
 	/// </summary>
 	protected void InitItemIcon(UISprite spItemIcon, UISprite spGrade, UILabel lbGrade, UILabel lbToughen, UILabel lbPosition, ItemData itemData, UILabel lbSub)
@@ -54,7 +54,7 @@ public class UI_Inventory_ItemPopup : BaseUIComponent
 			lbSub.text = string.Empty;
 		}
 
-		if (itemData.m_eState == ItemStatus.ItemStatus_NORMAL)
+		if (itemData.m_eState == blame_messages.ItemStatus.Normal)
 		{
 			lbPosition.text = "인벤토리";
 		}
@@ -435,14 +435,14 @@ public class UI_Inventory_ItemPopup : BaseUIComponent
 	/// <param name="lbOption">옵션이 표시될 이름 라벨명</param>
 	/// <param name="lbValue">옵션이 표시될 수치 라벨명</param>
 	/// <param name="eItemStatus">해당 장비의 착용여부</param>
-	protected void InitSet(SetItemData data, UILabel lbOption, UILabel lbValue, ItemStatus eItemStatus)
+	protected void InitSet(SetItemData data, UILabel lbOption, UILabel lbValue, blame_messages.ItemStatus eItemStatus)
 	{
 		Color topColor = new Color(140.0f / 255, 140.0f / 255, 140.0f / 255);
 		Color bottomColor = new Color(92.0f / 255, 92.0f / 255, 92.0f / 255);
 
 		// Set bonuses light up only for an equipped item, when at least setCount equipped pieces
 		// share this set index.
-		if(eItemStatus == ItemStatus.ItemStatus_EQUIPED)
+		if(eItemStatus == blame_messages.ItemStatus.Worn)
 		{
 			Dictionary<ItemData.eITEM_SUB_KIND, ItemData> dicEquiptItem = PlayerManager.instance.m_PlayerInfo[0].curEquipItems.m_dicItems;
 			int nNum = 0;
@@ -520,7 +520,7 @@ public class UI_Inventory_ItemPopup : BaseUIComponent
 
 	protected void ClickEquipItem(ItemData itemdata)
 	{
-		NetworkManager.instance.networkSender.SendEquipItem(itemdata.m_lServerUniqueId, ItemStatus.ItemStatus_EQUIPED);
+		NetworkManager.instance.networkSender.SendEquipItem(itemdata.m_lServerUniqueId, blame_messages.ItemStatus.Worn);
 	}
 
 	protected void ClickUpgradeItem(ItemData itemdata)
@@ -582,7 +582,7 @@ public class UI_Inventory_ItemPopup : BaseUIComponent
 	/// <param name="itemdata">대상이 되는 아이템 정보</param>
 	protected void ClickUnequipItem(ItemData itemdata)
 	{
-		NetworkManager.instance.networkSender.SendEquipItem(itemdata.m_lServerUniqueId, ItemStatus.ItemStatus_NORMAL);
+		NetworkManager.instance.networkSender.SendEquipItem(itemdata.m_lServerUniqueId, blame_messages.ItemStatus.Normal);
 	}
 
 	/// <summary>

@@ -62,7 +62,7 @@ public class UI_ItemIconSetter : MonoBehaviour
     public void SetToughenInvenItem(ItemData equipItem, EventDelegate.Callback callback)
     {
         SetItem(equipItem, callback);
-        if (equipItem != null && equipItem.m_eState == blame_messages.ItemStatus.EQUIPED)
+        if (equipItem != null && equipItem.m_eState == blame_messages.ItemStatus.Worn)
         {
             transform.Find("Sp_Equip").gameObject.SetActive(true);
         }

@@ -94,7 +94,7 @@ public class UI_ItemPopup : UI_Inventory_ItemPopup
         {
             transform.localPosition = vecFullPosition;
         }
-        else if (itemdata.m_eState == blame_messages.ItemStatus.INVENTORY && GetEquipedItem(itemdata) != null)
+        else if (itemdata.m_eState == blame_messages.ItemStatus.Normal && GetEquipedItem(itemdata) != null)
         {
             transform.localPosition = vecFullPosition;
         }
@@ -393,7 +393,7 @@ public class UI_ItemPopup : UI_Inventory_ItemPopup
     void InitComparePopup(ItemData itemdata, eCOMPARE eCompare)
     {
         // 인벤토리에 있는 아이템들을 띄우기 + COMPARE 옵션이 켜져있으면
-        if (eCompare == eCOMPARE.ON && itemdata.m_eState == blame_messages.ItemStatus.INVENTORY)
+        if (eCompare == eCOMPARE.ON && itemdata.m_eState == blame_messages.ItemStatus.Normal)
         {
             equipedSameTypeItem = GetEquipedItem(itemdata);
 

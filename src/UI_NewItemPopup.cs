@@ -43,7 +43,7 @@ public class UI_NewItemPopup : BaseUIComponent
     {
         // Any open item-info popup is closed before the equip request goes out.
         removePopup();
-        NetworkManager.instance.networkSender.SendEquipItem(item.m_lServerUniqueId, blame_messages.ItemStatus.Equip);
+        NetworkManager.instance.networkSender.SendEquipItem(item.m_lServerUniqueId, blame_messages.ItemStatus.Worn);
     }
 
     void ClickClose()
