@@ -885,7 +885,7 @@ public class EventTriggerManager : IxbeTra
                 // 보스 대사 연출
                 if (NpcManager.instance.NpcBoss != null)
                 {
-                    NpcManager.instance.NpcBoss.SetChangeMotionState(MOTION_STATE.BOSSTALK);
+                    NpcManager.instance.NpcBoss.SetChangeMotionState(MOTION_STATE.eMOTION_ETC);
 
                     if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_RAID)
                     {
@@ -1015,7 +1015,7 @@ public class EventTriggerManager : IxbeTra
         }
 
         // Plays the player's death motion directly; hit points are not changed here.
-        PlayerManager.instance.m_PlayerInfo[0].playerCharBase.SetChangeMotionState(MOTION_STATE.DEAD);
+        PlayerManager.instance.m_PlayerInfo[0].playerCharBase.SetChangeMotionState(MOTION_STATE.eMOTION_DIE);
 
         List<CharacterBase> mons = NpcManager.instance.GetMonsterCharObjects();
         for (int i = 0; i < mons.Count; ++i)
@@ -1030,7 +1030,7 @@ public class EventTriggerManager : IxbeTra
                     npcAI.SetNaveMeshEnabled(false);
 
                     mons[i].attackTarget = null;
-                    mons[i].SetChangeMotionState(MOTION_STATE.TAUNT);
+                    mons[i].SetChangeMotionState(MOTION_STATE.eMOTION_ETC);
                     mons[i].m_hpBar.TurnOff();
                 }
             }

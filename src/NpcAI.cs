@@ -833,7 +833,7 @@ public class NpcAI : AI
 		// 1000 is used as the action type for damage reactions. An NPC with Hit_Ani 1 skips the
 		// hit animation only; other reaction types still play.
 		newAction.InitAction(this, NpcAction.eNpcActionGrade.eBASE, 1000, new float[]{(byte)type}, (int)NpcAction.eBasicDamageAction.eDEFAULT, new float[1], false, null);
-		if(m_NpcProp.Hit_Ani == 1 && type == eREACTION_TYPE.eREACTION_HIT)
+		if(m_NpcProp.Hit_Ani == 1 && type == eREACTION_TYPE.ePHYGICAL_DAMAGE)
 		{
 			//애니메이션을 사용하지 않는 것으로 설정되어있으면 아래 코드는 처리되지 않게할것
 			m_Ai_ActionPool.ObjectDelete(newAction);
@@ -1679,7 +1679,7 @@ public class NpcAI : AI
 		{
 			if(m_CharBaseScr.ksAnimation.bEventEnd == true)
 			{
-				m_CharBaseScr.SetChangeMotionState(MOTION_STATE.eMOTION_IDLE1);
+				m_CharBaseScr.SetChangeMotionState(MOTION_STATE.eMOTION_IDLE);
 				SetPeaceState();
 			}
 		}
@@ -1689,7 +1689,7 @@ public class NpcAI : AI
 			// waiting for the animation event.
 			if(m_CharBaseScr.m_spwanTime > ObjectState_SpwaneStanby.NpcspwanTime)
 			{
-				m_CharBaseScr.SetChangeMotionState(MOTION_STATE.eMOTION_IDLE1);
+				m_CharBaseScr.SetChangeMotionState(MOTION_STATE.eMOTION_IDLE);
 				SetPeaceState();
 			}
 		}

@@ -85,7 +85,7 @@ public class SimpleCheatObject : DebugObject
             // which then plays that skill. HP is restored to full.
             curPlayer.m_currSkillIndex = PlayerManager.instance.m_PlayerInfo[0].reserrectionSkillIdx;
             curPlayer.damageCalculationData.fCURRENT_HIT_POINT = curPlayer.damageCalculationData.fMAX_HIT_POINT;
-            curPlayer.SetChangeMotionState( MOTION_STATE.eSKILL );
+            curPlayer.SetChangeMotionState( MOTION_STATE.eMOTION_SKILL );
         }
         return 0;
     }
@@ -110,7 +110,7 @@ public class SimpleCheatObject : DebugObject
             buffSkillInfo.system_Affect_Value = new List<int>();
             // Affect codes and values are paired by index, so both lists must be added to in the
             // same order.
-            buffSkillInfo.system_Affect_Code.Add( eAffectCode.POWER_PER );
+            buffSkillInfo.system_Affect_Code.Add( eAffectCode.ePHYSICAL_ATTACK_UP_RATIO );
             buffSkillInfo.system_Affect_Value.Add( 10000 );
             buffSkillInfo.strAtlasName = "SKILL_ICON_01_A";
             buffSkillInfo.strSpriteName = "warrior_AS_1";
@@ -141,7 +141,7 @@ public class SimpleCheatObject : DebugObject
             buffSkillInfo.Buff_Effect.Add( 757 );
             buffSkillInfo.system_Affect_Code = new List<eAffectCode>();
             buffSkillInfo.system_Affect_Value = new List<int>();
-            buffSkillInfo.system_Affect_Code.Add( eAffectCode.AVOID_PER );
+            buffSkillInfo.system_Affect_Code.Add( eAffectCode.eDODGE_RATIO );
             buffSkillInfo.system_Affect_Value.Add( 2000 );
             buffSkillInfo.strAtlasName = "SKILL_ICON_01_A";
             buffSkillInfo.strSpriteName = "warrior_AS_1";
@@ -166,7 +166,7 @@ public class SimpleCheatObject : DebugObject
             buffSkillInfo.buff_Lv = 1;
             buffSkillInfo.system_Affect_Code = new List<eAffectCode>();
             buffSkillInfo.system_Affect_Value = new List<int>();
-            buffSkillInfo.system_Affect_Code.Add( eAffectCode.MOVE_MUL_SPEED );
+            buffSkillInfo.system_Affect_Code.Add( eAffectCode.eMOVE_SPEED_UP_RATIO );
             buffSkillInfo.system_Affect_Value.Add( 300 );
             buffSkillInfo.strAtlasName = "SKILL_ICON_01_A";
             buffSkillInfo.strSpriteName = "warrior_AS_10";

@@ -113,7 +113,7 @@ public class UI_InGameInfo : BaseUIComponent
 		PlayerManager.instance.m_PlayerInfo[0].playerCharBase.m_EffectSkillManager.FX_BUFF( PlayerManager.instance.m_PlayerInfo[0].playerCharBase, PlayerManager.instance.m_PlayerInfo[0].WarpEffResInfo, -1, true, false ); 
 
 		//워프 모션을 실행 시킨다.
-		PlayerManager.instance.m_PlayerInfo[0].playerCharBase.SetChangeMotionState(MOTION_STATE.eWARP );        
+		PlayerManager.instance.m_PlayerInfo[0].playerCharBase.SetChangeMotionState(MOTION_STATE.eMOTION_WARP_OUT );        
 		//죽여지게 전환한다.
 		NpcManager.instance.SetAllNpcDie();
         // All NPCs are killed and summoning stopped before NextFloor, so nothing from this floor

@@ -172,7 +172,7 @@ public class UI_Mission_Contents : MonoBehaviour {
             // Mission ClearFlag가 False일 경우, 
             // 버튼은 Lock 상태
             // 보상 받기는 비활성화
-            case eMISSION_CLEAR_STATE.eMISSION_PROGRESS:
+            case eMISSION_CLEAR_STATE.eNOT_CLEAR:
 
                 break;
 
@@ -228,7 +228,7 @@ public class UI_Mission_Contents : MonoBehaviour {
         switch (m_Missiondata.missionState)
         {
             // 아직 미션을 받지 않았을 경우, 아무 행위도 하지 않는다.
-            case eMISSION_CLEAR_STATE.eMISSION_PROGRESS:
+            case eMISSION_CLEAR_STATE.eNOT_CLEAR:
                 break;
 
             // 보상을 받을 수 있을 경우

@@ -120,7 +120,7 @@ public class UI_NpcTestTool : BaseUIComponent
 
 		yield return null;
 
-		m_CreateNpcCharacterBase.SetChangeMotionState(MOTION_STATE.IDLE);
+		m_CreateNpcCharacterBase.SetChangeMotionState(MOTION_STATE.eMOTION_IDLE);
 		((NpcAI)m_CreateNpcCharacterBase.m_CharAi).SetPeaceState( );
 
 		yield return null;

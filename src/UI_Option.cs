@@ -75,7 +75,7 @@ public class UI_Option : BaseUIComponent
         UIEventListener.Get(tmpTransform.FindChild("SL_EffSound").gameObject).onClick += OnSlideLevel;
 
         m_tg_bFxMute = tmpTransform.FindChild("Tg_EffSound").gameObject.GetComponent<UIToggle>();
-        // The mute toggle is the inverse of the stored state: checked means UNABLE (muted).
+        // The mute toggle is the inverse of the stored state: checked means NOTUSE (muted).
         m_tg_bFxMute.value = (MainManager.instance.m_FxMuteState == eTOGGLESTATE.PLAYABLE)? false:true;
         EventDelegate.Set(m_tg_bFxMute.onChange, delegate() { 
             SetSoundMute(m_tg_bFxMute.value, m_tg_bFxMute.gameObject); 
@@ -322,8 +322,8 @@ public class UI_Option : BaseUIComponent
 
     void SetSoundMute(bool muteSW, GameObject obj)
     {        
-        // Mute on stores UNABLE, the reverse of SetOptionTurnOn's mapping.
-        int value = (muteSW) ? (int)eTOGGLESTATE.UNABLE : (int)eTOGGLESTATE.PLAYABLE;
+        // Mute on stores NOTUSE, the reverse of SetOptionTurnOn's mapping.
+        int value = (muteSW) ? (int)eTOGGLESTATE.NOTUSE : (int)eTOGGLESTATE.PLAYABLE;
 
         if (obj.name.Equals("Tg_EffSound"))
         {            
@@ -347,7 +347,7 @@ public class UI_Option : BaseUIComponent
 
     void SetOptionTurnOn(UIToggle tgObj, eOPTIONVALUE type, bool turnOn)
     {
-        int value = (turnOn) ? (int)eTOGGLESTATE.PLAYABLE : (int)eTOGGLESTATE.UNABLE;
+        int value = (turnOn) ? (int)eTOGGLESTATE.PLAYABLE : (int)eTOGGLESTATE.NOTUSE;
 
         MainManager.instance.SaveOptionData(type, value);
 
@@ -387,7 +387,7 @@ public class UI_Option : BaseUIComponent
 
     void SetLowEnergyMode(UIToggle tgObj, eOPTIONVALUE type, bool turnOn)
     {
-        int value = (turnOn) ? (int)eTOGGLESTATE.PLAYABLE : (int)eTOGGLESTATE.UNABLE;
+        int value = (turnOn) ? (int)eTOGGLESTATE.PLAYABLE : (int)eTOGGLESTATE.NOTUSE;
 
         MainManager.instance.SaveOptionData(type, value);
 
