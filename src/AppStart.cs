@@ -12,14 +12,14 @@ public class AppStart : MonoBehaviour
 			if( SelreTix.NBGSNativeUtil.Instance.IsConfirmPermission() == false ) {
 				uiPerm.Show( () => {
 					PlayerPrefs.SetInt( "IsConfirmPermission", 1 );
-					SceneManager.LoadScene( "Logo" );
+					UnityEngine.SceneManagement.SceneManager.LoadScene( "Logo" );
 				});
 			} else {
 				PlayerPrefs.SetInt( "IsConfirmPermission", 1 );
-				SceneManager.LoadScene( "Logo" );
+				UnityEngine.SceneManagement.SceneManager.LoadScene( "Logo" );
 			}
 		} else {
-			SceneManager.LoadScene( "Logo" );
+			UnityEngine.SceneManagement.SceneManager.LoadScene( "Logo" );
 		}
 	}	
 }

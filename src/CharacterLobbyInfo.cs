@@ -61,8 +61,8 @@ public class CharacterLobbyInfo
     /// These names are the mShopInfos keys and the preference keys used for mini-shop save and
     /// load.
     /// </summary>
-    public string[] gModeName = new string[] { eGAMEMODE.Mode_SingleDungeon.ToString(), eGAMEMODE.Mode_GoldDungeon.ToString(),
-        eGAMEMODE.Mode_DayDungeon.ToString(), eGAMEMODE.Mode_TrialDungeon.ToString()};
+    public string[] gModeName = new string[] { SceneManager.eGAMEMODE.eMODE_CHAPTER.ToString(), SceneManager.eGAMEMODE.eGOLD_DUNGEON.ToString(),
+        SceneManager.eGAMEMODE.eMODE_DAY_OF_THE_WEEK_DUNGEON.ToString(), SceneManager.eGAMEMODE.eMODE_TRIAL_DUNGEON.ToString()};
 
     public Dictionary<int, StageRandInfo> m_StageRankDic;
     //스테이지 별 랭크 정보

@@ -972,7 +972,7 @@ public class InGameItemManager : ObteVex.IxbeTra {
             ItemData curItem = InventoryManager.instance.inventoryItems[i];
             if (curItem.m_eState == blame_messages.ItemStatus.Normal && !curItem.itemIsLock)
             {
-                if (curItem.ItemSubKind >= ItemData.eITEM_SUB_KIND.JEWEL_FIRST && curItem.ItemSubKind <= ItemData.eITEM_SUB_KIND.JEWEL_LAST)//jewel
+                if (curItem.ItemSubKind >= ItemData.eITEM_SUB_KIND.JEWEL_ATTACK && curItem.ItemSubKind <= ItemData.eITEM_SUB_KIND.JEWEL_RESISTANCE)//jewel
                 {
                     price += curItem.PriceSell;
                 }
@@ -995,7 +995,7 @@ public class InGameItemManager : ObteVex.IxbeTra {
             ItemData curItem = InventoryManager.instance.inventoryItems[i];
             if (curItem.m_eState == blame_messages.ItemStatus.Normal)
             {
-                if (curItem.ItemSubKind >= ItemData.eITEM_SUB_KIND.JEWEL_FIRST && curItem.ItemSubKind <= ItemData.eITEM_SUB_KIND.JEWEL_LAST)//jewel
+                if (curItem.ItemSubKind >= ItemData.eITEM_SUB_KIND.JEWEL_ATTACK && curItem.ItemSubKind <= ItemData.eITEM_SUB_KIND.JEWEL_RESISTANCE)//jewel
                 {
                     price += curItem.PriceSell;
                 }

@@ -376,26 +376,26 @@ public class InventoryManager : IxbeTra
 		{
 		case eSORT.DEFAULT:
 			// In every sort, equipped items come first regardless of direction; only the tie-break
-			// is flipped. Time, grade and kind sort ascending for HIGH, while the two stat sorts
-			// sort descending for HIGH.
+			// is flipped. Time, grade and kind sort ascending for UP, while the two stat sorts
+			// sort descending for UP.
 			items.Sort(delegate(ItemData itemA, ItemData itemB) 
 			           { int nCompareResult = CompareItemState( itemA, itemB );
 										if( nCompareResult != 0 ){ return nCompareResult; }
-							             return itemA.m_lGetTime.CompareTo( itemB.m_lGetTime ) * ( int )( eVector == KSPopupList.eVECTOR.HIGH ? 1 : -1 ); });
+							             return itemA.m_lGetTime.CompareTo( itemB.m_lGetTime ) * ( int )( eVector == KSPopupList.eVECTOR.UP ? 1 : -1 ); });
 			break;
 			
 		case eSORT.GRADE:
 			items.Sort(delegate(ItemData itemA, ItemData itemB) 
 			{int nCompareResult = CompareItemState( itemA, itemB );
 				if( nCompareResult != 0 ){ return nCompareResult; }
-				return itemA.Grade.CompareTo( itemB.Grade ) * ( int )( eVector == KSPopupList.eVECTOR.HIGH ? 1 : -1 );});
+				return itemA.Grade.CompareTo( itemB.Grade ) * ( int )( eVector == KSPopupList.eVECTOR.UP ? 1 : -1 );});
 			break;
 			
 		case eSORT.KIND:
 			items.Sort(delegate(ItemData itemA, ItemData itemB) 
 			{int nCompareResult = CompareItemState( itemA, itemB );
 				if( nCompareResult != 0 ){ return nCompareResult; }
-				return itemA.ItemSubKind.CompareTo( itemB.ItemSubKind ) * ( int )( eVector == KSPopupList.eVECTOR.HIGH ? 1 : -1 );});
+				return itemA.ItemSubKind.CompareTo( itemB.ItemSubKind ) * ( int )( eVector == KSPopupList.eVECTOR.UP ? 1 : -1 );});
 			break;
 			
 		case eSORT.WEAPON_STAT:
@@ -412,7 +412,7 @@ public class InventoryManager : IxbeTra
 				float averDamageA = (itemA.fITEM_FIX_ATTACK_MIN + itemA.fITEM_FIX_ATTACK_MAX) /2.0f + fToughenValueA;
 				float averDamageB = (itemB.fITEM_FIX_ATTACK_MIN + itemB.fITEM_FIX_ATTACK_MAX) /2.0f + fToughenValueB;
 
-				return averDamageA.CompareTo( averDamageB ) * ( int )( eVector == KSPopupList.eVECTOR.HIGH ? -1 : 1 ); });
+				return averDamageA.CompareTo( averDamageB ) * ( int )( eVector == KSPopupList.eVECTOR.UP ? -1 : 1 ); });
 			break;
 			
 		case eSORT.DEFENCE_STAT:
@@ -429,7 +429,7 @@ public class InventoryManager : IxbeTra
 				uint uiDefencePointA = (uint)(itemA.usItemMaxHP + fToughenValueA);
 				uint uiDefencePointB = (uint)(itemB.usItemMaxHP + fToughenValueB);
 
-				return uiDefencePointA.CompareTo( uiDefencePointB ) * ( int )( eVector == KSPopupList.eVECTOR.HIGH ? -1 : 1 ); });
+				return uiDefencePointA.CompareTo( uiDefencePointB ) * ( int )( eVector == KSPopupList.eVECTOR.UP ? -1 : 1 ); });
 			break;
 		}
 		

@@ -110,7 +110,7 @@ public class LowEnergyMode : MonoBehaviour
 		LowEnergyModeFunc.SetFunc(ELowEnergyMode.OFF, null, null, null, null);
 
 		// Scene 로딩 완료
-		SceneManager.sceneLoaded += OnSceneLoaded;
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
 	}
 
 	// Start : UI 초기화

@@ -415,7 +415,7 @@ public sealed class MainManager : KSMono
                         // The exit prompt is shown only when the menu is absent or closed. An open
                         // menu swallows the press.
                         if (_uiMenu == null ||
-                            (_uiMenu != null && _uiMenu.STATE == UI_Menu.eSTATE.eCLOSE))
+                            (_uiMenu != null && _uiMenu.STATE == UI_Menu.eSTATE.NONE))
                         {
                             UI_Menu.ShowPopupTwoButton(string.Empty, CDataManager.m_LocalText["exit_confirm"],
                                 CDataManager.m_LocalText["cancel"], CDataManager.m_LocalText["ok"],

@@ -99,7 +99,7 @@ public partial class NetworkReceiver
 						// Auto play is stopped only when a player object exists, so a missing
 						// avatar skips it and no exception is thrown.
 						if (PlayerManager.instance.playerInfoList [0].playerObj != null) {
-							AI ai = PlayerManager.instance.playerInfoList [0].playerObj.GetComponent<AI> ();
+							AutoAI ai = PlayerManager.instance.playerInfoList [0].playerObj.GetComponent<AutoAI> ();
 
 							ai.SetAutoPlayState (AutoAI.eAutoProcessState.eNone);
 							ai.StopAutoPlay ();

@@ -852,7 +852,7 @@ public sealed class PlayerManager : IxbeTra
         else
         {
             // 로비, PVP, 가디언의섬 제외.
-            if (SceneManager.instance.GetCurMapCreateType() == SceneManager.eMAP_CREATE_TYPE.NATIVE || 
+            if (SceneManager.instance.GetCurMapCreateType() == SceneManager.eMAP_CREATE_TYPE.UI || 
                 SceneManager.instance.GetCurMapCreateType() == SceneManager.eMAP_CREATE_TYPE.LOBBY)
             {
                 m_PlayerInfo[playerIdx].playerObj.transform.localPosition    = Vector3.zero;
@@ -860,7 +860,7 @@ public sealed class PlayerManager : IxbeTra
                 m_PlayerInfo[playerIdx].playerObj.transform.localScale       = new Vector3(1, 1, 1);
 
                 m_PlayerInfo[playerIdx].playerObj.SetActive(true);
-                // In native and lobby maps, the hero is shown at the origin and the method returns
+                // In UI and lobby maps, the hero is shown at the origin and the method returns
                 // early. That skips AI setup, the spawner position and the camera view UI.
                 return;
             }

@@ -512,7 +512,7 @@ public class SkillDataManager : IxbeTra
 				break;
 
 				case eAffectCode.eHP_RECOVERY_RATIO:
-					CAttackInfo LinkedSkillInfo	= PlayerManager.instance.m_PlayerInfo[ (int)PlayerManager.PLAYER_TYPE.PLAYER1 ].playerCharBase.GetAttackInfo( p_SkillInfo.skillinfo.link_Skill_Code[0] );
+					CAttackInfo LinkedSkillInfo	= PlayerManager.instance.m_PlayerInfo[ PlayerManager.MYPLAYER_INDEX ].playerCharBase.GetAttackInfo( p_SkillInfo.skillinfo.link_Skill_Code[0] );
 					if(LinkedSkillInfo == null)
                     {
                         return;
@@ -527,7 +527,7 @@ public class SkillDataManager : IxbeTra
 				break;
 
 				case eAffectCode.eHP_DRAIN_RATIO:
-					LinkedSkillInfo				= PlayerManager.instance.m_PlayerInfo[ (int)PlayerManager.PLAYER_TYPE.PLAYER1 ].playerCharBase.GetAttackInfo( p_SkillInfo.skillinfo.link_Skill_Code[0] );
+					LinkedSkillInfo				= PlayerManager.instance.m_PlayerInfo[ PlayerManager.MYPLAYER_INDEX ].playerCharBase.GetAttackInfo( p_SkillInfo.skillinfo.link_Skill_Code[0] );
 					if(LinkedSkillInfo == null)
                     {
                         return;
@@ -591,7 +591,7 @@ public class SkillDataManager : IxbeTra
                     break;
 
                 case eAffectCode.eHP_RECOVERY_RATIO:
-                    LinkedSkillInfo = PlayerManager.instance.m_PlayerInfo[(int)PlayerManager.PLAYER_TYPE.PLAYER1].playerCharBase.GetAttackInfo(p_SkillInfo.skillinfo.link_Skill_Code[0]);
+                    LinkedSkillInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.GetAttackInfo(p_SkillInfo.skillinfo.link_Skill_Code[0]);
                     if (LinkedSkillInfo == null)
                     {
                         return;
@@ -606,7 +606,7 @@ public class SkillDataManager : IxbeTra
                     break;
 
                 case eAffectCode.eHP_DRAIN_RATIO:
-                    LinkedSkillInfo = PlayerManager.instance.m_PlayerInfo[(int)PlayerManager.PLAYER_TYPE.PLAYER1].playerCharBase.GetAttackInfo(p_SkillInfo.skillinfo.link_Skill_Code[0]);
+                    LinkedSkillInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.GetAttackInfo(p_SkillInfo.skillinfo.link_Skill_Code[0]);
                     if (LinkedSkillInfo == null)
                     {
                         return;

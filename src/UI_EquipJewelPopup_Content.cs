@@ -29,7 +29,7 @@ public class UI_EquipJewelPopup_Content : MonoBehaviour
 		spItem.spriteName = jewel.SpriteName;
 		UISprite spGrade = transform.Find ("UI_Info/Sp_Rank_Back").GetComponent<UISprite> ();
         // A Normal grade jewel keeps whatever sprite the prefab or an earlier use left in place.
-        if ( jewel.Grade != ItemManager.eITEM_GRADE.Normal )
+        if ( jewel.Grade != ItemData.eGRADE.NORMAL )
 		{
             spGrade.spriteName = "item_" + jewel.Grade.ToString().ToLower() + "_gd";
 		}

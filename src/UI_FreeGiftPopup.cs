@@ -222,13 +222,13 @@ public class UI_FreeGiftPopup : BaseUIComponent
                     break;
                 case eDROP_TYPE.POTION_HEAL:
                     if (_type == eTYPE.GET)
-                        m_lbTitle.text = string.Format(CDataManager.m_LocalText["get_reward"], UI_Menu.GetGoodsName(eMISSION_REWARD_TYPE.ePOTION,(uint)PotionData.ePOTION_CODE.HEALL), UI_Menu.NumToUnitStr(_value));
+                        m_lbTitle.text = string.Format(CDataManager.m_LocalText["get_reward"], UI_Menu.GetGoodsName(eMISSION_REWARD_TYPE.ePOTION,UI_Menu.GetPotionID(PotionData.ePOTION_KIND.HEAL)), UI_Menu.NumToUnitStr(_value));
 
                     // Potion icons reset their scale and use 64x80 instead of the square currency
                     // size.
                     m_spIcon.transform.localScale = Vector3.one;
 
-                    m_spIcon.spriteName = UI_Menu.GetRewardSpriteName(eMISSION_REWARD_TYPE.ePOTION, (uint)PotionData.ePOTION_CODE.HEALL);
+                    m_spIcon.spriteName = UI_Menu.GetRewardSpriteName(eMISSION_REWARD_TYPE.ePOTION, UI_Menu.GetPotionID(PotionData.ePOTION_KIND.HEAL));
                     m_spIcon.MakePixelPerfect();
 
                     m_spIcon.height = 80;
@@ -236,11 +236,11 @@ public class UI_FreeGiftPopup : BaseUIComponent
                     break;
                 case eDROP_TYPE.POTION_ATTACK:
                     if (_type == eTYPE.GET)
-                        m_lbTitle.text = string.Format(CDataManager.m_LocalText["get_reward"], UI_Menu.GetGoodsName(eMISSION_REWARD_TYPE.ePOTION, (uint)PotionData.ePOTION_CODE.ATTACK), UI_Menu.NumToUnitStr(_value));
+                        m_lbTitle.text = string.Format(CDataManager.m_LocalText["get_reward"], UI_Menu.GetGoodsName(eMISSION_REWARD_TYPE.ePOTION, UI_Menu.GetPotionID(PotionData.ePOTION_KIND.ATTACK)), UI_Menu.NumToUnitStr(_value));
 
                     m_spIcon.transform.localScale = Vector3.one;
 
-                    m_spIcon.spriteName = UI_Menu.GetRewardSpriteName(eMISSION_REWARD_TYPE.ePOTION, (uint)PotionData.ePOTION_CODE.ATTACK);
+                    m_spIcon.spriteName = UI_Menu.GetRewardSpriteName(eMISSION_REWARD_TYPE.ePOTION, UI_Menu.GetPotionID(PotionData.ePOTION_KIND.ATTACK));
                     m_spIcon.MakePixelPerfect();
 
                     m_spIcon.height = 80;
@@ -248,11 +248,11 @@ public class UI_FreeGiftPopup : BaseUIComponent
                     break;
                 case eDROP_TYPE.POTION_GAME_SPD:
                     if (_type == eTYPE.GET)
-                        m_lbTitle.text = string.Format(CDataManager.m_LocalText["get_reward"], UI_Menu.GetGoodsName(eMISSION_REWARD_TYPE.ePOTION, (uint)PotionData.ePOTION_CODE.GAME_SPEED), UI_Menu.NumToUnitStr(_value));
+                        m_lbTitle.text = string.Format(CDataManager.m_LocalText["get_reward"], UI_Menu.GetGoodsName(eMISSION_REWARD_TYPE.ePOTION, UI_Menu.GetPotionID(PotionData.ePOTION_KIND.GAME_SPEED)), UI_Menu.NumToUnitStr(_value));
 
                     m_spIcon.transform.localScale = Vector3.one;
 
-                    m_spIcon.spriteName = UI_Menu.GetRewardSpriteName(eMISSION_REWARD_TYPE.ePOTION, (uint)PotionData.ePOTION_CODE.GAME_SPEED);
+                    m_spIcon.spriteName = UI_Menu.GetRewardSpriteName(eMISSION_REWARD_TYPE.ePOTION, UI_Menu.GetPotionID(PotionData.ePOTION_KIND.GAME_SPEED));
                     m_spIcon.MakePixelPerfect();
 
                     m_spIcon.height = 80;

@@ -248,7 +248,7 @@ public class UI_Inventory_Content : MonoBehaviour
         // keys. Any other kind reaching this line throws KeyNotFoundException.
         SetItemLockButton(itemData);
 
-        if (InventoryManager.instance.m_InvenMode == InventoryManager.eINVENTORY_MODE.INVENTORY)
+        if (InventoryManager.instance.m_InvenMode == InventoryManager.eINVEN_MODE.NORMAL)
         {
             m_spCheck.gameObject.SetActive(false);
         }

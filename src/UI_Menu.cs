@@ -122,6 +122,17 @@ public class UI_Menu : BaseUIComponent
 
 		,MAX
 	}
+	/// <summary>
+	/// Stat shop items by the last two digits of their shop Index (101 attack ... 104 medal, as
+	/// UI_ShopContent numbers them).
+	/// </summary>
+	public enum eSTAT_ITEM_IDX : byte
+	{
+		ATTACK = 1
+		,DEFENSE
+		,GOLD
+		,MEDAL
+	}
 	public eSTATE STATE { get; private set; }
 	public static bool IsShowing { get; private set; }
 
@@ -799,6 +810,17 @@ public class UI_Menu : BaseUIComponent
 		_tweener.duration = _duration;
 		_tweener.ResetToBeginning();
 		_tweener.PlayForward();
+	}
+
+	/// <summary> The tweener of type T on the object (the prefab sets it up). </summary>
+	public static T GetTweener<T>(Transform _obj) where T : UITweener
+	{
+		return _obj.GetComponent<T>();
+	}
+	/// <summary> Every tweener of type T on the object, in component order. </summary>
+	public static T[] GetTweeners<T>(Transform _obj) where T : UITweener
+	{
+		return _obj.GetComponents<T>();
 	}
 
 	public static void SetPosX(Transform _obj, float _x)

@@ -263,12 +263,12 @@ public class UI_ShopContent : MonoBehaviour
     }
 
     /// <summary>
-    /// Only applies in the shop's NORMAL state. Throws if the entry's stat type is not in the map
+    /// Only applies in the shop's STAT_ITEM state. Throws if the entry's stat type is not in the map
     /// or the player has no purchase record at that index.
     /// </summary>
     void RestrictionStat(ShopData kShopData)
     {
-        if (UI_Shop.Instance.STATE != UI_Shop.eSTATE.NORMAL)
+        if (UI_Shop.Instance.STATE != UI_Shop.eSTATE.STAT_ITEM)
             return;
 
         KeyValuePair<EStatShopIndex, Func<int, ushort>> pairStat;

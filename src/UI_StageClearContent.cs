@@ -20,7 +20,7 @@ public class UI_StageClearContent : MonoBehaviour {
 		spItem.spriteName = itemData.SpriteName;
 		
 		// Common items keep the labels' default text and colour.
-		if(itemData.Grade != ItemData.eITEM_GRADE.eCOMMON)
+		if(itemData.Grade != ItemData.eGRADE.NORMAL)
 		{
 			Color col = ItemManager.instance.GetColorOfGrade(itemData.Grade);
 			

@@ -39,7 +39,7 @@ public class UI_StageLobby_RewardContent : MonoBehaviour
 		});	
 		
 		InitJewels(itemData);
-		if(itemData.Grade != ItemData.eITEM_GRADE.eCOMMON)
+		if(itemData.Grade != ItemData.eGRADE.NORMAL)
 		{
 			Color col = ItemManager.instance.GetColorOfGrade(itemData.Grade);
 			

@@ -1270,8 +1270,8 @@ public class UI_Tutorial_1Floor : BaseUIComponent
         }
         else if (TutorialManager.instance.m_FoorStepInStep == 3)// 상점 메뉴버튼 제어
         {
-            // The first armour entry's buy button. The armour list must have at least one entry.
-            SetGameObj_Button(InGameManager.instance.m_uiShop.m_ShopContents[UI_Shop.eSTATE.ARMOR][0].m_btBuy.gameObject);
+            // The first stat item's buy button. The stat item list must have at least one entry.
+            SetGameObj_Button(InGameManager.instance.m_uiShop.m_ShopContents[UI_Shop.eSTATE.STAT_ITEM][0].m_btBuy.gameObject);
         }
     }
     public void SetTutoiale_1_29Floor_Button(int idx)
@@ -1305,9 +1305,9 @@ public class UI_Tutorial_1Floor : BaseUIComponent
         }
         else if (TutorialManager.instance.m_FoorStepInStep == 2)// 보직메뉴 선택
         {
-            SetGameObj_Button(InGameManager.instance.m_uiMenu.m_uiMenuContents[UI_Menu.eSTATE.STAFFROLL].gameObject);
+            SetGameObj_Button(InGameManager.instance.m_uiMenu.m_uiMenuContents[UI_Menu.eSTATE.CHARACTER_SELECT].gameObject);
             UnityEngine.Transform tr;
-            tr = InGameManager.instance.m_uiMenu.m_uiMenuContents[UI_Menu.eSTATE.STAFFROLL].transform;
+            tr = InGameManager.instance.m_uiMenu.m_uiMenuContents[UI_Menu.eSTATE.CHARACTER_SELECT].transform;
             UnityEngine.Vector3 Posit = new Vector3(0, 0, 0);
             Posit = tr.localPosition;
             Posit.x = tr.localPosition.x + 75;

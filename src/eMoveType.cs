@@ -12,4 +12,9 @@ public enum eMoveType
     eCHECK          = 5,    //Chili
 
     eHEARTBEAT      = 6,    //Sword , 
+
+    // Server move types read from BroadcastMoveRepl: follow a target, move to a position, moved by a buff.
+    eFOLLOW         = 7,
+    eMOVEPOS        = 8,
+    eBUFF_MOVE      = 9,
 }

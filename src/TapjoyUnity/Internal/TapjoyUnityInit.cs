@@ -17,18 +17,18 @@ namespace TapjoyUnity.Internal
 #if !UNITY_EDITOR && UNITY_ANDROID
             // &&&&&&&&&&&&&&&&&&&&&&&&&& WORKAROUND &&&&&&&&&&&&&&&&&&&&&&&&&& //
             // Scene events break engage as of Unity 5.3
-            SceneManager.sceneLoaded += (scene, mode) =>
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
             {
                 UnityDependency.OnSceneLoaded((object)scene, scene.buildIndex, scene.name, scene.path, (int)mode);
             };
 
-            SceneManager.sceneUnloaded += (scene) =>
+            UnityEngine.SceneManagement.SceneManager.sceneUnloaded += (scene) =>
             {
                 UnityDependency.OnSceneUnloaded((object)scene, scene.buildIndex, scene.name, scene.path);
             };
 
-            UnityDependency.sceneCount = () => { return SceneManager.sceneCount; };
-            UnityDependency.GetSceneAt = (int index) => { return SceneManager.GetSceneAt(index); };
+            UnityDependency.sceneCount = () => { return UnityEngine.SceneManagement.SceneManager.sceneCount; };
+            UnityDependency.GetSceneAt = (int index) => { return UnityEngine.SceneManagement.SceneManager.GetSceneAt(index); };
             UnityDependency.ToJson = JsonUtility.ToJson;
 #endif
         }
