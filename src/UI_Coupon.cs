@@ -27,6 +27,16 @@ public class UI_Coupon : BaseUIComponent {
 	public static int recvGOLD = 0;
 	public static int recvCOIN = 0;
 
+	/// <summary>
+	/// Reward types of the coupon server's GET_SUCCESS entries.
+	/// </summary>
+	public enum E_COUPON_GIVE
+	{
+		REWARD_TYPE_CASH = 1,
+		REWARD_TYPE_GOLD = 2,
+		REWARD_TYPE_COIN = 3,
+	}
+
 	#region instance methods
 	void Awake()
 	{
