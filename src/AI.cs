@@ -101,6 +101,23 @@ public abstract class AI : MelveLin
     abstract public bool IsBattle();
 
     abstract public bool GetCollisionDetection();
+
+    //-------------------------------------------------------------------------------
+    // Auto play: only the player's AutoAI runs it; every other AI stays disabled.
+    public AutoAI.eAutoProcessState m_eAutoPlayState = AutoAI.eAutoProcessState.eDISABLE;
+
+    public virtual AutoAI.eAutoProcessState GetAutoPlayState() { return m_eAutoPlayState; }
+    public virtual void SetAutoPlayState(AutoAI.eAutoProcessState p_eState) { }
+    public virtual void StopAutoPlay() { }
+
+    /// <summary>
+    /// Whether the AI may be interrupted now (no action running, or the running one can be cancelled).
+    /// </summary>
+    public virtual bool CheckMontionStateChange()
+    {
+        NpcActionController controller = GetAIController();
+        return controller == null || controller.GetActionCount() == 0 || controller.IsCurActionCancelAble();
+    }
     //-------------------------------------------------------------------------------
 	
 

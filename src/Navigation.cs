@@ -56,7 +56,7 @@ public class Navigation : MonoBehaviour
 
 		if(NpcManager.instance.NpcBoss != null)
 		{
-			if(NpcManager.instance.NpcBoss.m_CharState == CharacterBase.CharacterState.CHAR_STATE_LIVE)
+			if(NpcManager.instance.NpcBoss.m_CharState == CHAR_STATE.LIVE)
 			{
 				position = NpcManager.instance.NpcBoss.gameObject.transform.position;
 			}
@@ -116,7 +116,7 @@ public class Navigation : MonoBehaviour
 				if(!targets[i].enabled)
 					continue;
 
-                if(targets[i].m_CharState != CharacterBase.CharacterState.CHAR_STATE_LIVE)
+                if(targets[i].m_CharState != CHAR_STATE.LIVE)
                     continue;
 
                 if(targets[i].m_CharAi.GetNpcProp().Npc_Type == eNPC_TYPE.eZONEWALL_OBJ)
@@ -169,7 +169,7 @@ public class Navigation : MonoBehaviour
         {
 			if(null != m_target.m_CharAi)
 			{
-				if(m_CharacterBase.m_CharState == CharacterBase.CharacterState.CHAR_STATE_LIVE)
+				if(m_CharacterBase.m_CharState == CHAR_STATE.LIVE)
 				{
 					if(false == m_CharacterBase.m_CharAi.GetCollisionDetection())
 					{
@@ -217,7 +217,7 @@ public class Navigation : MonoBehaviour
 				{
 					if(PlayerManager.instance.m_PlayerInfo[i].Team != PlayerManager.instance.m_PlayerInfo[0].Team)
 					{
-						if(PlayerManager.instance.m_PlayerInfo[i].playerCharBase.chrState == CharacterBase.CharacterState.CHAR_STATE_LIVE)
+						if(PlayerManager.instance.m_PlayerInfo[i].playerCharBase.chrState == CHAR_STATE.LIVE)
 						{
 							if(PlayerManager.instance.m_PlayerInfo[i].playerCharBase.m_IngameObjectID != PlayerManager.instance.m_PlayerInfo[0].playerCharBase.m_IngameObjectID)
 							{

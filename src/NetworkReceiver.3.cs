@@ -723,9 +723,9 @@ public partial class NetworkReceiver
                         srcBase.m_SkillNetReturnData.m_Target = null;
                     }
 
-                    // Extra affects apply only to targets in the none state and only when a code
-                    // is set; the code is read through a byte cast.
-                    if (destBase.m_CharState == eCharacterState.eNone && netMsg.affected_targets[ibridge].extra_affected_code != 0)
+                    // Extra affects apply only to living targets and only when a code is set; the
+                    // code is read through a byte cast.
+                    if (destBase.m_CharState == CHAR_STATE.LIVE && netMsg.affected_targets[ibridge].extra_affected_code != 0)
                     {
                         BuffData pBuff = null;
                         switch ((eAffectCode)(byte)netMsg.affected_targets[ibridge].extra_affected_code)

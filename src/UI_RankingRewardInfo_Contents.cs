@@ -49,7 +49,7 @@ public class UI_RankingRewardInfo_Contents : MonoBehaviour
 		int _nCnt = Mathf.Min(m_spRewardIcons.Length, _rinfo.RewardType.Count);
 		for(int i=0; i<_nCnt; i++)
 		{
-			if(_rinfo.RewardType[i] == PvPManager.ePVPREWARD_TYPE.NOTHING)
+			if(_rinfo.RewardType[i] == ePVP_REWARD_TYPE.eNONE)
 			{
 				m_spRewardIcons[i].transform.parent.gameObject.SetActive(false);
 				continue;	

@@ -24,7 +24,7 @@ public class UI_Warning : BaseUIComponent
 		}
 		else
 		{
-			if (m_Player.m_CharState == CharacterBase.eCHARSTATE.eBASE_STATE && m_Effect != null)
+			if (m_Player.m_CharState == CHAR_STATE.LIVE && m_Effect != null)
 			{
 				if (m_Effect.gameObject.activeSelf)
 				{

@@ -1,0 +1,10 @@
+namespace ObteVex
+{
+	/// <summary>
+	/// Base of the characters' AI components: a KSMono, so an AI lets go of what it holds in Destroy
+	/// with SafeRelease and SafeClear.
+	/// </summary>
+	public abstract class MelveLin : KSMono
+	{
+	}
+}
