@@ -55,7 +55,7 @@ namespace UnityEngine
 			=> AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
-		static float Wrap360(float a) { a %= 360f; if (a < 0f) a += 360f; return a; }
+		static float Wrap360(float a) { a %= 360f; if (a < 0f) a += 360f; return a >= 360f ? 0f : a + 0f; }
 
 		static Vector3 ToEuler(Quaternion q)
 		{

@@ -596,6 +596,7 @@ namespace UnityEngine
 			RunStarts();
 			CallEach("FixedUpdate");
 			CallEach("Update");
+			NavMeshAgent.TickAll(Time.deltaTime);
 			try { onFrame?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
 			RunInvokes();
 			RunCoroutines(false);

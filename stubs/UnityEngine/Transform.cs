@@ -152,6 +152,7 @@ namespace UnityEngine
 			}
 		}
 		public int childCount => m_Children.Count;
+		public int GetChildCount() => m_Children.Count;
 		public Transform GetChild(int index) => m_Children[index];
 		public IEnumerator GetEnumerator() => new List<Transform>(m_Children).GetEnumerator();
 		public bool IsChildOf(Transform parent)
