@@ -140,8 +140,8 @@ public class MeshCombine : MonoBehaviour {
         {
             // Bind poses come from the bones' current world-to-local matrices, so the character
             // must be in its bind pose when this runs.
-            Matrix4x4 mat = listBone[i].worldToLocalMatrix;
-            listBindPose.Add(mat);
+            Matrix4x4 bindPose = listBone[i].worldToLocalMatrix;
+            listBindPose.Add(bindPose);
         }
 
         // Combine !!!!
@@ -290,8 +290,8 @@ public class MeshCombine : MonoBehaviour {
         List<Matrix4x4> listBindPose = new List<Matrix4x4>();
         for (int i = 0; i < listBone.Count; i++)
         {
-            Matrix4x4 mat = listBone[i].worldToLocalMatrix;
-            listBindPose.Add(mat);
+            Matrix4x4 bindPose = listBone[i].worldToLocalMatrix;
+            listBindPose.Add(bindPose);
         }
 
         // Combine !!!!
