@@ -9,6 +9,8 @@ namespace UnityEngine
 		public static bool isDebugBuild => false;
 		public static bool developerConsoleVisible { get; set; }
 
+		[ThreadStatic] static bool t_InCallback;
+
 		internal static void Write(LogType type, object message, string stackTrace = "")
 		{
 			string text = message is string s ? s : message?.ToString() ?? "Null";
@@ -16,9 +18,14 @@ namespace UnityEngine
 			{
 				case LogType.Log: Console.Out.WriteLine(text); break;
 				case LogType.Warning: Console.Out.WriteLine("Warning: " + text); break;
+				case LogType.Exception: Console.Out.WriteLine("Exception: " + text + (stackTrace.Length > 0 ? "\n" + stackTrace : "")); break;
 				default: Console.Out.WriteLine(type + ": " + text); break;
 			}
-			Application.RaiseLog(text, stackTrace, type);
+			if (t_InCallback) return;
+			t_InCallback = true;
+			try { Application.RaiseLog(text, stackTrace, type); }
+			catch (Exception e) { Console.Out.WriteLine("Exception in a log callback: " + e.Message); }
+			finally { t_InCallback = false; }
 		}
 
 		public static void Log(object message) => Write(LogType.Log, message);

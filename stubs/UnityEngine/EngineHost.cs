@@ -51,6 +51,7 @@ namespace UnityEngine
 			Input.Reset();
 			Resources.Reset();
 			PlayerPrefs.Forget();
+			Random.Reset();
 			QuitRequested = false;
 		}
 	}

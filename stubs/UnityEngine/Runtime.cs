@@ -600,7 +600,6 @@ namespace UnityEngine
 			try { onFrame?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
 			RunInvokes();
 			RunCoroutines(false);
-			RunStarts();
 			CallEach("LateUpdate");
 			s_InEndOfFrame = true;
 			RunCoroutines(true);
