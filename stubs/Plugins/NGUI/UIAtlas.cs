@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIAtlas : MonoBehaviour
 {
-	[SerializeField] List<UISpriteData> m_sprites = new List<UISpriteData>();
+	List<UISpriteData> m_sprites = new List<UISpriteData>();
 
 	public List<UISpriteData> spriteList
 	{

@@ -24,6 +24,6 @@ public class UIButtonMessage : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(functionName) || !enabled) return;
 		GameObject go = target != null ? target : gameObject;
-		go.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage(functionName, SendMessageOptions.DontRequireReceiver);
 	}
 }

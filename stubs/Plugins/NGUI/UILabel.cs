@@ -4,8 +4,8 @@ using UnityEngine;
 
 public class UILabel : UIWidget
 {
-	[SerializeField] string m_text = "";
-	[SerializeField] int m_fontSize = 16;
+	string m_text = "";
+	int m_fontSize = 16;
 
 	public Color gradientTop = Color.white;
 	public Color gradientBottom = new Color(0.7f, 0.7f, 0.7f);

@@ -4,8 +4,8 @@ using UnityEngine;
 
 public class UIPanel : MonoBehaviour
 {
-	[SerializeField] float m_alpha = 1f;
-	[SerializeField] int m_depth;
+	float m_alpha = 1f;
+	int m_depth;
 
 	// Clip region: centre (x, y) and size (z, w) in the panel's space, and the offset a scroll adds to it.
 	public Vector4 baseClipRegion;

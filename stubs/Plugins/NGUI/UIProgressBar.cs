@@ -9,7 +9,7 @@ public class UIProgressBar : MonoBehaviour
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
-	[SerializeField] float m_value = 1f;
+	float m_value = 1f;
 
 	public float value
 	{

@@ -4,9 +4,9 @@ using UnityEngine;
 
 public class UISprite : UIWidget
 {
-	[SerializeField] UIAtlas m_atlas;
-	[SerializeField] string m_spriteName;
-	[SerializeField] float m_fillAmount = 1f;
+	UIAtlas m_atlas;
+	string m_spriteName;
+	float m_fillAmount = 1f;
 
 	public UIAtlas atlas
 	{

@@ -6,12 +6,12 @@ public class UIWidget : MonoBehaviour
 {
 	public enum AspectRatioSource { Free, BasedOnWidth, BasedOnHeight }
 
-	[SerializeField] Color m_color = Color.white;
-	[SerializeField] int m_width = 100;
-	[SerializeField] int m_height = 100;
-	[SerializeField] int m_depth;
+	Color m_color = Color.white;
+	int m_width = 100;
+	int m_height = 100;
+	int m_depth;
 
-	[SerializeField] AspectRatioSource m_keepAspectRatio = AspectRatioSource.Free;
+	AspectRatioSource m_keepAspectRatio = AspectRatioSource.Free;
 	float m_aspectRatio = 1f;
 
 	// Locking the aspect ratio keeps the current width to height ratio when one side changes.
