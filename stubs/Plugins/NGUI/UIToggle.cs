@@ -36,7 +36,8 @@ public class UIToggle : MonoBehaviour
 	{
 		if (m_started) return;
 		m_started = true;
-		m_isActive = !startsActive;
+		// Starting on counts as a change (onChange runs); starting off is no change.
+		m_isActive = false;
 		Set(startsActive);
 	}
 
