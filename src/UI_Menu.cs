@@ -746,15 +746,6 @@ public class UI_Menu : BaseUIComponent
 		}
 	}
 
-	public static T GetTweener<T>(Transform _obj) where T : UITweener
-	{
-		return _obj.GetComponent<T>();
-	}
-	public static T[] GetTweeners<T>(Transform _obj) where T : UITweener
-	{
-		return _obj.GetComponents<T>();
-	}
-
 	public static void PlayTweener(UITweener _tweener, EventDelegate.Callback _onFinish = null)
 	{
 		// Tweens are never shorter than 0.2 s; shorter durations are raised to 0.2.
