@@ -13,13 +13,20 @@ public class UIButton : UIButtonColor
 	bool m_isEnabled = true;
 	string m_normalSprite, m_hoverSprite, m_pressedSprite, m_disabledSprite;
 
-	// Enabled while the component is on and not switched off.
+	// Enabled while the component is on, not switched off, and its collider (if any) takes touches.
 	public override bool isEnabled
 	{
-		get { return enabled && m_isEnabled; }
+		get
+		{
+			if (!enabled || !m_isEnabled) return false;
+			Collider col = NGUITools.Find<Collider>(gameObject);
+			return col == null || col.enabled;
+		}
 		set
 		{
 			m_isEnabled = value;
+			Collider col = NGUITools.Find<Collider>(gameObject);
+			if (col != null) col.enabled = value;
 			SetState(value ? State.Normal : State.Disabled, false);
 		}
 	}

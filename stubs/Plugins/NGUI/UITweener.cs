@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UITweener: the base of the tweens. While enabled it moves a factor from 0 to 1
 // (or back) over duration seconds after delay, one step per engine frame (real time when
-// ignoreTimeScale, else scaled time), hands the factor to the
+// ignoreTimeScale, else scaled time), hands the factor (shaped by animationCurve when set) to the
 // tween, and when a one-way run ends it stops and runs onFinished. Loop starts over; PingPong turns back.
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,6 +10,7 @@ public abstract class UITweener : MonoBehaviour
 	public enum Style { Once, Loop, PingPong }
 
 	public Style style = Style.Once;
+	public AnimationCurve animationCurve;
 	public bool ignoreTimeScale = true;
 	public float delay;
 	public float duration = 1f;
@@ -78,6 +79,7 @@ public abstract class UITweener : MonoBehaviour
 	public void Sample(float factor, bool isFinished)
 	{
 		float value = Mathf.Clamp01(factor);
+		if (animationCurve != null) value = animationCurve.Evaluate(value);
 		OnUpdate(value, isFinished);
 	}
 
