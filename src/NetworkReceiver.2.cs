@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using blame_messages;
-using messages;
 using Fun;
 using SOLVITIX;
 using Facebook.MiniJSON;

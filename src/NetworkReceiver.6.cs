@@ -1,5 +1,6 @@
 using UnityEngine;
 using blame_messages;
+using Fun;
 
 public partial class NetworkReceiver
 {

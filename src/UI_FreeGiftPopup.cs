@@ -1,8 +1,3 @@
-using blame;
-using blame.Data;
-using blame_client;
-using blame_common;
-using blame_math;
 using blame_messages;
 using UnityEngine;
 using SOLVITIX;

@@ -1,8 +1,3 @@
-using blame;
-using blame.Data;
-using blame_client;
-using blame_common;
-using blame_math;
 using blame_messages;
 using System.Collections;
 using System.Collections.Generic;

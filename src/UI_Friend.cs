@@ -1,9 +1,6 @@
 using UnityEngine;
 using blame_messages;
-using Data;
 using LitJson;
-using blame;
-using blame.Data;
 
 /// <summary>
 /// Friends screen. It adds its three tab components at runtime and keeps the "new" marks on the

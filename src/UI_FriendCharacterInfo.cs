@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using blame.table;
 
 /// <summary>
 /// Shows a friend's model, stats and nine equipped slots, all read from

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using blame;
 using blame_messages;
 using System.Collections.Generic;
 

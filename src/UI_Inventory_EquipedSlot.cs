@@ -1,5 +1,4 @@
 using UnityEngine;
-using blame_tables;
 using blame_messages;
 
 /// <summary>
@@ -130,7 +129,7 @@ public class UI_Inventory_EquipedSlot : MonoBehaviour
 			spGradeBg.atlas = ResourceManager.instance.GetAtlas("UI_IGCOMMON_A");
 			// Every grade but NORMAL maps to item_<grade>_gd in lower case, e.g. a grade named
 			// RARE gives item_rare_gd.
-			if (item.Grade != ItemGrade.NORMAL) {
+			if (item.Grade != ItemData.eGRADE.NORMAL) {
 				spGradeBg.spriteName = string.Format ("item_{0}_gd", item.Grade.ToString ().ToLower ());
 			} else {
 				spGradeBg.spriteName = "item_normal_gd";	

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using blame_tables;
 using blame_messages;
 
 /// <summary>
@@ -418,7 +417,7 @@ public class UI_Inventory_ItemPopup : BaseUIComponent
 	/// <param name="itemdata">아이템 정보</param>
 	protected void InitName(UILabel lbName, UISprite spTitle, ItemData itemdata)
 	{
-		if(itemdata.Grade == ItemGrade.NORMAL)
+		if(itemdata.Grade == ItemData.eGRADE.NORMAL)
 		{
 			spTitle.spriteName = "title_grade_normal";
 		}

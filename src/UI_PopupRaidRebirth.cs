@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Raid_Info;
-using Mob_Info;
 
 /// <summary>
 /// Raid revive prompt with a 10-second countdown. When it runs out, the revive counts as declined.

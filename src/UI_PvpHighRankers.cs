@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using ObteVex;
 using blame_messages;
-using blame.protocols;
 
 public class UI_PvpHighRankers : BaseUIComponent 
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using Message;
 using System.Collections.Generic;
 using LitJson;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TrialDungeonEnum;
 
 /// <summary>
 /// Top bar showing the four ticket points, gold and cash, plus option, chat and post buttons.

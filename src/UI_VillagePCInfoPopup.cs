@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using PowerData;
 
 /// <summary>
 /// Read-only popup for one item: name, icon, grade, sell price, upgrade level and exp, and main

@@ -1,0 +1,11 @@
+using ProtoBuf;
+
+namespace blame_messages
+{
+	[ProtoContract]
+	public class ChangeStanceReq
+	{
+		[ProtoMember(1)]
+		public StanceType stancetype;
+	}
+}

@@ -1,0 +1,11 @@
+using ProtoBuf;
+
+namespace blame_messages
+{
+	[ProtoContract]
+	public class ClearTrialDungeonReq
+	{
+		[ProtoMember(1)]
+		public bool is_clear;
+	}
+}

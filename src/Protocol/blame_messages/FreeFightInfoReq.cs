@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace blame_messages
+{
+	[ProtoContract]
+	public class FreeFightInfoReq
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using ProtoBuf;
+
+namespace blame_messages
+{
+	[ProtoContract]
+	public class FreeFightResultRepl
+	{
+		[ProtoMember(1)]
+		public long score;
+	}
+}

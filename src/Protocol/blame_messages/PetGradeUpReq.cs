@@ -1,0 +1,11 @@
+using ProtoBuf;
+
+namespace blame_messages
+{
+	[ProtoContract]
+	public class PetGradeUpReq
+	{
+		[ProtoMember(1)]
+		public PetInfo petinfo;
+	}
+}

@@ -1,0 +1,11 @@
+using ProtoBuf;
+
+namespace blame_messages
+{
+	[ProtoContract]
+	public class PurchaseSkillPointReq
+	{
+		[ProtoMember(1)]
+		public long skillPoint_num;
+	}
+}

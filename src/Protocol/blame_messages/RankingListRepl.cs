@@ -1,0 +1,14 @@
+using ProtoBuf;
+
+namespace blame_messages
+{
+	[ProtoContract]
+	public class RankingListRepl
+	{
+		[ProtoMember(1)]
+		public ErrorCode error_code;
+
+		[ProtoMember(2)]
+		public PvpInfo pvpinfo;
+	}
+}

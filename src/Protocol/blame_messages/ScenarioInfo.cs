@@ -1,0 +1,12 @@
+using ProtoBuf;
+
+namespace blame_messages
+{
+	/// <summary>
+	/// A scenario the character opened.
+	/// </summary>
+	[ProtoContract]
+	public class ScenarioInfo
+	{
+	}
+}
