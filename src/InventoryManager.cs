@@ -174,7 +174,7 @@ public class InventoryManager : IxbeTra
 		int Index = m_inventoryItems.IndexOf(oldItem);
 		m_inventoryItems[Index] = newItem;
 
-		if(newItem.m_eState == ItemStatus.EQUIP) {
+		if(newItem.m_eState == blame_messages.ItemStatus.Worn) {
 			PlayerManager.instance.m_PlayerInfo[ 0 ].curEquipItems
 			                    .SetEquip( newItem );
 		}
@@ -200,7 +200,7 @@ public class InventoryManager : IxbeTra
 		int Index = GetIndexOfInvenItemlist(oldItem.m_lServerUniqueId);
 		m_inventoryItems[Index] = newItem;
 		
-		if(newItem.m_eState == ItemStatus.EQUIP) {
+		if(newItem.m_eState == blame_messages.ItemStatus.Worn) {
 			PlayerManager.instance.m_PlayerInfo[ 0 ].curEquipItems
 			                    .SetEquip( newItem );
 		}
@@ -376,26 +376,26 @@ public class InventoryManager : IxbeTra
 		{
 		case eSORT.DEFAULT:
 			// In every sort, equipped items come first regardless of direction; only the tie-break
-			// is flipped. Time, grade and kind sort ascending for HIGH, while the two stat sorts
-			// sort descending for HIGH.
+			// is flipped. Time, grade and kind sort ascending for UP, while the two stat sorts
+			// sort descending for UP.
 			items.Sort(delegate(ItemData itemA, ItemData itemB) 
 			           { int nCompareResult = CompareItemState( itemA, itemB );
 										if( nCompareResult != 0 ){ return nCompareResult; }
-							             return itemA.m_lGetTime.CompareTo( itemB.m_lGetTime ) * ( int )( eVector == KSPopupList.eVECTOR.HIGH ? 1 : -1 ); });
+							             return itemA.m_lGetTime.CompareTo( itemB.m_lGetTime ) * ( int )( eVector == KSPopupList.eVECTOR.UP ? 1 : -1 ); });
 			break;
 			
 		case eSORT.GRADE:
 			items.Sort(delegate(ItemData itemA, ItemData itemB) 
 			{int nCompareResult = CompareItemState( itemA, itemB );
 				if( nCompareResult != 0 ){ return nCompareResult; }
-				return itemA.Grade.CompareTo( itemB.Grade ) * ( int )( eVector == KSPopupList.eVECTOR.HIGH ? 1 : -1 );});
+				return itemA.Grade.CompareTo( itemB.Grade ) * ( int )( eVector == KSPopupList.eVECTOR.UP ? 1 : -1 );});
 			break;
 			
 		case eSORT.KIND:
 			items.Sort(delegate(ItemData itemA, ItemData itemB) 
 			{int nCompareResult = CompareItemState( itemA, itemB );
 				if( nCompareResult != 0 ){ return nCompareResult; }
-				return itemA.ItemSubKind.CompareTo( itemB.ItemSubKind ) * ( int )( eVector == KSPopupList.eVECTOR.HIGH ? 1 : -1 );});
+				return itemA.ItemSubKind.CompareTo( itemB.ItemSubKind ) * ( int )( eVector == KSPopupList.eVECTOR.UP ? 1 : -1 );});
 			break;
 			
 		case eSORT.WEAPON_STAT:
@@ -412,7 +412,7 @@ public class InventoryManager : IxbeTra
 				float averDamageA = (itemA.fITEM_FIX_ATTACK_MIN + itemA.fITEM_FIX_ATTACK_MAX) /2.0f + fToughenValueA;
 				float averDamageB = (itemB.fITEM_FIX_ATTACK_MIN + itemB.fITEM_FIX_ATTACK_MAX) /2.0f + fToughenValueB;
 
-				return averDamageA.CompareTo( averDamageB ) * ( int )( eVector == KSPopupList.eVECTOR.HIGH ? -1 : 1 ); });
+				return averDamageA.CompareTo( averDamageB ) * ( int )( eVector == KSPopupList.eVECTOR.UP ? -1 : 1 ); });
 			break;
 			
 		case eSORT.DEFENCE_STAT:
@@ -429,7 +429,7 @@ public class InventoryManager : IxbeTra
 				uint uiDefencePointA = (uint)(itemA.usItemMaxHP + fToughenValueA);
 				uint uiDefencePointB = (uint)(itemB.usItemMaxHP + fToughenValueB);
 
-				return uiDefencePointA.CompareTo( uiDefencePointB ) * ( int )( eVector == KSPopupList.eVECTOR.HIGH ? -1 : 1 ); });
+				return uiDefencePointA.CompareTo( uiDefencePointB ) * ( int )( eVector == KSPopupList.eVECTOR.UP ? -1 : 1 ); });
 			break;
 		}
 		
@@ -868,7 +868,7 @@ public class InventoryManager : IxbeTra
 	private int CompareItemState( ItemData itemA, ItemData itemB ){
 		if (itemA.m_eState != itemB.m_eState)
 		{
-			if (itemA.m_eState == ItemStatus.EQUIP)
+			if (itemA.m_eState == blame_messages.ItemStatus.Worn)
 				return -1;
 			else
 				return 1;
