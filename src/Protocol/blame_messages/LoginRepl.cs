@@ -33,12 +33,12 @@ namespace blame_messages
 		public bool current_timeSpecified { get; set; }
 
 		[ProtoMember(5)]
-		public double cash
+		public long cash
 		{
 			get { return m_cash; }
 			set { m_cash = value; cashSpecified = true; }
 		}
-		double m_cash;
+		long m_cash;
 		/// <summary>Set when cash was sent (protobuf-net reads and writes it).</summary>
 		public bool cashSpecified { get; set; }
 	}
