@@ -82,44 +82,44 @@ public class CExcelData_EVENT_MAP_DATA
         return memFunc.MEM_ReadUint8(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 4);
     }
 
-    public uint EVENT_MAP_DATABASE_GetREENTRY_PRICE(int nIndex)
+    public ushort EVENT_MAP_DATABASE_GetREENTRY_PRICE(int nIndex)
     {
-        return memFunc.MEM_ReadUint32(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 5);
+        return memFunc.MEM_ReadUint16(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 5);
     }
 
-    public uint EVENT_MAP_DATABASE_GetDIFFERENT_REENTRY_PRICE(int nIndex)
+    public ushort EVENT_MAP_DATABASE_GetDIFFERENT_REENTRY_PRICE(int nIndex)
     {
-        return memFunc.MEM_ReadUint32(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 9);
+        return memFunc.MEM_ReadUint16(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 7);
     }
 
-    public uint EVENT_MAP_DATABASE_GetSTART_STAGE_INDEX(int nIndex)
+    public ushort EVENT_MAP_DATABASE_GetSTART_STAGE_INDEX(int nIndex)
     {
-        return memFunc.MEM_ReadUint32(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 13);
+        return memFunc.MEM_ReadUint16(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 9);
     }
 
     public string EVENT_MAP_DATABASE_GetREWARD_GROUP(int nIndex)
     {
-        return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 17));
+        return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 11));
     }
 
     public byte EVENT_MAP_DATABASE_GetREWARD_COUNT(int nIndex)
     {
-        return memFunc.MEM_ReadUint8(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 19);
+        return memFunc.MEM_ReadUint8(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 13);
     }
 
     public uint EVENT_MAP_DATABASE_GetOPTIMAL_ATT(int nIndex)
     {
-        return memFunc.MEM_ReadUint32(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 20);
+        return memFunc.MEM_ReadUint32(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 14);
     }
 
     public uint EVENT_MAP_DATABASE_GetOPTIMAL_HP(int nIndex)
     {
-        return memFunc.MEM_ReadUint32(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 24);
+        return memFunc.MEM_ReadUint32(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 18);
     }
 
     public string EVENT_MAP_DATABASE_GetDESCRIPTION(int nIndex)
     {
-        return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 28));
+        return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(EVENT_MAP_DATABASE_pData, nIndex * (int)EVENT_MAP_DATABASE_nRecordSize + 22));
     }
 
     /* ------------------------------------------------------ */

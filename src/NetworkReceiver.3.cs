@@ -218,7 +218,7 @@ public partial class NetworkReceiver
                     // A moving character cannot stay in an attack reaction, so that buff is ended
                     // and the NPC's current action is broken.
                     BuffData_ReAction reActionBuff = targetChar.m_BuffController.FindFrontReActionBuff();
-                    if (reActionBuff != null && reActionBuff.m_iReActionType == eReActionType.REACTION_ATTACK)
+                    if (reActionBuff != null && reActionBuff.m_iReActionType == BuffData_ReAction.eReActionType.REACTION_ATTACK)
                     {
                         targetChar.m_BuffController.BuffEnd(reActionBuff);
                         NpcActionController pActionContrler = targetChar.m_CharAi.GetAIController();
@@ -230,7 +230,7 @@ public partial class NetworkReceiver
                 {
                     // Position moves are ignored while an attack reaction is playing.
                     BuffData_ReAction reActionBuff = targetChar.m_BuffController.FindFrontReActionBuff();
-                    if (reActionBuff != null && reActionBuff.m_iReActionType == eReActionType.REACTION_ATTACK)
+                    if (reActionBuff != null && reActionBuff.m_iReActionType == BuffData_ReAction.eReActionType.REACTION_ATTACK)
                     {
                         return;
                     }
@@ -507,7 +507,7 @@ public partial class NetworkReceiver
                         if (pBuff != null)
                         {
                             BuffData_ReAction reActionBuff = destBase.m_BuffController.FindFrontReActionBuff();
-                            if(reActionBuff != null && reActionBuff.m_iReActionType == eReActionType.REACTION_ATTACK)
+                            if(reActionBuff != null && reActionBuff.m_iReActionType == BuffData_ReAction.eReActionType.REACTION_ATTACK)
                             {
                                 destBase.m_BuffController.BuffEnd(reActionBuff);
                                 NpcActionController pActionContrler = destBase.m_CharAi.GetAIController();
@@ -640,7 +640,7 @@ public partial class NetworkReceiver
                 }
 
                 BuffData_ReAction reActionBuff = srcBase.m_BuffController.FindFrontReActionBuff();
-                if (reActionBuff != null && reActionBuff.m_iReActionType == eReActionType.REACTION_ATTACK)
+                if (reActionBuff != null && reActionBuff.m_iReActionType == BuffData_ReAction.eReActionType.REACTION_ATTACK)
                 {
                     srcBase.m_BuffController.BuffEnd(reActionBuff);
                     NpcActionController pActionContrler = srcBase.m_CharAi.GetAIController();
@@ -755,7 +755,7 @@ public partial class NetworkReceiver
                             pBuff.m_AffectValue = netMsg.affected_targets[ibridge].extra_affected_value;
 
                             BuffData_ReAction reActionBuff = destBase.m_BuffController.FindFrontReActionBuff();
-                            if (reActionBuff != null && reActionBuff.m_iReActionType == eReActionType.REACTION_ATTACK)
+                            if (reActionBuff != null && reActionBuff.m_iReActionType == BuffData_ReAction.eReActionType.REACTION_ATTACK)
                             {
                                 destBase.m_BuffController.BuffEnd(reActionBuff);
                                 NpcActionController pActionContrler = destBase.m_CharAi.GetAIController();
