@@ -26,7 +26,7 @@ public sealed class UserManager : IxbeTra
 
 	public eATTEND_STATE m_attendState;
 	public UI_AttendNew.eUSER_TYPE userType;
-	public NewInfo newInfo;
+	public bool newInfo;
 	public List<ChapterCount> ChapterCounts = new List<ChapterCount>();
 	public List<MailInfo> Mails = new List<MailInfo>();
 
@@ -146,7 +146,7 @@ public sealed class UserManager : IxbeTra
 	/// <summary>
 	/// A wallet of a reply holds the new total of its goods.
 	/// </summary>
-	public void SetGoods(Wallet wallet)
+	public void SetGoods(WalletInfo wallet)
 	{
 		InsertGoods(wallet.type, wallet.value);
 	}

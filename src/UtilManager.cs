@@ -235,6 +235,43 @@ public sealed class UtilManager : IxbeTra
 	}
 	#endregion
 
+	#region Friends
+	/// <summary>
+	/// True when the played character has a game friend the player has not seen on the friend
+	/// screen yet. While that screen is open, the friends it lists count as seen.
+	/// </summary>
+	public bool CheckNewGameFriend()
+	{
+		CharacterLobbyInfo charInfo = UserManager.instance.m_CurPlayingCharInfo;
+		if (charInfo == null || charInfo.friends == null)
+		{
+			return false;
+		}
+
+		string strKey = "SeenGameFriends_" + charInfo.UniqueIndex;
+		HashSet<string> seen = new HashSet<string>(SplitStringArr(",", PlayerPrefs.GetString(strKey, string.Empty)));
+
+		bool bNew = false;
+		List<string> listed = new List<string>();
+		for (int i = 0; i < charInfo.friends.Count; i++)
+		{
+			string strUid = charInfo.friends[i].frienduid.ToString();
+			listed.Add(strUid);
+			if (!seen.Contains(strUid))
+			{
+				bNew = true;
+			}
+		}
+
+		if (SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.Friend)
+		{
+			PlayerPrefs.SetString(strKey, string.Join(",", listed.ToArray()));
+		}
+
+		return bNew;
+	}
+	#endregion
+
 	#region UI
 	/// <summary>
 	/// Shows the given ticket point on the top bar and remembers it for screens that show it again.
