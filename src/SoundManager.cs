@@ -31,15 +31,27 @@ public sealed class SoundManager : IxbeTra
 		}
 	}
 
+	/// <summary>
+	/// Plays the named music in place of the one playing.
+	/// </summary>
 	public void PlayMusic(string strName)
 	{
+		if (!string.IsNullOrEmpty(m_strCurMusic) && m_strCurMusic != strName)
+		{
+			AudioController.Stop(m_strCurMusic, 0.0f);
+		}
+
 		m_strCurMusic = strName;
-		AudioController.PlayMusic(strName);
+		AudioController.Play(strName);
 	}
 
+	/// <summary>
+	/// Plays the named effect; the effects here are not placed in the world, so v3Position is not
+	/// used.
+	/// </summary>
 	public void PlayFx(string strName, Vector3 v3Position)
 	{
-		AudioController.Play(strName, v3Position);
+		AudioController.Play(strName);
 	}
 
 	/// <summary>

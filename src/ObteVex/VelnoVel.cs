@@ -1,0 +1,9 @@
+namespace ObteVex
+{
+	/// <summary>
+	/// The table of the menu screen: a KSTableUtil set inside its scroll view.
+	/// </summary>
+	public class VelnoVel : KSTableUtil
+	{
+	}
+}
