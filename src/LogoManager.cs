@@ -38,7 +38,7 @@ public sealed class LogoManager : ObteVex.IxbeTra
     IEnumerator checkIP()
     {
         // The client version goes in the query so the server can answer with a status per version.
-        var url = string.Format("http://203.0.113.10/server_check2.php?version={0}"
+        var url = string.Format("http://" + (System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "203.0.113.10") + "/server_check2.php?version={0}"
             , NetworkManager.instance.networkSender.CLIENT_VERSION);
 
         UnityEngine.Networking.UnityWebRequest www = UnityEngine.Networking.UnityWebRequest.Get(url);
@@ -62,7 +62,7 @@ public sealed class LogoManager : ObteVex.IxbeTra
             // and exits on confirm.
             if (server_status == 0)
             {
-                switchedServerIP = "203.0.113.10";                
+                switchedServerIP = (System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "203.0.113.10").Split(':')[0];                
                 // The title transition runs on MainManager's coroutine runner, so it does not
                 // depend on this object's lifetime.
                 MainManager.instance.StartCoroutine(StartProcess(m_fTimer));

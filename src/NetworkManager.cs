@@ -109,7 +109,7 @@ public class NetworkManager : IxbeTra
     /// </summary>
     public override void Initialize()
     {
-        m_strServerIp = "203.0.113.10";
+        m_strServerIp = (System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "203.0.113.10").Split(':')[0];
         m_bCouponTestServer = false;
 
         // This value must be set before Connect, because GetNewTransport reads m_strServerIp when
