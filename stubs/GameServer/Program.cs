@@ -3,6 +3,8 @@
 using GameServer;
 
 new CouponServer().Start();
+new ServerCheck().Start();
+new FunapiGameServer().Start();
 
 Console.WriteLine("Game servers running on 127.0.0.1; Ctrl+C to stop.");
 Thread.Sleep(Timeout.Infinite);

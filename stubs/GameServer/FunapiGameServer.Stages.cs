@@ -1,0 +1,11 @@
+using blame_messages;
+using Fun;
+
+namespace GameServer;
+
+public sealed partial class FunapiGameServer
+{
+	void RegisterStages()
+	{
+	}
+}

@@ -1,0 +1,67 @@
+// The game server stand-in's memory: accounts by login id, each with its cash (gems) and characters.
+// A character keeps what the client puts in and what the replies hand out, in the protocol's own shapes
+// (CharacterInfo with its gold, coin, items, materials and stages; skills, missions, potions, pets, ...).
+using blame_messages;
+
+namespace GameServer;
+
+public sealed class GameState
+{
+	long lastUid;
+
+	public Dictionary<string, Account> Accounts { get; } = new();
+
+	// Unique ids of characters, items and mails.
+	public long NewUid() => ++lastUid;
+
+	public IEnumerable<Character> Characters => Accounts.Values.SelectMany(a => a.Characters);
+
+	public Character FindCharacter(string name) => Characters.FirstOrDefault(c => c.Info.name == name);
+
+	public Character FindCharacter(long uid) => Characters.FirstOrDefault(c => c.Info.uid == uid);
+}
+
+public sealed class Account(string id)
+{
+	public string Id { get; set; } = id;
+	public double Cash { get; set; }
+	public List<Character> Characters { get; } = new();
+	public long LastSelected { get; set; }
+}
+
+public sealed class Character(Account account, CharacterInfo info)
+{
+	public Account Account { get; } = account;
+	public CharacterInfo Info { get; } = info;
+	public List<SkillInfo> Skills { get; set; } = new();
+	public List<MissionInfo> Missions { get; set; } = new();
+	public List<PotionInfo> Potions { get; set; } = new();
+	public List<PetInfo> Pets { get; set; } = new();
+	public List<MyShopInfo> MyShop { get; } = new();
+	public List<ShopPurchasedInfo> Purchased { get; } = new();
+	public bool[] MailboxNew { get; } = new bool[3];
+	public int TutorialType { get; set; }
+	public int TutorialStep { get; set; }
+	public bool TutorialComplete { get; set; }
+	public List<MailInfo> Mails { get; } = new();
+	public List<long> Friends { get; } = new();
+	public List<FriendMailInfo> FriendMails { get; } = new();
+	public Dungeon Dungeon { get; set; }
+}
+
+// The dungeon a character has entered and not yet cleared.
+public sealed class Dungeon(long id)
+{
+	public long Id { get; } = id;
+	public long Kills { get; set; }
+}
+
+// A multi-play room: its dungeon, members (the first is the host) and whether anyone may join.
+public sealed class Room(long dungeonId, MultiMode mode)
+{
+	public long DungeonId { get; } = dungeonId;
+	public MultiMode Mode { get; } = mode;
+	public List<Session> Members { get; } = new();
+	public bool IsPublic { get; set; }
+	public bool Started { get; set; }
+}
