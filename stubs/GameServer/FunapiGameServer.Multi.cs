@@ -1,3 +1,6 @@
+// The game server stand-in: multi-play rooms (create, join, public flag, start, loading, exit),
+// raid invitations, and the players' moves, attacks, skills, intro skips and revivals passed on to
+// the others in the room. A join with no open room of that dungeon and mode opens one.
 using blame_messages;
 using Fun;
 
@@ -5,10 +8,217 @@ namespace GameServer;
 
 public sealed partial class FunapiGameServer
 {
-	void RegisterMulti()
+	readonly Dictionary<string, Room> invitations = new();
+
+	// One entry per skill slot (1-6), as the party screen reads them.
+	static MultiMemberInfo ToMember(Session s, int position)
 	{
+		CharacterInfo info = s.Character.Info;
+		var member = new MultiMemberInfo
+		{
+			position = position, name = info.name, level = info.level, attrclass = info.attrclass,
+			is_order = position == 0, is_public = s.Room.IsPublic,
+			pvp_win_score = info.pvpinfo?.pvp_myscore ?? 0, pvp_rank = info.pvpinfo?.pvp_myrank ?? 0,
+		};
+		member.items.AddRange(info.items.Where(i => i.status == ItemStatus.Worn));
+		for (int slot = 1; slot <= 6; slot++)
+			member.skills.Add(s.Character.Skills.FirstOrDefault(k => k.slot_no == slot) ?? new SkillInfo { slot_no = slot });
+		return member;
 	}
 
+	static void Broadcast(Room room, MessageType type, MessageType field, object payload, Session except = null)
+	{
+		foreach (Session member in room.Members.Where(m => m != except))
+			member.Reply(type, field, payload);
+	}
+
+	static void BroadcastParty(Room room, string left = null)
+	{
+		var update = new BroadCastUpdateMultiPartyRepl();
+		update.new_members.AddRange(room.Members.Select(ToMember));
+		if (left != null)
+			update.deleted_member_name.Add(left);
+		Broadcast(room, MessageType.BroadCastUpdateMultiPartyRepl, MessageType.BroadCastUpdateMultiPartyRepl, update);
+	}
+
+	void EnterRoom(Session s, Room room)
+	{
+		LeaveRoom(s);
+		room.Members.Add(s);
+		s.Room = room;
+		s.Loaded = false;
+	}
+
+	void RegisterMulti()
+	{
+		On<CreateMultiReq>(MessageType.CreateMultiReq, (s, req) =>
+		{
+			if (s.Character == null)
+			{
+				s.Reply(MessageType.CreateMultiMode, MessageType.CreateMultiRepl, new CreateMultiRepl { error_code = ErrorCode.require_login });
+				return;
+			}
+			EnterRoom(s, new Room(req.dungeon_uid, MultiMode.REAL) { IsPublic = req.is_public });
+			s.Reply(MessageType.CreateMultiMode, MessageType.CreateMultiRepl, new CreateMultiRepl { error_code = ErrorCode.SUCCESS });
+			BroadcastParty(s.Room);
+		});
+
+		On<JoinMultiReq>(MessageType.JoinMultiReq, (s, req) =>
+		{
+			if (s.Character == null)
+			{
+				s.Reply(MessageType.JoinMulti, MessageType.JoinMultiRepl, new JoinMultiRepl { error_code = ErrorCode.require_login });
+				return;
+			}
+			Room room = sessions.Values.Select(o => o.Room)
+				.FirstOrDefault(r => r != null && r.IsPublic && !r.Started && r.DungeonId == req.dungeon_uid && r.Mode == req.mode)
+				?? new Room(req.dungeon_uid, req.mode) { IsPublic = true };
+			EnterRoom(s, room);
+			s.Reply(MessageType.JoinMulti, MessageType.JoinMultiRepl, new JoinMultiRepl { error_code = ErrorCode.SUCCESS });
+			BroadcastParty(room);
+		});
+
+		On<ChangePublicReq>(MessageType.ChangePublicReq, (s, req) =>
+		{
+			Room room = s.Room;
+			bool host = room != null && room.Members[0] == s;
+			if (host)
+				room.IsPublic = req.is_public;
+			s.Reply(MessageType.ChangePublicRepl, MessageType.ChangePublicRepl,
+				new ChangePublicRepl { error_code = host ? ErrorCode.SUCCESS : ErrorCode.INVALID_REQUEST });
+			if (host)
+				Broadcast(room, MessageType.BroadcastChangePublicRepl, MessageType.BroadCastChangePublicRepl,
+					new BroadCastChangePublicRepl { is_public = req.is_public }, s);
+		});
+
+		// The host starts the room; everyone gets the players to put on the map.
+		On<StartMultiReq>(MessageType.StartMultiReq, (s, req) =>
+		{
+			Room room = s.Room;
+			bool host = room != null && room.Members[0] == s && !room.Started;
+			if (!host)
+			{
+				s.Reply(MessageType.StartMulti, MessageType.StartMultiRepl, new StartMultiRepl { error_code = ErrorCode.INVALID_REQUEST });
+				return;
+			}
+			room.Started = true;
+			Broadcast(room, MessageType.StartMulti, MessageType.StartMultiRepl, new StartMultiRepl { error_code = ErrorCode.SUCCESS });
+			var objects = new BroadcastPutObjectsRepl();
+			objects.pcs.AddRange(room.Members.Select(m => new PcObjectInfo
+			{
+				object_id = m.Character.Info.uid, name = m.Character.Info.name, stance = (long)m.Character.Info.current_stance,
+				start_pos = new Vec3(),
+			}));
+			Broadcast(room, MessageType.BroadCastPutObjectRepl, MessageType.BroadcastPutObjectsRepl, objects);
+		});
+
+		On<CompleteMultiLoadReq>(MessageType.CompleteMultiLoadReq, (s, req) =>
+		{
+			Room room = s.Room;
+			s.Loaded = true;
+			s.Reply(MessageType.CompleteMultiLoadRepl, MessageType.blame_CompleteMultiLoadRepl,
+				new CompleteMultiLoadRepl { error_code = room != null ? ErrorCode.kSuccess : ErrorCode.INVALID_REQUEST });
+			if (room != null && room.Members.All(m => m.Loaded))
+				Broadcast(room, MessageType.BroadcastCompleteMultiLoadRepl, MessageType.blame_BroadcastCompleteMultiLoadRepl, new BroadcastCompleteMultiLoadRepl());
+		});
+
+		On<ExitMultiReq>(MessageType.ExitMultiReq, (s, req) =>
+		{
+			bool inRoom = s.Room != null;
+			LeaveRoom(s);
+			s.Reply(MessageType.ExitMultiRepl, MessageType.ExitMultiRepl,
+				new ExitMultiRepl { error_code = inRoom ? ErrorCode.SUCCESS : ErrorCode.INVALID_REQUEST });
+		});
+
+		On<PcMoveReq>(MessageType.PcMoveReq, (s, req) =>
+		{
+			s.Reply(MessageType.PcMoveRepl, MessageType.Blame_PcMoveRepl, new PcMoveRepl { error_code = s.Room != null ? ErrorCode.Success : ErrorCode.INVALID_REQUEST });
+			if (s.Room != null)
+				Broadcast(s.Room, MessageType.BroadcastMoveRepl, MessageType.Blame_BroadcastMoveRepl, new BroadcastMoveRepl
+				{
+					object_id = req.object_id, type = req.type, speed = req.speed, end_pos = req.end_pos, current_pos = req.current_pos, direction = req.direction,
+				}, s);
+		});
+
+		On<PcAttackReq>(MessageType.PcAttackReq, (s, req) =>
+		{
+			s.Reply(MessageType.PcAttackRepl, MessageType.Blame_PcAttackRepl, new PcAttackRepl { error_code = s.Room != null ? ErrorCode.Success : ErrorCode.INVALID_REQUEST });
+			if (s.Room == null)
+				return;
+			var attack = new BroadcastAttackRepl
+			{
+				object_id = req.object_id, pos = req.pos, new_pos = req.new_pos, skill_code = req.skill_code,
+				special_attack_type = req.special_attack_type, normal_attack_type = req.normal_attack_type,
+			};
+			attack.targets.AddRange(req.targets);
+			Broadcast(s.Room, MessageType.BroadcastAttackRepl, MessageType.Blame_BroadcastAttackRepl, attack, s);
+		});
+
+		On<PcActiveSkillReq>(MessageType.PcActiveSkillReq, (s, req) =>
+		{
+			s.Reply(MessageType.PcActiveSkillRepl, MessageType.Blame_PcActiveSkillRepl, new PcActiveSkillRepl { error_code = s.Room != null ? ErrorCode.Success : ErrorCode.INVALID_REQUEST });
+			if (s.Room == null)
+				return;
+			var skill = new BroadcastActiveSkillRepl
+			{
+				object_id = req.object_id, pos = req.pos, new_pos = req.new_pos, area = req.area, skill_code = req.skill_code,
+				isdamage = req.isdamage, normal_attack_type = req.normal_attack_type,
+			};
+			skill.affected_targets.AddRange(req.affected_targets);
+			Broadcast(s.Room, MessageType.BroadcastActiveSkillRepl, MessageType.Blame_BroadcastActiveSkillRepl, skill, s);
+		});
+
+		On<PcIntroSkipReq>(MessageType.PcIntroSkipReq, (s, req) =>
+		{
+			if (s.Room != null)
+				Broadcast(s.Room, MessageType.BroadcastPcIntroSkipRepl, MessageType.blame_BroadcastPcIntroSkipRepl,
+					new BroadCastPcIntroSkipRepl { object_id = req.object_id }, s);
+		});
+
+		On<PcReviveReq>(MessageType.PcReviveReq, (s, req) =>
+		{
+			if (s.Room != null)
+				Broadcast(s.Room, MessageType.BroadCastReviveRepl, MessageType.blame_BroadCastReviveRepl,
+					new BroadCastReviveRepl { object_id = req.object_id });
+		});
+
+		// The invitee gets the room's key (also its chat channel) and joins with it.
+		On<InviteRaidReq>(MessageType.InviteRaidReq, (s, req) =>
+		{
+			Session invitee = sessions.Values.FirstOrDefault(o => o.Character?.Info.name == req.invitee_name && o.Room == null);
+			bool sent = s.Room != null && invitee != null;
+			if (sent)
+			{
+				string key = s.Id + ":" + s.Room.DungeonId;
+				invitations[key] = s.Room;
+				invitee.Reply(MessageType.InviteRaidMessageRepl, MessageType.invite_raid_message_repl, new InviteRaidMessageRepl
+				{
+					inviter_name = s.Character.Info.name, dungeon_uid = s.Room.DungeonId, chat_channel = key,
+				});
+			}
+			s.Reply(MessageType.InviteRaidRepl, MessageType.invite_raid_repl,
+				new InviteRaidRepl { error_code = sent ? ErrorCode.ok : ErrorCode.NO_EXIST });
+		});
+
+		On<ConfirmRaidMessageReq>(MessageType.ConfirmRaidMessageReq, (s, req) =>
+		{
+			bool open = req.invitation_key != null && invitations.TryGetValue(req.invitation_key, out Room room)
+				&& room.Members.Count > 0 && !room.Started && s.Character != null;
+			if (!open)
+			{
+				s.Reply(MessageType.ConfirmRaidMessageRepl, MessageType.confirm_raid_message_repl, new ConfirmRaidMessageRepl { error_code = ErrorCode.NO_EXIST });
+				return;
+			}
+			room = invitations[req.invitation_key];
+			EnterRoom(s, room);
+			s.Reply(MessageType.ConfirmRaidMessageRepl, MessageType.confirm_raid_message_repl, new ConfirmRaidMessageRepl { error_code = ErrorCode.ok });
+			room.Members[0].Reply(MessageType.InviteRaidMessageResultRepl, MessageType.invite_raid_message_result_repl,
+				new InviteRaidMessageResultRepl { error_code = ErrorCode.ok });
+			BroadcastParty(room);
+		});
+	}
+
+	// The session leaves its room; the others hear who left.
 	void LeaveRoom(Session s)
 	{
 		Room room = s.Room;
@@ -16,5 +226,7 @@ public sealed partial class FunapiGameServer
 			return;
 		room.Members.Remove(s);
 		s.Room = null;
+		if (room.Members.Count > 0 && s.Character != null)
+			BroadcastParty(room, s.Character.Info.name);
 	}
 }

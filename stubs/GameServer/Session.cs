@@ -16,6 +16,7 @@ public sealed class Session(string id)
 	public Character Character { get; set; }
 	public Room Room { get; set; }
 	public bool Closing { get; set; }
+	public bool Loaded { get; set; }
 
 	public void Attach(TcpClient connection)
 	{
