@@ -46,7 +46,7 @@ public sealed partial class FunapiGameServer
 			}
 			s.Account = account;
 			s.Character = null;
-			var repl = new LoginRepl { error_code = ErrorCode.OK, current_time = Now, cash = account.Cash };
+			var repl = new LoginRepl { error_code = ErrorCode.OK, current_time = Now, cash = (long)account.Cash };
 			repl.characters.AddRange(account.Characters.Select(c => c.Info));
 			if (account.LastSelected != 0)
 				repl.select_character = account.LastSelected;
