@@ -17,7 +17,7 @@ public class UI_Permissions : MonoBehaviour
         EventDelegate.Set(btRequest.onClick, delegate()
             {
                 #if UNITY_EDITOR || UNITY_ANDROID
-                SelreTix.DRARIRANativeUtil.Instance.RequestPermissions(delegate(bool _b)
+                SelreTix.NBGSNativeUtil.Instance.RequestPermissions(delegate(bool _b)
                     {
                         if (_onClose != null)
                         {

@@ -11,6 +11,6 @@ public class UI_Version : BaseUIComponent
 	void Awake()
 	{
         m_lbVersion = transform.Find("Label").GetComponent<UILabel>();
-        m_lbVersion.text = "ver " + SelreTix.DRARIRANativeUtil.Instance.GetBundleVersion();
+        m_lbVersion.text = "ver " + SelreTix.NBGSNativeUtil.Instance.GetBundleVersion();
 	}
 }

@@ -1,0 +1,7 @@
+// Stand-in for the engine's standard image effect MotionBlur: a camera effect that keeps its settings;
+// nothing is drawn here.
+using UnityEngine;
+
+public class MotionBlur : MonoBehaviour
+{
+}
