@@ -596,10 +596,10 @@ namespace UnityEngine
 			RunStarts();
 			CallEach("FixedUpdate");
 			CallEach("Update");
+			NavMeshAgent.TickAll(Time.deltaTime);
 			try { onFrame?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
 			RunInvokes();
 			RunCoroutines(false);
-			RunStarts();
 			CallEach("LateUpdate");
 			s_InEndOfFrame = true;
 			RunCoroutines(true);
