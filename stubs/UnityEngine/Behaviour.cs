@@ -16,6 +16,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled => m_Enabled && (object)m_GameObject != null && m_GameObject.activeInHierarchy;
+		public bool isActiveAndEnabled => m_Enabled && (object)m_GameObject != null && m_GameObject.m_InScene && m_GameObject.activeInHierarchy;
 	}
 }
