@@ -30,13 +30,16 @@ namespace UnityEngine
 				var result = new WebResult();
 				try
 				{
-					var uri = new Uri(url);
-					if (uri.IsFile)
+					if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
 					{
-						result.Body = await File.ReadAllBytesAsync(uri.LocalPath, cancel);
+						// file:///abs/path and file:////abs/path both name /abs/path
+						var path = Uri.UnescapeDataString(url.Substring(5));
+						while (path.StartsWith("//")) path = path.Substring(1);
+						result.Body = await File.ReadAllBytesAsync(path, cancel);
 						result.StatusCode = 200;
 						return result;
 					}
+					var uri = new Uri(url);
 					using var req = new HttpRequestMessage(new HttpMethod(method ?? "GET"), uri);
 					if (body != null)
 					{
