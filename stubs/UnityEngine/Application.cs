@@ -50,8 +50,12 @@ namespace UnityEngine
 
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)
 		{
-			s_LegacyCallback?.Invoke(condition, stackTrace, type);
-			logMessageReceived?.Invoke(condition, stackTrace, type);
+			// the main-thread callbacks hear only what the main thread logs
+			if (Runtime.OnMainThread)
+			{
+				s_LegacyCallback?.Invoke(condition, stackTrace, type);
+				logMessageReceived?.Invoke(condition, stackTrace, type);
+			}
 			logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
 		}
 	}

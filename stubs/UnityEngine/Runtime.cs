@@ -588,8 +588,12 @@ namespace UnityEngine
 				if (!mb.m_Destroyed && mb.m_Started && mb.m_EnableCalled) Call(mb, message);
 		}
 
+		static int s_MainThreadId = -1;
+		internal static bool OnMainThread => s_MainThreadId < 0 || s_MainThreadId == Environment.CurrentManagedThreadId;
+
 		internal static void Frame(float frameTime, Action onFrame)
 		{
+			s_MainThreadId = Environment.CurrentManagedThreadId;
 			Time.Advance(frameTime);
 			Input.BeginFrame();
 			RunPollers();
