@@ -335,7 +335,19 @@ public class AutoAI : AI
 		return 0;
 	}
 
-	PlayerStanceInfo GetStance()
+	/// <summary>
+	/// The hero's stance as an index of its class's stance list (stance types count from 1).
+	/// </summary>
+	public int GetStanceForIndex()
+	{
+		if (m_PlayerInfo == null)
+		{
+			return 0;
+		}
+		return Mathf.Max(0, (int)m_PlayerInfo.m_eStanceType - 1);
+	}
+
+	public PlayerStanceInfo GetStance()
 	{
 		if (m_PlayerInfo == null || PlayerManager.instance.m_PlayerStanceData == null)
 		{
@@ -346,12 +358,33 @@ public class AutoAI : AI
 		{
 			return null;
 		}
-		int iStance = (int)m_PlayerInfo.m_eStanceType - 1;
-		if (iStance < 0 || iStance >= stances.Count)
+		int iStance = GetStanceForIndex();
+		if (iStance >= stances.Count)
 		{
 			iStance = 0;
 		}
 		return stances[iStance];
+	}
+
+	/// <summary>
+	/// Uses a skill now, ahead of the auto play's next choice (a bonus skill, a skill button).
+	/// False when the hero can't act.
+	/// </summary>
+	public bool UseSkillNow(int p_iSkillCode)
+	{
+		if (m_CharBaseScr == null || m_CharBaseScr.m_CharState == CHAR_STATE.DEATH || m_CharBaseScr.GetAttackInfo(p_iSkillCode) == null)
+		{
+			return false;
+		}
+		NpcAction skillAction = m_Ai_ActionPool.ObjectNew();
+		skillAction.InitAction(this, NpcAction.eNpcActionGrade.eBASE, (int)NpcAction.eBasicActionType.SKILL, new float[] { p_iSkillCode }, (int)NpcAction.eBasicSkillAction.eHOLD, new float[1], false, null);
+		if (m_ActionController.ChangeActionOrSkip(skillAction) == false)
+		{
+			m_Ai_ActionPool.ObjectDelete(skillAction);
+			return false;
+		}
+		m_eAutoState = eAutoState.eSKILL;
+		return true;
 	}
 
 	/// <summary>

@@ -116,6 +116,8 @@ public class CharacterBase : MonoBehaviour
 	public long m_IngameObjectID;
 	public int m_nSpawnerId;
 	public float m_spwanTime;
+	// 소환수: 소환 목록의 번호 (소환수가 아니면 -1)
+	public int m_SummonSlotIndex = -1;
 
 	public CHAR_STATE m_CharState = CHAR_STATE.LIVE;
 	public MOTION_STATE m_MotionState = MOTION_STATE.eMOTION_NONE;
@@ -384,6 +386,60 @@ public class CharacterBase : MonoBehaviour
 					SkillDataManager.instance.UpgradeSkillFromAtt(attackInfo, attributes);
 				}
 			}
+		}
+	}
+
+	/// <summary>
+	/// Reloads an NPC's (or summon's) skills from its table data: the linked normal attacks and its
+	/// own skills, and gives their effects to the NPC's effect manager.
+	/// </summary>
+	public void InitAttackInfo_Npc(ref EffectSkillManager p_EffectSkillManager)
+	{
+		if (p_EffectSkillManager != null)
+		{
+			m_EffectSkillManager = p_EffectSkillManager;
+		}
+		NpcInfo.NpcProp prop = m_CharAi != null ? m_CharAi.GetNpcProp() : null;
+		if (prop == null)
+		{
+			return;
+		}
+		for (int i = 0; prop.link_SkillCode != null && i < prop.link_SkillCode.Count; ++i)
+		{
+			GetAttackInfo(prop.link_SkillCode[i]);
+		}
+		LoadSkills(prop.Npc_skill_Id);
+		if (prop.link_SkillCode != null && prop.link_SkillCode.Count > 0)
+		{
+			m_currSkillIndex = prop.link_SkillCode[0];
+		}
+	}
+
+	/// <summary>
+	/// A bonus skill bound to a key (E: the stance's first special attack, Q: its second, else its
+	/// dash attack), used at once.
+	/// </summary>
+	public void Cheat(KeyCode p_eKey)
+	{
+		AutoAI ai = m_CharAi as AutoAI;
+		PlayerStanceInfo stance = ai != null ? ai.GetStance() : null;
+		if (stance == null)
+		{
+			return;
+		}
+		int iSkillCode = 0;
+		int[] specials = stance.m_nSpecialAttackID;
+		if (p_eKey == KeyCode.E && specials != null && specials.Length > 0)
+		{
+			iSkillCode = specials[0];
+		}
+		else if (p_eKey == KeyCode.Q)
+		{
+			iSkillCode = (specials != null && specials.Length > 1) ? specials[1] : stance.m_nDashAttackID;
+		}
+		if (iSkillCode != 0)
+		{
+			ai.UseSkillNow(iSkillCode);
 		}
 	}
 

@@ -745,7 +745,9 @@ public class NpcManager : IxbeTra
 			goSummon.transform.parent = p_Parent;
 		}
 		p_Prop.Summon_EquipObjIndex = m_PlayerSummonObjs.Count;
-		m_PlayerSummonObjs.Add(goSummon.GetComponent<CharacterBase>());
+		CharacterBase summon = goSummon.GetComponent<CharacterBase>();
+		summon.m_SummonSlotIndex = p_iContentIndex;
+		m_PlayerSummonObjs.Add(summon);
 		return goSummon;
 	}
 
