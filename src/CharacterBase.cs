@@ -126,7 +126,8 @@ public class CharacterBase : MonoBehaviour
 	public CharacterBase attackTarget;
 	public Vector3 attackPosition;
 
-	public Dictionary<int, CAttackInfo> m_AttackInfos = new Dictionary<int, CAttackInfo>();
+	// 스킬 코드별 스킬 (슬롯의 스킬 코드는 long)
+	public Dictionary<long, CAttackInfo> m_AttackInfos = new Dictionary<long, CAttackInfo>();
 	public int m_currSkillIndex;
 	public int m_UseSkillIndex;
 	public int m_ComboCount;
@@ -233,7 +234,15 @@ public class CharacterBase : MonoBehaviour
 		}
 		if (m_CharacterDamageEffect == null)
 		{
+			// 피격/사망 연출은 모델의 렌더러에 적용
+			m_preFabRenderer = new List<Renderer>(GetComponentsInChildren<Renderer>(true));
 			m_CharacterDamageEffect = GetComponent<CharacterDamageEffect>();
+			if (m_CharacterDamageEffect == null)
+			{
+				m_CharacterDamageEffect = gameObject.AddComponent<CharacterDamageEffect>();
+			}
+			m_CharacterDamageEffect.Character = this;
+			m_CharacterDamageEffect.SetMeshRenderer(m_preFabRenderer);
 		}
 	}
 

@@ -74,13 +74,13 @@ public class NpcAI_PatternController
 	}
 
 	/// <summary>
-	/// Continues from a row of the page (the first node the server gives).
+	/// Continues from that row of the page (the node the server gives).
 	/// </summary>
-	public void JumptoAction(List<long> p_Nodes)
+	public void JumptoAction(long p_lNode)
 	{
-		if (p_Nodes != null && p_Nodes.Count > 0 && m_PageRows.Count > 0)
+		if (m_PageRows.Count > 0 && p_lNode >= 0)
 		{
-			m_iNode = (int)(p_Nodes[0] % m_PageRows.Count);
+			m_iNode = (int)(p_lNode % m_PageRows.Count);
 		}
 	}
 
