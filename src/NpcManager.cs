@@ -446,6 +446,11 @@ public class NpcManager : IxbeTra
 		p_Npc.m_spwanTime = 0;
 		p_Npc.gameObject.SetActive(true);
 		p_Npc.SetChangeMotionState(MOTION_STATE.eMOTION_SPWAN);
+		KSAnimation ksAnimation = p_Npc.ksAnimation;
+		if (ksAnimation != null)
+		{
+			ksAnimation.Play("Spawn");
+		}
 		m_SpawnedNpcs.Add(p_Npc);
 		// 등장 연출(스폰 애니메이션 또는 일정 시간) 후 대기 상태로
 		NpcAI npcAI = p_Npc.m_CharAi as NpcAI;
