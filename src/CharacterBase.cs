@@ -92,6 +92,8 @@ public class CharacterBase : MonoBehaviour
 	public const float DEFAULT_RADIUS = 0.5f;
 	// 죽은 뒤 부활 팝업까지의 시간
 	public const float DIE_POPUP_DELAY = 1.5f;
+	// 사망 모션 시간
+	public const float DIE_MOTION_TIME = 1.0f;
 	#endregion
 
 	#region components and references
@@ -1170,6 +1172,14 @@ public class CharacterBase : MonoBehaviour
 		if (m_CharState == CHAR_STATE.DEATH)
 		{
 			m_fDieTime += Time.deltaTime;
+			// 사망 모션이 끝나면 Npc 는 사라지기 시작 (NpcAI 가 일정 시간 뒤 처리)
+			NpcAI npcAI = m_CharAi as NpcAI;
+			if (npcAI != null && npcAI.m_DieVar.m_bGowayWait == false && npcAI.m_DieVar.m_bGowayStart == false && m_bDieReported == false &&
+				(m_fDieTime >= DIE_MOTION_TIME || npcAI.m_DieVar.m_bStandingDeath))
+			{
+				m_bDieReported = true;
+				npcAI.m_DieVar.m_bGowayWait = true;
+			}
 			if (m_bDieReported == false && m_fDieTime >= DIE_POPUP_DELAY && m_CharUniqID == 0 && m_CharacterType != eCharacter.eNPC && m_CharacterType != eCharacter.eHERONPC)
 			{
 				m_bDieReported = true;
