@@ -1,6 +1,7 @@
 // The game server stand-in: multi-play rooms (create, join, public flag, start, loading, exit),
 // raid invitations, and the players' moves, attacks, skills, intro skips and revivals passed on to
-// the others in the room. A join with no open room of that dungeon and mode opens one.
+// the others in the room, friendly pvp invitations. A join with no open room of that dungeon and mode
+// opens one.
 using blame_messages;
 using Fun;
 
@@ -9,6 +10,10 @@ namespace GameServer;
 public sealed partial class FunapiGameServer
 {
 	readonly Dictionary<string, Room> invitations = new();
+	// Friendly pvp invitations waiting for an answer: the invited player's object id -> the host.
+	readonly Dictionary<long, Session> pvpInvitations = new();
+
+	Session SessionOfObject(long objectId) => sessions.Values.FirstOrDefault(o => o.Character?.Info.uid == objectId);
 
 	// One entry per skill slot (1-6), as the party screen reads them.
 	static MultiMemberInfo ToMember(Session s, int position)
@@ -51,6 +56,7 @@ public sealed partial class FunapiGameServer
 
 	void RegisterMulti()
 	{
+		RegisterPvpInvitations();
 		On<CreateMultiReq>(MessageType.CreateMultiReq, (s, req) =>
 		{
 			if (s.Character == null)
@@ -215,6 +221,70 @@ public sealed partial class FunapiGameServer
 			room.Members[0].Reply(MessageType.InviteRaidMessageResultRepl, MessageType.invite_raid_message_result_repl,
 				new InviteRaidMessageResultRepl { error_code = ErrorCode.ok });
 			BroadcastParty(room);
+		});
+	}
+
+	// Friendly pvp: the host invites a player by object id; the answer puts both in a pvp room.
+	void RegisterPvpInvitations()
+	{
+		On<InvitePvpReq>(MessageType.InvitePvpReq, (s, req) =>
+		{
+			Session guest = SessionOfObject(req.guest_object_id);
+			ErrorCode code = ErrorCode.kSuccess;
+			if (guest == null || guest == s || s.Character?.Info.uid != req.host_object_id)
+				code = ErrorCode.kInvite_Pvp_Wrong_ObjId;
+			else if (pvpInvitations.ContainsKey(req.guest_object_id) || pvpInvitations.ContainsValue(s))
+				code = ErrorCode.kInvite_Pvp_Already_ResultWait;
+			else if (guest.Room is { Started: true, Mode: MultiMode.PVP })
+				code = ErrorCode.kInvite_Pvp_Already_Multi;
+			else
+			{
+				pvpInvitations[req.guest_object_id] = s;
+				guest.Reply(MessageType.ReceiveInvitePvpRepl, MessageType.blame_ReceiveInvitePvpRepl,
+					new ReceiveInvitePvpRepl { name = s.Character.Info.name, object_id = req.host_object_id });
+			}
+			s.Reply(MessageType.InvitePvpRepl, MessageType.blame_InvitePvpRepl, new InvitePvpRepl { error_code = code });
+		});
+
+		On<InviteResultPvpReq>(MessageType.InviteResultPvpReq, (s, req) =>
+		{
+			ErrorCode code = ErrorCode.ERROR_NONE;
+			if (s.Character?.Info.uid != req.guest_object_id)
+				code = ErrorCode.ERROR_INVITE_RESULT_PVP_WRONG_OBJID;
+			else if (!pvpInvitations.TryGetValue(req.guest_object_id, out Session host) || host.Character?.Info.uid != req.host_object_id)
+				code = ErrorCode.ERROR_INVITE_RESULT_PVP_NOT_EXIST_PVP;
+			else
+			{
+				pvpInvitations.Remove(req.guest_object_id);
+				if (!sessions.ContainsKey(host.Id) || host.Character == null)
+					code = ErrorCode.ERROR_INVITE_RESULT_PVP_NOT_EXIST_OTHER_SESSION;
+				else if (!req.result)
+					host.Reply(MessageType.ReceiveInviteCancelPvpRepl, MessageType.InviteCancelPvp_Repl,
+						new ReceiveInviteCancelPvpRepl { error_code = ErrorCode.ERROR_NONE });
+				else
+				{
+					var room = new Room(host.Room?.DungeonId ?? 0, MultiMode.PVP);
+					EnterRoom(host, room);
+					EnterRoom(s, room);
+					host.Reply(MessageType.InviteResultPvpRepl, MessageType.InviteResultPvp_Repl, new InviteResultPvpRepl { error_code = ErrorCode.ERROR_NONE });
+					BroadcastParty(room);
+				}
+			}
+			s.Reply(MessageType.InviteResultPvpRepl, MessageType.InviteResultPvp_Repl, new InviteResultPvpRepl { error_code = code });
+		});
+
+		On<CancelInvitePvpReq>(MessageType.CancelInvitePvpReq, (s, req) =>
+		{
+			long guestObject = pvpInvitations.FirstOrDefault(p => p.Value == s).Key;
+			Session guest = guestObject != 0 ? SessionOfObject(guestObject) : null;
+			if (guestObject != 0)
+				pvpInvitations.Remove(guestObject);
+			guest?.Reply(MessageType.ReceiveInviteCancelPvpRepl, MessageType.InviteCancelPvp_Repl,
+				new ReceiveInviteCancelPvpRepl { error_code = ErrorCode.ERROR_NONE });
+			s.Reply(MessageType.CancelInvitePvpRepl, MessageType.CancelInvitePvp_Repl, new CancelInvitePvpRepl
+			{
+				error_code = guestObject != 0 ? ErrorCode.ERROR_NONE : ErrorCode.ERROR_CANCEL_INVITE_PVP_NOT_EXIST_PVP,
+			});
 		});
 	}
 
