@@ -13,6 +13,7 @@ namespace Tests.Network
 	// Requests sent through the funapi client the way NetworkManager sends them (NetworkManager and the
 	// receivers are not in the build yet), answered by the game server stand-in started here on a free
 	// loopback port; the replies are read the way the receivers' handlers read them.
+	[Collection("Engine")]
 	public class GameServerTests : IDisposable
 	{
 		readonly FunapiGameServer server = new FunapiGameServer(IPAddress.Loopback, 0);
