@@ -20,6 +20,7 @@ public sealed partial class FunapiGameServer
 	readonly TcpListener listener;
 	readonly Dictionary<string, Action<Session, FunMessage>> handlers = new();
 	readonly Dictionary<string, Session> sessions = new();
+	readonly List<TcpClient> connections = new();
 	readonly object gate = new();
 
 	public FunapiGameServer(int port = DefaultPort) : this(IPAddress.Loopback, port) { }
@@ -47,8 +48,8 @@ public sealed partial class FunapiGameServer
 	{
 		listener.Stop();
 		lock (gate)
-			foreach (Session session in sessions.Values)
-				session.Close();
+			foreach (TcpClient client in connections)
+				client.Dispose();
 	}
 
 	// The handler for a request type text; its payload is read from the field of that message type.
@@ -68,6 +69,8 @@ public sealed partial class FunapiGameServer
 			TcpClient client;
 			try { client = listener.AcceptTcpClient(); }
 			catch (Exception) { return; }
+			lock (gate)
+				connections.Add(client);
 			new Thread(() => Serve(client)) { IsBackground = true, Name = "game session" }.Start();
 		}
 	}
@@ -80,7 +83,8 @@ public sealed partial class FunapiGameServer
 		{
 			lock (gate)
 			{
-				if (session == null || session.Id != sid)
+				// A frame sent before the client knew its session id belongs to the connection's session.
+				if (session == null || (sid.Length > 0 && session.Id != sid))
 				{
 					if (!sessions.TryGetValue(sid, out session))
 					{
@@ -101,6 +105,8 @@ public sealed partial class FunapiGameServer
 				}
 			}
 		}
+		lock (gate)
+			connections.Remove(client);
 		client.Dispose();
 	}
 

@@ -154,15 +154,14 @@ namespace Fun
 				transport.Send(frame);
 		}
 
-		internal void OnReceived(FunapiTransport transport, string type, string sid, FunMessage message)
+		internal void OnSessionClosedByServer()
 		{
-			if (type == FunapiFrame.SessionClosed)
-			{
-				m_sessionId = "";
-				transport.Stop();
-				OnSessionClosed?.Invoke();
-				return;
-			}
+			m_sessionId = "";
+			OnSessionClosed?.Invoke();
+		}
+
+		internal void OnReceived(string type, string sid, FunMessage message)
+		{
 			if (sid.Length > 0 && sid != m_sessionId)
 			{
 				m_sessionId = sid;

@@ -103,7 +103,16 @@ namespace Fun
 			Network.Post(() => { RaiseStarted(); Network.OnTransportStarted(this); });
 
 			while (FunapiFrame.TryRead(stream, out string type, out string sid, out FunMessage message))
-				Network.Post(() => Network.OnReceived(this, type, sid, message));
+			{
+				if (type == FunapiFrame.SessionClosed)
+				{
+					// The server ends the session and the connection with it: no disconnect.
+					bool current = Close(generation);
+					Network.Post(() => { if (current) RaiseStopped(); Network.OnSessionClosedByServer(); });
+					return;
+				}
+				Network.Post(() => Network.OnReceived(type, sid, message));
+			}
 
 			// The server ended the connection (a Stop from this side has already cleared it).
 			if (Close(generation))
