@@ -72,13 +72,18 @@ namespace Fun
 
 		public void Start()
 		{
-			if (!m_started)
-			{
-				m_started = true;
-				EngineHost.OnFrame += Update;
-			}
-			foreach (FunapiTcpTransport transport in m_transports.Values.OfType<FunapiTcpTransport>())
+			Run();
+			foreach (FunapiTransport transport in m_transports.Values)
 				transport.Start();
+		}
+
+		// From now on the network handles what its transports see, once a frame.
+		void Run()
+		{
+			if (m_started)
+				return;
+			m_started = true;
+			EngineHost.OnFrame += Update;
 		}
 
 		// Stops every transport; clear_all also drops them, and the session unless keep_session.
@@ -104,11 +109,7 @@ namespace Fun
 			if (!m_transports.TryGetValue(protocol, out FunapiTransport transport))
 				return;
 			transport.Stop();
-			if (!m_started)
-			{
-				m_started = true;
-				EngineHost.OnFrame += Update;
-			}
+			Run();
 			transport.Start();
 		}
 
