@@ -5,7 +5,8 @@ using System.Collections.Generic;
 /// ConditionTargets, with ConditionValue) the action runs (ActionType, ActionKind as the enum of that
 /// type, on ActionTargets, with ActionValue), then TriggerON opens and TriggerOff closes other
 /// triggers of the stage, each with its probability in percent.
-/// Lists are written "1,2,3"; TriggerON and TriggerOff as "triggerIndex:probability,..."
+/// Cells start with a backtick like the other table cells: lists "`1,2,3", TriggerON and
+/// TriggerOff "`triggerIndex:probability,...".
 /// </summary>
 public class EventTriggerData
 {
@@ -103,6 +104,7 @@ public class EventTriggerData
 	static List<int> ParseList(string strValue)
 	{
 		List<int> list = new List<int>();
+		strValue = strValue == null ? null : strValue.TrimStart('`');
 		if (string.IsNullOrEmpty(strValue))
 		{
 			return list;
@@ -120,6 +122,7 @@ public class EventTriggerData
 	static List<int[]> ParsePairs(string strValue)
 	{
 		List<int[]> list = new List<int[]>();
+		strValue = strValue == null ? null : strValue.TrimStart('`');
 		if (string.IsNullOrEmpty(strValue))
 		{
 			return list;

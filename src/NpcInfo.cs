@@ -76,8 +76,8 @@ public class NpcInfo
 
 		/// <summary>
 		/// Fills the properties from NPC_DATA row nExcelIndex (CExcelData_NPC_DATA must be created).
-		/// ATT_COOLTIME is "min,max"; NPC_SKILL_ID is "code,code,..."; NORMAL_ATT_ID is
-		/// "code:rate,code:rate,..." (the skills the NPC links into its normal attack, with their
+		/// Cells start with a backtick like the other table cells: ATT_COOLTIME is "`min,max",
+		/// NPC_SKILL_ID "`code,code,...", NORMAL_ATT_ID "`code:rate,code:rate,..." (the skills the NPC links into its normal attack, with their
 		/// rates). The attack value is the middle of ATT_MIN and ATT_MAX.
 		/// </summary>
 		public NpcProp(int nExcelIndex)
@@ -148,6 +148,7 @@ public class NpcInfo
 
 		static string[] SplitValues(string strValue)
 		{
+			strValue = strValue == null ? null : strValue.TrimStart('`');
 			if (string.IsNullOrEmpty(strValue))
 			{
 				return new string[0];

@@ -12,6 +12,11 @@
 // byte before it, made with the 4-byte key that ends the file.
 // text_X: u32 string count; (count + 1) u24 file offsets; then UTF-16LE text starting with a BOM, each
 // string ended by "\r\n".
+//
+// spawn/NAME.txt gives Resources/Data/MapToolFileBinFile/NAME.bytes, the spawn file SpawnDataManager
+// reads with a BinaryReader: int32 0; int32 hero count, each hero int32 id, int32 group and nine
+// strings (position, rotation, scale); int32 NPC count, each NPC int32 id, group, NPC code, free
+// activity radius, AI group and the nine strings. Lines "hero\t..." and "npc\t..." give them in order.
 using System.Globalization;
 using System.Text;
 using MemFunction;
@@ -119,6 +124,45 @@ foreach (string file in Directory.GetFiles(tables, "*.txt").OrderBy(f => f, Stri
 	File.WriteAllBytes(Path.Combine(output, $"text_{name}.bytes"), text.ToArray());
 
 	Console.WriteLine($"{name}: {sheets.Count} sheet(s), {records} record(s), {texts.Count} string(s)");
+}
+
+string spawns = Path.Combine(root, "tools/GameData/spawn");
+if (Directory.Exists(spawns))
+{
+	string spawnOutput = Path.Combine(output, "MapToolFileBinFile");
+	Directory.CreateDirectory(spawnOutput);
+	foreach (string file in Directory.GetFiles(spawns, "*.txt").OrderBy(f => f, StringComparer.Ordinal))
+	{
+		var heroes = new List<string[]>();
+		var npcs = new List<string[]>();
+		foreach (string raw in File.ReadAllLines(file, Encoding.UTF8))
+		{
+			string[] cells = raw.TrimEnd('\r').Split('\t');
+			if (cells[0] == "hero") heroes.Add(cells);
+			else if (cells[0] == "npc") npcs.Add(cells);
+		}
+		var bin = new MemoryStream();
+		using (var w = new BinaryWriter(bin, Encoding.UTF8, true))
+		{
+			w.Write(0);
+			w.Write(heroes.Count);
+			foreach (string[] h in heroes)
+			{
+				w.Write(int.Parse(h[1], CultureInfo.InvariantCulture));
+				w.Write(int.Parse(h[2], CultureInfo.InvariantCulture));
+				for (int i = 3; i < 12; i++) w.Write(float.Parse(h[i], CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
+			}
+			w.Write(npcs.Count);
+			foreach (string[] n in npcs)
+			{
+				for (int i = 1; i < 6; i++) w.Write(int.Parse(n[i], CultureInfo.InvariantCulture));
+				for (int i = 6; i < 15; i++) w.Write(float.Parse(n[i], CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
+			}
+		}
+		string name = Path.GetFileNameWithoutExtension(file);
+		File.WriteAllBytes(Path.Combine(spawnOutput, name + ".bytes"), bin.ToArray());
+		Console.WriteLine($"{name}: {heroes.Count} hero spawner(s), {npcs.Count} NPC spawner(s)");
+	}
 }
 
 static void WriteUint24(Stream s, int value)
