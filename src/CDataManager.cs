@@ -682,6 +682,25 @@ public static class CDataManager
     }
     private static void LoadMapRewardInfo()
     {
+        CExcelData_MAP_REWARD_INFO.instance.Create();
+        CExcelData_MAP_REWARD_INFO.instance.MEMORYTEXT_Create();
+
+        m_dyStageIndexMapRewardInfoData.Clear();
+
+        // The rows of one stage make one entry, one list item per row in table order.
+        for (int i = 0; i < CExcelData_MAP_REWARD_INFO.instance.MAP_REWARD_INFOBASE_nRecordCount; ++i)
+        {
+            int nStageIndex = CExcelData_MAP_REWARD_INFO.instance.MAP_REWARD_INFOBASE_GetSTAGE_INDEX(i);
+            if (m_dyStageIndexMapRewardInfoData.ContainsKey(nStageIndex) == false)
+            {
+                m_dyStageIndexMapRewardInfoData.Add(nStageIndex, new MapRewardInfoData());
+            }
+
+            MapRewardInfoData rewardInfo = m_dyStageIndexMapRewardInfoData[nStageIndex];
+            rewardInfo.strAtlasName.Add(CExcelData_MAP_REWARD_INFO.instance.MAP_REWARD_INFOBASE_GetATLAS_NAME(i));
+            rewardInfo.strSpriteName.Add(CExcelData_MAP_REWARD_INFO.instance.MAP_REWARD_INFOBASE_GetSPRITE_NAME(i));
+            rewardInfo.strDescription.Add(CExcelData_MAP_REWARD_INFO.instance.MAP_REWARD_INFOBASE_GetDESCRIPTION(i));
+        }
     }
 
     private static void LoadRaidStateData()
@@ -1042,6 +1061,22 @@ public static class CDataManager
     public static Dictionary<int, ArenaManager.PvPWeeklyRewardInfo> freefight_WeeklyRewardInfo;
     private static void LoadChapterData()
     {
+        CExcelData_REWARD_CHAPTER_DATA.instance.Create();
+        CExcelData_REWARD_CHAPTER_DATA.instance.MEMORYTEXT_Create();
+
+        // RewardStageData finds its REWARD_STAGE_INFO row through the stage index.
+        CExcelData_REWARD_STAGE_INFO.instance.Create();
+        CExcelData_REWARD_STAGE_INFO.instance.MEMORYTEXT_Create();
+
+        RewardStageCodeDic.Clear();
+        for (int i = 0; i < CExcelData_REWARD_STAGE_INFO.instance.REWARD_STAGE_INFOBASE_nRecordCount; ++i)
+        {
+            RewardStageCodeDic.Add(CExcelData_REWARD_STAGE_INFO.instance.REWARD_STAGE_INFOBASE_GetINDEX(i), i);
+        }
+
+        // CharacterLobbyInfo and UI_WorldMap read the open level of each mode.
+        CExcelData_MODE_OPEN_LEVEL.instance.Create();
+        CExcelData_MODE_OPEN_LEVEL.instance.MEMORYTEXT_Create();
     }
     public static Dictionary<int, MapRewardInfoData> dyStageIndexMapRewardInfoData
     {
