@@ -81,7 +81,9 @@ namespace ObteVex
 			m_WrapContent.onInitializeItem = onInit;
 			m_WrapContent.minIndex = 0;
 			m_WrapContent.maxIndex = nCount > 0 ? nCount - 1 : 0;
-			m_WrapContent.SortBasedOnScrollMovement();
+			// Each entry has its row now, so the rows are laid out from the top and bound in order.
+			m_WrapContent.SetInitPosition();
+			m_WrapContent.InitChild();
 
 			UpdateArrows();
 		}
