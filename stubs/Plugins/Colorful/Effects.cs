@@ -1,5 +1,5 @@
 // Stand-in for the Colorful image-effects plug-in (Colorful.HueSaturationValue, Colorful.RadialBlur): camera
-// effects that keep their shader and settings; nothing is drawn here.
+// effects that keep their shader and on/off state; nothing is drawn here.
 using UnityEngine;
 
 namespace Colorful
