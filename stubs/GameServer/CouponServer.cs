@@ -54,7 +54,7 @@ public sealed class CouponServer
 					new Thread(() => Serve(client)) { IsBackground = true }.Start();
 				}
 			}
-			catch (SocketException) { } // stopped
+			catch (System.Exception e) when (e is SocketException or System.InvalidOperationException) { } // stopped
 		}) { IsBackground = true }.Start();
 	}
 
