@@ -15,6 +15,12 @@ public static class AudioController
 			s_playing.Add(audioID);
 	}
 
+	public static void Stop(string audioID, float fadeOut)
+	{
+		if (audioID != null)
+			s_playing.Remove(audioID);
+	}
+
 	public static void PauseAll(float fadeOut)
 	{
 		s_paused = true;
