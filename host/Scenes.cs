@@ -1,0 +1,94 @@
+// The scenes the code loads by name, as the engine's scene files would build them (the scene files are
+// not shipped): each builder makes the scene's objects and adds their scripts. A scene file names its
+// scripts, so the builders do too; a script that is not in the build is reported as Unity reports a
+// missing script, and the object stays without it.
+using System;
+using UnityEngine;
+
+namespace Host
+{
+	public static class Scenes
+	{
+		// The first scene in the build order: the app starts here.
+		public const string First = "AppStart";
+
+		// The battle maps (MapManager loads a stage's file name through AssetBundleManager; LowEnergyMode
+		// names these as the battle scenes).
+		static readonly string[] s_Maps = { "Dungeon01", "Dungeon02", "Dungeon03" };
+
+		public static void Register()
+		{
+			EngineHost.RegisterScene(First, BuildAppStart);
+			EngineHost.RegisterScene("Logo", BuildLogo);
+			EngineHost.RegisterScene("Title", BuildUIRoot);
+			EngineHost.RegisterScene("Blank", BuildBlank);
+			foreach (var map in s_Maps) EngineHost.RegisterScene(map, BuildMap);
+		}
+
+		// Registers the scenes and loads the first one (it is built at the end of the next frame).
+		public static void Start()
+		{
+			Register();
+			UnityEngine.SceneManagement.SceneManager.LoadScene(First);
+			EngineHost.Frame();
+		}
+
+		// AppStart's object with its child "UI_Permissions", the permission prompt's prefab (blank art:
+		// its widgets are found by name).
+		static void BuildAppStart()
+		{
+			var go = new GameObject("AppStart");
+			var prompt = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI_Permissions"), go.transform);
+			prompt.name = "UI_Permissions";
+			AddScript(go, "AppStart");
+		}
+
+		// The object that holds MainManager (its flow starts at the logo), and the UI root.
+		static void BuildLogo()
+		{
+			BuildUIRoot();
+			AddScript(new GameObject("MainManager"), "MainManager");
+		}
+
+		// The UI root: KSUIManager puts the screens under it; it carries the UI camera.
+		static void BuildUIRoot()
+		{
+			var root = new GameObject("UIRoot") { tag = "UICamera" };
+			root.AddComponent<Camera>().orthographic = true;
+		}
+
+		// The empty scene loaded before a dungeon: the UI root and a main camera.
+		static void BuildBlank()
+		{
+			BuildUIRoot();
+			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		}
+
+		// A battle map: the terrain ("Map"), the camera rig (CameraMove / its animated child / the main
+		// camera, as CameraManager walks it), the hero's spot light and the UI root.
+		static void BuildMap()
+		{
+			BuildUIRoot();
+			new GameObject("Map");
+			var rig = new GameObject("CameraMove");
+			var animated = new GameObject("CameraAnimator");
+			animated.transform.SetParent(rig.transform, false);
+			animated.AddComponent<Animator>();
+			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+			camera.transform.SetParent(animated.transform, false);
+			camera.AddComponent<Camera>();
+			new GameObject("SpotLightMove");
+		}
+
+		static void AddScript(GameObject go, string script)
+		{
+			var type = Type.GetType(script + ", Assembly-CSharp");
+			if (type == null)
+			{
+				Debug.LogWarning("The referenced script (" + script + ") on " + go.name + " is missing!");
+				return;
+			}
+			go.AddComponent(type);
+		}
+	}
+}
