@@ -2,50 +2,53 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Keeps objects that were handed back so they can be handed out again instead of being created
-/// anew. The pool starts with p_iCapacity objects made by the factory.
+/// Reuses objects of one kind: ObjectNew hands out a free one (made by the factory when none is
+/// free) and ObjectDelete gives it back for the next ObjectNew.
 /// </summary>
 public class ObjectPool<T> where T : class
 {
-	Func<T> m_Factory;
-	Stack<T> m_FreeObjects;
+	private Func<T> m_fnCreate;
+	private Stack<T> m_stFree;
 
-	public ObjectPool(Func<T> p_Factory, int p_iCapacity)
+	/// <summary>
+	/// nCount objects are made at once, ready for the first requests.
+	/// </summary>
+	public ObjectPool(Func<T> fnCreate, int nCount)
 	{
-		m_Factory = p_Factory;
-		m_FreeObjects = new Stack<T>(p_iCapacity);
-		for (int i = 0; i < p_iCapacity; ++i)
+		m_fnCreate = fnCreate;
+		m_stFree = new Stack<T>(nCount);
+		for (int i = 0; i < nCount; i++)
 		{
-			m_FreeObjects.Push(m_Factory());
+			m_stFree.Push(m_fnCreate());
 		}
 	}
 
-	/// <summary>
-	/// A kept object when there is one, else a new one.
-	/// </summary>
 	public T ObjectNew()
 	{
-		if (m_FreeObjects.Count > 0)
+		if (m_stFree.Count > 0)
 		{
-			return m_FreeObjects.Pop();
+			return m_stFree.Pop();
 		}
-		return m_Factory();
+
+		return m_fnCreate();
 	}
 
 	/// <summary>
-	/// Takes the object back for a later ObjectNew. An object already in the pool is not added twice.
+	/// Takes the object back; an object already given back is not kept twice.
 	/// </summary>
-	public void ObjectDelete(T p_Object)
+	public void ObjectDelete(T obj)
 	{
-		if (p_Object == null || m_FreeObjects.Contains(p_Object))
+		if (obj != null && !m_stFree.Contains(obj))
 		{
-			return;
+			m_stFree.Push(obj);
 		}
-		m_FreeObjects.Push(p_Object);
 	}
 
+	/// <summary>
+	/// Lets go of every free object.
+	/// </summary>
 	public void Clear()
 	{
-		m_FreeObjects.Clear();
+		m_stFree.Clear();
 	}
 }
