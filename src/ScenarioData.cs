@@ -26,4 +26,22 @@ public class ScenarioData
 	public int StartTalkEvent { get; set; }
 	public int EndTalkEvent { get; set; }
 	public eSCENARIO_STATE State { get; set; }
+
+	/// <summary>
+	/// Opened: the state has passed NOT_OPEN. Setting it opens a quest not yet open.
+	/// </summary>
+	public bool IsOpen
+	{
+		get { return State != eSCENARIO_STATE.NOT_OPEN; }
+		set { if (value && State == eSCENARIO_STATE.NOT_OPEN) State = eSCENARIO_STATE.OPEN; }
+	}
+
+	/// <summary>
+	/// Its stage cleared (CLEARED or REWARDED). Setting it clears a quest not yet cleared.
+	/// </summary>
+	public bool IsClear
+	{
+		get { return State == eSCENARIO_STATE.CLEARED || State == eSCENARIO_STATE.REWARDED; }
+		set { if (value && State != eSCENARIO_STATE.REWARDED) State = eSCENARIO_STATE.CLEARED; }
+	}
 }
