@@ -205,7 +205,8 @@ public class TutorialManager : IxbeTra
 
 	/// <summary>
 	/// The floors with a sequence: 1, 2, 3, 5, 7, 9, 10 and 16 (the rebirth book) before the first
-	/// rebirth, floor 1 after it. Floor 1 goes on from the step the server kept.
+	/// rebirth, floor 1 after it. Floor 1 goes on from the step the server kept. A talk step's
+	/// talk is the group of its floor and steps (UI_Tutorial_1Floor.SetTalkEvEnt).
 	/// </summary>
 	private void StartFloorTutorial(PlayerInfo playerInfo)
 	{
@@ -235,6 +236,12 @@ public class TutorialManager : IxbeTra
 		{
 			return;
 		}
+
+		// A sequence opens with its floor's talk (group floor * 10 + step, 320 after the rebirth);
+		// a floor whose talk the table lacks has none.
+		uint unTalkGroup = playerInfo.m_MaxRebirthTimes == 0 ? (uint)(nFloor * 10 + m_TutoriaStep) : 320u;
+		if (TalkManager.instance.DicTalkDatasByGroupIndex.ContainsKey(unTalkGroup) == false)
+			return;
 
 		m_tutorial_1 = (UI_Tutorial_1Floor)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Tutorial_1Floor);
 		m_Tuto_Effect_Obj = m_tutorial_1.transform.Find("FX_Tutorial").gameObject;
