@@ -97,7 +97,7 @@ public class CinemaSceneEvent : MonoBehaviour {
 		// is not zero; effidx must still be below Count.
 		if(null != npc && npc.m_BossCinemaEffs != null && npc.m_BossCinemaEffs.Count>0 && npc.m_BossCinemaEffs[effidx].unEffectID!=0)
 		{
-			npc.m_EffectSkillManager.FXEffectPlay(npc,npc.m_BossCinemaEffs[effidx], npc.GetCharEffectBone(npc.m_BossCinemaEffs[effidx].strEffectTargetPosition));
+			npc.m_EffectSkillManager.FXEffectPlay(npc,npc.m_BossCinemaEffs[effidx], npc.GetCharEffectBone(npc.m_BossCinemaEffs[effidx].strTargetPosition));
 		}
 	}
 

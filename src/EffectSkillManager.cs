@@ -163,6 +163,7 @@ public class EffectSkillManager : MonoBehaviour
 	{
 		EffectObjInfo info = new EffectObjInfo();
 		info.m_EffPrefab = p_Effect;
+		info.m_EffPS = p_Effect.GetComponentInChildren<ParticleSystem>();
 		info.m_bLooping = p_bLoop;
 		info.m_bIsPlaying = true;
 		info.m_fPlayTime = 0;

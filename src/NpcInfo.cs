@@ -20,6 +20,7 @@ public class NpcInfo
 		public byte Hit_Ani;
 		public int Npc_Level;
 		public eTargetState Identity_Fnd;
+		public byte Npc_Search;
 		public uint Search_Range;
 		public byte Free_Activity;
 		public uint First_Agro;
@@ -94,6 +95,7 @@ public class NpcInfo
 			Hit_Ani = table.NPC_DATABASE_GetHIT_ANI(nExcelIndex);
 			Npc_Level = table.NPC_DATABASE_GetNPC_LEVEL(nExcelIndex);
 			Identity_Fnd = (eTargetState)table.NPC_DATABASE_GetIDENTITY_FRIENDLY(nExcelIndex);
+			Npc_Search = table.NPC_DATABASE_GetNPC_SEARCH(nExcelIndex);
 			Search_Range = table.NPC_DATABASE_GetSEARCH_RANGE(nExcelIndex);
 			Free_Activity = table.NPC_DATABASE_GetFREE_ACTIVITY(nExcelIndex);
 			First_Agro = table.NPC_DATABASE_GetFIRST_AGRO(nExcelIndex);

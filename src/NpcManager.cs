@@ -717,6 +717,9 @@ public class NpcManager : IxbeTra
 
 			SummonData summonData = new SummonData();
 			summonData.nContentIndex = iContentIndex;
+			summonData.m_PlayerSummonName = prop.Npc_NameID;
+			float fScale = CExcelData_NPC_DATA.instance.NPC_DATABASE_GetNPC_SCALE(i);
+			summonData.m_PlayerSummonScale = fScale > 0 ? fScale : 1f;
 			summonData.ExpLevel = 1;
 			summonData.Grade = 1;
 			summonData.EquipIdx = -1;

@@ -8,6 +8,7 @@ namespace SkillDataInfo
 	public class EffectObjInfo
 	{
 		public GameObject m_EffPrefab;
+		public ParticleSystem m_EffPS;
 		public bool m_bLooping;
 		public bool m_bIsPlaying;
 		public float m_fPlayTime;
