@@ -291,8 +291,7 @@ public class MissionManager : IxbeTra
 	}
 
 	/// <summary>
-	/// A new day: the daily missions start over, and the server is told (the sync sends them with
-	/// no count).
+	/// A new day, which the server took (the daily sync's reply): the daily missions start over.
 	/// </summary>
 	public void ClearDailyMission()
 	{
@@ -302,6 +301,5 @@ public class MissionManager : IxbeTra
 			m_DailyMission.missionData[i].missionState = eMISSION_CLEAR_STATE.eNOT_CLEAR;
 		}
 		SetNewMarkOnEachMission();
-		NetworkManager.instance.networkSender.SendSyncDailyMissionsReq();
 	}
 }
