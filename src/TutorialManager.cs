@@ -174,6 +174,8 @@ public class TutorialManager : IxbeTra
 		{
 			if (m_tutorial_1 != null)
 				EndFloorTutorial();
+			// Back on the floor later, its sequence starts again.
+			m_nTutorialFloor = 0;
 			return;
 		}
 
