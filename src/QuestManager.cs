@@ -92,11 +92,16 @@ public class QuestManager : IxbeTra
 	}
 
 	/// <summary>
-	/// The server lists the scenarios the character has opened; quests open in index order, so the
-	/// first that many are open at least.
+	/// The reply to opening the current quest: it is open now. The server also lists the
+	/// scenarios the character has opened; quests open in index order, so the first that many are
+	/// open at least.
 	/// </summary>
 	public void SetScenarioServerData(List<ScenarioInfo> scenarios)
 	{
+		ScenarioData current = CurrentQuest;
+		if (current != null)
+			current.IsOpen = true;
+
 		List<int> indexes = new List<int>(m_dicByQuestIndex.Keys);
 		indexes.Sort();
 		for (int i = 0; i < indexes.Count && i < scenarios.Count; ++i)
