@@ -32,7 +32,7 @@ public class BuffData
 	public int m_iSkillCode;
 	public eSkillActiveType m_eSkillType;
 	public eAffectCode m_AffectCode;
-	public int m_AffectValue;
+	public long m_AffectValue;
 	public eBuffType m_iType;
 	public eBuff_Trait m_eTrait;
 	public int m_iGroup;
