@@ -314,7 +314,7 @@ public partial class NetworkReceiver
 		switch(receiveMessage.error_code) 
 		{
 		case ErrorCode.OK:
-			UI_CharacterLobby ui_CharacterLobby = (UI_CharacterLobby)SceneManager.instance.GetCurrentScene();
+			UI_ChangeCharacter ui_CharacterLobby = (UI_ChangeCharacter)SceneManager.instance.GetCurrentScene();
 			LobbyManager.instance.DeleteCharacter(ui_CharacterLobby.DeletedCharacter);
 			break;
 		default:

@@ -245,7 +245,7 @@ public class UI_InGameMenu : BaseUIComponent
             return;
 
 		bool				bActiveSkill = false;
-		UI_InGameSkill		InGameSkill = InGameManager.instance.m_uiSkill;
+		UI_Skill			InGameSkill = InGameManager.instance.m_uiSkill;
 		
 		// This is a toggle: if the skill panel is open, the tap closes it and restores the hidden
 		// UI. SlowTimeScale(true) is applied in both branches.
@@ -282,7 +282,7 @@ public class UI_InGameMenu : BaseUIComponent
             return;
         
 		bool				bActiveInven = false;
-		UI_InGameInven		InGameInven = InGameManager.instance.m_uiInven;
+		UI_Inventory		InGameInven = InGameManager.instance.m_uiInven;
 
 		// The same toggle pattern as skills: the tap flips the inventory open or closed and sets
 		// SetHideUI to match.

@@ -221,7 +221,7 @@ public class UI_Lobby : BaseScene
     private void ClickSmithy()
     {
         Debug.Log("ClickSmithy");
-        SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.Smithy);
+        SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.BlacksmithShop);
     }
 
     private void ClickPub()
