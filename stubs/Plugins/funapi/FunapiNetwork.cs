@@ -72,13 +72,18 @@ namespace Fun
 
 		public void Start()
 		{
-			if (!m_started)
-			{
-				m_started = true;
-				EngineHost.OnFrame += Update;
-			}
-			foreach (FunapiTcpTransport transport in m_transports.Values.OfType<FunapiTcpTransport>())
+			Run();
+			foreach (FunapiTransport transport in m_transports.Values)
 				transport.Start();
+		}
+
+		// From now on the network handles what its transports see, once a frame.
+		void Run()
+		{
+			if (m_started)
+				return;
+			m_started = true;
+			EngineHost.OnFrame += Update;
 		}
 
 		// Stops every transport; clear_all also drops them, and the session unless keep_session.
@@ -104,11 +109,7 @@ namespace Fun
 			if (!m_transports.TryGetValue(protocol, out FunapiTransport transport))
 				return;
 			transport.Stop();
-			if (!m_started)
-			{
-				m_started = true;
-				EngineHost.OnFrame += Update;
-			}
+			Run();
 			transport.Start();
 		}
 
@@ -154,15 +155,14 @@ namespace Fun
 				transport.Send(frame);
 		}
 
-		internal void OnReceived(FunapiTransport transport, string type, string sid, FunMessage message)
+		internal void OnSessionClosedByServer()
 		{
-			if (type == FunapiFrame.SessionClosed)
-			{
-				m_sessionId = "";
-				transport.Stop();
-				OnSessionClosed?.Invoke();
-				return;
-			}
+			m_sessionId = "";
+			OnSessionClosed?.Invoke();
+		}
+
+		internal void OnReceived(string type, string sid, FunMessage message)
+		{
 			if (sid.Length > 0 && sid != m_sessionId)
 			{
 				m_sessionId = sid;
