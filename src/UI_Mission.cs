@@ -100,7 +100,8 @@ public class UI_Mission : BaseUIComponent
 	}
 
 	/// <summary>
-	/// Ignored while already open. The first tab is shown, and the window scales up from zero.
+	/// Ignored while already open. It opens on MissionManager's tab when this window lists that
+	/// tab, else on the first, and scales up from zero.
 	/// </summary>
 	public void Show(System.Action p_onClose)
 	{
@@ -110,7 +111,8 @@ public class UI_Mission : BaseUIComponent
 		gameObject.SetActive(true);
 		m_onCallbackClose = p_onClose;
 
-		SetTab(0);
+		int nTab = System.Array.IndexOf(MissionTypes, MissionManager.instance.m_eMissionUITab);
+		SetTab(nTab < 0 ? 0 : nTab);
 
 		m_TweenScale.transform.localScale = Vector3.zero;
 		UI_Menu.PlayTweenScale(m_TweenScale, delegate()
@@ -136,6 +138,7 @@ public class UI_Mission : BaseUIComponent
 	void SetTab(int p_nTab)
 	{
 		m_nTab = p_nTab;
+		MissionManager.instance.m_eMissionUITab = MissionTypes[p_nTab];
 		for (int i = 0; i < m_goActiveTabs.Count; ++i)
 		{
 			m_goActiveTabs[i].SetActive(i == p_nTab);

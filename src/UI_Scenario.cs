@@ -26,7 +26,7 @@ public class UI_Scenario : BaseScene
 		UtilManager.instance.SetTicketPointUI(eTICKETPOINT_STATE.eVIEW_AP);
 
 		// The list has been seen: the lobby's mark goes off.
-		QuestManager.instance.m_bNewScenario = false;
+		QuestManager.instance.SetScenarioNewMark(false);
 
 		m_QuestContent = gameObject.AddComponent<UI_QuestContent>();
 
@@ -143,14 +143,21 @@ public class UI_Scenario : BaseScene
 
 	/// <summary>
 	/// The scenario's stage opens in the stage lobby; going back returns here, then to the lobby.
+	/// The scenario dungeon plays QuestManager's current quest (the first whose reward is not
+	/// taken), so a later one waits until the rewards before it are taken.
 	/// </summary>
 	void PlayScenario(ScenarioData p_Scenario)
 	{
+		if (p_Scenario != QuestManager.instance.CurrentQuest)
+		{
+			PopupManager.instance.ShowPopupOneButton("이전 시나리오의 보상을 먼저 받아주세요.", CDataManager.m_LocalText["ok"], null, false);
+			return;
+		}
+
 		MapData mapData;
 		if (MapManager.instance.DicMapDatasByStageIndex.TryGetValue(p_Scenario.ScenarioStage, out mapData) == false)
 			return;
 
-		QuestManager.instance.CurrentQuest = p_Scenario;
 		MapManager.instance.LastPlayMapData = mapData;
 
 		SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.StageNewLobby);
