@@ -1446,10 +1446,9 @@ public class BuffController
                     {
                         m_BuffDatas[i].m_fLifeTime -= Time.deltaTime;
 
-                        // The check is strictly below zero, so a lifetime that lands on exactly 0
-                        // is kept for one more frame. For example, 0.5 with deltaTime 0.5 reaches
-                        // 0 and is removed only on the next frame.
-                        if (m_BuffDatas[i].m_fLifeTime < 0f)
+                        // A buff whose time is used up goes on that frame. (A lifetime of exactly 0
+                        // is never counted down again, so it must not stay.)
+                        if (m_BuffDatas[i].m_fLifeTime <= 0f)
                         {
                             RemoveBuff(i, m_BuffDatas[i], m_BuffDatas[i].m_iType);
                             continue;

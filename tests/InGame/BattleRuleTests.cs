@@ -143,18 +143,21 @@ namespace Tests.InGame
 		}
 
 		[Fact]
-		public void TimedBuff_StaysThroughTheFrameItReachesZeroThenGoes()
+		public void TimedBuff_GoesOnTheFrameItsTimeIsUsedUp()
 		{
 			CharacterBase npc = MakeNpc(MakeProp());
-			npc.m_BuffController.AddBuff(BuffController.CreateBuffFactory(npc, npc.m_BuffController, MakeSkill(eAffectCode.ePHYSICAL_DEFENSE_UP_RATIO, 20, 0.5f, eBuffType.eBUFF, eBuff_Trait.eNONE), 0));
+			npc.m_BuffController.AddBuff(BuffController.CreateBuffFactory(npc, npc.m_BuffController, MakeSkill(eAffectCode.ePHYSICAL_DEFENSE_UP_RATIO, 20, 1.0f, eBuffType.eBUFF, eBuff_Trait.eNONE), 0));
 
-			// The character updates its buffs once a frame.
+			// The character counts its buffs down once a frame; 1.0 s is used up exactly after
+			// two frames of 0.5 s (a time landing on 0 used to keep the buff for good).
 			float fFrameTime = EngineHost.FrameTime;
 			EngineHost.FrameTime = 0.5f;
 			try
 			{
-				EngineHost.Frame();
-				Assert.NotNull(npc.m_BuffController.GetBuffDataAt(0));
+				for (int i = 0; i < 5 && npc.m_BuffController.GetBuffDataAt(0) != null && npc.m_BuffController.GetBuffDataAt(0).m_fLifeTime > 0.5f; ++i)
+				{
+					EngineHost.Frame();
+				}
 				Assert.Equal(20, npc.m_BuffController.GetBuffDataValue(eAffectCode.ePHYSICAL_DEFENSE_UP_RATIO));
 
 				EngineHost.Frame();
