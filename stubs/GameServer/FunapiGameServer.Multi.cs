@@ -199,7 +199,7 @@ public sealed partial class FunapiGameServer
 				invitations[key] = s.Room;
 				invitee.Reply(MessageType.InviteRaidMessageRepl, MessageType.invite_raid_message_repl, new InviteRaidMessageRepl
 				{
-					inviter_name = s.Character.Info.name, dungeon_uid = s.Room.DungeonId, chat_channel = key,
+					inviter_name = s.Character.Info.name, dungeon_uid = s.Room.DungeonId, chat_channel = key, invitation_key = key,
 				});
 			}
 			s.Reply(MessageType.InviteRaidRepl, MessageType.invite_raid_repl,

@@ -20,5 +20,9 @@ namespace blame_messages
 		string m_chat_channel;
 		/// <summary>Set when chat_channel was sent (protobuf-net reads and writes it).</summary>
 		public bool chat_channelSpecified { get; set; }
+
+		/// <summary>The key that ConfirmRaidMessageReq sends back to join the inviter's room.</summary>
+		[ProtoMember(4)]
+		public string invitation_key;
 	}
 }

@@ -25,5 +25,8 @@ namespace blame_messages
 
 		[ProtoMember(6)]
 		public long total_rankers_count;
+
+		[ProtoMember(7)]
+		public string grade_name;
 	}
 }

@@ -54,6 +54,7 @@ namespace Fun
 			string payloadType = ReadString(ms);
 			message = Serializer.Deserialize<FunMessage>(ms);
 			message.PayloadType = payloadType.Length == 0 ? null : FindType(payloadType);
+			message.msgtype = type;
 			return true;
 		}
 
