@@ -309,9 +309,28 @@ public class CExcelData_NPC_DATA
     }
     public string NPC_DATABASE_GetNOT_SHAPE_NAME(int nIndex)
     {
-        // The last field ends at byte 167, so every record must be at least 167 bytes long.
-        // NPC_DATABASE_nRecordSize comes from the file and is not checked against this.
         return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(NPC_DATABASE_pData, nIndex * NPC_DATABASE_nRecordSize + 165));
+    }
+    /// <summary>
+    /// A summon's description of what each star grade (2 to 5) adds.
+    /// </summary>
+    public string NPC_DATABASE_GetTWO_STAR_HISTORY(int nIndex)
+    {
+        return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(NPC_DATABASE_pData, nIndex * NPC_DATABASE_nRecordSize + 167));
+    }
+    public string NPC_DATABASE_GetTHREE_STAR_HISTORY(int nIndex)
+    {
+        return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(NPC_DATABASE_pData, nIndex * NPC_DATABASE_nRecordSize + 169));
+    }
+    public string NPC_DATABASE_GetFOUR_STAR_HISTORY(int nIndex)
+    {
+        return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(NPC_DATABASE_pData, nIndex * NPC_DATABASE_nRecordSize + 171));
+    }
+    public string NPC_DATABASE_GetFIVE_STAR_HISTORY(int nIndex)
+    {
+        // The last field ends at byte 175, so every record must be at least 175 bytes long.
+        // NPC_DATABASE_nRecordSize comes from the file and is not checked against this.
+        return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(NPC_DATABASE_pData, nIndex * NPC_DATABASE_nRecordSize + 173));
     }
 
     /// <summary>

@@ -67,7 +67,7 @@ public class EffectSkillManager : MonoBehaviour
 		{
 			return;
 		}
-		Transform bone = parser.Length > 1 ? p_Char.GetCharEffectBone(parser[1].Trim()) : p_Char.GetCharEffectBone(effectResInfo.strTargetPosition);
+		Transform bone = parser.Length > 1 ? p_Char.GetCharEffectBone(parser[1].Trim()) : p_Char.GetCharEffectBone(effectResInfo.strEffectTargetPosition);
 		FXEffectPlay(p_Char, effectResInfo, bone);
 	}
 
@@ -123,7 +123,7 @@ public class EffectSkillManager : MonoBehaviour
 			return;
 		}
 
-		Transform bone = p_Char.GetCharEffectBone(p_EffectResInfo.strTargetPosition);
+		Transform bone = p_Char.GetCharEffectBone(p_EffectResInfo.strEffectTargetPosition);
 		if (p_bAttach)
 		{
 			effect.transform.parent = bone;
@@ -163,6 +163,7 @@ public class EffectSkillManager : MonoBehaviour
 	{
 		EffectObjInfo info = new EffectObjInfo();
 		info.m_EffPrefab = p_Effect;
+		info.m_EffPS = p_Effect.GetComponent<ParticleSystem>();
 		info.m_bLooping = p_bLoop;
 		info.m_bIsPlaying = true;
 		info.m_fPlayTime = 0;

@@ -20,6 +20,7 @@ public class NpcInfo
 		public byte Hit_Ani;
 		public int Npc_Level;
 		public eTargetState Identity_Fnd;
+		public byte Npc_Search;
 		public uint Search_Range;
 		public byte Free_Activity;
 		public uint First_Agro;
@@ -69,6 +70,10 @@ public class NpcInfo
 		public int Summon_nCount;
 		public string Summon_IconPathName;
 		public string Summon_SkillIconName;
+		public string Summon_TwoStartHis;
+		public string Summon_ThreeStartHis;
+		public string Summon_FourStartHis;
+		public string Summon_FiveStartHis;
 
 		public NpcProp()
 		{
@@ -94,6 +99,7 @@ public class NpcInfo
 			Hit_Ani = table.NPC_DATABASE_GetHIT_ANI(nExcelIndex);
 			Npc_Level = table.NPC_DATABASE_GetNPC_LEVEL(nExcelIndex);
 			Identity_Fnd = (eTargetState)table.NPC_DATABASE_GetIDENTITY_FRIENDLY(nExcelIndex);
+			Npc_Search = table.NPC_DATABASE_GetNPC_SEARCH(nExcelIndex);
 			Search_Range = table.NPC_DATABASE_GetSEARCH_RANGE(nExcelIndex);
 			Free_Activity = table.NPC_DATABASE_GetFREE_ACTIVITY(nExcelIndex);
 			First_Agro = table.NPC_DATABASE_GetFIRST_AGRO(nExcelIndex);
@@ -144,6 +150,10 @@ public class NpcInfo
 
 			Drop_Id = table.NPC_DATABASE_GetDROP_ID(nExcelIndex);
 			Die_Effect_Idx = table.NPC_DATABASE_GetDIE_EFFECT(nExcelIndex);
+			Summon_TwoStartHis = table.NPC_DATABASE_GetTWO_STAR_HISTORY(nExcelIndex);
+			Summon_ThreeStartHis = table.NPC_DATABASE_GetTHREE_STAR_HISTORY(nExcelIndex);
+			Summon_FourStartHis = table.NPC_DATABASE_GetFOUR_STAR_HISTORY(nExcelIndex);
+			Summon_FiveStartHis = table.NPC_DATABASE_GetFIVE_STAR_HISTORY(nExcelIndex);
 		}
 
 		static string[] SplitValues(string strValue)

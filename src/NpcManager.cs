@@ -720,6 +720,8 @@ public class NpcManager : IxbeTra
 			summonData.ExpLevel = 1;
 			summonData.Grade = 1;
 			summonData.EquipIdx = -1;
+			summonData.m_PlayerSummonName = prop.Npc_NameID;
+			summonData.m_PlayerSummonScale = CExcelData_NPC_DATA.instance.NPC_DATABASE_GetNPC_SCALE(i);
 			m_PlayerSummonList.Add(summonData);
 		}
 	}

@@ -1,6 +1,6 @@
 /// <summary>
 /// The player's own state of one summon (NpcManager.m_PlayerSummonList): level, experience, grade,
-/// equip slot, pieces owned and whether it is acquired or dead.
+/// equip slot, pieces owned and whether it is acquired or dead; its name and model scale (NPC_DATA).
 /// </summary>
 public class SummonData
 {
@@ -15,4 +15,6 @@ public class SummonData
 	public bool Die;
 	public int nCount;
 	public string m_PlayerSummonIconName;
+	public string m_PlayerSummonName;
+	public float m_PlayerSummonScale;
 }

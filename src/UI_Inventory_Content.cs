@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using blame_messages;
 using System;
-using UI.PopupWindow;
 
 /// <summary>
 /// One inventory slot view. InitComponents must run before Init, since every child lookup is cached

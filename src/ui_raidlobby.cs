@@ -1,6 +1,5 @@
 using blame_messages;
 using System.Collections.Generic;
-using Common.part;
 using UnityEngine;
 
 public class UI_RaidLobby : BaseScene

@@ -12,7 +12,7 @@ namespace SkillDataInfo
 		public uint unEffectID;
 		public string strEffectName;
 		public uint unEffectKeyID;
-		public string strTargetPosition;
+		public string strEffectTargetPosition;
 		public int nOrphan;
 		public byte byInstanceCount;
 
@@ -25,7 +25,7 @@ namespace SkillDataInfo
 			unEffectID = p_unEffectID;
 			strEffectName = p_strEffectName;
 			unEffectKeyID = p_unEffectKeyID;
-			strTargetPosition = p_strTargetPosition;
+			strEffectTargetPosition = p_strTargetPosition;
 			nOrphan = p_nOrphan;
 			byInstanceCount = p_byInstanceCount;
 			fEffectRadius = 1.0f;
