@@ -597,7 +597,7 @@ public class UI_MyCharacterInfo : BaseUIComponent{
                                                     , cValue));
 
         //추가 공격력
-        fValue = UI_Menu.GetUserSpellBookEffValue(ShopData.eSTAT_TYPE.ATTACK_VALUE) + pInfo.m_ItemStatus.GetAffectValue(Common.Spell.eAffectCode.ePHYSICAL_ATTACK_UP_RATIO);
+        fValue = UI_Menu.GetUserSpellBookEffValue(ShopData.eSTAT_TYPE.ATTACK_VALUE) + pInfo.m_ItemStatus.GetAffectValue(eAffectCode.ePHYSICAL_ATTACK_UP_RATIO);
         m_DetailInfoTextLists.Add(new DetailInfoText(true
                                                     , CDataManager.m_LocalText["add_attack"]
                                                     , string.Empty
@@ -654,7 +654,7 @@ public class UI_MyCharacterInfo : BaseUIComponent{
                                                     , cValue));
 
         //추가 방어력
-        fValue = UI_Menu.GetUserSpellBookEffValue(ShopData.eSTAT_TYPE.DEFENSE_VALUE) + pInfo.m_ItemStatus.GetAffectValue(Common.Spell.eAffectCode.ePHYSICAL_DEFENSE_UP_RATIO);
+        fValue = UI_Menu.GetUserSpellBookEffValue(ShopData.eSTAT_TYPE.DEFENSE_VALUE) + pInfo.m_ItemStatus.GetAffectValue(eAffectCode.ePHYSICAL_DEFENSE_UP_RATIO);
         m_DetailInfoTextLists.Add(new DetailInfoText(true
                                                     , CDataManager.m_LocalText["add_defense"]
                                                     , string.Empty
