@@ -266,7 +266,7 @@ public class InventoryManager : IxbeTra
 		m_inventoryItems.Clear();
 	}
 	
-	public void InsertItemToInventory( ItemData itemData, bool bReserveNewPopup)
+	public void InsertItemToInventory( ItemData itemData, bool bReserveNewPopup = true)
 	{
 		// The mission check runs before any insert, so it fires even when the call only overwrites
 		// an existing entry.
