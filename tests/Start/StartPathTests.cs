@@ -18,13 +18,17 @@ namespace Tests.Start
 		{
 			Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", m_prefs);
 			EngineHost.Reset();
-			// a fresh phone: its permissions not yet confirmed
-			typeof(SelreTix.NBGSNativeUtil).GetField("m_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			FreshPhone();
 		}
+
+		// The phone's permissions not yet confirmed, as on a new install.
+		static void FreshPhone() =>
+			typeof(SelreTix.NBGSNativeUtil).GetField("m_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
 		public void Dispose()
 		{
 			EngineHost.Reset();
+			FreshPhone();
 			Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", m_savedPrefs);
 			File.Delete(m_prefs);
 		}
