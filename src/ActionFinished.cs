@@ -1,20 +1,21 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// Sits on an object that plays a timed action (a gacha anchor's summon effect): each time the object
-/// is shown, the action runs for m_fActionTime seconds and then FuncEvent is raised.
+/// Tells when the action of its object (the effect or animation that plays when the object is
+/// switched on) has finished: FuncEvent is raised m_fFinishTime seconds after the object is
+/// enabled, or at once when the animation's own event calls OnActionFinished.
 /// </summary>
 public class ActionFinished : MonoBehaviour
 {
-	public event Action FuncEvent;
+	public delegate void FuncDelegate();
+	public event FuncDelegate FuncEvent;
 
-	[SerializeField]
-	private float m_fActionTime = 1.0f;
+	// The length of the action in seconds.
+	public float m_fFinishTime = 1.0f;
 
 	void OnEnable()
 	{
-		Invoke("OnActionFinished", m_fActionTime);
+		Invoke("OnActionFinished", m_fFinishTime);
 	}
 
 	void OnDisable()
@@ -22,8 +23,10 @@ public class ActionFinished : MonoBehaviour
 		CancelInvoke("OnActionFinished");
 	}
 
-	void OnActionFinished()
+	public void OnActionFinished()
 	{
+		CancelInvoke("OnActionFinished");
+
 		if (FuncEvent != null)
 		{
 			FuncEvent();

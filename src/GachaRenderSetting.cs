@@ -1,31 +1,36 @@
 using UnityEngine;
 
 /// <summary>
-/// The gacha show's own scene lighting, set on the GachaSystem prefab: when the show wakes it keeps
-/// the scene's fog and ambient light and puts its own in their place; Restore gives the scene's back
-/// when the show shuts down.
+/// The lighting of the gacha show: while it is on, the scene's fog is off and the ambient light is
+/// the show's own. Restore gives the scene back the settings it had before.
 /// </summary>
 public class GachaRenderSetting : MonoBehaviour
 {
-	[SerializeField]
-	private bool m_bFog = false;
-	[SerializeField]
-	private Color m_AmbientLight = Color.white;
+	public Color m_colAmbientLight = Color.white;
 
 	private bool m_bSceneFog;
-	private Color m_SceneAmbientLight;
+	private Color m_colSceneAmbientLight;
+	private bool m_bApplied;
 
 	void Awake()
 	{
 		m_bSceneFog = RenderSettings.fog;
-		m_SceneAmbientLight = RenderSettings.ambientLight;
-		RenderSettings.fog = m_bFog;
-		RenderSettings.ambientLight = m_AmbientLight;
+		m_colSceneAmbientLight = RenderSettings.ambientLight;
+
+		RenderSettings.fog = false;
+		RenderSettings.ambientLight = m_colAmbientLight;
+		m_bApplied = true;
 	}
 
 	public void Restore()
 	{
+		if (m_bApplied == false)
+		{
+			return;
+		}
+
 		RenderSettings.fog = m_bSceneFog;
-		RenderSettings.ambientLight = m_SceneAmbientLight;
+		RenderSettings.ambientLight = m_colSceneAmbientLight;
+		m_bApplied = false;
 	}
 }

@@ -1,6 +1,6 @@
 /// <summary>
 /// The player's own state of one summon (NpcManager.m_PlayerSummonList): level, experience, grade,
-/// equip slot, pieces owned and whether it is acquired or dead; its name and model scale (NPC_DATA).
+/// equip slot, pieces owned and whether it is acquired or dead; its name and model scale.
 /// </summary>
 public class SummonData
 {
@@ -16,5 +16,5 @@ public class SummonData
 	public int nCount;
 	public string m_PlayerSummonIconName;
 	public string m_PlayerSummonName;
-	public float m_PlayerSummonScale;
+	public float m_PlayerSummonScale = 1f;
 }

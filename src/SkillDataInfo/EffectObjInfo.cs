@@ -3,7 +3,7 @@ using UnityEngine;
 namespace SkillDataInfo
 {
 	/// <summary>
-	/// One live instance of an effect (a buff, hit or projectile effect): its object, its particle system and play state.
+	/// One live instance of an effect (a buff, hit or projectile effect): its object and play state.
 	/// </summary>
 	public class EffectObjInfo
 	{
