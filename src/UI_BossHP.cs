@@ -106,8 +106,8 @@ public class UI_BossHP : BaseUIComponent
 
     private void SetBossHPbarValue()
     {
-        float fMAX_HIT_POINT = m_cbBossCharacter.damageCalculationData.fMAX_HIT_POINT;
-        float fCURRENT_HIT_POINT = m_cbBossCharacter.damageCalculationData.fCURRENT_HIT_POINT;
+        float fMAX_HIT_POINT = (float)m_cbBossCharacter.damageCalculationData.fMAX_HIT_POINT;
+        float fCURRENT_HIT_POINT = (float)m_cbBossCharacter.damageCalculationData.fCURRENT_HIT_POINT;
 
         // The bar is updated only when HP changes; starting m_fCurHP at -1 forces the first
         // update.

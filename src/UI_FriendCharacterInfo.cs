@@ -120,7 +120,7 @@ public class UI_FriendCharacterInfo : BaseUIComponent
 		m_lbDefence.text= ((int)fTempDef).ToString();
 
 		// 생명력
-		float fTempHp 	= playerInfo.playerCharBase.damageCalculationData.fMAX_HIT_POINT;
+		float fTempHp 	= (float)playerInfo.playerCharBase.damageCalculationData.fMAX_HIT_POINT;
 		m_lbHp.text 	= ((int)fTempHp).ToString();
 
 		// 상세 스탯
@@ -292,7 +292,7 @@ public class UI_FriendCharacterInfo : BaseUIComponent
 		m_lbDefValue.text	= ((int)fStat).ToString();
 		
 		// 생명력 수치
-		fStat 				= pInfo.playerCharBase.damageCalculationData.fMAX_HIT_POINT;
+		fStat 				= (float)pInfo.playerCharBase.damageCalculationData.fMAX_HIT_POINT;
 		m_lbStrValue.text 	= ((int)fStat).ToString();
 		
 		// 물리 피해

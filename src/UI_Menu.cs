@@ -1028,7 +1028,7 @@ public class UI_Menu : BaseUIComponent
 		return eMISSION_REWARD_TYPE.eGOLD;
 	}
 
-	public static string GetGoodsName(eMISSION_REWARD_TYPE _reward_Type, uint _reward_idx)
+	public static string GetGoodsName(eMISSION_REWARD_TYPE _reward_Type, uint _reward_idx = 0)
 	{
 		switch (_reward_Type)
 		{
@@ -1050,7 +1050,7 @@ public class UI_Menu : BaseUIComponent
 		return string.Empty;
 	}
 
-	public static string GetRewardSpriteName(eMISSION_REWARD_TYPE _reward_Type, uint _reward_idx)
+	public static string GetRewardSpriteName(eMISSION_REWARD_TYPE _reward_Type, uint _reward_idx = 0)
 	{
 		switch (_reward_Type)
 		{

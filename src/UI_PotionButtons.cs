@@ -349,7 +349,7 @@ public class UI_PotionButtons : BaseUIComponent
         { 
             PotionData pPotionData = GetPotionData(_idx);
 
-            long lCoolTime = pPotionData.PotionCoolTime;
+            long lCoolTime = (long)pPotionData.PotionCoolTime;
             long lCurrentTick = System.DateTime.Now.Ticks;
 
             if (pPotionData.StartTime > 0)
@@ -502,7 +502,7 @@ public class UI_PotionButtons : BaseUIComponent
         float fStartTime = m_fStartTimes[_idx];
         if (fStartTime > 0)
         {
-            long lTime = GetPotionData(_idx).PotionCoolTime;
+            long lTime = (long)GetPotionData(_idx).PotionCoolTime;
             // Client-side cooldown for a free potion granted after an ad, measured with
             // realtimeSinceStartup so it keeps counting while timeScale is changed; it adds on top
             // of any server or stored cooldown found above.

@@ -226,7 +226,7 @@ public class UI_Skill : BaseUIComponent {
     {
         PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
         int nSkillCode = PlayerManager.instance.m_PlayerStanceData[(byte)playerInfo.jobType][0].m_nActiveSkillID[0];
-        SkillDataInfo skillData = SkillDataManager.instance.Load(nSkillCode);
+        CAttackInfo skillData = SkillDataManager.instance.Load(nSkillCode);
         SkillDataInfo.SkillInfo skillInfo = skillData.skillinfo;
 
         m_lbSkillInfo = transform.Find("Sp_Stats/Lb_Info").GetComponent<UILabel>();

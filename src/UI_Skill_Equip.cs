@@ -222,7 +222,7 @@ public class UI_Skill_Equip : BaseUIComponent
         /// </summary>
         public void Init(int nSkillCode, EventDelegate.Callback callback)
         {
-            SkillDataInfo nSkillInfo = SkillDataManager.instance.Load(nSkillCode);
+            CAttackInfo nSkillInfo = SkillDataManager.instance.Load(nSkillCode);
             SkillInfo = nSkillInfo.skillinfo;
 
             m_spIcon.atlas = ResourceManager.instance.GetAtlas(SkillInfo.strAtlasName + "_FOR_INGAME_A");

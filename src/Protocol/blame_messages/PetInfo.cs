@@ -21,7 +21,7 @@ namespace blame_messages
 		public long exp_level;
 
 		[ProtoMember(5)]
-		public long exp;
+		public double exp;
 
 		[ProtoMember(6)]
 		public bool is_equip;
