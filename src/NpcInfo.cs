@@ -70,6 +70,10 @@ public class NpcInfo
 		public int Summon_nCount;
 		public string Summon_IconPathName;
 		public string Summon_SkillIconName;
+		public string Summon_TwoStartHis;
+		public string Summon_ThreeStartHis;
+		public string Summon_FourStartHis;
+		public string Summon_FiveStartHis;
 
 		public NpcProp()
 		{
@@ -146,6 +150,10 @@ public class NpcInfo
 
 			Drop_Id = table.NPC_DATABASE_GetDROP_ID(nExcelIndex);
 			Die_Effect_Idx = table.NPC_DATABASE_GetDIE_EFFECT(nExcelIndex);
+			Summon_TwoStartHis = table.NPC_DATABASE_GetTWO_STAR_HISTORY(nExcelIndex);
+			Summon_ThreeStartHis = table.NPC_DATABASE_GetTHREE_STAR_HISTORY(nExcelIndex);
+			Summon_FourStartHis = table.NPC_DATABASE_GetFOUR_STAR_HISTORY(nExcelIndex);
+			Summon_FiveStartHis = table.NPC_DATABASE_GetFIVE_STAR_HISTORY(nExcelIndex);
 		}
 
 		static string[] SplitValues(string strValue)
