@@ -7,6 +7,7 @@ namespace Tests.Start
 {
 	// KSTableUtil binds a list to the rows of its wrap content, copying its first row when the list
 	// is longer than the rows it has.
+	[Collection("Engine")]
 	public class TableTests
 	{
 		[Fact]
