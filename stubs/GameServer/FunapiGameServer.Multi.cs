@@ -25,7 +25,7 @@ public sealed partial class FunapiGameServer
 			is_order = position == 0, is_public = s.Room.IsPublic,
 			pvp_win_score = info.pvpinfo?.pvp_myscore ?? 0, pvp_rank = info.pvpinfo?.pvp_myrank ?? 0,
 		};
-		member.items.AddRange(info.items.Where(i => i.status == ItemStatus.Worn));
+		member.items.AddRange(info.items.Where(i => i.status == blame_messages.ItemStatus.Worn));
 		for (int slot = 1; slot <= 6; slot++)
 			member.skills.Add(s.Character.Skills.FirstOrDefault(k => k.slot_no == slot) ?? new SkillInfo { slot_no = slot });
 		return member;
