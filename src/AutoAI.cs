@@ -36,7 +36,7 @@ public class AutoAI : AI
 	// 자동 전투 중 적을 찾는 거리(테이블 값이 없을 때)
 	public const float DEFAULT_SEARCH_RANGE = 1000f;
 
-	public NpcActionController m_ActionController;
+	[System.NonSerialized] public NpcActionController m_ActionController;
 	public eATTACKCOMBO_TREE m_AtkComboTree = eATTACKCOMBO_TREE.NONE;
 
 	PlayerInfo m_PlayerInfo;
@@ -140,6 +140,8 @@ public class AutoAI : AI
 			return;
 		}
 
+		FollowAutoButton();
+
 		switch (m_eAutoPlayState)
 		{
 			case eAutoProcessState.eReady:
@@ -164,6 +166,40 @@ public class AutoAI : AI
 		}
 
 		m_ActionController.UpdateActions();
+	}
+
+	/// <summary>
+	/// The auto battle button (PlayerManager.SetCheckAuto: a flag for each game mode) switches the
+	/// local hero's auto play of a single play mode on and off; the other heroes are driven by
+	/// their modes.
+	/// </summary>
+	void FollowAutoButton()
+	{
+		SceneManager.eGAMEMODE eMode = SceneManager.instance.GetCurGameMode();
+		bool[] autoInMode = PlayerManager.instance.m_bCheckAutoInMpde;
+		if (autoInMode == null || (int)eMode >= autoInMode.Length || InGameManager.IsSingleMode(eMode) == false || IsLocalHero() == false)
+		{
+			return;
+		}
+
+		if (autoInMode[(int)eMode])
+		{
+			if (m_eAutoPlayState == eAutoProcessState.eNone)
+			{
+				m_eAutoPlayState = eAutoProcessState.eReady;
+			}
+		}
+		else if (PlayerManager.instance.m_bAutoPlay == false && (m_eAutoPlayState == eAutoProcessState.eReady || m_eAutoPlayState == eAutoProcessState.ePlay))
+		{
+			m_eAutoPlayState = eAutoProcessState.eNone;
+			StopAutoPlay();
+		}
+	}
+
+	bool IsLocalHero()
+	{
+		List<PlayerInfo> players = PlayerManager.instance.m_PlayerInfo;
+		return players != null && players.Count > 0 && players[PlayerManager.MYPLAYER_INDEX].playerCharBase == m_CharBaseScr;
 	}
 
 	void UpdateCoolTimes()

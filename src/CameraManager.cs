@@ -209,7 +209,7 @@ public class CameraManager : MonoBehaviour
 		// clips move the rig relative to the followed position.
 		m_atCameraAnimator = transform.parent.GetComponent<Animator>();
 		m_atCameraAnimator.gameObject.AddComponent<CameraAnimationEnd>().cameraManager = this;
-		m_atCameraAnimator.runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("Camera/C_Control");
+		m_atCameraAnimator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Camera/C_Control");
 		m_atCameraAnimator.applyRootMotion = false;
 		m_EffCamAnimatorStateName = "C_None";
 		

@@ -42,7 +42,7 @@ public class CharacterBase : MonoBehaviour
 		public bool m_Waiting;
 		public bool m_bPacketReceive;
 		public long m_iSkillCode;
-		public CharacterBase m_Target;
+		[System.NonSerialized] public CharacterBase m_Target;
 	}
 
 	/// <summary>
@@ -97,16 +97,17 @@ public class CharacterBase : MonoBehaviour
 	#endregion
 
 	#region components and references
-	public Transform m_MyObj;
-	public AI m_CharAi;
-	public BuffController m_BuffController;
-	public EffectSkillManager m_EffectSkillManager;
-	public SkillSender m_skSender;
-	public MyCharacterController m_charController;
-	public AniMove m_AniMove;
-	public HPbar m_hpBar;
-	public DamageUI m_damageUI;
-	public CharacterDamageEffect m_CharacterDamageEffect;
+	// Set at run time (CharacterFactory, the AI's Init, the fight), never by the prefab: not serialized.
+	[System.NonSerialized] public Transform m_MyObj;
+	[System.NonSerialized] public AI m_CharAi;
+	[System.NonSerialized] public BuffController m_BuffController;
+	[System.NonSerialized] public EffectSkillManager m_EffectSkillManager;
+	[System.NonSerialized] public SkillSender m_skSender;
+	[System.NonSerialized] public MyCharacterController m_charController;
+	[System.NonSerialized] public AniMove m_AniMove;
+	[System.NonSerialized] public HPbar m_hpBar;
+	[System.NonSerialized] public DamageUI m_damageUI;
+	[System.NonSerialized] public CharacterDamageEffect m_CharacterDamageEffect;
 	public List<Renderer> m_preFabRenderer = new List<Renderer>();
 	public List<SkillDataInfo.EffectResInfo> m_BossCinemaEffs = new List<SkillDataInfo.EffectResInfo>();
 	Dictionary<string, Transform> m_EffectBones = new Dictionary<string, Transform>();
@@ -125,7 +126,7 @@ public class CharacterBase : MonoBehaviour
 	public MOTION_STATE m_MotionState = MOTION_STATE.eMOTION_NONE;
 	public StateMachine m_fsm = new StateMachine();
 
-	public CharacterBase attackTarget;
+	[System.NonSerialized] public CharacterBase attackTarget;
 	public Vector3 attackPosition;
 
 	// 스킬 코드별 스킬 (슬롯의 스킬 코드는 long)

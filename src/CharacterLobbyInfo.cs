@@ -69,9 +69,10 @@ public class CharacterLobbyInfo
 
     public CharacterLobbyInfo()
     {
-        // The parameterless form sets only the daily pvp points. All other state stays at
-        // defaults.
+        // The parameterless form sets the daily pvp points and the empty mini shops. All other
+        // state stays at defaults.
         pvpDayPoint = 5;
+        InitMiniShopInfo();
     }
     /// <summary>
     /// ParseCharacterInfo must run before GetInven, because GetInven fills
@@ -93,6 +94,9 @@ public class CharacterLobbyInfo
 
         PurchseShopItemInfos = characterInfo.purchaseShopInfo;
         MakePurchseShopItemInfosDic();
+
+        // Each mode's mini shop starts with nothing bought; the stage lobby loads the saved choices over it.
+        InitMiniShopInfo();
 
     }
     public void SetChannelIndex(long idx)

@@ -40,8 +40,9 @@ public class HPbar : MonoBehaviour
 
         UISprite hpSprite = m_hpBar.transform.Find("Foreground").GetComponent<UISprite>();
 
-        // Characters without NpcAI get a yellow bar and NPCs a red one.
-        if(this.gameObject.GetComponent<NpcAI>() == null ) // NPC가 아닌 경우
+        // Characters without NpcAI get a yellow bar and NPCs a red one. The character's own AI is
+        // asked (it is set before the bar is added), so asking adds no component to the object.
+        if(m_character == null || !(m_character.m_CharAi is NpcAI) ) // NPC가 아닌 경우
         {
             // 노란색으로
             hpSprite.color = new Color( 195f/255f, 185f/255f, 34f/255f );

@@ -12,9 +12,9 @@ public class HeroNpcAI : AI
 	// 플레이어 주변의 적만 상대한다
 	public const float FIGHT_RANGE = 12.0f;
 
-	public NpcInfo.NpcProp m_NpcProp;
+	[System.NonSerialized] public NpcInfo.NpcProp m_NpcProp;
 	public PlayerNpcInfo.PlayerNpcProp m_PlayerNpcProp = new PlayerNpcInfo.PlayerNpcProp();
-	public NpcActionController m_ActionController;
+	[System.NonSerialized] public NpcActionController m_ActionController;
 
 	CharacterBase m_CharBaseScr;
 	NavMeshAgent m_NavMeshAgent;

@@ -435,6 +435,13 @@ public partial class InGameManager : IxbeTra
 			m_Loading.SetFade(UI_Loading.eSTATE.IN);
 		}
 
+		// The triggers hid the fight's screens for the stage's start scene, whose end brings them
+		// back (CinemaSceneEvent); a floor that plays none starts with them at once.
+		if (IsCutscenePlaying() == false)
+		{
+			SetActiveAllUI(true);
+		}
+
 		PlayerInfo playerInfo = GetMyPlayerInfo();
 		if (playerInfo != null && playerInfo.playerCharBase != null && playerInfo.playerCharBase.m_CharAi != null)
 		{
@@ -446,6 +453,19 @@ public partial class InGameManager : IxbeTra
 				playerInfo.playerCharBase.m_CharAi.SetAutoPlayState(AutoAI.eAutoProcessState.eReady);
 			}
 		}
+	}
+
+	static bool IsCutscenePlaying()
+	{
+		CinemaDirector.Cutscene[] cutscenes = FindObjectsOfType<CinemaDirector.Cutscene>();
+		for (int i = 0; i < cutscenes.Length; ++i)
+		{
+			if (cutscenes[i].State == CinemaDirector.Cutscene.CutsceneState.Playing)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	static PlayerInfo GetMyPlayerInfo()

@@ -10,8 +10,8 @@ public class NpcAI : AI
 	public NpcInfo.NpcProp m_NpcProp;
 
 	GameObject m_NextAggroChar;
-	public CharacterBase m_CharBaseScr		= null;
-	public CharacterBase m_EnemyBaseScr		= null;
+	[System.NonSerialized] public CharacterBase m_CharBaseScr		= null;
+	[System.NonSerialized] public CharacterBase m_EnemyBaseScr		= null;
 	private string m_NpcModelDataRoute 		= null;			// 해당 Npc의 모델링 데이터 경로 저장 
 	private string m_NpcModelDataName 		= null;
 													
