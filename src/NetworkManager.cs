@@ -271,7 +271,11 @@ public class NetworkManager : IxbeTra
 
         if (transport == null && protocol == TransportProtocol.kTcp)
         {
-            transport = new FunapiTcpTransport(m_strServerIp, svrPORT, encoding);
+            // GAME_SERVER_PORT, when set, is the game server's port in place of svrPORT.
+            int nPort;
+            if (int.TryParse(System.Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out nPort) == false)
+                nPort = svrPORT;
+            transport = new FunapiTcpTransport(m_strServerIp, nPort, encoding);
             // Automatic reconnect in the transport is off, so reconnecting is driven only by
             // ShowErrorMessage_ReConnect and its counters.
             transport.AutoReconnect = false;

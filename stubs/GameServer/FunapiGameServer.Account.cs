@@ -76,7 +76,7 @@ public sealed partial class FunapiGameServer
 				{
 					uid = State.NewUid(), name = req.name, attrclass = req.attrclass, level = 1,
 					current_stance = StanceType.NORMAL_ATTACK, currentstage = 1, max_floor = 1, gold = 0, coin = 0,
-					pvpinfo = new PvpInfo(),
+					pvpinfo = new PvpInfo(), extendinventorySlotCount = Tables.StartInvenSlot,
 				};
 				var character = new Character(s.Account, info);
 				// The first pet: the client marks that summon (its list is 1-based) as owned.
@@ -194,8 +194,9 @@ public sealed partial class FunapiGameServer
 			Character c = Selected(s, req.character_uid);
 			if (c != null)
 			{
+				// Materials stay the server's stock: the client's save carries no stack counts.
 				c.Info.items.Clear();
-				c.Info.items.AddRange(req.citeminfo.Select(ToItemInfo));
+				c.Info.items.AddRange(req.citeminfo.Where(i => !IsMaterial(i.code)).Select(ToItemInfo));
 				c.Info.gold = req.total_gold;
 			}
 			s.Reply(MessageType.PutInInventory, MessageType.PutInInventoryRepl,

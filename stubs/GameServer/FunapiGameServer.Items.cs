@@ -1,6 +1,6 @@
-// The game server stand-in: items (equip, lock, new mark, jewels), goods, pets, skills, the tutorial
-// and mission rewards. Requests whose outcome comes from the game's tables (prices, upgrade and
-// compose results, drops) are not answered here.
+// The game server stand-in: items (equip, lock, new mark, jewels), goods, pets, skills and the
+// tutorial. What comes from the game's tables (prices, upgrades, drops, rewards) is in the Forge, Shop,
+// Growth and Rewards files.
 using blame_messages;
 using Fun;
 
@@ -192,20 +192,6 @@ public sealed partial class FunapiGameServer
 			s.Reply(MessageType.SkipTutorialRepl, MessageType.SKIP_TUTORIAL_REPL, c != null
 				? new SkipTutorialRepl { error_code = ErrorCode.SUCCESS, result_skip = req.is_skip }
 				: new SkipTutorialRepl { error_code = ErrorCode.INVALID_REQUEST });
-		});
-
-		// A mission's reward is taken once.
-		On<RewardMissionReq>(MessageType.RewardMissionReq, (s, req) =>
-		{
-			MissionInfo mission = s.Character?.Missions.FirstOrDefault(m => m.index == req.missionIndex);
-			var repl = new RewardMissionRepl { error_code = ErrorCode.SUCCESS };
-			if (mission == null)
-				repl.error_code = ErrorCode.INVALID_REQUEST;
-			else if (mission.is_reward)
-				repl.error_code = ErrorCode.ALREADY_HAVE_REWARD;
-			else
-				mission.is_reward = true;
-			s.Reply(MessageType.RewardMissionRepl, MessageType.REWARD_MISSION_REPL, repl);
 		});
 	}
 }

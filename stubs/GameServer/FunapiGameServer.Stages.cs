@@ -1,7 +1,7 @@
 // The game server stand-in: stages and dungeons (enter, monster kills, clear), the day, gold and trial
-// dungeons, scenarios, the stage ranking and the pvp / free-fight records. What a clear or a kill
-// earns comes from the game's tables, which the stand-in does not read: its replies carry the wallets
-// it keeps and leave the table rewards out.
+// dungeons, scenarios, the stage ranking and the pvp / free-fight records. A clear counts toward its
+// chapter's reward (FunapiGameServer.Rewards.cs); what a clear or a kill earns is left out of the
+// replies, which carry the wallets the stand-in keeps.
 using blame_messages;
 using Fun;
 
@@ -49,6 +49,9 @@ public sealed partial class FunapiGameServer
 			c.Dungeon = null;
 			if (!c.Info.maps.Any(m => m.dungeon_id == dungeon.Id))
 				c.Info.maps.Add(new WorldMapInfo { dungeon_id = dungeon.Id });
+			// A clear counts toward its chapter's reward (MAP_DATA's THEME_INDEX).
+			if (Tables.Maps.TryGetValue((uint)dungeon.Id, out var map))
+				c.ChapterClears[map.Theme] = c.ChapterClears.GetValueOrDefault(map.Theme) + 1;
 			s.Reply(MessageType.ClearDungeonRepl, MessageType.blame_ClearDungeonRepl,
 				new ClearDungeonRepl { error_code = ErrorCode.kSuccess, wallet = Wallet(RewardType.Gold, c.Info.gold) });
 		});
@@ -75,9 +78,12 @@ public sealed partial class FunapiGameServer
 				new OpenScenarioRepl { error_code = s.Character != null ? ErrorCode.kSuccess : ErrorCode.require_login }));
 
 		On<CompleteScenarioReq>(MessageType.CompleteScenarioReq, (s, req) =>
+		{
+			s.Character?.CompletedScenarios.Add(req.scenario_id);
 			s.Reply(MessageType.CompleteScenarioRepl, MessageType.blame_CompleteScenarioRepl, s.Character != null
 				? new CompleteScenarioRepl { error_code = ErrorCode.kSuccess, complete_scenario_id = req.scenario_id }
-				: new CompleteScenarioRepl { error_code = ErrorCode.require_login }));
+				: new CompleteScenarioRepl { error_code = ErrorCode.require_login });
+		});
 
 		// Day, gold and trial dungeons: entered, then cleared once.
 		On<EnterDayDungeonReq>(MessageType.EnterDayDungeonReq, (s, req) =>

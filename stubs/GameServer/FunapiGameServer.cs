@@ -3,7 +3,9 @@
 // each with the reply that the matching NetworkReceiver handler reads: the reply's type text is the key
 // the handler is registered under (NetworkManager.SetHandlerMessages), its payload sits in the field the
 // handler's GetMessage reads. Replies are worked out from the request and the accounts kept in memory
-// (GameState). The handlers, by area, are the other FunapiGameServer.*.cs files.
+// (GameState) and, where the client shows that prices, rewards or results come from the game's tables,
+// from the same tables (GameTables). The handlers, by area, are the other FunapiGameServer.*.cs files.
+// Rolls use GAME_RANDOM_SEED when it is set, so runs repeat.
 // Sessions: a connection's first frame gets a new session id, which every reply carries; a client that
 // reconnects with its id gets its session (and login) back. Log out ends the session (SessionClosed).
 using System.Net;
@@ -28,14 +30,23 @@ public sealed partial class FunapiGameServer
 	public FunapiGameServer(IPAddress address, int port)
 	{
 		listener = new TcpListener(address, port);
+		Tables = new GameTables();
+		rng = int.TryParse(Environment.GetEnvironmentVariable("GAME_RANDOM_SEED"), out int seed) ? new Random(seed) : new Random();
 		RegisterAccount();
 		RegisterItems();
 		RegisterStages();
 		RegisterSocial();
 		RegisterMulti();
+		RegisterForge();
+		RegisterShop();
+		RegisterGrowth();
+		RegisterRewards();
 	}
 
+	readonly Random rng;
+
 	public GameState State { get; } = new();
+	public GameTables Tables { get; }
 	public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
 
 	public void Start()

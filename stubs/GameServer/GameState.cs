@@ -47,6 +47,26 @@ public sealed class Character(Account account, CharacterInfo info)
 	public List<long> Friends { get; } = new();
 	public List<FriendMailInfo> FriendMails { get; } = new();
 	public Dungeon Dungeon { get; set; }
+	// Attendance: rewards taken in the current seven days and the day of the last one.
+	public int AttendCount { get; set; }
+	public DateOnly AttendDay { get; set; }
+	// Clears of each chapter (MAP_DATA's THEME_INDEX) not yet turned into a chapter reward.
+	public Dictionary<int, long> ChapterClears { get; } = new();
+	public HashSet<int> CompletedScenarios { get; } = new();
+	public HashSet<int> RewardedScenarios { get; } = new();
+	// The week (days since 1970 / 7) each rank type's weekly reward was last taken.
+	public Dictionary<RankType, long> WeekRewardTaken { get; } = new();
+	// Multi modes' day points, the streak reward step reached and the entry tickets bought.
+	public Dictionary<MultiMode, long> DayPoints { get; } = new();
+	public Dictionary<MultiMode, int> DayRewardSteps { get; } = new();
+	public Dictionary<MultiMode, long> Tickets { get; } = new();
+	// Friendship points sent today, by friend.
+	public DateOnly FriendshipDay { get; set; }
+	public HashSet<long> FriendshipSent { get; } = new();
+	// Skill points bought with gems, all told.
+	public long PurchasedSkillPoints { get; set; }
+	// The free gift offered and not yet taken.
+	public FreeGiftInfo PendingGift { get; set; }
 }
 
 // The dungeon a character has entered and not yet cleared.

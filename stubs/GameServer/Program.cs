@@ -4,7 +4,7 @@ using GameServer;
 
 new CouponServer().Start();
 new ServerCheck().Start();
-new FunapiGameServer().Start();
+new FunapiGameServer(int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out int port) ? port : FunapiGameServer.DefaultPort).Start();
 
 Console.WriteLine("Game servers running on 127.0.0.1; Ctrl+C to stop.");
 Thread.Sleep(Timeout.Infinite);
