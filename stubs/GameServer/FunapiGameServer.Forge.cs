@@ -54,7 +54,7 @@ public sealed partial class FunapiGameServer
 
 	void RegisterForge()
 	{
-		// One level up for the gold price of that level (UI_Toughen), the offered items spent.
+		// One level up for the gold price of that level (UI_Toughen), the offered items (not locked) spent.
 		On<UpgradeItemReq>(MessageType.UpgradeItemReq, (s, req) =>
 		{
 			Character c = Selected(s);
@@ -63,7 +63,7 @@ public sealed partial class FunapiGameServer
 			List<ItemInfo> offers = req.offeritem_uids.Select(uid => FindItem(c, uid)).ToList();
 			var repl = new UpgradeItemRepl { error_code = ErrorCode.SUCCESS };
 			double price = row == null ? 0 : Tables.ItemPrice(row, item.level + 1);
-			if (row == null || offers.Any(o => !Spendable(o) || o == item) || offers.Distinct().Count() != offers.Count)
+			if (row == null || offers.Any(o => !Spendable(o) || o.islock || o == item) || offers.Distinct().Count() != offers.Count)
 				repl.error_code = ErrorCode.INVALID_ID;
 			else if (item.level >= row.MaxLevel)
 				repl.error_code = ErrorCode.ERR_ITEM_LEVELUP;

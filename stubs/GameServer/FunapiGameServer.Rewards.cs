@@ -102,7 +102,7 @@ public sealed partial class FunapiGameServer
 			if (c != null)
 			{
 				repl.status = c.AttendDay == Today ? eATTEND_STATE.DONE : eATTEND_STATE.NOT_YET;
-				repl.reward_count = c.AttendCount;
+				repl.reward_count = c.AttendDay != Today && c.AttendCount >= 7 ? 0 : c.AttendCount;
 				repl.missions.AddRange(c.Missions);
 			}
 			s.Reply(MessageType.CheckAttendanceRepl, MessageType.check_attendance_repl, repl);

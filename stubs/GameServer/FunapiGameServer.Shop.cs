@@ -110,7 +110,7 @@ public sealed partial class FunapiGameServer
 		});
 
 		// A product: every row of its INDEX is given (a package has several), for the first row's price
-		// (a stat book's price by the level it buys).
+		// (a stat book's price by the level it buys, up to its stat's MAX_STAT_* level).
 		On<PurchaseShopItemReq>(MessageType.PurchaseShopItemReq, (s, req) =>
 		{
 			Character c = Selected(s);
@@ -128,6 +128,8 @@ public sealed partial class FunapiGameServer
 				repl.error_code = ErrorCode.validation;
 			else if (OverLimit(c, first))
 				repl.error_code = ErrorCode.randombox_purchase_limit_over;
+			else if (first.ItemType == GameTables.GiveStatItem && (owned?.level ?? 0) >= Tables.MaxStatLevel.GetValueOrDefault(first.ItemValue, int.MaxValue))
+				repl.error_code = ErrorCode.shop_stat_max_ownership;
 			else if (!CanPay(c, first.CostType, price))
 				repl.error_code = ShortOf(first.CostType);
 			else

@@ -64,6 +64,8 @@ public sealed class GameTables
 	readonly Dictionary<int, (uint Base, uint Norm, float Quot)> statCost = new();
 	// RESTRICTION_DATA row 0.
 	public int StartInvenSlot, AddInvenSlot, AddInvenCount, AddInvenCash, AddSkillPointCash, PvpTicketCash, FreeFightTicketCash, MaxCharacterLevel;
+	// The top level of each stat book, by its stat (ShopData.eSTAT_TYPE), as UI_ShopContent caps them.
+	public Dictionary<long, int> MaxStatLevel { get; } = new();
 
 	public GameTables()
 	{
@@ -134,6 +136,10 @@ public sealed class GameTables
 		PvpTicketCash = restriction.RESTRICTION_DATABASE_GetPP_ADD_CASH(0);
 		FreeFightTicketCash = restriction.RESTRICTION_DATABASE_GetFP_ADD_CASH(0);
 		MaxCharacterLevel = restriction.RESTRICTION_DATABASE_GetCHAR_MAX_LV(0);
+		MaxStatLevel[1] = restriction.RESTRICTION_DATABASE_GetMAX_STAT_ATT(0);
+		MaxStatLevel[2] = restriction.RESTRICTION_DATABASE_GetMAX_STAT_DEF(0);
+		MaxStatLevel[3] = restriction.RESTRICTION_DATABASE_GetMAX_STAT_GOLD(0);
+		MaxStatLevel[4] = restriction.RESTRICTION_DATABASE_GetMAX_STAT_COIN(0);
 
 		var level = Load(new CExcelData_LEVELUP_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
 		for (int i = 0; i < level.LEVELUP_DATABASE_nRecordCount; i++)
