@@ -3,7 +3,7 @@
 //   click PATH       sends OnClick to the object at PATH (root name / child / ...), as a touch would
 //   type PATH TEXT   sets the value of the UIInput at PATH
 //   key NAME         presses a key (a KeyCode name: Escape, Home, ...)
-//   wait SECONDS     runs that many seconds of frames at once
+//   wait SECONDS     runs that many seconds of frames
 //   show             prints the active objects' paths, with their labels' texts
 //   quit             ends (so do Application.Quit and the end of the input)
 using System;
@@ -62,7 +62,12 @@ static bool Run(string line)
 			break;
 		case "wait":
 			if (float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds))
-				EngineHost.RunFor(seconds);
+				// paced as the frames run between commands, so the servers' replies come in meanwhile
+				for (float left = seconds; left > 0f && !EngineHost.QuitRequested; left -= EngineHost.FrameTime)
+				{
+					EngineHost.RunFor(Math.Min(left, EngineHost.FrameTime));
+					Thread.Sleep(TimeSpan.FromSeconds(EngineHost.FrameTime));
+				}
 			else Console.WriteLine("wait SECONDS");
 			break;
 		case "show":

@@ -38,16 +38,26 @@ namespace Host
 		static void BuildAppStart()
 		{
 			var go = new GameObject("AppStart");
-			var prompt = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI_Permissions"), go.transform);
-			prompt.name = "UI_Permissions";
+			Prefab("UI_Permissions", go.transform);
 			AddScript(go, "AppStart");
 		}
 
-		// The object that holds MainManager (its flow starts at the logo), and the UI root.
+		// The screen saver (LowEnergyMode, kept across scenes; MainManager sets its mode as it loads the
+		// options), the object that holds MainManager (its flow starts at the logo), and the UI root.
 		static void BuildLogo()
 		{
 			BuildUIRoot();
+			AddScript(Prefab("LowEnergyMode", null), "LowEnergyMode");
 			AddScript(new GameObject("MainManager"), "MainManager");
+		}
+
+		// An object of the scene made from a prefab that is not shipped: blank art whose parts are found
+		// by name.
+		static GameObject Prefab(string name, Transform parent)
+		{
+			var go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(name), parent);
+			go.name = name;
+			return go;
 		}
 
 		// The UI root: KSUIManager puts the screens under it; it carries the UI camera.
