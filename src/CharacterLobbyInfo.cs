@@ -50,7 +50,7 @@ public class CharacterLobbyInfo
 
     public List<blame_messages.FriendInfo> friends { get; set; }
 
-    public List<blame_messages.FriendMailInfo> friendsMail { get; set; }
+    public List<blame_messages.FriendMailInfo> friendsMail { get; set; } = new List<blame_messages.FriendMailInfo>();
     
     public long FriendPoint { get; private set; }
 
