@@ -194,7 +194,7 @@ public class UI_Coupon : BaseUIComponent {
 	public static void SetError( string _error )
 	{
 		Disconnect();
-		m_NetState = 2;
 		m_strError = _error;
+		m_NetState = 2;
 	}
 }

@@ -32,7 +32,7 @@ namespace Coupon_Client
 			// The test flag is passed on to choose between the two listed endpoints; both use port
 			// 21004.
 			Server.ServerInfo.set(1001, 100, new List<Server.ServerInfo>()
-			                     {	new Server.ServerInfo(Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "203.0.113.10", 21004), 	// 상용
+			                     {	new Server.ServerInfo((Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "203.0.113.10").Split(':')[0], 21004), 	// 상용
                                  	new Server.ServerInfo("192.168.1.99", 21004)},	// 본사
 			                     _isTest);
 		}

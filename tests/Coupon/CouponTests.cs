@@ -1,61 +1,93 @@
 using System;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using Common;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
 using GameServer;
-using Server;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Coupon
 {
-	// Redeems coupons through the project's coupon connection (Server.ServerCoupon) at the coupon
-	// server stand-in, started here on a free port.
+	// A coupon typed into the coupon screen, opened from the options screen, and sent with its button:
+	// Coupon_Client.Client takes it to the coupon server stand-in, started here on the coupon port, and
+	// the screen shows the result in a popup.
+	[Collection("Engine")]
 	public class CouponTests : IDisposable
 	{
-		readonly CouponServer server = new CouponServer(0, "WELCOMEGIFT1=cash:100,gold:5000");
+		readonly string m_prefs = Path.Combine(Path.GetTempPath(), "coupon-" + Guid.NewGuid().ToString("N") + ".json");
+		readonly string m_savedPrefs = Environment.GetEnvironmentVariable("GAME_PLAYERPREFS");
+		readonly string m_savedHost = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+		readonly CouponServer m_server = new CouponServer(CouponServer.DefaultPort, "WELCOMEGIFT1=cash:100,gold:5000");
+		readonly UI_Coupon m_screen;
 
 		public CouponTests()
 		{
-			server.Start();
-			ServerInfo.set(1001, 100, new List<ServerInfo> { new ServerInfo("127.0.0.1", server.Port) }, false);
+			Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", m_prefs);
+			Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
+			EngineHost.Reset();
+			m_server.Start();
+			PlayerPrefs.SetString("ID", "player1");
+
+			// MainManager with its managers and tables, its flow left idle (the village flow has no
+			// flow manager); the player in a battle floor with the tutorial done.
+			var main = new GameObject("MainManager");
+			main.SetActive(false);
+			main.AddComponent<MainManager>().currentFlow = eMAIN_FLOW.eVILLAGE;
+			main.SetActive(true);
+			InGameManager.instance.m_eStatus = InGameManager.eSTATUS.ePLAY;
+			TutorialManager.instance.m_CompleteTutoria = true;
+
+			// The menu's options screen, as UI_Menu opens it, and its coupon button.
+			var options = (UI_Option)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Option);
+			options.Show(null);
+			options.transform.Find("Panel/Bt_Coupon").gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			m_screen = (UI_Coupon)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Coupon);
 		}
 
-		public void Dispose() => server.Stop();
-
-		static PacketBuffer Redeem(string account, string code)
+		public void Dispose()
 		{
-			var reply = new TaskCompletionSource<PacketBuffer>();
-			var coupon = new ServerCoupon(account);
-			coupon.onReceiveListener += (type, packet) => reply.TrySetResult(packet);
-			coupon.onConnectFailedListener += (type, packet, e) => reply.TrySetException(e);
-			coupon.startServer(ClientPacket.REQ_COUPON, (byte)1, code);
-			Assert.True(reply.Task.Wait(TimeSpan.FromSeconds(10)));
-			coupon.setInterrupt();
-			return reply.Task.Result;
+			m_server.Stop();
+			EngineHost.Reset();
+			Environment.SetEnvironmentVariable("GAME_SERVER_HOST", m_savedHost);
+			Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", m_savedPrefs);
+			File.Delete(m_prefs);
+		}
+
+		// Types the code, clicks OK and runs frames until the result popup shows; gives its message
+		// and closes it.
+		string Redeem(string code)
+		{
+			Assert.True(m_screen.gameObject.activeInHierarchy);
+			m_screen.transform.Find("Panel/UI_Input/Input").GetComponent<UIInput>().value = code;
+			m_screen.transform.Find("Panel/UI_Input/Bt_Ok").gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+
+			var clock = Stopwatch.StartNew();
+			while (PopupManager.instance.m_PopupOneButton == null && clock.Elapsed < TimeSpan.FromSeconds(10))
+			{
+				EngineHost.Frame();
+				Thread.Sleep(10);
+			}
+			UI_PopupOneButton popup = PopupManager.instance.m_PopupOneButton;
+			Assert.True(popup != null, "no result popup");
+			string message = popup.transform.Find("Lb_Message").GetComponent<UILabel>().text;
+			PopupManager.instance.PopupOneButtonClose();
+			EngineHost.Frame();
+			return message;
 		}
 
 		[Fact]
 		public void KnownCouponGivesItsRewards()
 		{
-			var reply = Redeem("player1", "WELCOMEGIFT1");
-
-			Assert.Equal(E_PACKET_GETTYPE.GET_SUCCESS, (E_PACKET_GETTYPE)reply.getPacket());
-			reply.getInt32();
-			Assert.Equal(2, reply.getByte());
-			Assert.Equal((1, 100, 100), (reply.getShort(), reply.getInt32(), reply.getInt32()));
-			Assert.Equal((2, 5000, 5000), (reply.getShort(), reply.getInt32(), reply.getInt32()));
+			Assert.Equal(CDataManager.m_LocalText["coupon_success"], Redeem("WELCOMEGIFT1"));
+			Assert.Equal((100, 100, 5000, 5000), (UI_Coupon.recvCASH, UI_Coupon.CASH, UI_Coupon.recvGOLD, UI_Coupon.GOLD));
 		}
 
 		[Fact]
-		public void UsedCouponIsRefused()
+		public void UsedOrUnknownCouponShowsItsError()
 		{
-			Redeem("player2", "WELCOMEGIFT1");
-			var reply = Redeem("player2", "WELCOMEGIFT1");
-
-			Assert.Equal(E_PACKET_GETTYPE.GET_FAIL, (E_PACKET_GETTYPE)reply.getPacket());
-			Assert.Equal(1, reply.getByte());
-			Assert.Equal(E_PACKET_GETTYPE.ALREADY_USE_KEY, (E_PACKET_GETTYPE)reply.getByte());
-			Assert.Equal("WELCOMEGIFT1", reply.getString());
+			Redeem("WELCOMEGIFT1");
+			Assert.Equal(string.Format(CDataManager.m_LocalText["coupon_already_use"], "WELCOMEGIFT1"), Redeem("WELCOMEGIFT1"));
+			Assert.Equal(string.Format(CDataManager.m_LocalText["coupon_not"], "NOSUCHCODE"), Redeem("NOSUCHCODE"));
 		}
 	}
 }
