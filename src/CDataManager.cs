@@ -52,15 +52,19 @@ public static class CDataManager
     public static List<PlayerItemModel> m_WModelList { get; set; }
     public static List<PlayerItemModel> m_MModelList { get; set; }
     public static List<PopupShopData> m_PopupShopDatas = null;
+    private static bool m_bInit = false;
 
     /// <summary>
     /// The order matters. Sequence indexes and table buffers have to exist before the loaders that
     /// read them: map and item sequences come before map and item data, and random box info comes
-    /// before random box data. Most loaders add to dictionaries they don't clear, so Init is meant
-    /// to run once.
+    /// before random box data. Most loaders add to dictionaries they don't clear, so Init loads
+    /// once; a later call (InitManagers runs again after the patch) returns at once.
     /// </summary>
     public static void Init()
     {
+        if (m_bInit) return;
+        m_bInit = true;
+
         LoadLocalTextData();
         NpcManager.instance.LoadExcelDataTable();
 
