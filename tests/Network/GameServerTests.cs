@@ -67,7 +67,7 @@ namespace Tests.Network
 		}
 
 		// An account the server keeps, with a character, signed in and that character selected.
-		long SignIn(string id, double cash)
+		void SignIn(string id, double cash)
 		{
 			var account = new Account(id) { Cash = cash };
 			var info = new CharacterInfo { uid = m_server.State.NewUid(), name = id + "-hero", attrclass = CharacterClass.CLASS_WARRIOR, level = 1, currentstage = 1 };
@@ -77,7 +77,6 @@ namespace Tests.Network
 			Sender.SendLogin(id, "NONE");
 			RunUntil(() => UserManager.instance.m_CharacterInfos.Count == 1);
 			Sender.SendSelectCharacterReq(info.uid);
-			return info.uid;
 		}
 
 		[Fact]
