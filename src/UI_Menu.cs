@@ -1552,6 +1552,10 @@ public class UI_Menu : BaseUIComponent
 
 	public static void RefreshMissionAchievement()
 	{
+		// The lobby opens the mission window as a scene of its own, outside the menu.
+		if (SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.Mission && SceneManager.instance.GetCurrentScene() != null)
+			SceneManager.instance.GetCurrentScene().GetComponent<UI_Mission>().RefreshContents();
+
 		// Static refresh is a no-op before the menu exists.
 		if (m_Inst == null) { return; }
 

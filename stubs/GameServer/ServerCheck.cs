@@ -11,11 +11,11 @@ public sealed class ServerCheck
 {
 	readonly HttpListener listener = new();
 
-	public ServerCheck(int port = 0)
+	public ServerCheck(int port = 0, string host = "127.0.0.1")
 	{
 		if (port == 0)
 			port = int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_HTTP_PORT"), out int p) ? p : 80;
-		listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+		listener.Prefixes.Add($"http://{host}:{port}/");
 	}
 
 	public void Start()
