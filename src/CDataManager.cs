@@ -80,6 +80,8 @@ public static class CDataManager
         LoadMapFactorData();
         LoadItemData();
         LoadItemOptionData();
+        LoadItemMakeDataExcelSequence();
+        LoadItemProductionData();
 
         LoadEventMapData();    
         LoadMapRewardInfo();
@@ -215,6 +217,13 @@ public static class CDataManager
 
     private static void LoadItemMakeDataExcelSequence()
     {
+        CExcelData_ITEM_MAKE_DATA.instance.Create();
+        CExcelData_ITEM_MAKE_DATA.instance.MEMORYTEXT_Create();
+        m_dyItemMakeDataSequenceIndex.Clear();
+        for (int i = 0; i < CExcelData_ITEM_MAKE_DATA.instance.ITEM_MAKE_DATABASE_nRecordCount; ++i)
+        {
+            m_dyItemMakeDataSequenceIndex.Add(CExcelData_ITEM_MAKE_DATA.instance.ITEM_MAKE_DATABASE_GetINDEX(i), i);
+        }
     }
 
     /// <summary>

@@ -414,6 +414,8 @@ public class ItemData
 		// The base fields here are read from this instance, not from the catalog entry.
 		copyItem.baseItemAttack = unItemAttack;
 		// 제작 시점에 공격력 비율을 정함.
+		copyItem.strItemAttackMinRatio = ItemManager.instance.m_dicItemdataByItemCode [ItemCode].strItemAttackMinRatio;
+		copyItem.strItemAttackMaxRatio = ItemManager.instance.m_dicItemdataByItemCode [ItemCode].strItemAttackMaxRatio;
 		copyItem.itemAttackMinRatio = Random.Range (ItemManager.instance.m_dicItemdataByItemCode [ItemCode].itemAtkMinRatios [0], ItemManager.instance.m_dicItemdataByItemCode [ItemCode].itemAtkMinRatios [1]);
 		copyItem.itemAttackMaxRatio = Random.Range (ItemManager.instance.m_dicItemdataByItemCode [ItemCode].itemAtkMaxRatios [0], ItemManager.instance.m_dicItemdataByItemCode [ItemCode].itemAtkMaxRatios [1]);
 

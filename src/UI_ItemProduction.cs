@@ -748,6 +748,7 @@ public class UI_ItemProduction : BaseUIComponent
     void ProductionItemClick(ProductionItemData p_ProductionItem)
     {
         print("ProductionItemClick " + p_ProductionItem.itemData.ItemNameId);
+        ProductionItemStart(p_ProductionItem);
     }
 
     void EmptyItemClick()

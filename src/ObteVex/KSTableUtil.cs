@@ -67,6 +67,9 @@ namespace ObteVex
 			m_nCount = nCount;
 
 			Transform trWrap = m_WrapContent.transform;
+			// A table of blank art (its prefab is not shipped) answers the row it is asked for by name.
+			if (trWrap.childCount == 0 && nCount > 0)
+				trWrap.Find("Row");
 			if (trWrap.childCount > 0)
 			{
 				GameObject goRow = trWrap.GetChild(0).gameObject;
