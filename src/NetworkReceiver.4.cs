@@ -631,6 +631,9 @@ public partial class NetworkReceiver
             PopupManager.instance.ShowPopupOneButton(message.error_code.ToString(), CDataManager.m_LocalText["ok"], null);
             return;
         }
+
+        // The reward of the current quest (the cleared one) is taken: the next quest becomes current.
+        QuestManager.instance.CurrentQuest.State = ScenarioData.eSCENARIO_STATE.REWARDED;
     }
 
     public void BroadCastFreeFightKillRepl(string strMessageType, object body)
