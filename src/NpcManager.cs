@@ -88,8 +88,16 @@ public class NpcManager : IxbeTra
 		get { return m_NpcBoss; }
 	}
 
+	/// <summary>
+	/// A manager made again after the tables were read (CDataManager reads them once) indexes them
+	/// again.
+	/// </summary>
 	public override void Initialize()
 	{
+		if (CExcelData_NPC_DATA.instance.NPC_DATABASE_nRecordCount > 0)
+		{
+			IndexTables();
+		}
 	}
 
 	#region tables
@@ -104,6 +112,11 @@ public class NpcManager : IxbeTra
 		CExcelData_NPC_MODEL_LIST.instance.Create();
 		CExcelData_NPC_MODEL_LIST.instance.MEMORYTEXT_Create();
 
+		IndexTables();
+	}
+
+	void IndexTables()
+	{
 		m_NpcDataIndexs.Clear();
 		for (int i = 0; i < CExcelData_NPC_DATA.instance.NPC_DATABASE_nRecordCount; ++i)
 		{
@@ -589,14 +602,15 @@ public class NpcManager : IxbeTra
 	}
 
 	/// <summary>
-	/// Every NPC stops what it does (the stage ended).
+	/// Every NPC stops what it does (the stage ended). NPCs never shown yet have not woken up (their
+	/// AI has no actions) and are left as they are.
 	/// </summary>
 	public void SetNpcActionStop()
 	{
 		for (int i = 0; i < m_AllNpcs.Count; ++i)
 		{
 			NpcAI npcAI = m_AllNpcs[i] != null ? m_AllNpcs[i].m_CharAi as NpcAI : null;
-			if (npcAI != null)
+			if (npcAI != null && IsAwake(m_AllNpcs[i]))
 			{
 				m_AllNpcs[i].attackTarget = null;
 				npcAI.SetStopState();
@@ -604,15 +618,24 @@ public class NpcManager : IxbeTra
 		}
 	}
 
+	/// <summary>
+	/// Shows or hides the HP bars of the NPCs shown so far (the others have made no bar yet).
+	/// </summary>
 	public void HideAllNpcHPbar(bool p_bActive)
 	{
 		for (int i = 0; i < m_AllNpcs.Count; ++i)
 		{
-			if (m_AllNpcs[i] != null && m_AllNpcs[i].m_hpBar != null)
+			if (m_AllNpcs[i] != null && m_AllNpcs[i].m_hpBar != null && IsAwake(m_AllNpcs[i]))
 			{
 				m_AllNpcs[i].m_hpBar.SetActiveHPBar(p_bActive);
 			}
 		}
+	}
+
+	// An NPC made while hidden wakes up (its components' Awake) when it is first shown.
+	static bool IsAwake(CharacterBase p_Npc)
+	{
+		return p_Npc.m_CharAi != null && p_Npc.m_CharAi.GetAIController() != null;
 	}
 
 	public void AllClearNPCHPbar()

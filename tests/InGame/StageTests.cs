@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using Tests.Features;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.InGame
+{
+	// The first stage played from the lobby as the host plays it (the stage screen's start button, the
+	// auto battle button), against the game server stand-in: goblins of spawn group 101 at the start,
+	// their chief (group 102) once they are dead, the stage cleared when he dies (EVENT_TRIGGER 10001).
+	[Collection("Engine")]
+	public class StageTests
+	{
+		static void EnterFirstStage()
+		{
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			for (int i = 0; i < 3; i++) EngineHost.Frame();
+		}
+
+		static CharacterBase Hero => PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase;
+
+		static string Label(string path) => GameObject.Find(path).GetComponent<UILabel>().text;
+
+		static List<CharacterBase> Goblins() => NpcManager.instance.GetMonsterCharObjects();
+
+		[Fact]
+		public void TheWarriorClearsTheFirstStageAndGoesUpAFloor()
+		{
+			using var game = new FeatureGame();
+			EnterFirstStage();
+			Assert.Equal(10001, MapManager.instance.LastPlayMapData.StageIndex);
+			Assert.Equal("1 Floor", Label("UIRoot/UI_InGameFloor/Lb_Floor"));
+			Assert.Equal(3, NpcManager.instance.GetNpcTargetsBySpwaned().Count);
+
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_StageClear") != null, 60);
+
+			Assert.All(Goblins(), npc => Assert.Equal(CHAR_STATE.DEATH, npc.m_CharState));
+			Assert.NotEqual(CHAR_STATE.DEATH, Hero.m_CharState);
+			Assert.False(InGameManager.instance.m_bCheckTime);
+			// NCP_EXP: three goblins of 10 and their chief of 50.
+			Assert.Equal(80, InGameManager.instance.m_nTotalGainExp);
+			Assert.Equal("Hero", Label("UIRoot/UI_StageClear/Panel/Lb_name"));
+
+			// The clear screen moves on by itself: the floor is saved on the server, then the next one starts.
+			FeatureGame.Until(() => game.Hero.Info.max_floor == 2, 30);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 30);
+			Assert.Null(GameObject.Find("UIRoot/UI_StageClear"));
+			Assert.Equal(2, PlayerManager.instance.m_PlayerInfo[0].m_CurFloor);
+			Assert.Equal(10002, InGameManager.instance.GetCurrentMapData().StageIndex);
+			Assert.Equal("2 Floor", Label("UIRoot/UI_InGameFloor/Lb_Floor"));
+			Assert.Equal(Hero.damageCalculationData.fMAX_HIT_POINT, Hero.damageCalculationData.fCURRENT_HIT_POINT);
+		}
+
+		[Fact]
+		public void AWarriorWhoDoesNotFightFailsTheStage()
+		{
+			using var game = new FeatureGame();
+			EnterFirstStage();
+
+			// Without the auto battle the hero stands still: the goblins come and beat him.
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_RisenPopup") != null, 60);
+			Assert.Equal(CHAR_STATE.DEATH, Hero.m_CharState);
+			Assert.Equal(0f, Hero.damageCalculationData.fCURRENT_HIT_POINT);
+			Assert.Contains(Goblins(), npc => npc.m_CharState != CHAR_STATE.DEATH);
+
+			// He declines to rise again: the stage fails and the run's record goes to the server.
+			FeatureGame.Click("UIRoot/UI_RisenPopup/Panel/Bt_NO");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_StageFail") != null, 10);
+			Assert.True(InGameManager.instance.m_bIngameFail);
+			Assert.Equal(InGameManager.eSTATUS.eEND, InGameManager.instance.m_eStatus);
+			Assert.Null(GameObject.Find("UIRoot/UI_InGameButtons"));
+			Assert.Equal("Hero", Label("UIRoot/UI_StageFail/UI_Infos/UI_Name/Lb_Name"));
+			FeatureGame.Until(() => game.Hero.Info.playtime > 0, 10);
+			Assert.Equal(1, game.Hero.Info.max_floor);
+		}
+	}
+}
+
