@@ -93,6 +93,8 @@ public class CharacterLobbyInfo
 
         PurchseShopItemInfos = characterInfo.purchaseShopInfo;
         MakePurchseShopItemInfosDic();
+        // Each mode's mini shop (the dungeon lobbies' buffs) starts unbought.
+        InitMiniShopInfo();
 
     }
     public void SetChannelIndex(long idx)

@@ -168,7 +168,7 @@ public class GoldDungeonManager : IxbeTra
     {
         // 다 깻으면 클리어 골드 추가
         int nClearRewardGold = 0;
-        UI_GoldDungeonResult goldDungeonResult = (UI_GoldDungeonResult)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.GoldDungeonResult);
+        UI_GoldDungeonResult goldDungeonResult = (UI_GoldDungeonResult)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.GoldDungeonResult);
         // Clear gold counts only when a boss exists and is dead; otherwise the result screen shows
         // 0 clear gold.
         if (NpcManager.instance.NpcBoss != null && NpcManager.instance.NpcBoss.m_CharState == CHAR_STATE.DEATH)

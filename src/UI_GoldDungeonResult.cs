@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Result screen of the gold dungeon: the time played, the gold from the monsters, the gold for
 /// clearing it and their sum, with the ways back to the village or to the gold dungeon's lobby.
-/// It is made hidden when the dungeon starts; GoldDungeonManager fills and shows it at the end.
+/// GoldDungeonManager makes, fills and shows it at the end.
 /// </summary>
 public class UI_GoldDungeonResult : BaseUIComponent
 {

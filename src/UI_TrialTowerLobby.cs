@@ -60,7 +60,7 @@ public class UI_TrialTowerLobby : BaseScene
         lbItemInfo = transform.Find("UI_Right/UI_Buff/Lb_ItemInfo").GetComponent<UILabel>();
 
 		var playerInfo = UserManager.instance.m_CurPlayingCharInfo;
-		string gmode = playerInfo.gModeName[(int)eGAMEMODE.eTRIALDUNGEON];
+		string gmode = playerInfo.gModeName[(int)CommonValue.eSHOPINFOMODE.TRIAL_DUNGEON];
 		playerInfo.LoadMiniShopBoughtData(gmode);
         #endregion 시련의 탑 입장정보
 
@@ -196,7 +196,7 @@ public class UI_TrialTowerLobby : BaseScene
 		Debug.Log("ClickTouchArea");
 
 		var playerInfo = UserManager.instance.m_CurPlayingCharInfo;
-		string strCurrentMode = playerInfo.gModeName[(int)eGAMEMODE.eTRIALDUNGEON];
+		string strCurrentMode = playerInfo.gModeName[(int)CommonValue.eSHOPINFOMODE.TRIAL_DUNGEON];
 		// Buff choices are saved before the enter request so the selection made here goes with the
 		// attempt.
 		playerInfo.SaveMiniShopBoughtData(strCurrentMode);
@@ -228,7 +228,7 @@ public class UI_TrialTowerLobby : BaseScene
         }
 		
 		var playerInfo = UserManager.instance.m_CurPlayingCharInfo;
-		string strCurrentMode = playerInfo.gModeName[(int)eGAMEMODE.eTRIALDUNGEON];
+		string strCurrentMode = playerInfo.gModeName[(int)CommonValue.eSHOPINFOMODE.TRIAL_DUNGEON];
 
 		// 토글의 변경상태 현재모드에 설정
 		playerInfo.mShopInfos[strCurrentMode].bMiniShopBuy[nIndex] = bCheck;
@@ -256,7 +256,7 @@ public class UI_TrialTowerLobby : BaseScene
 			for(int i = 0 ; i < (int)eMINISHOP_BUFFITEM_TYPE.eMAX ; i++)
 			{
 				var playerInfo1 = UserManager.instance.m_CurPlayingCharInfo;
-				if(UserManager.instance.m_CurPlayingCharInfo.mShopInfos[playerInfo1.gModeName[(int)eGAMEMODE.eTRIALDUNGEON]].bMiniShopBuy[i] == true)
+				if(UserManager.instance.m_CurPlayingCharInfo.mShopInfos[playerInfo1.gModeName[(int)CommonValue.eSHOPINFOMODE.TRIAL_DUNGEON]].bMiniShopBuy[i] == true)
 				{
 					if(i < 3)
 					{
