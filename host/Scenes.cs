@@ -60,11 +60,14 @@ namespace Host
 			return go;
 		}
 
-		// The UI root: KSUIManager puts the screens under it; it carries the UI camera.
+		// The UI root: KSUIManager puts the screens under it; its child "Camera" is the UI camera (the
+		// screens find it beside them, others by its tag).
 		static void BuildUIRoot()
 		{
-			var root = new GameObject("UIRoot") { tag = "UICamera" };
-			root.AddComponent<Camera>().orthographic = true;
+			var root = new GameObject("UIRoot");
+			var camera = new GameObject("Camera") { tag = "UICamera" };
+			camera.transform.SetParent(root.transform, false);
+			camera.AddComponent<Camera>().orthographic = true;
 		}
 
 		// The empty scene loaded before a dungeon: the UI root and a main camera.
