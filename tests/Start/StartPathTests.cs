@@ -1,72 +1,189 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
+using GameServer;
 using Host;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Start
 {
-	// The start path driven as the host drives it: the host's scenes, frames, and clicks sent as touches.
+	// The start path driven as the host drives it: the host's scenes, frames, clicks sent as touches and
+	// typed text, with the servers' stand-in started here (the server check on a free port, the game
+	// server on its own port). CDataManager.Init runs once a process (MainManager's Awake calls it), so
+	// only NewPlayerReachesTheLobby builds MainManager; the back stack tests use SceneManager without it.
 	[Collection("Engine")]
 	public class StartPathTests : IDisposable
 	{
+		const string Lobby = "UIRoot/UI_MyLobby";
+
 		readonly string m_prefs = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N") + ".json");
 		readonly string m_savedPrefs = Environment.GetEnvironmentVariable("GAME_PLAYERPREFS");
+		readonly string m_savedHost = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+		readonly List<string> m_exceptions = new List<string>();
+		ServerCheck m_check;
+		FunapiGameServer m_game;
 
 		public StartPathTests()
 		{
 			Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", m_prefs);
 			EngineHost.Reset();
-			FreshPhone();
+			NewAppRun();
+			Application.logMessageReceived += OnLog;
 		}
-
-		// The phone's permissions not yet confirmed, as on a new install.
-		static void FreshPhone() =>
-			typeof(SelreTix.NBGSNativeUtil).GetField("m_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
 		public void Dispose()
 		{
+			Application.logMessageReceived -= OnLog;
 			EngineHost.Reset();
-			FreshPhone();
+			NewAppRun();
+			m_game?.Stop();
+			m_check?.Stop();
+			Environment.SetEnvironmentVariable("GAME_SERVER_HOST", m_savedHost);
 			Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", m_savedPrefs);
 			File.Delete(m_prefs);
 		}
 
+		void OnLog(string condition, string stackTrace, LogType type)
+		{
+			if (type == LogType.Exception) m_exceptions.Add(condition + "\n" + stackTrace);
+		}
+
+		// The game's singletons that are no engine objects (EngineHost.Reset doesn't end them) start
+		// over, as in a new run of the app on a new install: the phone's permissions not yet confirmed,
+		// no scene manager without MainManager.
+		static void NewAppRun()
+		{
+			const BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
+			typeof(SelreTix.NBGSNativeUtil).GetField("m_inst", statics).SetValue(null, null);
+			typeof(SceneManager).GetField("m_Instance", statics).SetValue(null, null);
+		}
+
+		void StartServers()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			m_check = new ServerCheck(port);
+			m_check.Start();
+			m_game = new FunapiGameServer(IPAddress.Loopback, FunapiGameServer.DefaultPort);
+			m_game.Start();
+			Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + port);
+		}
+
+		// Frames until the condition holds (the servers answer meanwhile).
+		static void RunUntil(Func<bool> done, string what)
+		{
+			var clock = Stopwatch.StartNew();
+			while (!done() && clock.Elapsed < TimeSpan.FromSeconds(30))
+			{
+				EngineHost.Frame();
+				Thread.Sleep(1);
+			}
+			Assert.True(done(), "never reached: " + what);
+		}
+
+		static bool Active(string path) => GameObject.Find(path) != null;
+
 		static void Click(string path)
 		{
-			GameObject go = GameObject.Find(path);
-			Assert.True(go != null, "no active object at " + path);
-			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			RunUntil(() => Active(path), path);
+			GameObject.Find(path).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			for (int i = 0; i < 5; i++) EngineHost.Frame();
 		}
 
-		static string ActiveScene() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
-
-		[Fact]
-		public void PermissionPromptLeadsToTheLogo()
+		static void Type(string path, string text)
 		{
-			Scenes.Start();
-			Assert.Equal(Scenes.First, ActiveScene());
-			Assert.True(GameObject.Find("AppStart/UI_Permissions") != null);
-
-			Click("AppStart/UI_Permissions/Panel/Button");
-
-			Assert.Equal("Logo", ActiveScene());
-			Assert.True(GameObject.Find("MainManager") != null);
-			Assert.Equal(1, PlayerPrefs.GetInt("IsConfirmPermission"));
+			RunUntil(() => Active(path), path);
+			GameObject.Find(path).GetComponent<UIInput>().value = text;
 		}
 
 		[Fact]
-		public void ConfirmedPermissionGoesStraightToTheLogo()
+		public void NewPlayerReachesTheLobby()
 		{
-			PlayerPrefs.SetInt("IsConfirmPermission", 1);
-
+			StartServers();
 			Scenes.Start();
+
+			Click("AppStart/UI_Permissions/Panel/Button");
+			Click("UIRoot/UI_Title/UI_LoginPopup/Bt_GuestLogin");
+			Type("UIRoot/UI_CharacterSelect/Panel/UI_Create/UI_Input", "Tester");
+			Click("UIRoot/UI_CharacterSelect/Panel/UI_Create/Bt_Create");
+			RunUntil(() => Active(Lobby), "the lobby");
+
+			Assert.Equal(eMAIN_FLOW.eCONTENTS, MainManager.instance.currentFlow);
+			Assert.Equal(SceneManager.eSCENE_STATE.MyLobby, SceneManager.instance.GetCurSceneState());
+			Assert.Equal("Tester", GameObject.Find(Lobby + "/UI_CharacterInfo/UI_Icon/Lb_Name").GetComponent<UILabel>().text);
+			Assert.Equal(1, PlayerPrefs.GetInt("IsConfirmPermission"));
+			Assert.Empty(m_exceptions);
+
+			// a screen of the lobby, and its back button
+			Click(Lobby + "/Tg_SideButtons/UI_Left/UI_Buttons/Bt_Friend");
+			Assert.Equal(SceneManager.eSCENE_STATE.Friend, SceneManager.instance.GetCurSceneState());
+			Assert.True(Active("UIRoot/UI_Friend") && !Active(Lobby));
+
+			Click("UIRoot/UI_BackButton/Bt_Back");
+			Assert.Equal(SceneManager.eSCENE_STATE.MyLobby, SceneManager.instance.GetCurSceneState());
+			Assert.True(Active(Lobby) && !Active("UIRoot/UI_Friend"));
+		}
+
+		[Fact]
+		public void BackGoesToTheStateLeftAndTheSameStatePushesNothing()
+		{
+			SceneManager scenes = SceneManager.instance;
+			scenes.SetSceneState(SceneManager.eSCENE_STATE.NickName);
+			scenes.SetSceneState(SceneManager.eSCENE_STATE.MainLobby);
+			scenes.SetSceneState(SceneManager.eSCENE_STATE.MainLobby);
+
+			scenes.GoPrevScene();
+
+			Assert.Equal(SceneManager.eSCENE_STATE.NickName, scenes.GetCurSceneState());
+			Assert.IsType<UI_NickName>(scenes.GetCurrentScene());
+			Assert.Equal(SceneManager.eSCENE_STATE.WAIT, scenes.GetPrevScene());
+			EngineHost.Frame();
+			Assert.Null(GameObject.Find("UI_MainLobby"));
+		}
+
+		[Fact]
+		public void StageLobbyShortcutGoesBackThroughStageSelectToMyLobby()
+		{
+			SceneManager scenes = SceneManager.instance;
+			scenes.SetSceneState(SceneManager.eSCENE_STATE.NickName);
+
+			scenes.GoDirectToStageLobby();
+
+			var back = new List<SceneManager.eSCENE_STATE>();
+			for (int i = 0; i < 3; i++)
+			{
+				scenes.GoPrevScene();
+				back.Add(scenes.GetCurSceneState());
+			}
+			Assert.Equal(new[] { SceneManager.eSCENE_STATE.StageNewLobby, SceneManager.eSCENE_STATE.StageSelect, SceneManager.eSCENE_STATE.MyLobby }, back);
+		}
+
+		[Fact]
+		public void SetReplacesAPanelAndAChangeOfSceneDropsThem()
+		{
+			SceneManager scenes = SceneManager.instance;
+			scenes.SetSceneState(SceneManager.eSCENE_STATE.NickName);
+			BaseUIComponent first = scenes.SetUIComponent(SceneManager.eCOMPONENT.Version);
+
+			BaseUIComponent second = scenes.SetUIComponent(SceneManager.eCOMPONENT.Version);
 			EngineHost.Frame();
 
-			Assert.Equal("Logo", ActiveScene());
-			Assert.Null(GameObject.Find("AppStart"));
+			Assert.True(first == null && second != null);
+			Assert.Same(second, scenes.GetUIComponent(SceneManager.eCOMPONENT.Version));
+
+			scenes.SetSceneState(SceneManager.eSCENE_STATE.MainLobby);
+			EngineHost.Frame();
+
+			Assert.Null(scenes.GetUIComponent(SceneManager.eCOMPONENT.Version));
+			Assert.True(second == null);
 		}
 	}
 }
