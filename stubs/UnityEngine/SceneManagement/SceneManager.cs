@@ -128,6 +128,10 @@ namespace UnityEngine.SceneManagement
 
 		internal static void Reset()
 		{
+			// the handlers belong to the objects Reset ends
+			sceneLoaded = null;
+			sceneUnloaded = null;
+			activeSceneChanged = null;
 			s_Pending.Clear();
 			s_BuildOrder.Clear();
 			s_Active = new Scene { m_Name = "", m_BuildIndex = 0 };
