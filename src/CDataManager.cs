@@ -58,11 +58,16 @@ public static class CDataManager
     /// The order matters. Sequence indexes and table buffers have to exist before the loaders that
     /// read them: map and item sequences come before map and item data, and random box info comes
     /// before random box data. Most loaders add to dictionaries they don't clear, so Init loads
-    /// once; a later call (InitManagers runs again after the patch) returns at once.
+    /// once; a later call (InitManagers runs again after the patch) loads only NpcManager's own tables.
     /// </summary>
     public static void Init()
     {
-        if (m_bInit) return;
+        if (m_bInit)
+        {
+            // NpcManager's tables are the manager's own (it clears them first): a new one loads them.
+            NpcManager.instance.LoadExcelDataTable();
+            return;
+        }
         m_bInit = true;
 
         LoadLocalTextData();
