@@ -15,8 +15,8 @@ namespace Tests.Start
 {
 	// The start path driven as the host drives it: the host's scenes, frames, clicks sent as touches and
 	// typed text, with the servers' stand-in started here (the server check on a free port, the game
-	// server on its own port). CDataManager.Init runs once a process (MainManager's Awake calls it), so
-	// only NewPlayerReachesTheLobby builds MainManager; the back stack tests use SceneManager without it.
+	// server on its own port). The back stack tests use SceneManager on its own (no MainManager), on
+	// screens that need no player.
 	[Collection("Engine")]
 	public class StartPathTests : IDisposable
 	{
