@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Component: something attached to a GameObject; forwards lookups to it.
+// Stand-in for UnityEngine.Component: something attached to a GameObject; forwards lookups to it. One
+// made with new belongs to no object; EngineHost.Reset ends it as it ends the objects.
 using System;
 using System.Collections.Generic;
 
@@ -7,6 +8,8 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject m_GameObject;
+
+		public Component() { Runtime.TrackLoose(this); }
 
 		public GameObject gameObject => m_GameObject;
 		public Transform transform => (object)m_GameObject == null ? null : m_GameObject.transform;

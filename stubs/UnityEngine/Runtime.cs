@@ -24,6 +24,9 @@ namespace UnityEngine
 		static readonly List<Object> s_PendingDestroy = new List<Object>();
 		static readonly List<KeyValuePair<Object, float>> s_TimedDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly List<Func<bool>> s_Pollers = new List<Func<bool>>();
+		// Components made with new: attached to no object, Reset ends them like the objects.
+		static readonly List<WeakReference<Component>> s_Loose = new List<WeakReference<Component>>();
+		static int s_LooseLimit = 1024;
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static bool s_InEndOfFrame;
 
@@ -637,9 +640,22 @@ namespace UnityEngine
 				if (!keepKept || !go.m_Kept) DestroyNow(go);
 		}
 
+		internal static void TrackLoose(Component c)
+		{
+			if (s_Loose.Count >= s_LooseLimit)
+			{
+				s_Loose.RemoveAll(w => !w.TryGetTarget(out var t) || (object)t.m_GameObject != null);
+				s_LooseLimit = Math.Max(1024, s_Loose.Count * 2);
+			}
+			s_Loose.Add(new WeakReference<Component>(c));
+		}
+
 		internal static void Reset()
 		{
 			DestroyAllExceptKept(false);
+			foreach (var w in s_Loose)
+				if (w.TryGetTarget(out var c) && (object)c.m_GameObject == null) c.m_Destroyed = true;
+			s_Loose.Clear();
 			s_Objects.Clear();
 			s_Behaviours.Clear();
 			s_StartQueue.Clear();
