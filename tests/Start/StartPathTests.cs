@@ -33,7 +33,7 @@ namespace Tests.Start
 		{
 			Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", m_prefs);
 			EngineHost.Reset();
-			NewAppRun();
+			FreshPhone();
 			Application.logMessageReceived += OnLog;
 		}
 
@@ -41,7 +41,7 @@ namespace Tests.Start
 		{
 			Application.logMessageReceived -= OnLog;
 			EngineHost.Reset();
-			NewAppRun();
+			FreshPhone();
 			m_game?.Stop();
 			m_check?.Stop();
 			Environment.SetEnvironmentVariable("GAME_SERVER_HOST", m_savedHost);
@@ -54,15 +54,10 @@ namespace Tests.Start
 			if (type == LogType.Exception) m_exceptions.Add(condition + "\n" + stackTrace);
 		}
 
-		// The game's singletons that are no engine objects (EngineHost.Reset doesn't end them) start
-		// over, as in a new run of the app on a new install: the phone's permissions not yet confirmed,
-		// no scene manager without MainManager.
-		static void NewAppRun()
-		{
-			const BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
-			typeof(SelreTix.NBGSNativeUtil).GetField("m_inst", statics).SetValue(null, null);
-			typeof(SceneManager).GetField("m_Instance", statics).SetValue(null, null);
-		}
+		// The phone's permissions not yet confirmed, as on a new install (the phone's bridge is no engine
+		// object: EngineHost.Reset doesn't end it).
+		static void FreshPhone() =>
+			typeof(SelreTix.NBGSNativeUtil).GetField("m_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
 		void StartServers()
 		{
