@@ -3,6 +3,7 @@
 // scripts, so the builders do too; a script that is not in the build is reported as Unity reports a
 // missing script, and the object stays without it.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Host
@@ -12,17 +13,25 @@ namespace Host
 		// The first scene in the build order: the app starts here.
 		public const string First = "AppStart";
 
-		// The battle maps (MapManager loads a stage's file name through AssetBundleManager; LowEnergyMode
-		// names these as the battle scenes).
-		static readonly string[] s_Maps = { "Dungeon01", "Dungeon02", "Dungeon03" };
-
 		public static void Register()
 		{
 			EngineHost.RegisterScene(First, BuildAppStart);
 			EngineHost.RegisterScene("Logo", BuildLogo);
 			EngineHost.RegisterScene("Title", BuildUIRoot);
 			EngineHost.RegisterScene("Blank", BuildBlank);
-			foreach (var map in s_Maps) EngineHost.RegisterScene(map, BuildMap);
+			foreach (var map in MapScenes()) EngineHost.RegisterScene(map, BuildMap);
+		}
+
+		// The battle maps: the stage table's scene file names (MapManager loads a stage's scene by that
+		// name through AssetBundleManager).
+		static HashSet<string> MapScenes()
+		{
+			var names = new HashSet<string>();
+			var table = CExcelData_MAP_DATA.instance;
+			if (table.Create() && table.MEMORYTEXT_Create())
+				for (int i = 0; i < table.MAP_DATABASE_nRecordCount; i++)
+					if (!string.IsNullOrEmpty(table.MAP_DATABASE_GetSTAGE_FILE_NAME(i))) names.Add(table.MAP_DATABASE_GetSTAGE_FILE_NAME(i));
+			return names;
 		}
 
 		// Registers the scenes and loads the first one (it is built at the end of the next frame).
