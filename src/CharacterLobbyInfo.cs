@@ -50,7 +50,7 @@ public class CharacterLobbyInfo
 
     public List<blame_messages.FriendInfo> friends { get; set; }
 
-    public List<blame_messages.FriendMailInfo> friendsMail { get; set; }
+    public List<blame_messages.FriendMailInfo> friendsMail { get; set; } = new List<blame_messages.FriendMailInfo>();
     
     public long FriendPoint { get; private set; }
 
@@ -69,9 +69,10 @@ public class CharacterLobbyInfo
 
     public CharacterLobbyInfo()
     {
-        // The parameterless form sets only the daily pvp points. All other state stays at
-        // defaults.
+        // The parameterless form sets the daily pvp points and the empty mini shops. All other
+        // state stays at defaults.
         pvpDayPoint = 5;
+        InitMiniShopInfo();
     }
     /// <summary>
     /// ParseCharacterInfo must run before GetInven, because GetInven fills
@@ -94,6 +95,9 @@ public class CharacterLobbyInfo
         PurchseShopItemInfos = characterInfo.purchaseShopInfo;
         MakePurchseShopItemInfosDic();
         // Each mode's mini shop (the dungeon lobbies' buffs) starts unbought.
+        InitMiniShopInfo();
+
+        // Each mode's mini shop starts with nothing bought; the stage lobby loads the saved choices over it.
         InitMiniShopInfo();
 
     }
