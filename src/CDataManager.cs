@@ -58,14 +58,17 @@ public static class CDataManager
     /// The order matters. Sequence indexes and table buffers have to exist before the loaders that
     /// read them: map and item sequences come before map and item data, and random box info comes
     /// before random box data. Most loaders add to dictionaries they don't clear, so Init loads
-    /// once; a later call (InitManagers runs again after the patch) loads only NpcManager's own tables.
+    /// once; a later call (InitManagers runs again after the patch) loads only NpcManager's and
+    /// ItemProductionManager's own.
     /// </summary>
     public static void Init()
     {
         if (m_bInit)
         {
-            // NpcManager's tables are the manager's own (it clears them first): a new one loads them.
+            // NpcManager's tables and ItemProductionManager's recipes are the managers' own (each is
+            // cleared first): a new manager loads them.
             NpcManager.instance.LoadExcelDataTable();
+            LoadItemProductionData();
             return;
         }
         m_bInit = true;

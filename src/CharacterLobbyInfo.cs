@@ -94,8 +94,6 @@ public class CharacterLobbyInfo
 
         PurchseShopItemInfos = characterInfo.purchaseShopInfo;
         MakePurchseShopItemInfosDic();
-        // Each mode's mini shop (the dungeon lobbies' buffs) starts unbought.
-        InitMiniShopInfo();
 
         // Each mode's mini shop starts with nothing bought; the stage lobby loads the saved choices over it.
         InitMiniShopInfo();

@@ -123,6 +123,8 @@ public sealed class UserManager : IxbeTra
 	{
 		m_CurPlayingCharIdx = nIndex;
 		m_CurPlayingCharInfo = m_CharacterInfos[nIndex];
+		// The played character's items and materials are the inventory.
+		InventoryManager.instance.inventoryItems = m_CurPlayingCharInfo.InventoryItems;
 	}
 	#endregion
 

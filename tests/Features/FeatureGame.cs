@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using blame_messages;
 using GameServer;
 using Host;
@@ -30,7 +29,6 @@ namespace Tests.Features
 		{
 			Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", m_prefs);
 			EngineHost.Reset();
-			FreshTables();
 
 			string address = "127.0." + System.Random.Shared.Next(1, 255) + "." + System.Random.Shared.Next(2, 255);
 			int httpPort = FreePort(address);
@@ -69,16 +67,6 @@ namespace Tests.Features
 			Environment.SetEnvironmentVariable("GAME_SERVER_HOST", m_savedHost);
 			Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", m_savedPrefs);
 			File.Delete(m_prefs);
-		}
-
-		// The game loads its tables once a process (CDataManager.Init adds to the lists of an earlier
-		// start); each game here starts with them empty, as a new process would.
-		static void FreshTables()
-		{
-			foreach (FieldInfo field in typeof(CDataManager).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
-				(field.GetValue(null) as System.Collections.IDictionary)?.Clear();
-			foreach (FieldInfo field in typeof(CDataManager).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
-				(field.GetValue(null) as System.Collections.IList)?.Clear();
 		}
 
 		static int FreePort(string address)

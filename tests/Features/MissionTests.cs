@@ -21,6 +21,7 @@ namespace Tests.Features
 			FeatureGame.Until(() => mission.missionState == eMISSION_CLEAR_STATE.eHAVE_CLEARED);
 
 			Assert.True(game.Hero.Missions[0].is_reward);
+			Assert.Equal(500, PlayerManager.instance.m_PlayerInfo[0].gold);
 			Assert.True(row.Find("Bt_ButtonCommon/Sp_img_complete").gameObject.activeSelf);
 		}
 	}
