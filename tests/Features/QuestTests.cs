@@ -7,7 +7,7 @@ namespace Tests.Features
 	public class QuestTests
 	{
 		[Fact]
-		public void AQuestIsOpenedAfterItsTalkAndClearedWithItsStage()
+		public void AQuestIsOpenedByItsTalkClearedWithItsStageAndThenRewarded()
 		{
 			// The game ships no scenario table (CDataManager.LoadScenarioData loads none): the quest is given here.
 			var quest = new ScenarioData { ScenarioIndex = 1, ScenarioName = "The goblin raid", ScenarioStage = 10001, StartTalkEvent = 11, EndTalkEvent = 12 };
@@ -24,6 +24,12 @@ namespace Tests.Features
 				// The scenario stage's clear (EventTriggerManager's mission complete) reports the current quest.
 				NetworkManager.instance.networkSender.SendCompleteScenarioReq(QuestManager.instance.CurrentQuest.ScenarioIndex);
 				FeatureGame.Until(() => quest.State == ScenarioData.eSCENARIO_STATE.CLEARED);
+
+				// Its reward is taken after its closing talk.
+				FeatureGame.Click("UIRoot/UI_Scenario/Sp_Right/Bt_Ok");
+				FeatureGame.Click("UIRoot/UI_Talk/Lb_Skip");
+				FeatureGame.Until(() => quest.State == ScenarioData.eSCENARIO_STATE.REWARDED);
+				Assert.Null(QuestManager.instance.CurrentQuest);
 			}
 			finally
 			{
