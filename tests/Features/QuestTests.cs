@@ -10,7 +10,7 @@ namespace Tests.Features
 		public void AQuestIsOpenedByItsTalkClearedWithItsStageAndThenRewarded()
 		{
 			// The game ships no scenario table (CDataManager.LoadScenarioData loads none): the quest is given here.
-			var quest = new ScenarioData { ScenarioIndex = 1, ScenarioName = "The goblin raid", ScenarioStage = 10001, StartTalkEvent = 11, EndTalkEvent = 12 };
+			var quest = new ScenarioData { ScenarioIndex = 1, ScenarioName = "The goblin raid", ScenarioStage = 10001, StartTalkEvent = 901, EndTalkEvent = 902 };
 			CDataManager.ScenarioDatas.Add(quest);
 			try
 			{
