@@ -86,6 +86,7 @@ public class CharacterLobbyInfo
         InventoryItems = GetInven(characterInfo);
         UniqueIndex = characterInfo.uid;
         MapInfos = characterInfo.maps;
+        InitStageRankInfo(characterInfo.maps);
 
         m_ExtendInvenSlotCount = characterInfo.extendinventorySlotCount;    //인벤토리 확장슬롯
         m_ExtendInvenCount = characterInfo.extendInventoryCount;              //인벤토리 확장 카운트
