@@ -17,7 +17,7 @@ namespace Host
 		{
 			EngineHost.RegisterScene(First, BuildAppStart);
 			EngineHost.RegisterScene("Logo", BuildLogo);
-			EngineHost.RegisterScene("Title", BuildUIRoot);
+			EngineHost.RegisterScene("Title", BuildBlank);
 			EngineHost.RegisterScene("Blank", BuildBlank);
 			foreach (var map in MapScenes()) EngineHost.RegisterScene(map, BuildMap);
 		}
@@ -79,7 +79,8 @@ namespace Host
 			camera.AddComponent<Camera>().orthographic = true;
 		}
 
-		// The empty scene loaded before a dungeon: the UI root and a main camera.
+		// The empty scene loaded before a dungeon, and the title's (the lobby opens over it): the UI root and
+		// a main camera.
 		static void BuildBlank()
 		{
 			BuildUIRoot();

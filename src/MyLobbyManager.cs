@@ -45,6 +45,9 @@ public class MyLobbyManager : IxbeTra
     public override void Initialize()
     {
         m_bDisapr = false;
+        // The scene's main camera, which character selection turns off (a change of character
+        // comes back here with it still off: the one found first is kept).
+        if (m_MainCam == null) m_MainCam = Camera.main.gameObject;
     }
     public override void Process()
     {

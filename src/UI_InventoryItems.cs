@@ -50,7 +50,7 @@ public class UI_InventoryItems : BaseUIComponent
 
     KSTableUtil      m_tableUtill = null;
 
-    List<ItemData> m_currentSortedItems;
+    List<ItemData> m_currentSortedItems = new List<ItemData>();
     public List<UI_Inventory_Content> contents { get; private set; }
 
 
@@ -238,8 +238,8 @@ public class UI_InventoryItems : BaseUIComponent
         }
 
         // This list is both what the grid shows and what whole-sell sells from. InsertItem,
-        // ClickWholeSell and InitContent read it, so SetTable must run through a tab click or a
-        // sort callback before any of them are used.
+        // ClickWholeSell and InitContent read it; it stays empty (the table binds empty cells) until
+        // SetTable runs through a tab click or a sort callback.
         m_currentSortedItems = InventoryManager.instance.GetSortedItem(eSort, eVector, itemList);
 
 

@@ -214,7 +214,10 @@ public class UI_TopInfo : BaseUIComponent
 	private void GoShop(ShopData.eSHOP_TYPE eShopType)
 	{
 			// Opens the shop only when it is not already showing; the shop type argument is not
-			// used, it always opens STAT_ITEM.
+			// used, it always opens STAT_ITEM. Outside the battle the shop panel is made here (a
+			// change of scene drops it with the other panels).
+			if (InGameManager.instance.m_uiShop == null)
+				InGameManager.instance.m_uiShop = (UI_Shop)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Shop);
 			if (!InGameManager.instance.m_uiShop.gameObject.activeSelf)
 			{
                 InGameManager.instance.m_uiShop.Show(UI_Shop.eSTATE.STAT_ITEM);
