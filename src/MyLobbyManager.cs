@@ -48,6 +48,9 @@ public class MyLobbyManager : IxbeTra
         // The scene's main camera, which character selection turns off (a change of character
         // comes back here with it still off: the one found first is kept).
         if (m_MainCam == null) m_MainCam = Camera.main.gameObject;
+        // The lobby shows the account's characters, the one played in front.
+        StartCoroutine(LoadAllCharacter(null));
+        StartCoroutine(LoadCharacter(null));
     }
     public override void Process()
     {

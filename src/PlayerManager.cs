@@ -390,6 +390,8 @@ public sealed class PlayerManager : IxbeTra
 
         player_info.firstPet_Index  = info.firstPet_Index;
         player_info.curEquipItems   = info.curEquipItems;
+        // The equipped items' totals, which the lobby's screens read before a hero is built.
+        player_info.m_ItemStatus    = new ItemStatus(player_info.curEquipItems.m_dicItems);
         player_info.m_SavedVersion   = info.m_SavedVersion;
         player_info.m_CurFloor      = info.m_CurFloor;
         player_info.RebirthTimes    = info.RebirthTimes;

@@ -79,6 +79,10 @@ public sealed partial class FunapiGameServer
 					pvpinfo = new PvpInfo(), extendinventorySlotCount = Tables.StartInvenSlot,
 				};
 				var character = new Character(s.Account, info);
+				// The active skills of the class's first stance, no points in them, in its four slots.
+				GameTables.StanceRow stance = Tables.Stances.FirstOrDefault(r => r.ClassId == (int)req.attrclass);
+				if (stance != null)
+					character.Skills.AddRange(stance.ActiveSkills.Select((id, at) => new SkillInfo { id = id, slot_no = at + 1, stance = (long)StanceType.NORMAL_ATTACK }));
 				// The first pet: the client marks that summon (its list is 1-based) as owned.
 				character.Pets.Add(new PetInfo { index = 1, grade = 1, exp_level = 1, acquire = true, is_acquire = true, count = 1 });
 				s.Account.Characters.Add(character);

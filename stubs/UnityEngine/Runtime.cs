@@ -19,6 +19,7 @@ namespace UnityEngine
 		static readonly List<GameObject> s_Objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		static readonly List<MonoBehaviour> s_StartQueue = new List<MonoBehaviour>();
+		static readonly HashSet<MonoBehaviour> s_InAwake = new HashSet<MonoBehaviour>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		static readonly List<Object> s_PendingDestroy = new List<Object>();
@@ -180,9 +181,13 @@ namespace UnityEngine
 			if (IsLive(go) && !mb.m_Awoken)
 			{
 				mb.m_Awoken = true;
+				s_InAwake.Add(mb);
 				Call(mb, "Awake");
+				s_InAwake.Remove(mb);
 				if (mb.m_Destroyed) return;
 			}
+			// A change its own Awake makes (a new parent, ...) waits for the end of that Awake.
+			else if (s_InAwake.Contains(mb)) return;
 			bool live = IsLive(go);
 			if (live && mb.m_Enabled && !mb.m_EnableCalled)
 			{

@@ -1,12 +1,14 @@
-// Stand-in for NGUI's UITable: lays its active children out in rows of "columns" cells (0: one row),
-// each cell as large as its widget (width x height), columns as wide and rows as tall as their largest
-// cell, with padding between them; rows run down from the table's origin.
+// Stand-in for NGUI's UITable: lays its active children out in rows of "columns" cells (0: one row;
+// a table of blank art has one column: its callers fill it as a list of rows, and the one that divides
+// by the count its prefab would set never sees 0), each cell as large as its widget (width x height),
+// columns as wide and rows as tall as their largest cell, with padding between them; rows run down
+// from the table's origin.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UITable : MonoBehaviour
 {
-	public int columns;
+	public int columns = 1;
 	public Vector2 padding = Vector2.zero;
 	public bool repositionNow;
 
