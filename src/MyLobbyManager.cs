@@ -45,9 +45,10 @@ public class MyLobbyManager : IxbeTra
     public override void Initialize()
     {
         m_bDisapr = false;
-        // The scene's main camera, which character selection turns off (a change of character
-        // comes back here with it still off: the one found first is kept).
+        // The scene's main camera: character selection turns it off for its own camera, and a
+        // change of character comes back here, where the lobby turns it on again.
         if (m_MainCam == null) m_MainCam = Camera.main.gameObject;
+        m_MainCam.SetActive(true);
         // The lobby shows the account's characters, the one played in front.
         StartCoroutine(LoadAllCharacter(null));
         StartCoroutine(LoadCharacter(null));

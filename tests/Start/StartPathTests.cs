@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -99,8 +100,8 @@ namespace Tests.Start
 			GameObject.Find(path).GetComponent<UIInput>().value = text;
 		}
 
-		[Fact]
-		public void NewPlayerReachesTheLobby()
+		// A new player from the first scene to the lobby: the permission prompt, guest log-in, a warrior.
+		void NewPlayerToTheLobby()
 		{
 			StartServers();
 			Scenes.Start();
@@ -110,6 +111,12 @@ namespace Tests.Start
 			Type("UIRoot/UI_CharacterSelect/Panel/UI_Create/UI_Input", "Tester");
 			Click("UIRoot/UI_CharacterSelect/Panel/UI_Create/Bt_Create");
 			RunUntil(() => Active(Lobby), "the lobby");
+		}
+
+		[Fact]
+		public void NewPlayerReachesTheLobby()
+		{
+			NewPlayerToTheLobby();
 
 			Assert.Equal(eMAIN_FLOW.eCONTENTS, MainManager.instance.currentFlow);
 			Assert.Equal(SceneManager.eSCENE_STATE.MyLobby, SceneManager.instance.GetCurSceneState());
@@ -125,6 +132,32 @@ namespace Tests.Start
 			Click("UIRoot/UI_BackButton/Bt_Back");
 			Assert.Equal(SceneManager.eSCENE_STATE.MyLobby, SceneManager.instance.GetCurSceneState());
 			Assert.True(Active(Lobby) && !Active("UIRoot/UI_Friend"));
+		}
+
+		// Adventure, the first chapter's first stage, its stage lobby's start: the server is told, the
+		// stage's map scene loads and the in-game flow plays with the player's hero on it.
+		[Fact]
+		public void FromTheLobbyTheFirstStageStartsWithThePlayerOnItsMap()
+		{
+			NewPlayerToTheLobby();
+
+			Click(Lobby + "/UI_Buttons/UI_Right/Bt_Advanture");
+			Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			Assert.Equal(SceneManager.eSCENE_STATE.StageNewLobby, SceneManager.instance.GetCurSceneState());
+			MapData stage = MapManager.instance.LastPlayMapData;
+			Assert.Equal(MapManager.instance.GetMapDataByChapter(1)[0], stage);
+
+			Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			RunUntil(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, "the stage's play");
+
+			Assert.Equal(stage.StageIndex, m_game.State.Characters.Single().Dungeon.Id);
+			Assert.Equal(eMAIN_FLOW.eINGAME, MainManager.instance.currentFlow);
+			Assert.Equal(SceneManager.eGAMEMODE.eMODE_CHAPTER, SceneManager.instance.GetCurGameMode());
+			Assert.Equal(stage.StageFileName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			GameObject hero = PlayerManager.instance.m_PlayerInfo[0].playerObj;
+			Assert.True(hero != null && hero.activeInHierarchy);
+			Assert.Same(hero.GetComponent<CharacterBase>(), PlayerManager.instance.m_PlayerInfo[0].playerCharBase);
+			Assert.Empty(m_exceptions);
 		}
 
 		[Fact]
