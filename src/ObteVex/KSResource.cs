@@ -27,7 +27,7 @@ namespace ObteVex
 
 			if (asset == null)
 			{
-				asset = Resources.Load(strPath);
+				asset = Resources.Load(strPath, typeof(T));
 			}
 
 			T loaded = asset as T;
