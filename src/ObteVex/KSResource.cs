@@ -14,7 +14,8 @@ namespace ObteVex
 
 		/// <summary>
 		/// Returns the asset at strPath as T. With bOnlyLoad the loaded asset itself is returned
-		/// (textures, animation clips); otherwise a new instance of it is made (prefabs). Returns
+		/// (textures, animation clips); otherwise a new instance of it is made (prefabs). The extern
+		/// loader is asked first; what it gives that is not a T is asked of Resources as a T. Returns
 		/// null when nothing of type T is found.
 		/// </summary>
 		public static T AssetBundleInstantiate<T>(string strPath, bool bOnlyLoad) where T : Object
@@ -25,7 +26,7 @@ namespace ObteVex
 				asset = g_ExternResourceLoader(strPath);
 			}
 
-			if (asset == null)
+			if (!(asset is T))
 			{
 				asset = Resources.Load(strPath, typeof(T));
 			}
