@@ -721,6 +721,7 @@ public class NpcManager : IxbeTra
 		m_PlayerSummonProp.Clear();
 		m_PlayerSummonModelList.Clear();
 		m_PlayerEquipSummonProp = new NpcInfo.NpcProp[SUMMON_EQUIP_SLOT_MAX];
+		PetManager.Instance.Reset();
 
 		for (int i = 0; i < CExcelData_NPC_DATA.instance.NPC_DATABASE_nRecordCount; ++i)
 		{
@@ -747,6 +748,7 @@ public class NpcManager : IxbeTra
 			summonData.Grade = 1;
 			summonData.EquipIdx = -1;
 			m_PlayerSummonList.Add(summonData);
+			PetManager.Instance.AddPet(summonData, prop);
 		}
 	}
 

@@ -82,7 +82,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			var c = FindOwn(type);
-			if ((object)c == null && m_Placeholder && Runtime.CanAdd(type)) c = AddComponent(type);
+			if ((object)c == null && m_Placeholder && Runtime.CanAdd(type) && Runtime.MayInvent(this, type)) c = AddComponent(type);
 			return c;
 		}
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
