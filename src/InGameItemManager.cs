@@ -284,9 +284,8 @@ public class InGameItemManager : ObteVex.IxbeTra {
             InGameManager.instance.m_uiInven.Refresh();
         }
 
-        // Only Item reward types are credited to the user here. For other types this call only
-        // spawns the pickup and refreshes the inventory.
-        if (brType == blame_messages.RewardType.Item)
+        // Goods (gold, coin) are credited to the user here; items come from the server.
+        if (brType != blame_messages.RewardType.Item)
         {
             UserManager.instance.SetGoods(brType, goodsNum);
         }
@@ -771,6 +770,9 @@ public class InGameItemManager : ObteVex.IxbeTra {
 
             UI_StageClear uiStageClear = (UI_StageClear)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.StageClear);
             uiStageClear.Init(playTimeSec, playGainGold, playGainCoin, playGainCash, playGainExp, InGameManager.instance.m_BossDropItem);
+            // The clear goes to the server: its reply records the stage's clear and the chapter's count.
+            if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
+                NetworkManager.instance.networkSender.SendClearDungeonReq(playTimeSec);
         }
 
         NpcManager.instance.SetSummonAllEffect_Init();
@@ -907,7 +909,15 @@ public class InGameItemManager : ObteVex.IxbeTra {
                     double g = GetDropGoldNum(npcDropIdx, dropIdx, npcProp.Npc_Type);
                     InGameManager.instance.m_TotalGainGold += g;
 
-                    SetGoodsDrop(blame_messages.RewardType.Item, eREWARD_TYPE.GOLD, g, myPos, npcProp);
+                    SetGoodsDrop(blame_messages.RewardType.Gold, eREWARD_TYPE.GOLD, g, myPos, npcProp);
+                    break;
+                }
+            case eDROP_TYPE.COIN:
+                {
+                    int c = Random.Range(CDataManager.m_NpcDropDataDic[npcDropIdx][dropIdx].ValueCnt_Min, CDataManager.m_NpcDropDataDic[npcDropIdx][dropIdx].ValueCnt_Max + 1);
+                    InGameManager.instance.m_TotalGainCoin += c;
+
+                    SetGoodsDrop(blame_messages.RewardType.Coin, eREWARD_TYPE.COIN, c, myPos, npcProp);
                     break;
                 }
             case eDROP_TYPE.RANDOMBOX_ALL:

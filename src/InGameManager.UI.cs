@@ -61,6 +61,7 @@ public partial class InGameManager
 		m_uiIngameMenu = (UI_InGameMenu)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameMenu);
 		m_uiInGameInfo = (UI_InGameInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameInfo);
 		m_uiInGameTopInfo = (UI_InGameTopInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameTopInfo);
+		m_uiInGameTopInfo.RefleshAll();
 		m_uiIngameFloor = (UI_InGameFloor)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameFloor);
 		m_uiIngameSummonInfo = (UI_InGameSummonInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameSummonInfo);
 		m_uiPotionButtons = (UI_PotionButtons)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.PotionButtons);

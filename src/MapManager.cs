@@ -156,6 +156,12 @@ public class MapManager : IxbeTra
 	
 	public void SetMapInfosFromServer( List<WorldMapInfo> mapInfos )
 	{
+		// The played character's cleared stages (the server's maps).
+		for(int i = 0 ; i < CDataManager.MapDatas.Count ; i++)
+		{
+			CDataManager.MapDatas[i].IsClear = mapInfos.Exists(m => m.dungeon_id == CDataManager.MapDatas[i].StageIndex);
+		}
+		Refresh();
 	}
 	
 	/// <summary>

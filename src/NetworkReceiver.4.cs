@@ -199,6 +199,8 @@ public partial class NetworkReceiver
 						// dungeon that was requested.
 						SpawnDataManager.instance.EventTriggerIndex = MapManager.instance.LastPlayMapData.EventTriggerIndex;
 						MapManager.instance.m_strSceneMapName = MapManager.instance.LastPlayMapData.StageFileName;
+						// The chosen stage is the floor played (InGameManager.SetNextFloorInfos: stage - 10000).
+						PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = MapManager.instance.LastPlayMapData.StageIndex - InGameManager.FLOOR_STAGE_INDEX_BASE;
 
 						SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_CHAPTER);
 

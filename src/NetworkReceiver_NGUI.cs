@@ -363,6 +363,13 @@ public partial class NetworkReceiver
 			MissionManager.instance.LoadMission(receiveMessage.missions);
 			
 			SkillDataManager.instance.SetMySkillInfo(receiveMessage.skills);
+			// The current stance's skills in slots (1-based) are the played character's skill slots, as a party member's are.
+			for (int i = 0; i < receiveMessage.skills.Count; i++)
+			{
+				SkillInfo skill = receiveMessage.skills[i];
+				if (skill.stance == (long)receiveMessage.select_character.current_stance && skill.slot_no > 0 && skill.slot_no <= PlayerManager.instance.m_PlayerInfo[0].m_nCurSkillCount)
+					PlayerManager.instance.m_PlayerInfo[0].curSkillSlots[skill.slot_no - 1] = skill.id;
+			}
 			
 			PlayerManager.instance.SetMyPotion(receiveMessage.potions);	
 			PlayerManager.instance.SetMyShop(receiveMessage.myshop);

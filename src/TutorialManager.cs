@@ -182,6 +182,9 @@ public class TutorialManager : IxbeTra
 		PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[0];
 		if (m_tutorial_1 != null && playerInfo.m_CurFloor != m_nTutorialFloor)
 			EndFloorTutorial();
+		// Floor 1's sequence is over once its closing talk has brought it to its last step.
+		if (m_tutorial_1 != null && playerInfo.m_MaxRebirthTimes == 0 && playerInfo.m_CurFloor == 1 && m_TutoriaStep >= UI_Tutorial_1Floor.FLOOR1_STEP_COUNT)
+			EndFloorTutorial();
 
 		if (m_tutorial_1 == null)
 		{

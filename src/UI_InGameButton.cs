@@ -88,6 +88,10 @@ public class UI_InGameButton : MonoBehaviour
 		if (m_bBlock || m_nSkillCode == 0)
 			return;
 
+		// The tutorial's skill step is done by a touch on a skill button.
+		if (TutorialManager.instance.m_TutorialStepType == eTUTORIAL_STEP.SKILLBUTTON)
+			TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[0].m_CurFloor);
+
 		AutoAI ai = GetAI();
 		if (ai == null || ai.IsSkillReady(m_nSkillCode) == false)
 			return;

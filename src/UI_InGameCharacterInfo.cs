@@ -38,6 +38,10 @@ public class UI_InGameCharacterInfo : BaseUIComponent
 		if (m_Hero == null)
 			return;
 
+		PlayerInfo playerInfo = (m_Hero.m_CharAi != null) ? m_Hero.m_CharAi.GetPlayProp() : null;
+		if (playerInfo != null)
+			m_lbLevel.text = CDataManager.m_LocalText["level_short"] + " " + playerInfo.level;
+
 		double dbMax = m_Hero.damageCalculationData.fMAX_HIT_POINT;
 		double dbCur = m_Hero.damageCalculationData.fCURRENT_HIT_POINT;
 

@@ -820,6 +820,8 @@ public class UI_Menu : BaseUIComponent
 	/// <summary> Every tweener of type T on the object, in component order. </summary>
 	public static T[] GetTweeners<T>(Transform _obj) where T : UITweener
 	{
+		// A blank placeholder (its prefab not shipped) gets the entry (0) and exit (1) tween that UI_Notice reads.
+		while (_obj.GetComponents<T>().Length < 2) _obj.gameObject.AddComponent<T>();
 		return _obj.GetComponents<T>();
 	}
 

@@ -125,6 +125,7 @@ public sealed class UserManager : IxbeTra
 		m_CurPlayingCharInfo = m_CharacterInfos[nIndex];
 		// The played character's items and materials are the inventory.
 		InventoryManager.instance.inventoryItems = m_CurPlayingCharInfo.InventoryItems;
+		MapManager.instance.SetMapInfosFromServer(m_CurPlayingCharInfo.MapInfos);
 	}
 	#endregion
 
@@ -143,6 +144,7 @@ public sealed class UserManager : IxbeTra
 		{
 			PlayerManager.instance.m_PlayerInfo[0].SetGoods(rType, value);
 		}
+		RefreshTopInfo();
 	}
 
 	/// <summary>
@@ -166,6 +168,14 @@ public sealed class UserManager : IxbeTra
 		{
 			PlayerManager.instance.m_PlayerInfo[0].InsertGoods(rType, totalValue);
 		}
+		RefreshTopInfo();
+	}
+
+	// The battle's top bar shows the balances.
+	void RefreshTopInfo()
+	{
+		if (InGameManager.instance.m_uiInGameTopInfo != null)
+			InGameManager.instance.m_uiInGameTopInfo.RefleshAll();
 	}
 
 	public string GetGoodsName(RewardType rType)

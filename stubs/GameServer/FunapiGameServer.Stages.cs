@@ -17,10 +17,16 @@ public sealed partial class FunapiGameServer
 	{
 		On<EnterDungeonReq>(MessageType.EnterDungeonReq, (s, req) =>
 		{
+			// A stage whose BEFORE_STAGE_INDEX is not cleared is closed; the buffs bought (buff_wallet) are
+			// paid in gold. The code keeps no AP, so no AP is asked.
 			Character c = Selected(s);
-			var repl = new EnterDungeonRepl { error_code = c != null ? ErrorCode.kSuccess : ErrorCode.require_login };
-			if (c != null)
+			Tables.Maps.TryGetValue((uint)req.dungeon_id, out var stage);
+			var repl = new EnterDungeonRepl { error_code = c == null ? ErrorCode.require_login
+				: stage != null && stage.BeforeStage != 0 && !c.Info.maps.Any(m => m.dungeon_id == stage.BeforeStage) ? ErrorCode.kEnterDungeon_NotClearPreviousDungeon
+				: req.buff_wallet > c.Info.gold ? ErrorCode.kNotEnoughGold : ErrorCode.kSuccess };
+			if (repl.error_code == ErrorCode.kSuccess)
 			{
+				c.Info.gold -= req.buff_wallet;
 				c.Dungeon = new Dungeon(req.dungeon_id);
 				repl.wallets.AddRange(Wallets(c));
 			}
@@ -36,7 +42,9 @@ public sealed partial class FunapiGameServer
 				new KillMonsterRepl { error_code = dungeon != null ? ErrorCode.kSuccess : ErrorCode.INVALID_REQUEST });
 		});
 
-		// The cleared dungeon joins the character's maps; the floor reached moves on.
+		// The cleared dungeon joins the character's maps with its rank (3 within CLEAR_RANK_1 seconds, 2 within
+		// CLEAR_RANK_2, else 1; the best one kept); the player goes on into the stage's next floor. The run's gold
+		// is the client's until its floor is saved (PutInCharacterInfoReq), so the wallet sent is the cash.
 		On<ClearDungeonReq>(MessageType.ClearDungeonReq, (s, req) =>
 		{
 			Character c = s.Character;
@@ -46,14 +54,18 @@ public sealed partial class FunapiGameServer
 				s.Reply(MessageType.ClearDungeonRepl, MessageType.blame_ClearDungeonRepl, new ClearDungeonRepl { error_code = ErrorCode.INVALID_REQUEST });
 				return;
 			}
-			c.Dungeon = null;
-			if (!c.Info.maps.Any(m => m.dungeon_id == dungeon.Id))
-				c.Info.maps.Add(new WorldMapInfo { dungeon_id = dungeon.Id });
+			Tables.Maps.TryGetValue((uint)dungeon.Id, out var map);
+			c.Dungeon = map != null && Tables.Maps.ContainsKey(map.NextStage) ? new Dungeon(map.NextStage) : null;
+			long rank = map == null ? 1 : req.clear_time <= map.ClearRank1 ? 3 : req.clear_time <= map.ClearRank2 ? 2 : 1;
+			WorldMapInfo cleared = c.Info.maps.FirstOrDefault(m => m.dungeon_id == dungeon.Id);
+			if (cleared == null)
+				c.Info.maps.Add(cleared = new WorldMapInfo { dungeon_id = dungeon.Id });
+			cleared.rank = Math.Max(cleared.rank, rank);
 			// A clear counts toward its chapter's reward (MAP_DATA's THEME_INDEX).
-			if (Tables.Maps.TryGetValue((uint)dungeon.Id, out var map))
+			if (map != null)
 				c.ChapterClears[map.Theme] = c.ChapterClears.GetValueOrDefault(map.Theme) + 1;
 			s.Reply(MessageType.ClearDungeonRepl, MessageType.blame_ClearDungeonRepl,
-				new ClearDungeonRepl { error_code = ErrorCode.kSuccess, wallet = Wallet(RewardType.Gold, c.Info.gold) });
+				new ClearDungeonRepl { error_code = ErrorCode.kSuccess, rank = rank, wallet = Wallet(RewardType.Cash, c.Account.Cash) });
 		});
 
 		// Characters ranked by the highest floor reached.

@@ -28,7 +28,7 @@ public sealed class GameTables
 	public sealed record ShopRow(uint Index, int ShopType, int LevelLimit, int CostType, uint CostValue, int ItemType, uint ItemValue,
 		int GiveCount, int ItemLimit, uint ItemLimitMax);
 	public sealed record MissionRow(uint Index, float Value, int Repeat, int RewardType, uint RewardIndex, uint RewardValue);
-	public sealed record MapRow(uint StageIndex, int Theme, uint RewardGold, uint PotionCode, int PotionCount);
+	public sealed record MapRow(uint StageIndex, int Theme, uint RewardGold, uint PotionCode, int PotionCount, uint BeforeStage = 0, uint NextStage = 0, int ClearRank1 = 0, int ClearRank2 = 0);
 	public sealed record LevelRow(uint NextExp, int SkillPoint);
 	public sealed record RewardRow(List<int> Types, List<long> Amounts);
 	public sealed record RankRewardRow(int RankType, int Min, int Max, RewardRow Reward);
@@ -151,7 +151,8 @@ public sealed class GameTables
 		{
 			string[] potion = Cells(map.MAP_DATABASE_GetREWARD_POTION(i));
 			Maps[map.MAP_DATABASE_GetSTAGE_INDEX(i)] = new MapRow(map.MAP_DATABASE_GetSTAGE_INDEX(i), map.MAP_DATABASE_GetTHEME_INDEX(i),
-				map.MAP_DATABASE_GetREWARD_GOLD(i), potion.Length == 2 ? uint.Parse(potion[0]) : 0, potion.Length == 2 ? int.Parse(potion[1]) : 0);
+				map.MAP_DATABASE_GetREWARD_GOLD(i), potion.Length == 2 ? uint.Parse(potion[0]) : 0, potion.Length == 2 ? int.Parse(potion[1]) : 0,
+				map.MAP_DATABASE_GetBEFORE_STAGE_INDEX(i), map.MAP_DATABASE_GetNEXT_STAGE_INDEX(i), map.MAP_DATABASE_GetCLEAR_RANK_1(i), map.MAP_DATABASE_GetCLEAR_RANK_2(i));
 		}
 
 		var mission = Load(new CExcelData_MISSION_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());

@@ -6,8 +6,8 @@ using Xunit;
 namespace Tests.InGame
 {
 	// The first stage played from the lobby as the host plays it (the stage screen's start button, the
-	// auto battle button), against the game server stand-in: goblins of spawn group 101 at the start,
-	// their chief (group 102) once they are dead, the stage cleared when he dies (EVENT_TRIGGER 10001).
+	// auto battle button), against the game server stand-in: goblins of spawn group 101 at the start, then
+	// the waves 103-106, their chief (group 102) once they are dead, the stage cleared when he dies (EVENT_TRIGGER 10001).
 	[Collection("Engine")]
 	public class StageTests
 	{
@@ -33,7 +33,7 @@ namespace Tests.InGame
 			EnterFirstStage();
 			Assert.Equal(10001, MapManager.instance.LastPlayMapData.StageIndex);
 			Assert.Equal("1 Floor", Label("UIRoot/UI_InGameFloor/Lb_Floor"));
-			Assert.Equal(3, NpcManager.instance.GetNpcTargetsBySpwaned().Count);
+			Assert.Equal(6, NpcManager.instance.GetNpcTargetsBySpwaned().Count);
 
 			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_StageClear") != null, 60);
@@ -41,8 +41,8 @@ namespace Tests.InGame
 			Assert.All(Goblins(), npc => Assert.Equal(CHAR_STATE.DEATH, npc.m_CharState));
 			Assert.NotEqual(CHAR_STATE.DEATH, Hero.m_CharState);
 			Assert.False(InGameManager.instance.m_bCheckTime);
-			// NCP_EXP: three goblins of 10 and their chief of 50.
-			Assert.Equal(80, InGameManager.instance.m_nTotalGainExp);
+			// NCP_EXP: five waves of six goblins of 10 and their chief of 50.
+			Assert.Equal(350, InGameManager.instance.m_nTotalGainExp);
 			Assert.Equal("Hero", Label("UIRoot/UI_StageClear/Panel/Lb_name"));
 
 			// The clear screen moves on by itself: the floor is saved on the server, then the next one starts.
