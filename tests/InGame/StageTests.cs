@@ -45,8 +45,19 @@ namespace Tests.InGame
 			Assert.Equal(350, InGameManager.instance.m_nTotalGainExp);
 			Assert.Equal("Hero", Label("UIRoot/UI_StageClear/Panel/Lb_name"));
 
+			// The drops' gold and coins (the chief drops coins) are the player's: clear screen and top bar.
+			PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
+			Assert.True(player.gold > 0 && player.coin > 0);
+			Assert.NotEqual("0", Label("UIRoot/UI_StageClear/Panel/Coin/Label"));
+			Assert.Equal(UI_Menu.NumToUnitStr(player.gold), Label("UIRoot/UI_InGameTopInfo/Bt_Gold/Label"));
+			// The clear goes to the server and comes back as the stage's clear and the chapter's count.
+			FeatureGame.Until(() => MapManager.instance.GetMapDataByStageIndex(10001).IsClear, 10);
+			Assert.Contains(game.Hero.Info.maps, m => m.dungeon_id == 10001 && m.rank > 0);
+			Assert.Equal(1, UserManager.instance.ChapterCounts[0].count);
+
 			// The clear screen moves on by itself: the floor is saved on the server, then the next one starts.
 			FeatureGame.Until(() => game.Hero.Info.max_floor == 2, 30);
+			Assert.Equal(player.gold, game.Hero.Info.gold);
 			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 30);
 			Assert.Null(GameObject.Find("UIRoot/UI_StageClear"));
 			Assert.Equal(2, PlayerManager.instance.m_PlayerInfo[0].m_CurFloor);

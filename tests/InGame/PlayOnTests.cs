@@ -1,0 +1,140 @@
+using blame_messages;
+using Tests.Features;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.InGame
+{
+	// Playing on past the first floor, as the host plays it: a stage chosen on stage select is the floor
+	// played with that floor's goblins, the entry checks of the server stand-in, the skill buttons, the
+	// level-up, the skill notice and the first floor's tutorial to its end.
+	[Collection("Engine")]
+	public class PlayOnTests
+	{
+		static void Enter(int p_iSlot)
+		{
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage0" + p_iSlot + "/Sp_StageOn0");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+		}
+
+		static void Play()
+		{
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			for (int i = 0; i < 3; i++) EngineHost.Frame();
+		}
+
+		static string Label(string path) => GameObject.Find(path).GetComponent<UILabel>().text;
+
+		static PlayerInfo Player => PlayerManager.instance.m_PlayerInfo[0];
+
+		static GameObject Popup() => GameObject.Find("UIRoot/UI_PopupOneButton");
+
+		// A warrior as the server stand-in makes one: the first stance's active skills in the four slots.
+		static void Warrior(GameServer.Character hero)
+		{
+			for (int i = 0; i < 4; i++)
+				hero.Skills.Add(new SkillInfo { id = 1111 + i, slot_no = i + 1, stance = (long)StanceType.NORMAL_ATTACK });
+		}
+
+		[Fact]
+		public void TheSecondStageIsTheSecondFloorWithItsGoblins()
+		{
+			using var game = new FeatureGame(hero => hero.Info.maps.Add(new WorldMapInfo { dungeon_id = 10001, rank = 3 }));
+			Enter(1);
+			Play();
+			Assert.Equal(10002, MapManager.instance.LastPlayMapData.StageIndex);
+			Assert.Equal("2 Floor", Label("UIRoot/UI_InGameFloor/Lb_Floor"));
+			Assert.NotEmpty(NpcManager.instance.GetNpcTargetsBySpwaned());
+			Assert.All(NpcManager.instance.GetNpcTargetsBySpwaned(), npc => Assert.InRange(npc.m_CharAi.GetNpcProp().Npc_Code, 10021u, 10022u));
+		}
+
+		[Fact]
+		public void AStageIsClosedUntilTheOneBeforeIsClearedAndBuffsArePaidInGold()
+		{
+			using var game = new FeatureGame();
+			Enter(1);
+			FeatureGame.Until(() => Popup() != null, 10);
+			Assert.Equal("이전 던전이 클리어 안되어있습니다.", Label("UIRoot/UI_PopupOneButton/Lb_Message"));
+			Assert.Null(game.Hero.Dungeon);
+
+			// A buff of the first stage bought with no gold to pay it.
+			FeatureGame.Click("UIRoot/UI_PopupOneButton/Bt_OK");
+			FeatureGame.Click("UIRoot/UI_BackButton/Bt_Back");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			foreach (var shop in UserManager.instance.m_CurPlayingCharInfo.mShopInfos.Values) shop.bMiniShopBuy[0] = true;
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => game.Hero.Dungeon != null || GameObject.Find("UIRoot/UI_PopupTwoButton") != null || Popup() != null, 10);
+			Assert.Null(game.Hero.Dungeon);
+			Assert.Equal(0, game.Hero.Info.gold);
+		}
+
+		[Fact]
+		public void TheSkillButtonsUseTheSlottedSkills()
+		{
+			using var game = new FeatureGame(Warrior);
+			Enter(0);
+			Play();
+			Assert.Equal(new long[] { 1111, 1112, 1113, 1114 }, Player.curSkillSlots);
+			AutoAI ai = (AutoAI)Player.playerCharBase.m_CharAi;
+			Assert.True(ai.IsSkillReady(1111));
+			FeatureGame.Click("UIRoot/UI_InGameButtons/UI_ButtonGroup/Bt_Skill0");
+			Assert.False(ai.IsSkillReady(1111));
+		}
+
+		[Fact]
+		public void TheHeroLevelsUpInPlayAndTheBattleShowsIt()
+		{
+			// LEVELUP_DATA: 50 exp make level 2; the next goblin's 10 is sent with the level-up.
+			using var game = new FeatureGame(hero => hero.Info.exp = 50);
+			Enter(0);
+			Play();
+			Assert.Equal("Level short 1", Label("UIRoot/UI_InGameCharacterInfo/Lb_Level"));
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+			FeatureGame.Until(() => Player.level == 2, 60);
+			Assert.Equal(2, game.Hero.Info.level);
+			EngineHost.Frame();
+			Assert.Equal("Level short 2", Label("UIRoot/UI_InGameCharacterInfo/Lb_Level"));
+		}
+
+		[Fact]
+		public void TheNewSkillNoticeHidesAgain()
+		{
+			using var game = new FeatureGame(Warrior);
+			Enter(0);
+			Play();
+			GameObject notice = InGameManager.instance.m_uiNotice.m_SkillAcquire;
+			Assert.True(notice.activeSelf);
+			FeatureGame.Until(() => notice.activeSelf == false, 10);
+		}
+
+		[Fact]
+		public void ANewCharacterPlaysTheFirstFloorsTutorialToItsEnd()
+		{
+			using var game = new FeatureGame(hero => { Warrior(hero); hero.TutorialComplete = false; });
+			Enter(0);
+			FeatureGame.Until(() => TutorialManager.instance.m_TutoriaStart, 20);
+			FeatureGame.Click("UIRoot/UI_Talk/Lb_Skip");
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+
+			// Nine kills: the talk of step 1 (group 11), then the skill button held for a touch.
+			FeatureGame.Until(() => TutorialManager.instance.m_TutoriaStep == 1 && GameObject.Find("UIRoot/UI_Talk") != null, 60);
+			FeatureGame.Click("UIRoot/UI_Talk/Lb_Skip");
+			Assert.Equal(eTUTORIAL_STEP.SKILLBUTTON, TutorialManager.instance.m_TutorialStepType);
+			EngineHost.Frame();
+			Assert.True(InGameManager.instance.m_bPauseAll);
+			FeatureGame.Click("UIRoot/UI_InGameButtons/UI_ButtonGroup/Bt_Skill0");
+			Assert.Equal(3, TutorialManager.instance.m_TutoriaStep);
+			Assert.False(InGameManager.instance.m_bPauseAll);
+
+			// Fifteen kills more: the closing talk (group 13); its end is saved with the floor.
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_Talk") != null, 60);
+			Assert.Equal("The first floor is clear of goblins. Their chief waits above.", Label("UIRoot/UI_Talk/Lb_Text"));
+			FeatureGame.Click("UIRoot/UI_Talk/Lb_Skip");
+			Assert.Equal(4, TutorialManager.instance.m_TutoriaStep);
+			FeatureGame.Until(() => game.Hero.Info.max_floor == 2, 60);
+			Assert.Equal(4, game.Hero.TutorialStep);
+			Assert.Null(GameObject.Find("UIRoot/UI_Tutorial_1Floor"));
+		}
+	}
+}
