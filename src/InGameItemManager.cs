@@ -768,11 +768,12 @@ public class InGameItemManager : ObteVex.IxbeTra {
         {
             CinemaSceneManager.instance.m_bBossCutScenePlaying = false;
 
-            UI_StageClear uiStageClear = (UI_StageClear)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.StageClear);
-            uiStageClear.Init(playTimeSec, playGainGold, playGainCoin, playGainCash, playGainExp, InGameManager.instance.m_BossDropItem);
             // The clear goes to the server: its reply records the stage's clear and the chapter's count.
             if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
                 NetworkManager.instance.networkSender.SendClearDungeonReq(playTimeSec);
+
+            UI_StageClear uiStageClear = (UI_StageClear)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.StageClear);
+            uiStageClear.Init(playTimeSec, playGainGold, playGainCoin, playGainCash, playGainExp, InGameManager.instance.m_BossDropItem);
         }
 
         NpcManager.instance.SetSummonAllEffect_Init();
