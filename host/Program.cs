@@ -5,6 +5,7 @@
 //   key NAME         presses a key (a KeyCode name: Escape, Home, ...)
 //   wait SECONDS     runs that many seconds of frames
 //   show             prints the active objects' paths, with their labels' texts
+//   away SECONDS     the player leaves the app for that long (no frames run) and comes back
 //   quit             ends (so do Application.Quit and the end of the input)
 using System;
 using System.Collections.Concurrent;
@@ -70,11 +71,18 @@ static bool Run(string line)
 				}
 			else Console.WriteLine("wait SECONDS");
 			break;
+		case "away":
+			if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var away))
+				Console.WriteLine("away SECONDS");
+			EngineHost.SetPaused(true);
+			Thread.Sleep(TimeSpan.FromSeconds(away));
+			EngineHost.SetPaused(false);
+			break;
 		case "show":
 			foreach (var root in EngineHost.RootObjects()) Show(root.transform, root.name);
 			break;
 		default:
-			Console.WriteLine("commands: click PATH, type PATH TEXT, key NAME, wait SECONDS, show, quit");
+			Console.WriteLine("commands: click PATH, type PATH TEXT, key NAME, wait SECONDS, away SECONDS, show, quit");
 			break;
 	}
 	return true;

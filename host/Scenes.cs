@@ -52,12 +52,14 @@ namespace Host
 		}
 
 		// The screen saver (LowEnergyMode, kept across scenes; MainManager sets its mode as it loads the
-		// options), the object that holds MainManager (its flow starts at the logo), and the UI root.
+		// options), the object that holds MainManager (its flow starts at the logo), the crash reporter
+		// (kept across scenes; it reads the server's address from NetworkManager), and the UI root.
 		static void BuildLogo()
 		{
 			BuildUIRoot();
 			AddScript(Prefab("LowEnergyMode", null), "LowEnergyMode");
 			AddScript(new GameObject("MainManager"), "MainManager");
+			AddScript(new GameObject("CrashReporter"), "CrashReporter");
 		}
 
 		// An object of the scene made from a prefab that is not shipped: blank art whose parts are found

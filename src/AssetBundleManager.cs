@@ -140,7 +140,8 @@ public class AssetBundleManager : IxbeTra
     {
         if(NetworkManager.instance.m_strServerIp.Contains("192.168.1") == false)
         {
-            m_strUrl = "ftp://patch.example/patch";
+            string strHost = System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+            m_strUrl = strHost != null ? "http://" + strHost + "/patch" : "ftp://patch.example/patch";
         }
         else
         {
@@ -236,6 +237,13 @@ public class AssetBundleManager : IxbeTra
     {
         yield return new WaitForSeconds(0.0f);
         UI_Patch patchUI = (UI_Patch)SceneManager.instance.GetCurrentScene();
+        PatchIndex patchIndex = new PatchIndex();
+        Dictionary<string, PatchForm.AssetBundleData> patchDatas = new Dictionary<string, PatchForm.AssetBundleData>();
+        List<PatchForm.AssetBundleData> downloadList = new List<PatchForm.AssetBundleData>();
+        yield return GetPatchlistIndex(patchUI, patchIndex);
+        yield return CheckPatchList(patchDatas, patchUI, patchIndex);
+        yield return CheckDownloadList(downloadList, patchUI, patchDatas);
+        yield return DownloadResources(patchUI, downloadList);
         MainManager.instance.InitManagers();
         patchUI.GoNextScene();
     }

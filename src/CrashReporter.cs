@@ -49,7 +49,8 @@ public class CrashReporter : MonoBehaviour {
 		// Any server IP containing "192.168.1" sends reports to the local endpoint; all others
 		// send to the public one.
 		if(!NetworkManager.instance.m_strServerIp.Contains("192.168.1"))
-			ReportURL = "ftp://203.0.113.20/crashreport/crashreport.php";
+			ReportURL = System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST") is string strHost
+				? "http://" + strHost + "/crashreport/crashreport.php" : "ftp://203.0.113.20/crashreport/crashreport.php";
 		else
 			ReportURL = "ftp://192.168.1.99/crashreport/crashreport.php";
 		

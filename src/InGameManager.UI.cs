@@ -69,6 +69,9 @@ public partial class InGameManager
 		m_uiGPGSButton = (UI_GPGSButton)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.GPGSButton);
 		m_uiNotice = (UI_Notice)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Notice);
 		m_uiMenu = (UI_Menu)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Menu);
+		// The offline simulation's reward (MainManager.CheckDoingSimulation, run in the lobby) is taken in the fight.
+		if (MainManager.instance.m_bSimReward)
+			SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.SimulResult);
 
 		m_uiShop = (UI_Shop)CreateClosed(SceneManager.eCOMPONENT.Shop);
 		m_uiInven = (UI_Inventory)CreateClosed(SceneManager.eCOMPONENT.Inventory);

@@ -591,6 +591,7 @@ public partial class InGameManager : IxbeTra
 	{
 		LocalDBManager.instance.PutCharacterData(GetMyPlayerInfo());
 		LocalDBManager.instance.SaveVersion();
+		LocalDBManager.instance.SaveLocalDB();
 		LocalDBManager.instance.SetSaveVersionNSendPutInCharInfo(p_iStageSelect);
 	}
 

@@ -261,7 +261,7 @@ public class LocalDBManager : IxbeTra
     }
     #endregion
     #region private Methods...
-    bool CheckSavedVersion()
+    public bool CheckSavedVersion()
     {
         // The version key is per job type, so each character class keeps its own counter.
         string szKey = "sVersion_" + PlayerManager.instance.m_PlayerInfo[0].jobType;
@@ -531,6 +531,9 @@ public class LocalDBManager : IxbeTra
     #region Save...
     public void SaveLocalDB()
     {
+        SaveCharacter();
+        SaveGoods();
+        SavePotions();
     }
 
     public string GetCharacterSaveKey()
@@ -824,16 +827,13 @@ public class LocalDBManager : IxbeTra
         {
             UserManager.instance.m_CurPlayingCharInfo.playerInfo.level = m_LoadCharDB.Level;
             UserManager.instance.m_CurPlayingCharInfo.playerInfo.exp = m_LoadCharDB.Exp;
-            // RebirthTimes is added to the current value, not assigned. Applying the same loaded
-            // data twice counts the saved rebirths twice.
-            UserManager.instance.m_CurPlayingCharInfo.playerInfo.RebirthTimes += m_LoadCharDB.RebirthTimes;
+            UserManager.instance.m_CurPlayingCharInfo.playerInfo.RebirthTimes = m_LoadCharDB.RebirthTimes;
             UserManager.instance.m_CurPlayingCharInfo.playerInfo.m_CurFloor = m_LoadCharDB.CurFloor;
 
             // NPC 정보 업데이트 
             PlayerManager.instance.m_PlayerInfo[0].level = m_LoadCharDB.Level;
             PlayerManager.instance.m_PlayerInfo[0].exp = m_LoadCharDB.Exp;
-            // Same additive rule as the lobby copy above, so both copies grow by the same amount.
-            PlayerManager.instance.m_PlayerInfo[0].RebirthTimes += m_LoadCharDB.RebirthTimes;
+            PlayerManager.instance.m_PlayerInfo[0].RebirthTimes = m_LoadCharDB.RebirthTimes;
             PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = m_LoadCharDB.CurFloor;
             // SkillPoint_1 is a long and is cast to int here. Values above int range do not
             // survive the cast.

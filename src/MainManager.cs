@@ -654,6 +654,9 @@ public sealed class MainManager : KSMono
 	public void InitManagers()
 	{
 		CDataManager.Init();	//기획서 csv 파일 파싱
+		// After the patch this runs again: the managers below are registered once, in this order.
+		int nFirst = m_SystemManagers.IndexOf(VersionManager.instance);
+		if (nFirst >= 0) m_SystemManagers.RemoveRange(nFirst, m_SystemManagers.Count - nFirst);
 
 		// 순서 중요. 함부러 건들지 마시오.
 		m_SystemManagers.Add( VersionManager.instance );	// 버전 체크
@@ -675,6 +678,7 @@ public sealed class MainManager : KSMono
 
 		// 유저인포 초기화
         UserManager.instance.Initialize();
+		LocalDBManager.instance.InitLocalDB();
 
 		//미션 매니저 추가
 		m_SystemManagers.Add( MissionManager.instance );
@@ -1138,6 +1142,10 @@ public sealed class MainManager : KSMono
 						// 잡은 몬스터 모두 잡음
 						m_SimReward += GetSimulatedReward(mapData.KillCount, simulatedFloor);
 						m_SimKillCount += mapData.KillCount;
+
+						// on to the next floor, where the tables have one
+						if ( MapManager.instance.DicMapDatasByStageIndex.ContainsKey( stageIdx + 1 ) )
+							diffFloor++;
 					}
 					else
 					{

@@ -384,6 +384,10 @@ public partial class NetworkReceiver
 
 			//로컬디비에 저장해준다 
 			LocalDBManager.instance.PutCharacterData( PlayerManager.instance.m_PlayerInfo[0] );
+			// The local copy is read back when its save counter is not behind the server's.
+			LocalDBManager.instance.LoadCharacter();
+			if (LocalDBManager.instance.CheckSavedVersion())
+				LocalDBManager.instance.LoadCharacterInfoByDBData();
 							
 			//받아온 Cash 정보를 넣어준다 
 			UserManager.instance.InsertGoods(RewardType.CASH, receiveMessage.remain_cash);

@@ -50,6 +50,9 @@ public class NetworkSender
 
 					kMessage.id = ID;
 					kMessage.changed_id = changedID;
+					// A crash report names the player who logs in.
+					if (CrashReporter.instance != null)
+						CrashReporter.instance.m_strId = ID;
 					kMessage.client_version = CLIENT_VERSION;
 					// Once a mail has been saved, a later login with a null platform mail still
 					// sends the saved one.

@@ -111,6 +111,7 @@ public class NpcManager : IxbeTra
 		CExcelData_NPC_DATA.instance.MEMORYTEXT_Create();
 		CExcelData_NPC_MODEL_LIST.instance.Create();
 		CExcelData_NPC_MODEL_LIST.instance.MEMORYTEXT_Create();
+		CExcelData_NPC_FACTOR_DATA.instance.Create();
 
 		IndexTables();
 	}

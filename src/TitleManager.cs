@@ -79,7 +79,8 @@ public sealed class TitleManager : ObteVex.IxbeTra
                 }
                 else
                 {
-                    SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.Title);
+                    // Coming from the logo (the server check), the patch step runs first and opens the title.
+                    SceneManager.instance.SetSceneState(MainManager.instance.prevFlow == eMAIN_FLOW.eLOGO ? SceneManager.eSCENE_STATE.Patch : SceneManager.eSCENE_STATE.Title);
 
                     // An open session waits for the player's login click; a closed one stops the
                     // state machine at eEND.

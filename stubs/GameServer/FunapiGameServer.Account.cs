@@ -23,6 +23,13 @@ public sealed partial class FunapiGameServer
 				s.Reply(MessageType.Login, MessageType.LoginRepl, new LoginRepl { error_code = ErrorCode.INVALID_ID });
 				return;
 			}
+			// A client older than GAME_MIN_CLIENT_VERSION is told to update.
+			if (int.TryParse(Environment.GetEnvironmentVariable("GAME_MIN_CLIENT_VERSION"), out int minVersion)
+				&& (!int.TryParse(req.client_version, out int version) || version < minVersion))
+			{
+				s.Reply(MessageType.Login, MessageType.LoginRepl, new LoginRepl { error_code = ErrorCode.VERSION_CHECK });
+				return;
+			}
 			// A changed id (a guest account linked to a platform id) takes the account over.
 			string id = req.id;
 			if (!string.IsNullOrEmpty(req.changed_id) && req.changed_id != "NONE" && req.changed_id != req.id)

@@ -40,6 +40,9 @@ namespace UnityEngine
 
 		public static void PressKey(KeyCode key) => Input.Press(key);
 
+		// The player switches away from the app (true) or back to it (false).
+		public static void SetPaused(bool paused) => Runtime.ApplicationPause(paused);
+
 		public static List<GameObject> RootObjects() => Runtime.Roots();
 
 		public static void Reset()

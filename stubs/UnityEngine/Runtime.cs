@@ -601,6 +601,18 @@ namespace UnityEngine
 			s_StartQueue.Clear();
 		}
 
+		// The player leaves the app (paused) or comes back: every live behaviour hears OnApplicationFocus
+		// and OnApplicationPause, as Unity sends them.
+		internal static void ApplicationPause(bool paused)
+		{
+			foreach (var mb in s_Behaviours.ToArray())
+			{
+				if (mb.m_Destroyed || !mb.m_EnableCalled) continue;
+				foreach (var (name, value) in new[] { ("OnApplicationFocus", !paused), ("OnApplicationPause", paused) })
+					if (FindMethod(mb.GetType(), name, 1) is MethodInfo m) CallMethod(mb, m, value, true);
+			}
+		}
+
 		static void CallEach(string message)
 		{
 			foreach (var mb in s_Behaviours.ToArray())

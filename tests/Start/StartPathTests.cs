@@ -213,5 +213,58 @@ namespace Tests.Start
 			Assert.Null(scenes.GetUIComponent(SceneManager.eCOMPONENT.Version));
 			Assert.True(second == null);
 		}
+
+		// The server check's and the log-in's answers from the stand-in's settings: maintenance shows the
+		// server's message; a client older than the minimum is told to update.
+		[Theory]
+		[InlineData("GAME_SERVER_STATUS", "1", "Back at noon")]
+		[InlineData("GAME_MIN_CLIENT_VERSION", "51", null)]
+		public void TheServerCheckAndTheLogInTellTheirRefusals(string setting, string value, string message)
+		{
+			Environment.SetEnvironmentVariable(setting, value);
+			Environment.SetEnvironmentVariable("GAME_SERVER_MESSAGE", message);
+			try
+			{
+				StartServers();
+				Scenes.Start();
+				Click("AppStart/UI_Permissions/Panel/Button");
+				if (message == null) Click("UIRoot/UI_Title/UI_LoginPopup/Bt_GuestLogin");
+				RunUntil(() => PopupManager.instance.m_PopupOneButton != null, "the popup");
+				Assert.Equal(message ?? CDataManager.m_LocalText["app_update"],
+					PopupManager.instance.m_PopupOneButton.transform.Find("Lb_Message").GetComponent<UILabel>().text);
+				Assert.NotEqual(SceneManager.eSCENE_STATE.CreateCharacter, SceneManager.instance.GetCurSceneState());
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable(setting, null);
+				Environment.SetEnvironmentVariable("GAME_SERVER_MESSAGE", null);
+			}
+		}
+
+		// The patch step between the server check and the title downloads what the patch server lists.
+		[Fact]
+		public void ThePatchStepDownloadsTheNewFilesThenOpensTheTitle()
+		{
+			string patch = Path.Combine(Path.GetTempPath(), "patch-" + Guid.NewGuid().ToString("N"));
+			string saved = Path.Combine(Application.persistentDataPath, "resources", "test_extra.uab");
+			Directory.CreateDirectory(Path.Combine(patch, "android", "resources", "7"));
+			File.WriteAllText(Path.Combine(patch, "android", "resources", "7", "test_extra.uab"), "new art");
+			File.Delete(saved);
+			Environment.SetEnvironmentVariable("GAME_PATCH_DIR", patch);
+			try
+			{
+				StartServers();
+				Scenes.Start();
+				Click("AppStart/UI_Permissions/Panel/Button");
+				RunUntil(() => Active("UIRoot/UI_Title/UI_LoginPopup/Bt_GuestLogin"), "the title");
+				Assert.Equal("new art", File.ReadAllText(saved));
+				Assert.Empty(m_exceptions);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_PATCH_DIR", null);
+				Directory.Delete(patch, true);
+			}
+		}
 	}
 }

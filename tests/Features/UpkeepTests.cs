@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Features
+{
+	// What the game keeps up around play: the local copy of the character, the offline reward of a
+	// player who was away, the crash report.
+	[Collection("Engine")]
+	public class UpkeepTests
+	{
+		static void EnterTheFirstStage()
+		{
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+		}
+
+		// A local copy newer than the server's save is read back at the log-in; a floor save writes it again.
+		[Fact]
+		public void TheLocalCopyIsReadBackWhenNotBehindAndWrittenOnASave()
+		{
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Info.savedversion = 3;
+				PlayerPrefs.SetString("MyCharacter_eWarrior", "{\"Level\":7,\"Exp\":5,\"CurFloor\":2,\"jobType\":1}");
+				PlayerPrefs.SetString("sVersion_eWarrior", "4");
+			});
+			PlayerInfo hero = PlayerManager.instance.m_PlayerInfo[0];
+			Assert.Equal(7, hero.level);
+			Assert.Equal(2, hero.m_CurFloor);
+
+			EnterTheFirstStage();
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY);
+			hero = PlayerManager.instance.m_PlayerInfo[0];
+			hero.exp = 9;
+			InGameManager.instance.RetryFloor();
+
+			Assert.Equal("4", PlayerPrefs.GetString("sVersion_eWarrior"));
+			Assert.Equal(9, JsonUtility.FromJson<LocalDBManager.DBDataInfo_Character>(PlayerPrefs.GetString("MyCharacter_eWarrior")).Exp);
+			FeatureGame.Until(() => game.Hero.Info.savedversion == 4);
+		}
+
+		// Away for twenty minutes after a fight past the first rebirth: the lobby runs the offline
+		// simulation, the next fight shows its reward, and its button pays the gold.
+		[Fact]
+		public void APlayerBackFromAwayGetsTheOfflineReward()
+		{
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Info.max_rebirthtimes = 1;
+				hero.Info.currentstage = 2;
+				PlayerPrefs.SetString("BgTime_eWarrior", DateTime.Now.AddMinutes(-20).Ticks.ToString());
+			});
+			Assert.True(MainManager.instance.m_bSimReward && MainManager.instance.m_SimKillCount > 0);
+			EnterTheFirstStage();
+			FeatureGame.Until(() => SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.SimulResult) != null);
+			BaseUIComponent result = SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.SimulResult);
+			int reward = MainManager.instance.m_SimReward;
+			double gold = PlayerManager.instance.m_PlayerInfo[0].gold;
+
+			FeatureGame.Click(result.transform.Find("Bt_Rebirth").gameObject);
+
+			Assert.Equal(gold + reward, PlayerManager.instance.m_PlayerInfo[0].gold);
+			Assert.False(PlayerPrefs.HasKey("BgTime_eWarrior"));
+			Assert.Null(SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.SimulResult));
+		}
+
+		// Leaving the app in a fight keeps the time the offline reward counts from.
+		[Fact]
+		public void LeavingTheAppInAFightKeepsTheTimeAway()
+		{
+			using var game = new FeatureGame(hero => hero.Info.max_rebirthtimes = 2);
+			MainManager.instance.currentFlow = eMAIN_FLOW.eINGAME;
+
+			EngineHost.SetPaused(true);
+
+			Assert.True(PlayerPrefs.HasKey("BgTime_eWarrior"));
+		}
+
+		// An exception in play sends a report, with the player's id, that the server keeps.
+		[Fact]
+		public void AnExceptionSendsACrashReportWithThePlayersId()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "crash-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("GAME_CRASH_REPORTS", folder);
+			try
+			{
+				using var game = new FeatureGame();
+				Debug.LogException(new InvalidOperationException("test crash"));
+
+				FeatureGame.Until(() => Directory.Exists(folder) && Directory.GetFiles(folder, "*.txt").Length > 0);
+				string report = File.ReadAllText(Directory.GetFiles(folder, "*.txt").Single());
+				Assert.Contains("id: ID : " + game.Hero.Account.Id, report);
+				Assert.Contains("test crash", report);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_CRASH_REPORTS", null);
+				if (Directory.Exists(folder)) Directory.Delete(folder, true);
+			}
+		}
+	}
+}
