@@ -188,7 +188,8 @@ public sealed partial class FunapiGameServer
 			i.max_gaingold = req.pi_max_gaingold;
 			i.gold = req.gold;
 			i.savedversion = req.savedversion;
-			if (req.stageSelectNum > 0)
+			// 416 marks the save after a rebirth (ReceiveRebirthReward), whose floor the rebirth has set.
+			if (req.stageSelectNum > 0 && req.stageSelectNum != 416)
 				i.currentstage = req.stageSelectNum;
 			c.Skills = req.skills;
 			c.Missions = req.missions;
