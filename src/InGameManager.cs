@@ -549,6 +549,7 @@ public partial class InGameManager : IxbeTra
 			}
 		}
 		m_GameSaveState = eGAME_SAVE_STATE.NEXT_FLOOR;
+		MissionManager.instance.CheckMission(eMISSION_KIND.eCLEAR_SINGLE_DUNGEON);
 		SaveOnServer(playerInfo != null ? playerInfo.m_CurFloor : 0);
 	}
 
@@ -691,6 +692,7 @@ public partial class InGameManager : IxbeTra
 		{
 			++playerInfo.m_KillMonsterCount;
 			++playerInfo.m_MaxKillMonsterCount;
+			MissionManager.instance.CheckMission_NpcType(prop);
 		}
 
 		if (m_bOffLine && prop.Identity_Fnd != eTargetState.eFRIENDLY)

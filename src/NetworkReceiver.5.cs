@@ -589,6 +589,12 @@ public partial class NetworkReceiver
                     PlayerManager.instance.m_PlayerInfo[0].InsertRebirthStone(remain_rebirth_stone);
                     uiReceiveMail.ShowGoods(RewardType.REWARD_TYPE_REBIRTH_STONE, tStr);
                 }
+                if (ReceiveMailRepl.remain_friend_pointSpecified)
+                {
+                    UserManager.instance.m_CurPlayingCharInfo.SetFriendPoint(ReceiveMailRepl.remain_friend_point);
+                    uiReceiveMail.ShowGoods(RewardType.FriendPoint, string.Format("{0} +{1}",
+                        UserManager.instance.GetGoodsName(RewardType.FriendPoint), ReceiveMailRepl.add_friend_point));
+                }
                 if (ReceiveMailRepl.add_enchant_stoneSpecified)
                 {
                     double remain_enchant_stone = ReceiveMailRepl.remain_enchant_stone;
@@ -708,8 +714,15 @@ public partial class NetworkReceiver
         FriendMailListRepl FriendMailListRepl = recvMsg as FriendMailListRepl;
         switch (FriendMailListRepl.error_code)
         {
-            // On success this handler does nothing with the list.
+            // The requests received are kept and listed on the friend screen when it is open.
             case ErrorCode.ERROR_NONE:
+                UserManager.instance.m_CurPlayingCharInfo.friendsMail = FriendMailListRepl.friendmails;
+                UI_Friend uiFriend = SceneManager.instance.GetCurrentScene() as UI_Friend;
+                if (null != uiFriend)
+                {
+                    uiFriend.Application.ReceiveAcceptList(FriendMailListRepl.friendmails);
+                    uiFriend.RefleshNewMark();
+                }
                 break;
 
             default:

@@ -733,6 +733,9 @@ public partial class NetworkReceiver
         switch (repl.error_code)
         {
             case ErrorCode.ok:
+                // The friend's character is what the friend info screen shows.
+                MyLobbyManager.instance.m_FriendInfo = new CharacterLobbyInfo(repl.friend_info);
+                SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.FriendInfo);
                 break; // case ErrorCode.ok:
 
             default:

@@ -1160,6 +1160,10 @@ public class NetworkSender
 
 		public void SendRankingList ( RankType p_RankType )
 		{
+			RankingListReq kMessage = new RankingListReq();
+			kMessage.rank_type = p_RankType;
+
+			NetworkManager.instance.SendMessageToNetwork(kMessage, Fun.MessageType.RankingListReq );
 		}
 		
 		public void SendPvpRankReward()

@@ -107,6 +107,10 @@ public class UI_Coupon : BaseUIComponent {
 
 		if(m_NetState == 1)
 		{
+			// The coupon server gave the goods to the account: its new totals are the player's.
+			if(recvCASH > 0) UserManager.instance.InsertGoods(blame_messages.RewardType.CASH, CASH);
+			if(recvGOLD > 0) UserManager.instance.InsertGoods(blame_messages.RewardType.GOLD, GOLD);
+			if(recvCOIN > 0) UserManager.instance.InsertGoods(blame_messages.RewardType.COIN, COIN);
 			UI_Menu.ShowPopupOK(CDataManager.m_LocalText["coupon_success"],
 				delegate { InGameManager.instance.m_uiInGameTopInfo.RefleshAll(); SetDefaultInput(); });
 		}
@@ -146,6 +150,7 @@ public class UI_Coupon : BaseUIComponent {
 
 		m_NetState = 0;
 		m_strError = string.Empty;
+		recvCASH = recvGOLD = recvCOIN = 0;
 		StartCoroutine(WaitForRecv());
 
 		if(mClient == null)

@@ -70,6 +70,13 @@ public class UI_Friend_Application : MonoBehaviour
 
 	public void ReceiveAcceptList(List<FriendMailInfo> accepts)
 	{
+		// The rows of an earlier list go first, so each list arrived is shown once.
+		for (int i = 0; m_acceptContents != null && i < m_acceptContents.Count; ++i)
+		{
+			DestroyImmediate(m_acceptContents[i].gameObject);
+		}
+		m_acceptContents = new List<UI_Friend_Application_Accept_Content>();
+
 		SetAcceptNumber(m_lbAcceptNumber, accepts.Count);
 
 		if (accepts.Count == 0)
@@ -80,9 +87,6 @@ public class UI_Friend_Application : MonoBehaviour
 		{
 			m_goNotExistAccept.SetActive(false);
 
-			// The list is replaced without destroying existing rows, so calling this a second time
-			// leaves the old rows in the table.
-			m_acceptContents = new List<UI_Friend_Application_Accept_Content>();
 			for (int i = 0; i < accepts.Count; ++i)
 			{
 				UI_Friend_Application_Accept_Content content = 

@@ -127,6 +127,8 @@ public class UI_Ranking : BaseUIComponent
 		m_lbMyrankinfo = tfW.FindChild("Lb_Myrankinfo").GetComponent<UILabel>();
 		m_lbUprankinfo = tfW.FindChild("Lb_uprankinfo").GetComponent<UILabel>();
 		m_spGrageIco = tfW.FindChild("Sp_gradeIco").GetComponent<UISprite>();
+		EventDelegate.Set(tfW.FindChild("Bt_Recv").GetComponent<UIButton>().onClick, ClickRecv);
+		EventDelegate.Set(tfW.FindChild("Bt_RewardList").GetComponent<UIButton>().onClick, ClickRewardList);
 
 		// hide
 		gameObject.SetActive(false);
@@ -413,8 +415,17 @@ public class UI_Ranking : BaseUIComponent
     {
     }
 
+    /// <summary>
+    /// A reward taken goes to the mailbox; one not due yet says it can't be taken.
+    /// </summary>
     public void SetRecvRewardResult(ErrorCode _code)
     {
+        if (_code == ErrorCode.kSuccess)
+            UI_Menu.ShowPopupOK(CDataManager.m_LocalText["get_reward"]);
+        else if (_code == ErrorCode.kPvpRankReward_NotYet)
+            UI_Menu.ShowPopupOK(CDataManager.m_LocalText["cant_reward"]);
+        else
+            UI_Menu.ShowPopupOK(_code.ToString());
     }
 
   }   

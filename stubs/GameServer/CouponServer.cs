@@ -3,7 +3,8 @@
 // code, version, account, request type byte and coupon code; the reply is GET_SUCCESS with the
 // rewards given and the account's new totals, or GET_FAIL, 1, the fail code and its values.
 // Known coupons come from GAME_COUPONS ("CODE=cash:100,gold:500;CODE2=coin:30"), else DefaultCoupons.
-// Each account gets a coupon once; what was given, and the totals, are kept in memory.
+// Each account gets a coupon once (what was given is kept in memory); the goods go to the game
+// server's account (FunapiGameServer.Coupon), whose new totals the reply carries.
 using System.Net;
 using System.Net.Sockets;
 using Common;
@@ -21,11 +22,12 @@ public sealed class CouponServer
 	readonly TcpListener listener;
 	readonly Dictionary<string, List<(short Type, int Amount)>> coupons = new();
 	readonly HashSet<(int Game, string Account, string Code)> given = new();
-	readonly Dictionary<(int Game, string Account, short Type), int> totals = new();
+	readonly FunapiGameServer game;
 	readonly object gate = new();
 
-	public CouponServer(int port = DefaultPort, string couponSetting = null)
+	public CouponServer(FunapiGameServer game, int port = DefaultPort, string couponSetting = null)
 	{
+		this.game = game;
 		listener = new TcpListener(IPAddress.Loopback, port);
 		couponSetting ??= Environment.GetEnvironmentVariable("GAME_COUPONS") ?? DefaultCoupons;
 		foreach (var entry in couponSetting.Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
@@ -90,6 +92,7 @@ public sealed class CouponServer
 		lock (gate)
 		{
 			if (!coupons.TryGetValue(code, out var rewards)) return Fail(E_PACKET_GETTYPE.NOT_EXIST_COUPON_KEY, code);
+			if (!this.game.HasCharacter(account)) return Fail(E_PACKET_GETTYPE.NOT_USER, null);
 			if (!given.Add((game, account, code))) return Fail(E_PACKET_GETTYPE.ALREADY_USE_KEY, code);
 
 			var reply = new PacketBuffer((short)E_PACKET_GETTYPE.GET_SUCCESS);
@@ -97,11 +100,9 @@ public sealed class CouponServer
 			reply.putByte((byte)rewards.Count);
 			foreach (var (type, amount) in rewards)
 			{
-				var key = (game, account, type);
-				totals[key] = totals.GetValueOrDefault(key) + amount;
 				reply.putShort(type);
 				reply.putInt32(amount);
-				reply.putInt32(totals[key]);
+				reply.putInt32((int)this.game.Coupon(account, type, amount));
 			}
 			return reply;
 		}

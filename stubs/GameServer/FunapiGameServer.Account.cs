@@ -118,6 +118,7 @@ public sealed partial class FunapiGameServer
 			}
 			s.Character = c;
 			s.Account.LastSelected = c.Info.uid;
+			c.LastSeen = Now;
 			var repl = new SelectCharacterRepl
 			{
 				error_code = ErrorCode.OK, select_character = c.Info,
@@ -184,6 +185,9 @@ public sealed partial class FunapiGameServer
 			if (req.stageSelectNum > 0)
 				i.currentstage = req.stageSelectNum;
 			c.Skills = req.skills;
+			// A reward taken stays taken: the client's save carries the counts only.
+			foreach (MissionInfo m in req.missions)
+				m.is_reward |= c.Missions.Any(o => o.index == m.index && o.is_reward);
 			c.Missions = req.missions;
 			c.Potions = req.potions;
 			c.TutorialType = req.tutorial_type;
@@ -223,7 +227,11 @@ public sealed partial class FunapiGameServer
 		{
 			Character c = Selected(s, req.character_uid);
 			if (c != null)
-				c.Missions = req.missions;
+			{
+				// A new day: the daily missions the client lists start over, the others stay.
+				c.Missions.RemoveAll(m => req.missions.Any(d => d.index == m.index));
+				c.Missions.AddRange(req.missions);
+			}
 			s.Reply(MessageType.SyncDailyMissionsRepl, MessageType.SyncDailyMissionsRepl,
 				new SyncDailyMissionsRepl { error_code = c != null ? ErrorCode.OK : ErrorCode.FALSE_DATA_ACCESS });
 		});

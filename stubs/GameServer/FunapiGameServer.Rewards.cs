@@ -28,10 +28,17 @@ public sealed partial class FunapiGameServer
 				Mail(c, reward.Types[i] == (int)ePVP_REWARD_TYPE.eCASH ? RewardType.Cash : RewardType.Gold, reward.Amounts[i], memo);
 	}
 
+	// The character's place among all by pvp score (equal scores share a place), kept in its pvp record.
+	long PvpRank(Character c)
+	{
+		c.Info.pvpinfo ??= new PvpInfo();
+		return c.Info.pvpinfo.pvp_myrank = 1 + State.Characters.Count(o => (o.Info.pvpinfo?.pvp_myscore ?? 0) > c.Info.pvpinfo.pvp_myscore);
+	}
+
 	// The weekly reward of the character's rank in a rank type, once a week.
 	ErrorCode TakeWeeklyReward(Character c, RankType type)
 	{
-		long rank = c.Info.pvpinfo?.pvp_myrank ?? 0;
+		long rank = PvpRank(c);
 		GameTables.RankRewardRow row = Tables.WeeklyRewards.FirstOrDefault(r => r.RankType == (int)type && rank >= r.Min && rank <= r.Max);
 		long week = Today.DayNumber / 7;
 		if (row == null)
@@ -41,6 +48,24 @@ public sealed partial class FunapiGameServer
 		c.WeekRewardTaken[type] = week;
 		MailPvpReward(c, row.Reward, "weekly rank reward");
 		return ErrorCode.ok;
+	}
+
+	public bool HasCharacter(string accountId)
+	{
+		lock (gate)
+			return State.Accounts.TryGetValue(accountId, out Account a) && State.FindCharacter(a.LastSelected) != null;
+	}
+
+	// A coupon's goods (UI_Coupon.E_COUPON_GIVE: 1 cash, 2 gold, 3 coin) to the account, the gold and coin
+	// to its last played character; gives the new total.
+	public double Coupon(string accountId, short type, int amount)
+	{
+		lock (gate)
+		{
+			Account a = State.Accounts[accountId];
+			Character c = State.FindCharacter(a.LastSelected);
+			return type == 1 ? a.Cash += amount : type == 2 ? c.Info.gold += amount : c.Info.coin += amount;
+		}
 	}
 
 	void RegisterRewards()
@@ -141,6 +166,17 @@ public sealed partial class FunapiGameServer
 			Character c = Selected(s);
 			s.Reply(MessageType.ReceiveWeekRewardRepl, MessageType.receive_week_reward_repl,
 				new ReceiveWeekRewardRepl { error_code = c == null ? ErrorCode.require_login : TakeWeeklyReward(c, req.rtype) });
+		});
+
+		// The character's pvp record with its place.
+		On<RankingListReq>(MessageType.RankingListReq, (s, req) =>
+		{
+			Character c = Selected(s);
+			if (c != null)
+				PvpRank(c);
+			s.Reply(MessageType.RankingListRepl, MessageType.blame_RankingListRepl, c != null
+				? new RankingListRepl { error_code = ErrorCode.ok, pvpinfo = c.Info.pvpinfo }
+				: new RankingListRepl { error_code = ErrorCode.require_login });
 		});
 
 		On<PvpRankRewardReq>(MessageType.PvpRankRewardReq, (s, req) =>

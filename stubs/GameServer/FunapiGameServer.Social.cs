@@ -31,7 +31,7 @@ public sealed partial class FunapiGameServer
 				return;
 			}
 			var repl = new ReceiveMailRepl { error_code = ErrorCode.ERROR_NONE };
-			long gold = 0, cash = 0, coin = 0;
+			long gold = 0, cash = 0, coin = 0, friendPoint = 0;
 			double rebirthStone = 0;
 			foreach (MailInfo mail in mails)
 			{
@@ -43,6 +43,7 @@ public sealed partial class FunapiGameServer
 					case RewardType.Cash: cash += mail.value; break;
 					case RewardType.Coin: coin += mail.value; break;
 					case RewardType.RebirthStone: rebirthStone += mail.value; break;
+					case RewardType.FriendPoint: friendPoint += mail.value; break;
 				}
 			}
 			if (gold > 0)
@@ -64,6 +65,11 @@ public sealed partial class FunapiGameServer
 			{
 				repl.add_rebirth_stone = rebirthStone;
 				repl.remain_rebirth_stone = c.Info.rebirth_stone += rebirthStone;
+			}
+			if (friendPoint > 0)
+			{
+				repl.add_friend_point = friendPoint;
+				repl.remain_friend_point = c.FriendPoint += friendPoint;
 			}
 			s.Reply(MessageType.ReceiveMailRepl, MessageType.Receive_Mail_Repl, repl);
 		});
@@ -93,7 +99,7 @@ public sealed partial class FunapiGameServer
 		{
 			Character found = State.FindCharacter(req.cname);
 			s.Reply(MessageType.FindFriendRepl, MessageType.Find_FriendRepl, found != null
-				? new FindFriendRepl { error_code = ErrorCode.ERROR_NONE, friend = new FriendMailInfo { index = found.Info.uid, cname = found.Info.name, level = found.Info.level, attrclass = found.Info.attrclass } }
+				? new FindFriendRepl { error_code = ErrorCode.ERROR_NONE, friend = new FriendMailInfo { index = found.Info.uid, cname = found.Info.name, level = found.Info.level, attrclass = found.Info.attrclass, date = found.LastSeen } }
 				: new FindFriendRepl { error_code = ErrorCode.ERROR_FIND_FRIEND_NOT_EXIST_CHARACTER_ID });
 		});
 
@@ -114,8 +120,12 @@ public sealed partial class FunapiGameServer
 		});
 
 		On<FriendMailListreq>(MessageType.FriendMailListreq, (s, req) =>
-			s.Reply(MessageType.FriendMailListRepl, MessageType.FriendMail_ListRepl,
-				new FriendMailListRepl { error_code = s.Character != null ? ErrorCode.ERROR_NONE : ErrorCode.require_login }));
+		{
+			var repl = new FriendMailListRepl { error_code = s.Character != null ? ErrorCode.ERROR_NONE : ErrorCode.require_login };
+			if (s.Character != null)
+				repl.friendmails.AddRange(s.Character.FriendMails);
+			s.Reply(MessageType.FriendMailListRepl, MessageType.FriendMail_ListRepl, repl);
+		});
 
 		On<AcceptFriendMailReq>(MessageType.AcceptFriendMailReq, (s, req) =>
 		{
@@ -153,8 +163,12 @@ public sealed partial class FunapiGameServer
 		});
 
 		On<ShowFriendInfoReq>(MessageType.ShowFriendInfoReq, (s, req) =>
-			s.Reply(MessageType.ShowFriendInfoRepl, MessageType.show_friend_info_repl,
-				new ShowFriendInfoRepl { error_code = State.FindCharacter(req.cname) != null ? ErrorCode.ok : ErrorCode.NO_EXIST }));
+		{
+			Character found = State.FindCharacter(req.cname);
+			s.Reply(MessageType.ShowFriendInfoRepl, MessageType.show_friend_info_repl, found != null
+				? new ShowFriendInfoRepl { error_code = ErrorCode.ok, friend_info = found.Info }
+				: new ShowFriendInfoRepl { error_code = ErrorCode.NO_EXIST });
+		});
 
 		On<GetUserInfoReq>(MessageType.GetUserInfoReq, (s, req) =>
 		{

@@ -13,6 +13,9 @@ public sealed partial class FunapiGameServer
 
 	static List<WalletInfo> Wallets(Character c) => new() { Wallet(RewardType.Gold, c.Info.gold), Wallet(RewardType.Cash, c.Account.Cash) };
 
+	// The stage ranking's grades, best first: a grade holds the ranked up to its share of all of them.
+	static readonly (string Name, double Rate)[] RankGrades = { ("Gold", 0.1), ("Silver", 0.3), ("Bronze", 1.0) };
+
 	void RegisterStages()
 	{
 		On<EnterDungeonReq>(MessageType.EnterDungeonReq, (s, req) =>
@@ -56,20 +59,39 @@ public sealed partial class FunapiGameServer
 				new ClearDungeonRepl { error_code = ErrorCode.kSuccess, wallet = Wallet(RewardType.Gold, c.Info.gold) });
 		});
 
-		// Characters ranked by the highest floor reached.
+		// Characters ranked by the highest floor reached, in grades (RankGrades) by their share of the
+		// ranked: the character's grade is listed, with every grade's size and floors. A grade nobody is
+		// in takes the lowest floor of the grades above it.
 		On<StageRankingListReq>(MessageType.StageRankingListReq, (s, req) =>
 		{
-			if (Selected(s, req.character_uid) == null)
+			Character me = Selected(s, req.character_uid);
+			if (me == null)
 			{
 				s.Reply(MessageType.StageRanking, MessageType.RANKING_LIST_REPL, new StageRankingListRepl { error_code = ErrorCode.RANK_NOT_EXIST });
 				return;
 			}
 			var ranked = State.Characters.OrderByDescending(c => c.Info.max_floor).ToList();
-			var repl = new StageRankingListRepl { error_code = ErrorCode.SUCCESS };
-			repl.cur_group_rankers.AddRange(ranked.Select((c, i) => new RankerInfo
+			int Grade(int i) => Array.FindIndex(RankGrades, g => i < Math.Ceiling(g.Rate * ranked.Count));
+			int myGrade = Grade(ranked.IndexOf(me));
+			var repl = new StageRankingListRepl { error_code = ErrorCode.SUCCESS, my_group_grade = myGrade };
+			long floorAbove = ranked[0].Info.max_floor;
+			for (int g = 0; g < RankGrades.Length; g++)
 			{
-				name = c.Info.name, rank = i + 1, floor = c.Info.max_floor, up_rankers_count = i, total_rankers_count = ranked.Count,
-			}));
+				var members = ranked.Select((c, i) => (c, i)).Where(r => Grade(r.i) == g).ToList();
+				if (members.Count > 0)
+					floorAbove = members[^1].c.Info.max_floor;
+				repl.grade_ranks.Add(new RankGradeInfo
+				{
+					grade = g, people_num = members.Count, rank_rate = RankGrades[g].Rate,
+					floor_area_min = floorAbove, floor_area_max = members.Count > 0 ? members[0].c.Info.max_floor : floorAbove,
+				});
+				if (g == myGrade)
+					repl.cur_group_rankers.AddRange(members.Select((r, n) => new RankerInfo
+					{
+						name = r.c.Info.name, rank = n + 1, floor = r.c.Info.max_floor, grade_number = g, grade_name = RankGrades[g].Name,
+						up_rankers_count = r.i, total_rankers_count = ranked.Count,
+					}));
+			}
 			s.Reply(MessageType.StageRanking, MessageType.RANKING_LIST_REPL, repl);
 		});
 

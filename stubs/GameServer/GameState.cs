@@ -45,6 +45,9 @@ public sealed class Character(Account account, CharacterInfo info)
 	public bool TutorialComplete { get; set; }
 	public List<MailInfo> Mails { get; } = new();
 	public List<long> Friends { get; } = new();
+	// Friendship points received (by mail), and when the character was last played (seconds since 1970).
+	public long FriendPoint { get; set; }
+	public long LastSeen { get; set; }
 	public List<FriendMailInfo> FriendMails { get; } = new();
 	public Dungeon Dungeon { get; set; }
 	// Attendance: rewards taken in the current seven days and the day of the last one.

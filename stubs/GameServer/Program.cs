@@ -2,9 +2,10 @@
 // One class a server, each with Start(); add a line here for each.
 using GameServer;
 
-new CouponServer().Start();
+var game = new FunapiGameServer(int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out int port) ? port : FunapiGameServer.DefaultPort);
+new CouponServer(game).Start();
 new ServerCheck().Start();
-new FunapiGameServer(int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out int port) ? port : FunapiGameServer.DefaultPort).Start();
+game.Start();
 
 Console.WriteLine("Game servers running on 127.0.0.1; Ctrl+C to stop.");
 Thread.Sleep(Timeout.Infinite);

@@ -17,7 +17,8 @@ namespace Tests.Coupon
 		readonly string m_prefs = Path.Combine(Path.GetTempPath(), "coupon-" + Guid.NewGuid().ToString("N") + ".json");
 		readonly string m_savedPrefs = Environment.GetEnvironmentVariable("GAME_PLAYERPREFS");
 		readonly string m_savedHost = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
-		readonly CouponServer m_server = new CouponServer(CouponServer.DefaultPort, "WELCOMEGIFT1=cash:100,gold:5000");
+		readonly FunapiGameServer m_game = new FunapiGameServer(0);
+		readonly CouponServer m_server;
 		readonly UI_Coupon m_screen;
 
 		public CouponTests()
@@ -25,6 +26,11 @@ namespace Tests.Coupon
 			Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", m_prefs);
 			Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
 			EngineHost.Reset();
+			// The game server's account that the coupon pays (the server itself is not started).
+			var account = new Account("player1") { LastSelected = 1 };
+			account.Characters.Add(new Character(account, new blame_messages.CharacterInfo { uid = 1, name = "Hero" }));
+			m_game.State.Accounts[account.Id] = account;
+			m_server = new CouponServer(m_game, CouponServer.DefaultPort, "WELCOMEGIFT1=cash:100,gold:5000");
 			m_server.Start();
 			PlayerPrefs.SetString("ID", "player1");
 
@@ -80,6 +86,8 @@ namespace Tests.Coupon
 		{
 			Assert.Equal(CDataManager.m_LocalText["coupon_success"], Redeem("WELCOMEGIFT1"));
 			Assert.Equal((100, 100, 5000, 5000), (UI_Coupon.recvCASH, UI_Coupon.CASH, UI_Coupon.recvGOLD, UI_Coupon.GOLD));
+			Character hero = m_game.State.FindCharacter(1);
+			Assert.Equal((100.0, 5000.0, 100L), (hero.Account.Cash, hero.Info.gold, UserManager.instance.cash));
 		}
 
 		[Fact]

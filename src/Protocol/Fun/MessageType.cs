@@ -363,6 +363,7 @@ namespace Fun
 		USE_GOODS_REPL = 368,
 		use_pet_random_box_repl = 369,
 		WorkSealReq = 370,
-		WorkSoulstoneReq = 371
+		WorkSoulstoneReq = 371,
+		RankingListReq = 372
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ProtoBuf;
 
 namespace blame_messages
@@ -7,5 +8,8 @@ namespace blame_messages
 	{
 		[ProtoMember(1)]
 		public ErrorCode error_code;
+
+		[ProtoMember(2)]
+		public List<FriendMailInfo> friendmails = new List<FriendMailInfo>();
 	}
 }

@@ -79,5 +79,18 @@ namespace blame_messages
 
 		[ProtoMember(13)]
 		public PetInfo pet_info;
+
+		[ProtoMember(14)]
+		public long remain_friend_point
+		{
+			get { return m_remain_friend_point; }
+			set { m_remain_friend_point = value; remain_friend_pointSpecified = true; }
+		}
+		long m_remain_friend_point;
+		/// <summary>Set when remain_friend_point was sent (protobuf-net reads and writes it).</summary>
+		public bool remain_friend_pointSpecified { get; set; }
+
+		[ProtoMember(15)]
+		public long add_friend_point;
 	}
 }
