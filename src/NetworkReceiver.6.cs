@@ -733,8 +733,10 @@ public partial class NetworkReceiver
         switch (repl.error_code)
         {
             case ErrorCode.ok:
-                // The friend's character is what the friend info screen shows.
+                // The friend's character, with its equipped items' totals, is what the friend info screen shows.
                 MyLobbyManager.instance.m_FriendInfo = new CharacterLobbyInfo(repl.friend_info);
+                PlayerInfo friendInfo = MyLobbyManager.instance.m_FriendInfo.playerInfo;
+                friendInfo.m_ItemStatus = new ItemStatus(friendInfo.curEquipItems.m_dicItems);
                 SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.FriendInfo);
                 break; // case ErrorCode.ok:
 

@@ -24,5 +24,40 @@ namespace Tests.Features
 			Assert.Equal(500, PlayerManager.instance.m_PlayerInfo[0].gold);
 			Assert.True(row.Find("Bt_ButtonCommon/Sp_img_complete").gameObject.activeSelf);
 		}
+
+		static void TakeReward(UI_Menu.eSTATE menu, string list, string name)
+		{
+			UI_Menu.Instance.SetState(menu);
+			FeatureGame.Click(FeatureGame.Row(list, "Lb_MissionName", name).Find("Bt_ButtonCommon").gameObject);
+		}
+
+		[Fact]
+		public void KillsAndAFloorClearCompleteTheDailyHunterAndAnAchievement()
+		{
+			using var game = new FeatureGame();
+			UI_Menu.DailyCheckTime = UI_Menu.CurrTime;
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+			// The floor's clear is saved with the missions' counts.
+			FeatureGame.Until(() => game.Hero.Info.max_floor == 2, 90);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 30);
+			Assert.Equal(3, game.Hero.Missions.Single(m => m.index == 122001).count);
+			Assert.Equal(1, game.Hero.Missions.Single(m => m.index == 911001).count);
+
+			TakeReward(UI_Menu.eSTATE.ACHIEVEMENT, "UIRoot/UI_Achievement/Panel/UI_ScrollView/Grid", "First Steps");
+			FeatureGame.Until(() => UserManager.instance.cash == 5);
+			Assert.Equal(5, game.Hero.Account.Cash);
+			FeatureGame.Click("UIRoot/UI_MissionReward/Panel/Bt_Ok");
+
+			// The hunt repeats: its count starts over once its reward is taken.
+			double gold = PlayerManager.instance.m_PlayerInfo[0].gold;
+			TakeReward(UI_Menu.eSTATE.MISSION, "UIRoot/UI_Mission/Panel/UI_ScrollView/Grid", "Hunter");
+			FeatureGame.Until(() => PlayerManager.instance.m_PlayerInfo[0].gold == gold + 100);
+			Assert.Equal(0, game.Hero.Missions.Single(m => m.index == 122001).count);
+			Assert.True(game.Hero.Missions.Single(m => m.index == 911001).is_reward);
+		}
 	}
 }
