@@ -140,8 +140,13 @@ public class UI_StageMission : BaseUIComponent
         }
     }
 
+    /// <summary>
+    /// Asks for the current star mission's reward, as a mission row's button does.
+    /// </summary>
     private void ClickReward()
     {
-
+        MissionManager.instance.m_RewardMissionData = m_CurStageMission;
+        InGameManager.instance.NetworkPause(true);
+        NetworkManager.instance.networkSender.SendRewardMissionReq(m_CurStageMission.mission_Index);
     }
 }

@@ -25,6 +25,14 @@ namespace Tests.Features
 			Assert.True(row.Find("Bt_ButtonCommon/Sp_img_complete").gameObject.activeSelf);
 		}
 
+		static void EnterFirstStage()
+		{
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+		}
+
 		static void TakeReward(UI_Menu.eSTATE menu, string list, string name)
 		{
 			UI_Menu.Instance.SetState(menu);
@@ -36,10 +44,7 @@ namespace Tests.Features
 		{
 			using var game = new FeatureGame();
 			UI_Menu.DailyCheckTime = UI_Menu.CurrTime;
-			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
-			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
-			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
-			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			EnterFirstStage();
 			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
 			// The floor's clear is saved with the missions' counts.
 			FeatureGame.Until(() => game.Hero.Info.max_floor == 2, 90);
@@ -56,6 +61,28 @@ namespace Tests.Features
 			double gold = PlayerManager.instance.m_PlayerInfo[0].gold;
 			TakeReward(UI_Menu.eSTATE.MISSION, "UIRoot/UI_Mission/Panel/UI_ScrollView/Grid", "Hunter");
 			FeatureGame.Until(() => PlayerManager.instance.m_PlayerInfo[0].gold == gold + 100);
+			Assert.Equal(0, game.Hero.Missions.Single(m => m.index == 122001).count);
+			Assert.True(game.Hero.Missions.Single(m => m.index == 911001).is_reward);
+		}
+
+		[Fact]
+		public void ANewDaysSyncStartsTheDailyMissionsOverAndASaveKeepsTheRewardsTaken()
+		{
+			using var game = new FeatureGame(hero => hero.Missions.AddRange(new[]
+			{
+				new MissionInfo { index = 122001, count = 3 }, new MissionInfo { index = 911001, count = 1, is_reward = true },
+			}));
+			MissionData hunter = MissionManager.instance.GetCurrMissionDataList(eMISSION_TYPE.eDAILY).First(m => m.mission_Index == 122001);
+			Assert.Equal(eMISSION_CLEAR_STATE.eCLEAR, hunter.missionState);
+
+			// In a fight, UI_Menu.CheckDaily's request on a new day; then a save, which sends the counts only.
+			EnterFirstStage();
+			NetworkManager.instance.networkSender.SendSyncDailyMissionsReq();
+			FeatureGame.Until(() => hunter.missionState == eMISSION_CLEAR_STATE.eNOT_CLEAR);
+			game.Hero.Info.savedversion = -1;
+			LocalDBManager.instance.SetSaveVersionNSendPutInCharInfo(1);
+			FeatureGame.Until(() => game.Hero.Info.savedversion != -1);
+
 			Assert.Equal(0, game.Hero.Missions.Single(m => m.index == 122001).count);
 			Assert.True(game.Hero.Missions.Single(m => m.index == 911001).is_reward);
 		}
