@@ -37,7 +37,10 @@ namespace Tests.Features
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_Friend/Sp_FriendApplication/UI_Left/UI_Table/ScrollView/Table/Sp_Content(Clone)") != null);
 			Transform request = FeatureGame.Row("UIRoot/UI_Friend/Sp_FriendApplication/UI_Left/UI_Table/ScrollView/Table", "Lb_Name", "Kai");
 			FeatureGame.Click(request.Find("Bt_Ok").gameObject);
-			FeatureGame.Until(() => kai.Friends.Contains(game.Hero.Info.uid) && game.Hero.Friends.Contains(kai.Info.uid));
+			// The accepted request leaves the list.
+			FeatureGame.Until(() => request == null);
+			Assert.Contains(game.Hero.Info.uid, kai.Friends);
+			Assert.Contains(kai.Info.uid, game.Hero.Friends);
 
 			// The friends tab asks for the list again when the screen opens anew.
 			FeatureGame.Click("UIRoot/UI_BackButton/Bt_Back");
