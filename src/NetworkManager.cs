@@ -349,6 +349,7 @@ public class NetworkManager : IxbeTra
             Debug.Log("######################  Call Connect kTCP / loginType = " + MainManager.instance.m_LastLogInType);
             instance.Connect(TransportProtocol.kTcp);
             instance.m_bSendLogOut = false;
+            instance.m_bNetTouch = false;
         }
     }
 

@@ -430,7 +430,8 @@ public partial class NetworkReceiver
                 InGameManager.instance.SlowTimeScale(false); //우편
                 // Only the new mark is set and the mail window is closed; the list itself is not
                 // re-read here.
-                InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Mail();
+                if (InGameManager.instance.m_uiIngameMenu != null)
+                    InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Mail();
                 SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.Mail);
                 break;
 
@@ -608,8 +609,9 @@ public partial class NetworkReceiver
                 }
 
                 // The top bar is refreshed once after all rewards are applied, so it reflects
-                // every currency change.
-                InGameManager.instance.m_uiInGameTopInfo.RefleshAll();
+                // every currency change (in the lobby the top bar refreshes itself).
+                if (InGameManager.instance.m_uiInGameTopInfo != null)
+                    InGameManager.instance.m_uiInGameTopInfo.RefleshAll();
 
                 break;
 

@@ -195,10 +195,11 @@ public class UI_AttendNew : BaseScene
         initWeekData();
 
         // curRewardDay is split into a week page and a day within it. For example, 10 gives week
-        // index 1 (shown as "2") and m_DayPerWeekIdx 3, so slot 2 becomes today's card.
-        m_WeekIdx = (int)(curRewardDay / 7);
+        // index 1 (shown as "2") and m_DayPerWeekIdx 3, so slot 2 becomes today's card; 7 gives
+        // week index 0 and its seventh card.
+        m_WeekIdx = (int)((curRewardDay - 1) / 7);
         m_CurWeekIdx = m_WeekIdx;
-        m_DayPerWeekIdx = (int)(curRewardDay % 7);
+        m_DayPerWeekIdx = (int)((curRewardDay - 1) % 7) + 1;
         m_DayIdx = (int)curRewardDay;
         // This label must be found before InitWeekPage, because SetCurAttendPage writes the week
         // number into it.

@@ -108,7 +108,7 @@ public class UI_Coupon : BaseUIComponent {
 		if(m_NetState == 1)
 		{
 			UI_Menu.ShowPopupOK(CDataManager.m_LocalText["coupon_success"],
-				delegate { InGameManager.instance.m_uiInGameTopInfo.RefleshAll(); SetDefaultInput(); });
+				delegate { if (InGameManager.instance.m_uiInGameTopInfo != null) InGameManager.instance.m_uiInGameTopInfo.RefleshAll(); SetDefaultInput(); });
 		}
 		else
 		{

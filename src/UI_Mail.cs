@@ -77,7 +77,11 @@ public class UI_Mail : BaseUIComponent
 		{
 			InGameManager.instance.m_MailBoxTapNew[i] = false;
 		}
-		InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Mail();
+		if (InGameManager.instance.m_uiIngameMenu != null)
+			InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Mail();
+		UI_TopInfo uiTopInfo = SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.TopInfo) as UI_TopInfo;
+		if (uiTopInfo != null)
+			uiTopInfo.SetNewMark();
 	}
 
 	void SetRows()

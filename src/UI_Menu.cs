@@ -446,7 +446,7 @@ public class UI_Menu : BaseUIComponent
 	/// </summary>
 	public void SetState(eSTATE _estate)
 	{
-		if (InGameManager.instance.CanAccessState() == false)
+		if (MainManager.instance.currentFlow == eMAIN_FLOW.eINGAME && InGameManager.instance.CanAccessState() == false)
 			return;
 
 		if (STATE == _estate)

@@ -81,6 +81,7 @@ public class UI_MyLobby : BaseScene
         invenNew.SetActive(GetInvenNewItem());
 
         UIButton skillBt = transform.Find("UI_Buttons/UI_Left/Bt_Skill").GetComponent<UIButton>();
+        EventDelegate.Set(skillBt.onClick, () => { this.ClickSkill(); });
         GameObject skillNew = skillBt.transform.FindChild("Sp_New").gameObject;
         // The skill mark is looked up by the stance type's enum name, so renaming an enum member
         // changes which flag is read.
@@ -382,7 +383,21 @@ public class UI_MyLobby : BaseScene
 
     void ClickShop()
     {
-        SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.Shop);
+        // The shop is a panel over the lobby, made here as the top bar makes it.
+        if (InGameManager.instance.m_uiShop == null)
+            InGameManager.instance.m_uiShop = (UI_Shop)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Shop);
+        InGameManager.instance.m_uiShop.Show(UI_Shop.eSTATE.STAT_ITEM);
+    }
+
+    /// <summary>
+    /// Opens the skill panel over the lobby, as the fight's menu opens it.
+    /// </summary>
+    void ClickSkill()
+    {
+        if (InGameManager.instance.m_uiSkill == null)
+            InGameManager.instance.m_uiSkill = (UI_Skill)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Skill);
+        InGameManager.instance.m_uiSkill.SetSkill();
+        InGameManager.instance.m_uiSkill.SetActiveSkill(true, false);
     }
 
     void CheckNew()
@@ -401,9 +416,8 @@ public class UI_MyLobby : BaseScene
 
     void GoAttand()
     {
-        // The cast assumes SetSceneState returns the attendance component for this state.
-        UI_AttendNew uiAttend = (UI_AttendNew)SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.AttendNew);
-        uiAttend.Init(UserManager.instance.m_CurPlayingCharInfo.attendRewardCount);
+        // The check's reply sets today's state and opens the attendance screen.
+        NetworkManager.instance.networkSender.SendCheckAttendanceReq();
 
         // After opening attendance, the side menu is closed and the arrow and item tweens are
         // synced to the closed state.

@@ -248,9 +248,10 @@ public class UI_Option : BaseUIComponent
         var uiFade = (UI_Fade)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Fade);
 
         EventTriggerManager.instance.InvokeStop();
-        InGameManager.instance.m_uiMenu.CancelCheckDailyInvoke();
+        UI_Menu.Instance.CancelCheckDailyInvoke();
 
-        PlayerManager.instance.m_DpadMovePlayer.DestroyDpadMovePlayer();
+        if (PlayerManager.instance.m_DpadMovePlayer != null)
+            PlayerManager.instance.m_DpadMovePlayer.DestroyDpadMovePlayer();
 
         InGameManager.instance.m_fadeOutStep = 0;
         this.gameObject.SetActive(false);

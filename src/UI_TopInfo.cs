@@ -147,6 +147,9 @@ public class UI_TopInfo : BaseUIComponent
         while (true)
         {
 			CharacterLobbyInfo characterLobbyInfo = UserManager.instance.m_CurPlayingCharInfo;
+			// The played character's gold and the user's cash.
+			m_lbGold.text = UI_Menu.NumToUnitStr(PlayerManager.instance.m_PlayerInfo[0].gold);
+			m_lbCash.text = UI_Menu.NumToUnitStr(UserManager.instance.cash);
 			if(m_lbRemainTimeAp.gameObject.activeSelf)
 			{
 				// x 104 and y 0 are written as a local position, though the start value is taken
@@ -210,22 +213,25 @@ public class UI_TopInfo : BaseUIComponent
 
     private void ClickPost()
     {
+        NetworkManager.instance.networkSender.SendMailListReq();
     }
 	private void GoShop(ShopData.eSHOP_TYPE eShopType)
 	{
-			// Opens the shop only when it is not already showing; the shop type argument is not
-			// used, it always opens STAT_ITEM. Outside the battle the shop panel is made here (a
-			// change of scene drops it with the other panels).
+			// Opens the shop only when it is not already showing, on the gems' tab for cash and on
+			// STAT_ITEM otherwise. Outside the battle the shop panel is made here (a change of scene
+			// drops it with the other panels).
 			if (InGameManager.instance.m_uiShop == null)
 				InGameManager.instance.m_uiShop = (UI_Shop)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Shop);
 			if (!InGameManager.instance.m_uiShop.gameObject.activeSelf)
 			{
-                InGameManager.instance.m_uiShop.Show(UI_Shop.eSTATE.STAT_ITEM);
+                InGameManager.instance.m_uiShop.Show(eShopType == ShopData.eSHOP_TYPE.CASH ? UI_Shop.eSTATE.CASH : UI_Shop.eSTATE.STAT_ITEM);
 			}			
 	}
 
     public void SetNewMark()
     {
+        // Lit while any of the mailbox's tabs holds new mail.
+        m_goPostNew.SetActive(System.Array.IndexOf(InGameManager.instance.m_MailBoxTapNew, true) >= 0);
     }
 
 }

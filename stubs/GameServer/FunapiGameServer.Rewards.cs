@@ -94,21 +94,24 @@ public sealed partial class FunapiGameServer
 			s.Reply(MessageType.RewardScenarioRepl, MessageType.blame_RewardScenarioRepl, new RewardScenarioRepl { error_code = code });
 		});
 
-		// Whether today's attendance reward is taken, and how many of the seven days are.
+		// Whether today's attendance reward is taken, and how many of the 28 days are.
 		On<CheckAttendanceReq>(MessageType.CheckAttendanceReq, (s, req) =>
 		{
 			Character c = Selected(s);
 			var repl = new CheckAttendanceRepl { error_code = c != null ? ErrorCode.ok : ErrorCode.require_login };
 			if (c != null)
 			{
+				// The screen shows the day after reward_count as today's card, over its four weeks:
+				// the days taken before today (a missed day takes nothing, the count goes on).
 				repl.status = c.AttendDay == Today ? eATTEND_STATE.DONE : eATTEND_STATE.NOT_YET;
-				repl.reward_count = c.AttendDay != Today && c.AttendCount >= 7 ? 0 : c.AttendCount;
+				repl.reward_count = c.AttendDay == Today ? c.AttendCount - 1 : c.AttendCount % 28;
 				repl.missions.AddRange(c.Missions);
 			}
 			s.Reply(MessageType.CheckAttendanceRepl, MessageType.check_attendance_repl, repl);
 		});
 
-		// Today's reward (the next of the seven days of ATTEND_REWARD) by mail, once a day.
+		// Today's reward (the next of the 28 days of ATTEND_REWARD, of the user type the client shows:
+		// 0, new) by mail, once a day.
 		On<AttendanceRewardReq>(MessageType.AttendanceRewardReq, (s, req) =>
 		{
 			Character c = Selected(s);
@@ -119,7 +122,7 @@ public sealed partial class FunapiGameServer
 				repl.error_code = ErrorCode.ALREADY_HAVE_REWARD;
 			else
 			{
-				int day = c.AttendCount % 7 + 1;
+				int day = c.AttendCount % 28 + 1;
 				if (!Tables.Attendance.TryGetValue((0, day), out var reward))
 					repl.error_code = ErrorCode.INVALID_REQUEST;
 				else

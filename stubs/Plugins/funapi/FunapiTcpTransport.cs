@@ -93,12 +93,13 @@ namespace Fun
 				return;
 			}
 
-			NetworkStream stream = client.GetStream();
+			NetworkStream stream;
 			lock (m_lock)
 			{
-				if (generation != m_generation)
+				// A Stop while connecting has already disposed the client.
+				if (generation != m_generation || m_client != client)
 					return;
-				m_stream = stream;
+				m_stream = stream = client.GetStream();
 			}
 			Network.Post(() => { RaiseStarted(); Network.OnTransportStarted(this); });
 
