@@ -19,6 +19,8 @@ public class MyLobbyManager : IxbeTra
     public float prevTouchedTime;
 
     private bool m_bDisapr;
+    // The characters' models this lobby built, removed when the lobby is left or built again.
+    private List<GameObject> m_Models = new List<GameObject>();
 
     private static MyLobbyManager m_Instance;
     public static MyLobbyManager instance
@@ -66,6 +68,9 @@ public class MyLobbyManager : IxbeTra
     }
     public override void Destroy()
     {
+        for (int i = 0; i < m_Models.Count; i++)
+            Destroy(m_Models[i]);
+        m_Models.Clear();
     }
     public void LoadMyLobby()
     {
@@ -122,6 +127,7 @@ public class MyLobbyManager : IxbeTra
 
         PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
         info.playerObj = CharacterFactory.CreateCharacter(UserManager.instance.m_CharacterInfos[UserManager.instance.m_CurPlayingCharIdx].playerInfo, SceneManager.eMAP_CREATE_TYPE.IN_GAME);
+        m_Models.Add(info.playerObj);
         info.playerCharBase = info.playerObj.GetComponent<CharacterBase>();
         info.playerCharBase.m_bFront = true;
 
@@ -195,6 +201,7 @@ public class MyLobbyManager : IxbeTra
         for (int i = 0; i < UserManager.instance.m_CharacterInfos.Count; i++)
         {
             UserManager.instance.m_CharacterInfos[i].playerInfo.playerObj = CharacterFactory.CreateCharacter(UserManager.instance.m_CharacterInfos[i].playerInfo, SceneManager.eMAP_CREATE_TYPE.LOBBY);	//보여지는 캐릭터 프리팹
+            m_Models.Add(UserManager.instance.m_CharacterInfos[i].playerInfo.playerObj);
             UserManager.instance.m_CharacterInfos[i].playerInfo.playerCharBase = UserManager.instance.m_CharacterInfos[i].playerInfo.playerObj.GetComponent<CharacterBase>();
 
             UserManager.instance.m_CharacterInfos[i].playerInfo.playerObj.SetActive(false);

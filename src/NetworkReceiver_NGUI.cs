@@ -316,6 +316,10 @@ public partial class NetworkReceiver
 		case ErrorCode.OK:
 			UI_ChangeCharacter ui_CharacterLobby = (UI_ChangeCharacter)SceneManager.instance.GetCurrentScene();
 			LobbyManager.instance.DeleteCharacter(ui_CharacterLobby.DeletedCharacter);
+			// The played character's index follows the shorter list, and the screen is built
+			// again with the characters that are left.
+			UserManager.instance.SetCharacterIndex(UserManager.instance.m_CurPlayingCharInfo.UniqueIndex);
+			SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.ChangeCharacter);
 			break;
 		default:
 			//LogError show to user , Error Code is message.error_code;

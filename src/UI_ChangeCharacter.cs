@@ -47,9 +47,9 @@ public class UI_ChangeCharacter : BaseScene
         }));
 
 		ObteVex.KSTableUtil kstable = transform.Find("UI_Slot").gameObject.AddComponent<ObteVex.KSTableUtil>();
-		// Slot table is sized to the current character list; slots are filled lazily through
-		// InitContent.
-		kstable.SetInit(new UIWrapContent.OnInitializeItem(this.InitContent), UserManager.instance.m_CharacterInfos.Count);
+		// Slot table is sized to the current character list and one empty slot that creates a
+		// character; slots are filled lazily through InitContent.
+		kstable.SetInit(new UIWrapContent.OnInitializeItem(this.InitContent), UserManager.instance.m_CharacterInfos.Count + 1);
 		
 		UISprite upArrow = transform.Find("UI_FrontPanel/Sp_UpArrow").GetComponent<UISprite>();
 		UISprite downArrow = transform.Find("UI_FrontPanel/Sp_DownArrow").GetComponent<UISprite>();
@@ -111,11 +111,19 @@ public class UI_ChangeCharacter : BaseScene
 				content.SetState(UI_CharacterLobbyContent.eSTATE.NONSELECT);	
 			}
 		}
+		else
+		{
+			content.Init(null, null, null, () => { this.CreateCharacter(); });
+		}
 	}
 	
+	/// <summary>
+	/// Switches to character creation and turns off the lobby's main camera.
+	/// </summary>
 	private void CreateCharacter()
 	{
 		SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.CreateCharacter);
+		MyLobbyManager.instance.m_MainCam.SetActive(false);
 	}
 	
 	private void ClickStartButton()

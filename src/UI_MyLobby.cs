@@ -406,12 +406,11 @@ public class UI_MyLobby : BaseScene
     }
 
     /// <summary>
-    /// Switches to character creation and turns off the lobby's main camera.
+    /// Switches to the character change screen (pick, delete, or create another character).
     /// </summary>
     void GoSelectCharacter()
     {
-        SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.CreateCharacter);
-        MyLobbyManager.instance.m_MainCam.SetActive(false);
+        SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.ChangeCharacter);
     }
 
     void GoAttand()
