@@ -141,7 +141,7 @@ public class UI_ChangeCharacter : BaseScene
 				// Channel index is carried over to the newly selected character info.
 				var curChannelIdx = UserManager.instance.m_CurPlayingCharInfo.ChannelIDX;
 
-				UserManager.instance.SetCurrentPlayingCharacterInfo(0);
+				UserManager.instance.SetCurrentPlayingCharacterInfo(UserManager.instance.m_CharacterInfos.IndexOf(this.m_selectedContent.CharacterInfo));
 				UserManager.instance.m_CurPlayingCharInfo.SetChannelIndex(curChannelIdx);
 				// The old player object is destroyed and the player list emptied before the select
 				// request, so the reload rebuilds the player from scratch.
