@@ -79,7 +79,7 @@ public class UI_Coupon : BaseUIComponent {
 
 	void ClickOK()
 	{
-		if(!InGameManager.instance.CanAccessState()) return;
+		if(MainManager.instance.currentFlow == eMAIN_FLOW.eINGAME && !InGameManager.instance.CanAccessState()) return;
 
 		string strID = m_Input.value;
 		if(string.IsNullOrEmpty(strID)) return;
