@@ -79,7 +79,7 @@ public class UI_Coupon : BaseUIComponent {
 
 	void ClickOK()
 	{
-		if(!InGameManager.instance.CanAccessState()) return;
+		if(MainManager.instance.currentFlow == eMAIN_FLOW.eINGAME && !InGameManager.instance.CanAccessState()) return;
 
 		string strID = m_Input.value;
 		if(string.IsNullOrEmpty(strID)) return;
@@ -112,7 +112,7 @@ public class UI_Coupon : BaseUIComponent {
 			if(recvGOLD > 0) UserManager.instance.InsertGoods(blame_messages.RewardType.GOLD, GOLD);
 			if(recvCOIN > 0) UserManager.instance.InsertGoods(blame_messages.RewardType.COIN, COIN);
 			UI_Menu.ShowPopupOK(CDataManager.m_LocalText["coupon_success"],
-				delegate { InGameManager.instance.m_uiInGameTopInfo.RefleshAll(); SetDefaultInput(); });
+				delegate { if (InGameManager.instance.m_uiInGameTopInfo != null) InGameManager.instance.m_uiInGameTopInfo.RefleshAll(); SetDefaultInput(); });
 		}
 		else
 		{
