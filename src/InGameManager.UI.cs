@@ -132,7 +132,10 @@ public partial class InGameManager
 		SetHideUI(p_bActive);
 		SetMenuUIActive(p_bActive);
 		SetActive(m_uiInGameTopInfo, p_bActive);
-		SetActive(m_uiFreeGiftButton, p_bActive);
+		if (m_uiFreeGiftButton != null)
+		{
+			m_uiFreeGiftButton.SetActive(p_bActive);
+		}
 		SetActive(m_uiGPGSButton, p_bActive);
 		SetActive(m_uiCamViewChange, p_bActive);
 		SetActiveAllSummonHpBar(p_bActive);

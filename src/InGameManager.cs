@@ -210,6 +210,7 @@ public partial class InGameManager : IxbeTra
 		CleanUpFloor();
 		m_eStatus = eSTATUS.eNONE;
 		RestoreTimeScale();
+		LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.DISABLE);
 	}
 	#endregion
 
@@ -268,6 +269,7 @@ public partial class InGameManager : IxbeTra
 	{
 		m_bStageLoading = true;
 		m_eStatus = eSTATUS.eNONE;
+		LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.DISABLE);
 		SceneManager.instance.SetCurMapCreateType(SceneManager.eMAP_CREATE_TYPE.IN_GAME);
 
 		MapData mapData = GetCurrentMapData();
@@ -422,6 +424,7 @@ public partial class InGameManager : IxbeTra
 	void StartPlay()
 	{
 		m_eStatus = eSTATUS.ePLAY;
+		LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.ENABLE);
 		m_bCheckTime = true;
 		m_bFinishFloor = false;
 		m_WarpInFinish = true;

@@ -583,7 +583,7 @@ public sealed class MainManager : KSMono
 		}
 		else 
 		{
-			m_NoticeState = (eTOGGLESTATE)LoadOptionData( eOPTIONVALUE.OP_NOTICE );
+			SaveOptionData( eOPTIONVALUE.OP_NOTICE, LoadOptionData( eOPTIONVALUE.OP_NOTICE ) );
 		}
 
 		//푸쉬 야간 설정
@@ -731,7 +731,7 @@ public sealed class MainManager : KSMono
 		case eOPTIONVALUE.OP_NOTICE:
 			m_NoticeState = (eTOGGLESTATE)value;
 			PlayerPrefs.SetInt( m_NoticeDataName, (int)m_NoticeState );
-			TapjoyMgr.Instance.SetEnablePush( m_NoticeState == eTOGGLESTATE.PLAYABLE ? false : true );
+			TapjoyMgr.Instance.SetEnablePush( m_NoticeState == eTOGGLESTATE.PLAYABLE );
 			break;
 
 		case eOPTIONVALUE.OP_NOTICE_NIGHT_TIME:

@@ -352,10 +352,10 @@ public partial class NetworkReceiver
 		switch (nType) {
 		case ErrorCode.SUCCESS:
 			{
-				// Cost types other than gems and gold pocket succeed without changing any stored
-				// goods.
+				// Gems spent and gems earned on the offerwall (ECONO) both answer the cash total.
 				switch (useGoodsRepl.cost_type) {
 				case CostType.GEMS:
+				case CostType.ECONO:
 				{
 					if (useGoodsRepl.remain_totalSpecified == true) {
 						// Each reply field carrying a remaining total is passed to InsertGoods,
