@@ -3,6 +3,7 @@
 //   click PATH       sends OnClick to the object at PATH (root name / child / ...), as a touch would
 //   type PATH TEXT   sets the value of the UIInput at PATH
 //   key NAME         presses a key (a KeyCode name: Escape, Home, ...)
+//   gui TEXT         presses the GUI button (drawn in OnGUI) whose text is TEXT
 //   wait SECONDS     runs that many seconds of frames
 //   show             prints the active objects' paths, with their labels' texts
 //   quit             ends (so do Application.Quit and the end of the input)
@@ -60,6 +61,9 @@ static bool Run(string line)
 			if (Enum.TryParse<KeyCode>(arg, true, out var key)) EngineHost.PressKey(key);
 			else Console.WriteLine("no key " + arg);
 			break;
+		case "gui":
+			if (!EngineHost.PressGuiButton(arg)) Console.WriteLine("no GUI button " + arg);
+			break;
 		case "wait":
 			if (float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds))
 				// paced as the frames run between commands, so the servers' replies come in meanwhile
@@ -74,7 +78,7 @@ static bool Run(string line)
 			foreach (var root in EngineHost.RootObjects()) Show(root.transform, root.name);
 			break;
 		default:
-			Console.WriteLine("commands: click PATH, type PATH TEXT, key NAME, wait SECONDS, show, quit");
+			Console.WriteLine("commands: click PATH, type PATH TEXT, key NAME, gui TEXT, wait SECONDS, show, quit");
 			break;
 	}
 	return true;

@@ -290,6 +290,7 @@ public partial class InGameManager : IxbeTra
 				m_PreThemeIdx = m_CurTheme;
 			}
 			yield return MainManager.instance.StartCoroutine(MapManager.instance.LoadGameMap());
+			new SimpleCheatObject("Cheat");
 		}
 
 		SetUpFloor(mapData, p_bLoadMap);

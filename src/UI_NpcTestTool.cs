@@ -171,7 +171,7 @@ public class UI_NpcTestTool : BaseUIComponent
 		}
 
 		// Row count follows the skill list only; the animation map is read with the same index and
-		// may hold fewer entries.
+		// may hold fewer entries (a row past them has no animation name).
 		m_Table.SetInit(InitContents, m_dcSkillCode.Count);
 	}
 	
@@ -190,8 +190,10 @@ public class UI_NpcTestTool : BaseUIComponent
 		// Throws if the skill code is missing from skillCodeDic.
 		m_lbName.text = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_NAME(SkillDataManager.instance.skillCodeDic[m_dcSkillCode[nRealIndex]]);
 
+		string strAnimationName;
+		m_dcAnimationIndex.TryGetValue(nRealIndex, out strAnimationName);
 		UIButton btItem = go.GetComponent<UIButton>();
-		EventDelegate.Set(btItem.onClick, () => SelectSlot(go, nRealIndex, m_dcAnimationIndex[nRealIndex], nRealIndex));
+		EventDelegate.Set(btItem.onClick, () => SelectSlot(go, nRealIndex, strAnimationName, nRealIndex));
 	}
 
 	void SelectSlot( GameObject p_gobjContent, int p_nSlotIndex, string p_strAnimationName, int p_nIndex)

@@ -90,8 +90,8 @@ public class UI_WorldMap : BaseScene
         m_iStageAndBoss.Add(20002, 2002u);
         m_iStageAndBoss.Add(20003, 2003u);
 
-        // Raid01, Raid03, Raid04 and GoldDungeon are looked up but get no handler or level check,
-        // so they keep their prefab state.
+        // Raid01, Raid03, Raid04 and GoldDungeon get no level check, so they keep their prefab
+        // state; Raid04 opens the battle lobby (its carousel holds the NPC test tool).
         btnGameMode = transform.Find("Raid01/Sp_UnLock").GetComponent<UIButton>();
         spGameModeDeactive = transform.Find("Raid01/Sp_Lock").GetComponent<UISprite>();
         lbGameModeDeactive = transform.Find("Raid01/Sp_Lock/lb_limit").GetComponent<UILabel>();
@@ -120,6 +120,10 @@ public class UI_WorldMap : BaseScene
         btnGameMode = transform.Find("Raid04/Sp_UnLock").GetComponent<UIButton>();
         spGameModeDeactive = transform.Find("Raid04/Sp_Lock").GetComponent<UISprite>();
         lbGameModeDeactive = transform.Find("Raid04/Sp_Lock/lb_limit").GetComponent<UILabel>();
+        EventDelegate.Set(btnGameMode.onClick, () =>
+        {
+            SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.BattleLobby);
+        });
 
 
         btnGameMode = transform.Find("UI_Buttons/Btn_Inventory").GetComponent<UIButton>();

@@ -40,6 +40,16 @@ namespace UnityEngine
 
 		public static void PressKey(KeyCode key) => Input.Press(key);
 
+		// Presses the GUI button (drawn in OnGUI) of that text over the next frame; false when none was drawn.
+		public static bool PressGuiButton(string text)
+		{
+			GUI.s_Press = text;
+			Frame();
+			bool pressed = GUI.s_Press == null;
+			GUI.s_Press = null;
+			return pressed;
+		}
+
 		public static List<GameObject> RootObjects() => Runtime.Roots();
 
 		public static void Reset()

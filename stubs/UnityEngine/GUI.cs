@@ -1,5 +1,6 @@
 // Stand-in for the engine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUIContent,
-// GUIStyleState, GUILayoutOption): nothing calls OnGUI here, so these only hold styles and draw nothing.
+// GUIStyleState, GUILayoutOption): OnGUI runs once a frame after LateUpdate; these hold styles and draw
+// nothing, and a button answers true once when the host pressed a button of its text (EngineHost.PressGuiButton).
 namespace UnityEngine
 {
 	public class GUIStyleState
@@ -65,8 +66,18 @@ namespace UnityEngine
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
 		public static void Box(Rect position, string text) { }
-		public static bool Button(Rect position, string text) => false;
-		public static bool Button(Rect position, string text, GUIStyle style) => false;
+		public static bool Button(Rect position, string text) => Pressed(text);
+		public static bool Button(Rect position, string text, GUIStyle style) => Pressed(text);
+
+		// The text of the button the host pressed, until a button of that text is drawn.
+		internal static string s_Press;
+
+		internal static bool Pressed(string text)
+		{
+			if (s_Press == null || s_Press != text) return false;
+			s_Press = null;
+			return true;
+		}
 		public static void DrawTexture(Rect position, Texture image) { }
 		public static string TextField(Rect position, string text) => text;
 		public static void Window(int id, Rect clientRect, System.Action<int> func, string text) { }
@@ -86,8 +97,8 @@ namespace UnityEngine
 		public static void EndScrollView() { }
 		public static void Label(string text, params GUILayoutOption[] options) { }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) => false;
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => false;
+		public static bool Button(string text, params GUILayoutOption[] options) => GUI.Pressed(text);
+		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Pressed(text);
 		public static string TextField(string text, params GUILayoutOption[] options) => text;
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => value;
 		public static void Space(float pixels) { }

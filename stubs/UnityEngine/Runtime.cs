@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (no public Unity type): the engine stand-in's internal machinery.
-// Keeps the live objects, runs the life cycle (Awake, OnEnable, Start, Update, LateUpdate, OnDisable,
+// Keeps the live objects, runs the life cycle (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable,
 // OnDestroy), steps coroutines and Invoke timers, destroys at the end of the frame, clones hierarchies
 // for Instantiate and fills placeholders. EngineHost drives it.
 using System;
@@ -624,6 +624,7 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(false);
 			CallEach("LateUpdate");
+			CallEach("OnGUI");
 			s_InEndOfFrame = true;
 			RunCoroutines(true);
 			s_InEndOfFrame = false;

@@ -1,7 +1,8 @@
 // Stand-in for the Tapjoy plug-in's TapjoyUnity.Tapjoy: connection, the offerwall's virtual currency and
 // the analytics calls the game's TapjoyMgr makes. Answers come on the host's next frame. The currency
 // balance lives here: an offer completed on the offerwall (TJPlacement) adds to it, SpendCurrency takes
-// from it. Analytics (TrackEvent, TrackPurchase) has no server to reach here and is dropped.
+// from it. Analytics (TrackEvent, TrackPurchase) has no server to reach here and is dropped; the push
+// notices' switch is kept and logged.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -39,6 +40,7 @@ namespace TapjoyUnity
 		public static void SetPushNotificationDisabled(bool disabled)
 		{
 			IsPushNotificationDisabled = disabled;
+			Debug.Log("Tapjoy: push notifications " + (disabled ? "off" : "on"));
 		}
 
 		public static void TrackEvent(string category, string name, long value)
