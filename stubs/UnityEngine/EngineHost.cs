@@ -50,6 +50,9 @@ namespace UnityEngine
 			return pressed;
 		}
 
+		// The player switches away from the app (true) or back to it (false).
+		public static void SetPaused(bool paused) => Runtime.ApplicationPause(paused);
+
 		public static List<GameObject> RootObjects() => Runtime.Roots();
 
 		public static void Reset()
