@@ -613,8 +613,7 @@ public class InventoryManager : IxbeTra
 	public List<SetItemData> setItems;
 	/// <summary>
 	/// Returns every set bonus tier whose required count the equipped pieces meet, e.g. 3 pieces of
-	/// a group unlocks its 2- and 3-piece entries. Group 0 is not skipped here, so it needs an
-	/// entry in the set table.
+	/// a group unlocks its 2- and 3-piece entries. Group 0 (no set) is skipped.
 	/// </summary>
 	public List<SetItemData> GetSetItemDatas()
 	{
@@ -640,6 +639,8 @@ public class InventoryManager : IxbeTra
 		foreach( KeyValuePair<int, List<ItemData>> setitemGroup in setItemsArr )
 		{
 			int setGroupId = setitemGroup.Value[0].setGroupId;
+			if( setGroupId == 0 )
+				continue;
 
 			List<SetItemData> setDatas = CDataManager.setItemDatas[ setGroupId ];
 

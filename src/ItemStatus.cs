@@ -57,7 +57,7 @@ public class ItemStatus
 
     /// <summary>
     /// Reads the item being replaced from player 0's current equipment, so call this before that
-    /// dictionary is updated. The slot must exist and hold an item. Only hand slots change attack,
+    /// dictionary is updated. The slot must exist; an empty one takes nothing off. Only hand slots change attack,
     /// and only armor slots change defense and HP. Set bonuses are not touched here.
     /// </summary>
     public void SetChangeEquipItemStatus(ItemData item)
@@ -68,7 +68,8 @@ public class ItemStatus
             case ItemData.eITEM_SUB_KIND.HAND_RIGHT:
             case ItemData.eITEM_SUB_KIND.HAND_LEFT:
                 {
-                    attack -= InGameItemManager.instance.GetLevelUp_WeaponAttack(preEquipItem.ItemSubKind, preEquipItem.m_lLevel, preEquipItem.baseItemAttack, preEquipItem.Grade);
+                    if (preEquipItem != null)
+                        attack -= InGameItemManager.instance.GetLevelUp_WeaponAttack(preEquipItem.ItemSubKind, preEquipItem.m_lLevel, preEquipItem.baseItemAttack, preEquipItem.Grade);
                     attack += InGameItemManager.instance.GetLevelUp_WeaponAttack(item.ItemSubKind, item.m_lLevel, item.baseItemAttack, item.Grade);
                 }
                 break;
@@ -78,8 +79,11 @@ public class ItemStatus
             case ItemData.eITEM_SUB_KIND.PANTS:
             case ItemData.eITEM_SUB_KIND.SHOES:
                 {
-                    fTOTAL_ITEM_DEFENSE -= InGameItemManager.instance.GetLevelUp_Defense(preEquipItem.ItemSubKind, preEquipItem.m_lLevel, preEquipItem.baseItemDefense, preEquipItem.Grade);
-                    hp -= InGameItemManager.instance.GetLevelUp_HP(preEquipItem.ItemSubKind, preEquipItem.m_lLevel, preEquipItem.baseItemMaxHP, preEquipItem.Grade);
+                    if (preEquipItem != null)
+                    {
+                        fTOTAL_ITEM_DEFENSE -= InGameItemManager.instance.GetLevelUp_Defense(preEquipItem.ItemSubKind, preEquipItem.m_lLevel, preEquipItem.baseItemDefense, preEquipItem.Grade);
+                        hp -= InGameItemManager.instance.GetLevelUp_HP(preEquipItem.ItemSubKind, preEquipItem.m_lLevel, preEquipItem.baseItemMaxHP, preEquipItem.Grade);
+                    }
                     fTOTAL_ITEM_DEFENSE += InGameItemManager.instance.GetLevelUp_Defense(item.ItemSubKind, item.m_lLevel, item.baseItemDefense, item.Grade);
                     hp += InGameItemManager.instance.GetLevelUp_HP(item.ItemSubKind, item.m_lLevel, item.baseItemMaxHP, item.Grade);
                 }
@@ -88,13 +92,16 @@ public class ItemStatus
 
         // Options are removed before the new item's options are added. Re-equipping the same item
         // therefore nets to no change.
-        ReduceAffectValue(preEquipItem.m_baseOptions);
-        ReduceAffectValue(preEquipItem.m_randomOptions);
-        for (int i = 0; i < preEquipItem.m_jewels.Length; i++)
+        if (preEquipItem != null)
         {
-            if (preEquipItem.m_jewels[i] != null)
+            ReduceAffectValue(preEquipItem.m_baseOptions);
+            ReduceAffectValue(preEquipItem.m_randomOptions);
+            for (int i = 0; i < preEquipItem.m_jewels.Length; i++)
             {
-                ReduceAffectValue(preEquipItem.m_jewels[i].m_randomOptions);
+                if (preEquipItem.m_jewels[i] != null)
+                {
+                    ReduceAffectValue(preEquipItem.m_jewels[i].m_randomOptions);
+                }
             }
         }
 

@@ -83,6 +83,9 @@ public sealed partial class FunapiGameServer
 				GameTables.StanceRow stance = Tables.Stances.FirstOrDefault(r => r.ClassId == (int)req.attrclass);
 				if (stance != null)
 					character.Skills.AddRange(stance.ActiveSkills.Select((id, at) => new SkillInfo { id = id, slot_no = at + 1, stance = (long)StanceType.NORMAL_ATTACK }));
+				// The starting armour (SET_ITEM_DATA's set 1) of the class, worn.
+				foreach (GameTables.ItemRow row in Tables.Items.Values.Where(r => r.SetGroup == 1 && r.ClassKind == (int)req.attrclass))
+					GiveItem(character, row, 0).status = blame_messages.ItemStatus.Worn;
 				// The first pet: the client marks that summon (its list is 1-based) as owned.
 				character.Pets.Add(new PetInfo { index = 1, grade = 1, exp_level = 1, acquire = true, is_acquire = true, count = 1 });
 				s.Account.Characters.Add(character);

@@ -243,6 +243,7 @@ public sealed partial class FunapiGameServer
 				GameTables.BoxRow box = at >= 0 ? group[at] : null;
 				List<GameTables.ItemRow> candidates = box == null ? new() : Tables.Items.Values.Where(r => r.Tier == box.Tier && r.Grade == box.Grade
 					&& (box.ItemType == 3 ? r.SubKind >= GameTables.SubNecklace && r.SubKind <= GameTables.SubEarring
+						: box.ItemType == GameTables.KindJewel ? r.Kind == GameTables.KindJewel
 						: r.Kind == GameTables.KindEquip && r.SubKind < GameTables.SubNecklace && (r.ClassKind == 0 || r.ClassKind == (int)c.Info.attrclass))).ToList();
 				if (candidates.Count == 0)
 					repl.error_code = ErrorCode.INVALID_REQUEST;

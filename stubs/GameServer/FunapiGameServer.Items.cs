@@ -26,7 +26,11 @@ public sealed partial class FunapiGameServer
 	{
 		On<EquipItemReq>(MessageType.EquipItemReq, (s, req) =>
 		{
+			// What was worn in the item's slot goes back to the inventory.
 			ItemInfo item = FindItem(s.Character, req.item_uid);
+			if (item != null && req.want_status == blame_messages.ItemStatus.Worn)
+				foreach (ItemInfo worn in s.Character.Info.items.Where(i => i.status == blame_messages.ItemStatus.Worn && RowOf(i)?.SubKind == RowOf(item)?.SubKind))
+					worn.status = blame_messages.ItemStatus.Normal;
 			if (item != null)
 				item.status = req.want_status;
 			s.Reply(MessageType.EquipItem, MessageType.EquipItemRepl,

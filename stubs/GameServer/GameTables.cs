@@ -21,7 +21,7 @@ public sealed class GameTables
 
 	public sealed record ItemRow(uint Code, int Kind, int ClassKind, int SubKind, int Tier, int Grade, uint ChangeGrade, int MaxLevel,
 		uint DismantleId, uint DisCount, uint DisPrice, int StackCount, uint PriceSell, float[] AtkMin, float[] AtkMax, float[] Def,
-		float[] Hp, uint RandomOptionId, int OptionCount);
+		float[] Hp, uint RandomOptionId, int OptionCount, int SetGroup, uint SocketCount);
 	public sealed record OptionRow(float Rate, int Ability, float Min, float Max);
 	public sealed record MakeRow(uint Item, uint Item2, uint Price, List<(uint Code, int Count)> Materials);
 	public sealed record DismantleRow(float Percentage, uint Material, uint Count);
@@ -78,7 +78,8 @@ public sealed class GameTables
 				item.ITEM_DATABASE_GetSTACK_COUNT(i), item.ITEM_DATABASE_GetPRICE_SELL(i),
 				Floats(item.ITEM_DATABASE_GetITEM_ATTACK_MIN_RATIO(i)), Floats(item.ITEM_DATABASE_GetITEM_ATTACK_MAX_RATIO(i)),
 				Floats(item.ITEM_DATABASE_GetITEM_DEF_MAX_RATIO(i)), Floats(item.ITEM_DATABASE_GetITEM_HP_MAX_RATIO(i)),
-				item.ITEM_DATABASE_GetRANDOM_OPTION_ID(i), item.ITEM_DATABASE_GetOPTION_COUNT(i));
+				item.ITEM_DATABASE_GetRANDOM_OPTION_ID(i), item.ITEM_DATABASE_GetOPTION_COUNT(i), item.ITEM_DATABASE_GetSET_GROUP_ID(i),
+				item.ITEM_DATABASE_GetSOCKET_COUNT(i));
 
 		var option = Load(new CExcelData_ITEM_OPTION_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
 		for (int i = 0; i < option.ITEM_OPTION_DATABASE_nRecordCount; i++)
@@ -253,10 +254,14 @@ public sealed class GameTables
 	}
 
 	// A new item of a code as the client's ItemData rolls one: each stat ratio between its bounds, and
-	// OPTION_COUNT options of its option group (OPTION_RATE out of 100, the value between its bounds).
+	// OPTION_COUNT options of its option group (OPTION_RATE out of 100, the value between its bounds),
+	// and SOCKET_COUNT sockets, each taking one kind of the jewels ITEM_DATA has (their sub kind).
 	public ItemInfo NewItem(ItemRow row, long uid, long level, Random rng)
 	{
 		var item = new ItemInfo { id = row.Code, uid = uid, level = level, gettime = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), isNew = true, status = blame_messages.ItemStatus.Normal };
+		List<int> jewelKinds = Items.Values.Where(r => r.Kind == KindJewel).Select(r => r.SubKind).Distinct().ToList();
+		for (int i = 0; i < row.SocketCount && jewelKinds.Count > 0; i++)
+			item.socketProps.Add(new SocketProp { grade = jewelKinds[rng.Next(jewelKinds.Count)] });
 		void Stat(StatType type, float[] range)
 		{
 			if (range.Length >= 2)
