@@ -1109,7 +1109,7 @@ public class InGameItemManager : ObteVex.IxbeTra {
             uIComp.Init(item);
         }
 
-        UI_Inventory uIInven = (UI_Inventory)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Inventory);
+        UI_InventoryItems uIInven = (UI_InventoryItems)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.InventoryItems);
         uIInven.Refresh();
     }
     #endregion

@@ -812,6 +812,11 @@ public class InventoryManager : IxbeTra
 		
 		preSetItems = GetSetItemDatas();
 
+		// The item worn in the slot before goes back to the inventory.
+		ItemData preEquipItem = PlayerManager.instance.m_PlayerInfo[ 0 ].curEquipItems.m_dicItems[ item.ItemSubKind ];
+		if( preEquipItem != null )
+			preEquipItem.m_eState = blame_messages.ItemStatus.Normal;
+		item.m_eState = blame_messages.ItemStatus.Worn;
 		PlayerManager.instance.m_PlayerInfo[ 0 ].curEquipItems.SetEquip( item );
 		PlayerManager.instance.m_PlayerInfo[ 0 ].playerCharBase.damageCalculationData.SetOut_SetItemSpeedAffect(preSetItems);
 		PlayerManager.instance.m_PlayerInfo[ 0 ].m_ItemStatus.ReduceSetItem_AffectValue(preSetItems);
@@ -822,8 +827,28 @@ public class InventoryManager : IxbeTra
 		PlayerManager.instance.m_PlayerInfo[ 0 ].playerCharBase.damageCalculationData.Set_AfterSetOutItemSpeedAffect(setItems);
 		PlayerManager.instance.m_PlayerInfo[ 0 ].playerCharBase.damageCalculationData.SetItemOptionDataOnEquip(item);
 		PlayerManager.instance.m_PlayerInfo[ 0 ].playerCharBase.damageCalculationData.Set_SetItemSpeedAffect(setItems);
-		InGameManager.instance.m_uiInven.Refresh();
-		InGameManager.instance.m_uiInven.CloseItemPopup();
+		RefreshInventory();
+	}
+
+	/// <summary>
+	/// The item goes back to the inventory; the worn items' status is counted again.
+	/// </summary>
+	public void UnEquipInvenItem(ItemData item)
+	{
+		PlayerInfo player = PlayerManager.instance.m_PlayerInfo[ 0 ];
+		item.m_eState = blame_messages.ItemStatus.Normal;
+		player.curEquipItems.SetUnEquip( item );
+		player.m_ItemStatus = new ItemStatus( player.curEquipItems.m_dicItems );
+		player.playerCharBase.damageCalculationData.DataSetting( player, player.playerCharBase.m_BuffController );
+		RefreshInventory();
+	}
+
+	// The inventory of the screen open now (the fight's, or the lobby's).
+	void RefreshInventory()
+	{
+		UI_Inventory inven = UI_Inventory.Current;
+		inven.Refresh();
+		inven.CloseItemPopup();
 	}
 	
 	//아이템 락

@@ -269,11 +269,14 @@ public partial class NetworkReceiver
                     // The uid is narrowed to int for the lookup.
                     long uid = InventoryManager.instance.m_equipSendMessage.item_uid;
                     ItemData item = InventoryManager.instance.GetInventoryItemUid((int)uid);
-                    // The item is equipped locally only when the request asked for equipment. Any
-                    // other requested status only refreshes the shader.
+                    // The item is equipped when the request asked for equipment, else taken off.
                     if (InventoryManager.instance.m_equipSendMessage.want_status == blame_messages.ItemStatus.Worn)
                     {
                         InventoryManager.instance.EquipInvenItem(item);
+                    }
+                    else
+                    {
+                        InventoryManager.instance.UnEquipInvenItem(item);
                     }
 
                     PlayerInfo m_PlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
@@ -373,7 +376,21 @@ public partial class NetworkReceiver
         {
             case ErrorCode.SUCCESS:
                 {
-
+                    // The item in the toughen slot becomes its next grade at level 0, keeping what
+                    // the server keeps of it (uid, state, lock, options, sockets and jewels).
+                    UI_Toughen ui = (UI_Toughen)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Toughen);
+                    ItemData oldItem = ui.selectedItem;
+                    ItemData newItem = ItemManager.instance.GenerateItem(oldItem.ChangeGrade);
+                    newItem.m_lServerUniqueId = oldItem.m_lServerUniqueId;
+                    newItem.m_eState = oldItem.m_eState;
+                    newItem.itemIsLock = oldItem.itemIsLock;
+                    newItem.m_randomOptions = oldItem.m_randomOptions;
+                    newItem.SocketProp = oldItem.SocketProp;
+                    newItem.m_jewels = oldItem.m_jewels;
+                    InventoryManager.instance.inventoryItems[InventoryManager.instance.inventoryItems.IndexOf(oldItem)] = newItem;
+                    if (PlayerManager.instance.m_PlayerInfo[0].curEquipItems.m_dicItems[oldItem.ItemSubKind] == oldItem)
+                        PlayerManager.instance.m_PlayerInfo[0].curEquipItems.SetEquip(newItem);
+                    ui.Init(newItem);
                 }
                 break;
             default:
@@ -508,7 +525,7 @@ public partial class NetworkReceiver
                             comparePopup.Init(data);
                         }      
 
-                        UI_Inventory uiInventoryPopup = (UI_Inventory)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Inventory);
+                        UI_InventoryItems uiInventoryPopup = (UI_InventoryItems)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.InventoryItems);
                         // The inventory view is refreshed even when no popup matched the item.
                         uiInventoryPopup.Refresh();
 
@@ -590,7 +607,7 @@ public partial class NetworkReceiver
                         }      
                     }
 
-                    UI_Inventory uiInventoryPopup = (UI_Inventory)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Inventory);
+                    UI_InventoryItems uiInventoryPopup = (UI_InventoryItems)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.InventoryItems);
                     uiInventoryPopup.Refresh();
                 }
                 break;

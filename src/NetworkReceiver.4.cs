@@ -740,6 +740,7 @@ public partial class NetworkReceiver
 		}
 
         var popup = (UI_ItemPopup)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.ItemPopup);
+        var inven = UI_Inventory.Current;
 
 		// Selling from the item popup updates the gold wallet and closes the popups. Otherwise the
 		// inventory's own sell list handles the gain.
@@ -750,16 +751,16 @@ public partial class NetworkReceiver
 
 			SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.ItemPopup);
 			SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.Inventory_Compare);
-			InGameManager.instance.m_uiInven.Refresh();
-            InGameManager.instance.m_uiInven.m_inventoryItems.ShowSoldPopup((long)message.gain);
+			inven.Refresh();
+            inven.m_inventoryItems.ShowSoldPopup((long)message.gain);
         }
 		else
 		{
             // sell goods data setting
-            InGameManager.instance.m_uiInven.m_inventoryItems.inventoryStep = 1;
-            InGameManager.instance.m_uiInven.m_inventoryItems.SetGoodsData((long)message.gain);
-			InGameManager.instance.m_uiInven.m_inventoryItems.SetTablePosition();
-            InGameManager.instance.m_uiInven.m_inventoryItems.ShowSoldPopup((long)message.gain);
+            inven.m_inventoryItems.inventoryStep = 1;
+            inven.m_inventoryItems.SetGoodsData((long)message.gain);
+			inven.m_inventoryItems.SetTablePosition();
+            inven.m_inventoryItems.ShowSoldPopup((long)message.gain);
 		}
 	}
 

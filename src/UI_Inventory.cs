@@ -25,6 +25,16 @@ public class UI_Inventory : BaseUIComponent
     public TweenPosition m_tweenPosition;
 
     UILabel m_lbTitle;
+
+    /// <summary>
+    /// The inventory open now: the fight's, or the lobby's (a screen of its own, which SceneManager
+    /// keeps as no component).
+    /// </summary>
+    public static UI_Inventory Current
+    {
+        get { return InGameManager.instance.m_uiInven != null ? InGameManager.instance.m_uiInven : FindObjectOfType<UI_Inventory>(); }
+    }
+
     /// <summary>
     /// 최초 초기화 시켜줍니다.
     /// </summary>
@@ -56,6 +66,13 @@ public class UI_Inventory : BaseUIComponent
 
         //tween
         m_tweenPosition = UI_Menu.GetTweener<TweenPosition>(m_inventoryItems.transform);
+
+        // Outside the fight the inventory is a screen of its own: its back button leaves it.
+        if (MainManager.instance.currentFlow != eMAIN_FLOW.eINGAME)
+        {
+            UI_BackButton backButton = (UI_BackButton)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.BackButton);
+            backButton.AddCallback(() => { Destroy(gameObject); });
+        }
     }
 
     private void Update()
@@ -157,7 +174,8 @@ public class UI_Inventory : BaseUIComponent
         UI_Inventory_ItemPopup.eBUTTON[] btns = new UI_Inventory_ItemPopup.eBUTTON[]
         {
             UI_Inventory_ItemPopup.eBUTTON.SELL_BLOCK,
-            UI_Inventory_ItemPopup.eBUTTON.UPGRADE
+            UI_Inventory_ItemPopup.eBUTTON.UPGRADE,
+            UI_Inventory_ItemPopup.eBUTTON.UNEQUIP,
         };
         m_ItemPopup.Init(itemData, btns, UI_Inventory_ItemPopup.eCOMPARE.OFF);
     }
@@ -313,6 +331,14 @@ public class UI_Inventory : BaseUIComponent
     /// </summary>
     public void ClickInvenClose()
     {
+        // Outside the fight, closing leaves the inventory's screen as its back button does.
+        if (MainManager.instance.currentFlow != eMAIN_FLOW.eINGAME)
+        {
+            Destroy(gameObject);
+            SceneManager.instance.GoPrevScene();
+            return;
+        }
+
         SetInventoryClose();
 
         InGameManager.instance.NetworkPause(true);

@@ -886,7 +886,7 @@ public class UI_InventoryItems : BaseUIComponent
         // stays in selling mode.
         if (InventoryManager.instance.m_selectedItems.Count == 0)
         {
-            UI_Inventory inventoryScene = (UI_Inventory)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Inventory);
+            UI_Inventory inventoryScene = UI_Inventory.Current;
             inventoryStep = 1;
             PopupManager.instance.ShowPopupOneButton(CDataManager.m_LocalText["selecItem_msg"], CDataManager.m_LocalText["ok"], () =>
                 {
@@ -901,7 +901,7 @@ public class UI_InventoryItems : BaseUIComponent
 
     public void ClickCancel()
     {
-        UI_Inventory inventoryScene = (UI_Inventory)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Inventory);
+        UI_Inventory inventoryScene = UI_Inventory.Current;
         inventoryScene.ClickPopupClose();
     }
 
@@ -926,7 +926,7 @@ public class UI_InventoryItems : BaseUIComponent
         }
         else
         {
-            UI_Inventory inventoryScene = (UI_Inventory)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Inventory);
+            UI_Inventory inventoryScene = UI_Inventory.Current;
             inventoryStep = 1;
             PopupManager.instance.ShowPopupOneButton(CDataManager.m_LocalText["noselect_sell"], CDataManager.m_LocalText["ok"], () =>
                 {
@@ -1004,12 +1004,12 @@ public class UI_InventoryItems : BaseUIComponent
 
     public void SetGoodsData(long price)
     {
-        UserManager.instance.SetGoods(blame_messages.RewardType.GEM, price);
+        UserManager.instance.SetGoods(blame_messages.RewardType.GOLD, price);
     }
 
     public void ShowSoldPopup(long gainGold)
     {
-        UI_Inventory inventoryScene = (UI_Inventory)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Inventory);
+        UI_Inventory inventoryScene = UI_Inventory.Current;
         string msg = string.Format(CDataManager.m_LocalText["sold_msg"] + "\n" + CDataManager.m_LocalText["rebirth_reward_0"] , (UI_Menu.NumToUnitStr(gainGold)));
 
         PopupManager.instance.ShowPopupOneButton(msg, CDataManager.m_LocalText["ok"], () =>

@@ -313,6 +313,24 @@ public class UI_ItemPopup : UI_Inventory_ItemPopup
         UIButton btEquip = transform.Find("UI_Buttons/Bt_Equip").GetComponent<UIButton>();
         EventDelegate.Set(btEquip.onClick, () => { ClickEquipItem(itemdata); });
 
+        // Unequip
+        UIButton btUnequip = transform.Find("UI_Buttons/Bt_Unequip").GetComponent<UIButton>();
+        EventDelegate.Set(btUnequip.onClick, () => { ClickUnequipItem(itemdata); });
+        btUnequip.gameObject.SetActive(IsOption(eButtons, eBUTTON.UNEQUIP));
+
+        // The smithy's tabs put the item in their slot.
+        UIButton btRegistToughen = transform.Find("UI_Buttons/Bt_RegistToughen").GetComponent<UIButton>();
+        EventDelegate.Set(btRegistToughen.onClick, () => { ClickRegist_Toughen(itemdata); });
+        btRegistToughen.gameObject.SetActive(IsOption(eButtons, eBUTTON.REGIST_TOUGHEN));
+
+        UIButton btRegistDecomposition = transform.Find("UI_Buttons/Bt_RegistDecomposition").GetComponent<UIButton>();
+        EventDelegate.Set(btRegistDecomposition.onClick, () => { ClickRegist_Decomposition(itemdata); });
+        btRegistDecomposition.gameObject.SetActive(IsOption(eButtons, eBUTTON.REGIST_DECOMPOSITION));
+
+        UIButton btRegistComposition = transform.Find("UI_Buttons/Bt_RegistComposition").GetComponent<UIButton>();
+        EventDelegate.Set(btRegistComposition.onClick, () => { ClickRegist_Composition(itemdata); });
+        btRegistComposition.gameObject.SetActive(IsOption(eButtons, eBUTTON.REGIST_COMPOSITION));
+
         // The upgrade block sprite is first tied to the equip option, then overwritten by
         // SetUpgradeButtonActive when upgrade is offered.
         bool bEquipOption = IsOption(eButtons, eBUTTON.EQUIP);

@@ -218,6 +218,12 @@ public class UI_Toughen : BaseUIComponent
 
 		if (selectedItem.m_lLevel >= selectedItem.MaxLevel)
 		{
+			// An item at its top level with a next grade (CHANGE_GRADE) advances to it.
+			if (selectedItem.ChangeGrade != 0)
+			{
+				NetworkManager.instance.networkSender.SendAdvanceItem(selectedItem.m_lServerUniqueId, 0);
+				return;
+			}
 			PopupManager.instance.ShowPopupOneButton(CDataManager.m_LocalText["stat_max_level"], CDataManager.m_LocalText["ok"], null, false);
 			return;
 		}
