@@ -607,7 +607,8 @@ public class InventoryManager : IxbeTra
 		return setItemIndexNow;
 	}
 	
-	public List<int> equipItemSetIndexs;
+	// The set groups the worn items complete; none until a fight or an equip counts them.
+	public List<int> equipItemSetIndexs = new List<int>();
 
 	public List<SetItemData> preSetItems;
 	public List<SetItemData> setItems;
