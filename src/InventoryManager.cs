@@ -607,11 +607,11 @@ public class InventoryManager : IxbeTra
 		return setItemIndexNow;
 	}
 	
-	// The set groups the worn items complete; none until a fight or an equip counts them.
+	// The set groups the worn items complete and their bonuses; none until a fight or an equip counts them.
 	public List<int> equipItemSetIndexs = new List<int>();
 
 	public List<SetItemData> preSetItems;
-	public List<SetItemData> setItems;
+	public List<SetItemData> setItems = new List<SetItemData>();
 	/// <summary>
 	/// Returns every set bonus tier whose required count the equipped pieces meet, e.g. 3 pieces of
 	/// a group unlocks its 2- and 3-piece entries. Group 0 (no set) is skipped.

@@ -426,6 +426,7 @@ public partial class NetworkReceiver
                 // The result lists hold exactly one entry each, since the reply carries a single
                 // getmaterial.
                 items.Add(NetworkManager.instance.ParseMaterialInfo(msg.getmaterial));
+                InventoryManager.instance.InsertItemToInventory(items[0], false);
 
                 MainManager.instance.StartCoroutine(ui.SetResult(items, new List<MaterialInfo>() { msg.getmaterial }));
 
