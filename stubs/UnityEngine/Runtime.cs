@@ -238,8 +238,8 @@ namespace UnityEngine
 		static bool IsEngineAssembly(Type t) => t.Assembly == typeof(Object).Assembly;
 		static bool IsStandInAssembly(Type t) => IsEngineAssembly(t) || t.Assembly.GetName().Name == "Plugins";
 
-		// A blank row of a list (under a UIWrapContent or a kind of it) holds no script of the game: the code that binds
-		// the rows adds its own, as the missing prefab's rows had none.
+		// A blank row of a list (under a UIWrapContent, or the game's own kind of it) holds no script of
+		// the game: the code that binds the rows adds its own, as the missing prefab's rows had none.
 		internal static bool MayInvent(GameObject go, Type type)
 		{
 			if (IsStandInAssembly(type)) return true;
