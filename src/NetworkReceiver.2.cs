@@ -235,6 +235,7 @@ public partial class NetworkReceiver
         switch (msg.error_code)
         {
             case ErrorCode.SUCCESS:
+                InGameManager.instance.m_uiSkill.CurProperty.AddPoint();
                 break;
             default:
                 {

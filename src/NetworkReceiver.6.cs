@@ -697,7 +697,8 @@ public partial class NetworkReceiver
             case ErrorCode.ok:
                 {
                     // The purchased skill points total is replaced with the server value here,
-                    // while the shop purchase adds to it.
+                    // while the shop purchase adds to it; the points bought join the spare ones.
+                    PlayerManager.instance.m_PlayerInfo[0].MySkillPoint += (int)(repl.purchase_skillpoint - UserManager.instance.PurchaseSkillPoint);
                     UserManager.instance.PurchaseSkillPoint = repl.purchase_skillpoint;
                     // The whole wallet is replaced from the reply.
                     UserManager.instance.SetGoods(repl.wallet);

@@ -18,6 +18,7 @@ public class UI_Skill : BaseUIComponent {
     private UILabel m_lbSkillPoint;
 
     private UI_Skill_Slot m_curSkill;
+    public UI_Skill_Property CurProperty { get { return m_curProperty; } }
     private UI_Skill_Property m_curProperty;
     private UISprite m_InsertBlock;
 
@@ -251,6 +252,9 @@ public class UI_Skill : BaseUIComponent {
         UIButton btClose = transform.Find("UI_Buttons/Bt_Close").GetComponent<UIButton>();
         EventDelegate.Set(btClose.onClick, () => SetActiveSkill(false, true));
 
+        EventDelegate.Set(transform.Find("UI_Buttons/Bt_PointUp").GetComponent<UIButton>().onClick, () => ClickPointUp());
+        EventDelegate.Set(transform.Find("Sp_SkillPoint/Bt_Buy").GetComponent<UIButton>().onClick, () => ClickBuy());
+
     }
 
     /// <summary>
@@ -397,6 +401,7 @@ public class UI_Skill : BaseUIComponent {
         // Refunds everything: the pool becomes purchased + (level - 1), cast to int, e.g. level 10
         // with 5 bought gives 14.
         PlayerManager.instance.m_PlayerInfo[0].MySkillPoint= (int)(remain_point_purchase + remain_point_level);
+        NetworkManager.instance.networkSender.SendResetSkillReq(playerInfo.m_eStanceType);
 
         Refresh();
 

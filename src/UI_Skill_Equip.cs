@@ -148,7 +148,7 @@ public class UI_Skill_Equip : BaseUIComponent
                 {
                     m_seletedLeftSkill = m_SelectSkill;
                     m_seletedRightSkill = equipedSkill;
-                    ReceiveFromServer();
+                    NetworkManager.instance.networkSender.SendChangeSkillSlotReq(m_seletedLeftSkill.SkillInfo.skill_Code, equipedSkill.SkillInfo.skill_Code);
                 }
             }
             SoundManager.instance.PlayFx("Button_Normal", new Vector3(0.0f, 0.0f, 0.0f));

@@ -12,9 +12,9 @@ public class UI_StageMission : BaseUIComponent
 
     private void Awake()
     {
-        InitCurrentStageMission();
-
         m_Contents = new List<UI_StageMission_Contents>();
+
+        InitCurrentStageMission();
     }
 
     public void InitCurrentStageMission()

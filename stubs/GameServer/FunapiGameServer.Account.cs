@@ -35,7 +35,7 @@ public sealed partial class FunapiGameServer
 				id = req.changed_id;
 			}
 			if (!State.Accounts.TryGetValue(id, out Account account))
-				State.Accounts[id] = account = new Account(id);
+				State.Accounts[id] = account = new Account(id) { Cash = Tables.StartCash };
 			foreach (Session other in SessionsOf(account).Where(o => o != s).ToList())
 			{
 				other.Reply(MessageType.BroadCastDuplicatedLogIn, MessageType.BroadCastDuplicatedLogInRepl,
@@ -75,7 +75,7 @@ public sealed partial class FunapiGameServer
 				var info = new CharacterInfo
 				{
 					uid = State.NewUid(), name = req.name, attrclass = req.attrclass, level = 1,
-					current_stance = StanceType.NORMAL_ATTACK, currentstage = 1, max_floor = 1, gold = 0, coin = 0,
+					current_stance = StanceType.NORMAL_ATTACK, currentstage = 1, max_floor = 1, gold = Tables.StartGold, coin = Tables.StartCoin,
 					pvpinfo = new PvpInfo(), extendinventorySlotCount = Tables.StartInvenSlot,
 				};
 				var character = new Character(s.Account, info);
@@ -228,16 +228,21 @@ public sealed partial class FunapiGameServer
 				new SyncDailyMissionsRepl { error_code = c != null ? ErrorCode.OK : ErrorCode.FALSE_DATA_ACCESS });
 		});
 
+		// The client's skills and spare points, kept when they hold the points the character owns
+		// (spent and spare), no attribute past 5.
 		On<UpdateSkillReq>(MessageType.UpdateSkillReq, (s, req) =>
 		{
 			Character c = Selected(s);
-			if (c != null)
+			static long Spent(List<SkillInfo> skills) => skills.Sum(k => k.first + k.second + k.third + k.fourth);
+			bool fair = c != null && req.skillpoint >= 0 && Spent(req.skills) + req.skillpoint == Spent(c.Skills) + c.Info.skillpoint1
+				&& req.skills.All(k => new[] { k.first, k.second, k.third, k.fourth }.All(p => p >= 0 && p <= 5));
+			if (fair)
 			{
 				c.Skills = req.skills;
 				c.Info.skillpoint1 = req.skillpoint;
 			}
 			s.Reply(MessageType.UpgradeSkill, MessageType.UPDATE_SKILL_REPL,
-				new UpdateSkillRepl { error_code = c != null ? ErrorCode.OK : ErrorCode.FALSE_DATA_ACCESS });
+				new UpdateSkillRepl { error_code = fair ? ErrorCode.OK : ErrorCode.FALSE_DATA_ACCESS });
 		});
 	}
 

@@ -100,7 +100,7 @@ public sealed partial class FunapiGameServer
 		});
 
 		// A skill point into one of the four attributes of an active skill of the class's first stance
-		// whose open level the character has reached (UI_Skill.CheckCanUpSkillPoint).
+		// whose open level the character has reached (UI_Skill.CheckCanUpSkillPoint), up to 5 (UI_Skill_Property.AddPoint).
 		On<UpgradeSkillReq>(MessageType.UpgradeSkillReq, (s, req) =>
 		{
 			Character c = Selected(s);
@@ -108,11 +108,12 @@ public sealed partial class FunapiGameServer
 			int at = stance?.ActiveSkills.IndexOf(req.skill_code) ?? -1;
 			bool open = at >= 0 && at < stance.OpenLevels.Count && c.Info.level >= stance.OpenLevels[at];
 			ErrorCode code = ErrorCode.SUCCESS;
-			if (!open || req.slot < 1 || req.slot > 4 || c.Info.skillpoint1 < 1)
+			SkillInfo skill = c?.Skills.FirstOrDefault(k => k.id == req.skill_code);
+			long[] points = skill == null ? new long[4] : new[] { skill.first, skill.second, skill.third, skill.fourth };
+			if (!open || req.slot < 1 || req.slot > 4 || c.Info.skillpoint1 < 1 || points[req.slot - 1] >= 5)
 				code = ErrorCode.INVALID_REQUEST;
 			else
 			{
-				SkillInfo skill = c.Skills.FirstOrDefault(k => k.id == req.skill_code);
 				if (skill == null)
 					c.Skills.Add(skill = new SkillInfo { id = req.skill_code, stance = (long)StanceType.NORMAL_ATTACK, isopen = true });
 				switch (req.slot)

@@ -148,6 +148,7 @@ public sealed partial class FunapiGameServer
 							break;
 						case GameTables.GiveSkillPoint:
 							c.Info.skillpoint1 += row.ItemValue;
+							c.PurchasedSkillPoints += row.ItemValue;
 							repl.p_skillpoint = (repl.p_skillpointSpecified ? repl.p_skillpoint : 0) + row.ItemValue;
 							break;
 						case GameTables.GiveStatItem:

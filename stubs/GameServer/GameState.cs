@@ -63,7 +63,7 @@ public sealed class Character(Account account, CharacterInfo info)
 	// Friendship points sent today, by friend.
 	public DateOnly FriendshipDay { get; set; }
 	public HashSet<long> FriendshipSent { get; } = new();
-	// Skill points bought with gems, all told.
+	// Skill points bought (with gems and in the shop), all told.
 	public long PurchasedSkillPoints { get; set; }
 	// The free gift offered and not yet taken.
 	public FreeGiftInfo PendingGift { get; set; }

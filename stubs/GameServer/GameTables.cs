@@ -63,6 +63,7 @@ public sealed class GameTables
 	// SHOPITEM_LV_UP_FACTOR_DATA row 0: the stat books' price factors (SpellBookLvUpFactorData), by stat.
 	readonly Dictionary<int, (uint Base, uint Norm, float Quot)> statCost = new();
 	// RESTRICTION_DATA row 0.
+	public long StartGold, StartCash, StartCoin;
 	public int StartInvenSlot, AddInvenSlot, AddInvenCount, AddInvenCash, AddSkillPointCash, PvpTicketCash, FreeFightTicketCash, MaxCharacterLevel;
 	// The top level of each stat book, by its stat (ShopData.eSTAT_TYPE), as UI_ShopContent caps them.
 	public Dictionary<long, int> MaxStatLevel { get; } = new();
@@ -128,6 +129,9 @@ public sealed class GameTables
 				shop.SHOP_DATABASE_GetGIVE_COUNT(i), shop.SHOP_DATABASE_GetITEM_LIMIT(i), shop.SHOP_DATABASE_GetITEM_LIMIT_MAX(i)));
 
 		var restriction = Load(new CExcelData_RESTRICTION_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
+		StartGold = restriction.RESTRICTION_DATABASE_GetSTART_GOLD(0);
+		StartCash = restriction.RESTRICTION_DATABASE_GetSTART_CASH(0);
+		StartCoin = restriction.RESTRICTION_DATABASE_GetSTART_COIN(0);
 		StartInvenSlot = restriction.RESTRICTION_DATABASE_GetSTART_INVEN_SLOT(0);
 		AddInvenSlot = restriction.RESTRICTION_DATABASE_GetADD_INVEN_SLOT(0);
 		AddInvenCount = restriction.RESTRICTION_DATABASE_GetADD_INVEN_COUNT(0);

@@ -238,14 +238,15 @@ namespace UnityEngine
 		static bool IsEngineAssembly(Type t) => t.Assembly == typeof(Object).Assembly;
 		static bool IsStandInAssembly(Type t) => IsEngineAssembly(t) || t.Assembly.GetName().Name == "Plugins";
 
-		// A blank row of a list (under a UIWrapContent) holds no script of the game: the code that binds
+		// A blank row of a list (under a UIWrapContent or one of its kind) holds no script of the game: the code that binds
 		// the rows adds its own, as the missing prefab's rows had none.
 		internal static bool MayInvent(GameObject go, Type type)
 		{
 			if (IsStandInAssembly(type)) return true;
 			for (var t = go.transform.m_Parent; (object)t != null; t = t.m_Parent)
 				foreach (var c in t.m_GameObject.m_Components)
-					if (c.GetType().Name == "UIWrapContent") return false;
+					for (var ct = c.GetType(); ct != null; ct = ct.BaseType)
+						if (ct.Name == "UIWrapContent") return false;
 			return true;
 		}
 
