@@ -13,19 +13,26 @@ public class ActionFinished : MonoBehaviour
 	// The length of the action in seconds.
 	public float m_fFinishTime = 1.0f;
 
+	// In real time: the gacha show plays while the shop's indicator holds the game's time.
 	void OnEnable()
 	{
-		Invoke("OnActionFinished", m_fFinishTime);
+		StartCoroutine(FinishAfter());
+	}
+
+	System.Collections.IEnumerator FinishAfter()
+	{
+		yield return new WaitForSecondsRealtime(m_fFinishTime);
+		OnActionFinished();
 	}
 
 	void OnDisable()
 	{
-		CancelInvoke("OnActionFinished");
+		StopAllCoroutines();
 	}
 
 	public void OnActionFinished()
 	{
-		CancelInvoke("OnActionFinished");
+		StopAllCoroutines();
 
 		if (FuncEvent != null)
 		{

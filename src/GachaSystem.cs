@@ -178,6 +178,13 @@ public class GachaSystem : KSMono
         m_listCards = new Queue<SummonCard>();
         m_queueChildObject = new Queue<GameObject>();
         m_kRenderSetting = GetComponent<GachaRenderSetting>();
+        // The prefab's hidden card anchors, one a card place; blank art holds none, so they are its named children.
+        if (m_arrayAnchors == null || m_arrayAnchors.Length == 0)
+        {
+            m_arrayAnchors = new GameObject[m_dicFXPotisions[ERandomBoxTier.ROYAL].Count];
+            for (int i = 0; i < m_arrayAnchors.Length; ++i)
+                (m_arrayAnchors[i] = transform.Find("Anchor" + i).gameObject).SetActive(false);
+        }
         // Plays as soon as the component wakes, before ON is called.
         SoundManager.instance.PlayFx("FX_Gacha_Rolling", Vector3.zero);
     }

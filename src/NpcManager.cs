@@ -736,6 +736,12 @@ public class NpcManager : IxbeTra
 			prop.Summon_EquipObjIndex = -1;
 			prop.Grade = 1;
 			prop.SummonExpLevel = 1;
+			prop.SummonLevelMaxExp = HeroMedalLvUpFactorData.GetSummonMaxExp(1);
+			// The abilities of grades 2-5 (Pet.Initialize, UI_SummonInfo.SetGradeUp): NPC_DATA names none.
+			for (int iGrade = 1; iGrade < PetManager.Instance.m_SummonMaxGrade; ++iGrade)
+			{
+				prop.SummonPropety.Add(new NpcInfo.SummonPropetyOptions());
+			}
 			m_PlayerSummonProp.Add(prop);
 			m_PlayerSummonModelList.Add(GetNpcModel(prop));
 

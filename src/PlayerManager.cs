@@ -1157,6 +1157,16 @@ public sealed class PlayerManager : IxbeTra
 
 			NpcManager.instance.m_PlayerSummonList[tmpIndex].nCount = (int)mypet[i].count;
             NpcManager.instance.m_PlayerSummonList[tmpIndex].nContentIndex = (int)mypet[i].cont_index % 1000;
+
+            // The summon's own properties, which the summon screens read, follow the list.
+            NpcInfo.NpcProp prop = NpcManager.instance.m_PlayerSummonProp[tmpIndex];
+            prop.Grade = NpcManager.instance.m_PlayerSummonList[tmpIndex].Grade;
+            prop.SummonExpLevel = (uint)NpcManager.instance.m_PlayerSummonList[tmpIndex].ExpLevel;
+            prop.SummonLevelMaxExp = HeroMedalLvUpFactorData.GetSummonMaxExp((int)prop.SummonExpLevel);
+            prop.SummonExp = mypet[i].exp;
+            prop.Summon_Check_Acquire = mypet[i].acquire;
+            prop.Summon_Check_isAcquire = mypet[i].is_acquire;
+            prop.Summon_nCount = (int)mypet[i].count;
 		}
 	}
 

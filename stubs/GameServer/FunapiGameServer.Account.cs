@@ -83,8 +83,8 @@ public sealed partial class FunapiGameServer
 				GameTables.StanceRow stance = Tables.Stances.FirstOrDefault(r => r.ClassId == (int)req.attrclass);
 				if (stance != null)
 					character.Skills.AddRange(stance.ActiveSkills.Select((id, at) => new SkillInfo { id = id, slot_no = at + 1, stance = (long)StanceType.NORMAL_ATTACK }));
-				// The first pet: the client marks that summon (its list is 1-based) as owned.
-				character.Pets.Add(new PetInfo { index = 1, grade = 1, exp_level = 1, acquire = true, is_acquire = true, count = 1 });
+				// The first pet, the summon list's first (a pet's index is its place in that list; first_pet_index counts from 1).
+				character.Pets.Add(new PetInfo { index = 0, cont_index = 0, grade = 1, exp_level = 1, acquire = true, is_acquire = true, count = 1 });
 				s.Account.Characters.Add(character);
 				repl.error_code = ErrorCode.OK;
 				repl.character = info;
@@ -150,8 +150,10 @@ public sealed partial class FunapiGameServer
 				i.gaingold = req.pi_gaingold;
 				i.max_gaingold = req.pi_max_gaingold;
 				i.gold = req.total_gold;
-				if (req.petinfo.Count > 0)
-					c.Pets = req.petinfo;
+				// The equipped pets' exp gained in play (their levels come from PetExpLevelUp).
+				foreach (PetInfo pet in req.petinfo)
+					if (FindPet(c, pet.index) is PetInfo kept)
+						kept.exp = pet.exp;
 			}
 			s.Reply(MessageType.SimpleCharacterInfoRepl, MessageType.SimpleCharacterInfoRepl,
 				new SimpleCharacterInfoRepl { error_code = c != null ? ErrorCode.OK : ErrorCode.FALSE_DATA_ACCESS });
@@ -212,7 +214,10 @@ public sealed partial class FunapiGameServer
 			Character c = Selected(s, req.character_uid);
 			if (c != null)
 			{
-				c.Pets = req.mypets;
+				// The summon screen's save: the new marks it has seen.
+				foreach (PetInfo pet in req.mypets)
+					if (FindPet(c, pet.index) is PetInfo kept)
+						kept.is_acquire = pet.is_acquire;
 				c.Info.gold = req.total_gold;
 			}
 			s.Reply(MessageType.PutInPet, MessageType.PutInPetRepl,

@@ -12,14 +12,15 @@ public sealed partial class FunapiGameServer
 
 	static PetInfo FindPet(Character c, long index) => c?.Pets.FirstOrDefault(p => p.index == index);
 
-	// A pet the client sends replaces the kept one with its index.
-	static void PutPet(Character c, PetInfo pet)
+	// An owned pet whose exp reached its level's (HeroMedalLvUpFactorData) goes up a level, its exp from 0.
+	static PetInfo PetLevelUp(Character c, PetInfo sent)
 	{
-		int at = c.Pets.FindIndex(p => p.index == pet.index);
-		if (at < 0)
-			c.Pets.Add(pet);
-		else
-			c.Pets[at] = pet;
+		PetInfo pet = sent == null ? null : FindPet(c, sent.index);
+		if (pet == null || !pet.acquire || sent.exp < HeroMedalLvUpFactorData.GetSummonMaxExp((int)pet.exp_level))
+			return null;
+		pet.exp_level++;
+		pet.exp = 0;
+		return pet;
 	}
 
 	void RegisterItems()
@@ -133,34 +134,30 @@ public sealed partial class FunapiGameServer
 		});
 
 		On<PetLevelUpReq>(MessageType.PetLevelUpReq, (s, req) =>
-		{
-			Character c = Selected(s);
-			if (c != null && req.mypets != null)
-				PutPet(c, req.mypets);
 			s.Reply(MessageType.PetLevelUp, MessageType.PET_LEVEL_UP_REPL,
-				new PetLevelUpRepl { error_code = c != null && req.mypets != null ? ErrorCode.SUCCESS : ErrorCode.INVALID_REQUEST });
-		});
+				new PetLevelUpRepl { error_code = PetLevelUp(Selected(s), req.mypets) != null ? ErrorCode.SUCCESS : ErrorCode.INVALID_REQUEST }));
 
 		On<PetExpLevelUpReq>(MessageType.PetExpLevelUpReq, (s, req) =>
 		{
 			Character c = Selected(s);
 			var repl = new PetExpLevelUpRepl { error_code = c != null ? ErrorCode.SUCCESS : ErrorCode.INVALID_REQUEST };
-			if (c != null)
-			{
-				req.mypets.ForEach(p => PutPet(c, p));
-				repl.petinfos.AddRange(req.mypets);
-			}
+			repl.petinfos.AddRange(req.mypets.Select(p => PetLevelUp(c, p)).Where(p => p != null));
 			s.Reply(MessageType.PetExpLevelUp, MessageType.PET_EXP_LEVEL_UP_REPL, repl);
 		});
 
+		// The pieces of the next grade (NpcManager.NextGradePieceCount) spent, one grade more, up to 5.
 		On<PetGradeUpReq>(MessageType.PetGradeUpReq, (s, req) =>
 		{
-			Character c = Selected(s);
-			bool known = req.petinfo != null && FindPet(c, req.petinfo.index) != null;
-			if (known)
-				PutPet(c, req.petinfo);
-			s.Reply(MessageType.PetGradeUp, MessageType.PET_GRADE_UP_REPL, known
-				? new PetGradeUpRepl { error_code = ErrorCode.SUCCESS, petinfo = req.petinfo }
+			PetInfo pet = req.petinfo == null ? null : FindPet(Selected(s), req.petinfo.index);
+			long pieces = pet == null ? 0 : NpcManager.SUMMON_GRADE_PIECE_BASE << (int)(Math.Max(1, pet.grade) - 1);
+			bool can = pet != null && pet.acquire && pet.grade < PetManager.Instance.m_SummonMaxGrade && pet.count >= pieces;
+			if (can)
+			{
+				pet.count -= pieces;
+				pet.grade++;
+			}
+			s.Reply(MessageType.PetGradeUp, MessageType.PET_GRADE_UP_REPL, can
+				? new PetGradeUpRepl { error_code = ErrorCode.SUCCESS, petinfo = pet }
 				: new PetGradeUpRepl { error_code = ErrorCode.INVALID_REQUEST });
 		});
 

@@ -1,0 +1,59 @@
+using System.Linq;
+using blame_messages;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Features
+{
+	// Summons in the first stage: the shop's free summon, then the summon screen of the in-game menu.
+	[Collection("Engine")]
+	public class SummonTests
+	{
+		const string Info = "UIRoot/UI_Summon/UI_SummonInfo/";
+		const string Gacha = "UIRoot/UI_Shop/Panel/UI_ScrollView/Table4/UI_GACHA/";
+
+		[Fact]
+		public void ASummonIsDrawnShownEquippedLevelledAndGradedUp()
+		{
+			// The first pet with the pieces of its next grade (NpcManager.NextGradePieceCount: 10).
+			using var game = new FeatureGame(hero => hero.Pets.Add(new PetInfo { index = 0, cont_index = 0, grade = 1, exp_level = 1, acquire = true, count = 10 }));
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+
+			// SHOP_DATA 1: the free normal summon, one card.
+			FeatureGame.Click("UIRoot/UI_InGameMenu/UI_ButtonGroup/Bt_Shop");
+			FeatureGame.Click("UIRoot/UI_Shop/Panel/UI_Tab/Tg_Tab4");
+			FeatureGame.Click("UIRoot/UI_Shop/Panel/UI_ScrollView/Table4/ScrollView/UIGrid/GachaContents0/Bt_Buy");
+			FeatureGame.Until(() => GameObject.Find(Gacha + "Btn_summonConfirm") != null);
+			Assert.Equal("+1", GameObject.Find(Gacha + "SummonCards/SummonCard/Text_GainCardCount").GetComponent<UILabel>().text);
+			Assert.Equal(11, game.Hero.Pets.Sum(p => p.count));
+			game.Hero.Pets[0].count = 10;
+			NpcManager.instance.m_PlayerSummonList[0].nCount = NpcManager.instance.m_PlayerSummonProp[0].Summon_nCount = 10;
+
+			// The result's summon button opens the summon screen: the first pet is owned.
+			FeatureGame.Click(Gacha + "Btn_summonConfirm");
+			FeatureGame.Click(Info + "SummonSlotInfo_scroolView/Scroll View/GridContents/Summon_Slot (0)/Bt_Background");
+			Assert.Equal("Level short 1", GameObject.Find(Info + "Summon_DetailInfoPopup/SummonLevelInfo/Lb_Level").GetComponent<UILabel>().text);
+			FeatureGame.Click(Info + "Summon_DetailInfoPopup/Bt_SummonEquip");
+			FeatureGame.Until(() => PetManager.Instance.EquipPets.Count == 1);
+			Assert.True(game.Hero.Pets[0].is_equip);
+
+			// Equipped, it shares the exp of a kill: 400 gives it 200 of its level's 150.
+			InGameItemManager.instance.GainExp(400);
+			FeatureGame.Until(() => NpcManager.instance.m_PlayerSummonProp[0].SummonExpLevel == 2);
+			Assert.Equal(2, game.Hero.Pets[0].exp_level);
+
+			FeatureGame.Click(Info + "Summon_DetailInfoPopup/Bt_GradeUp/Bt_BackGround");
+			FeatureGame.Until(() => NpcManager.instance.m_PlayerSummonProp[0].Grade == 2);
+			Assert.Equal(2, game.Hero.Pets[0].grade);
+			Assert.Equal(0, game.Hero.Pets[0].count);
+
+			// No pieces left: the next grade up is refused.
+			FeatureGame.Click(Info + "Summon_DetailInfoPopup/Bt_GradeUp/Bt_BackGround");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_Indicator") == null);
+			Assert.Equal(2, game.Hero.Pets[0].grade);
+		}
+	}
+}
