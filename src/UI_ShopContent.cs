@@ -143,7 +143,7 @@ public class UI_ShopContent : MonoBehaviour
         m_spCostIcon.gameObject.SetActive(true);
         m_lbPrice.gameObject.SetActive(true);
 
-        if (_shopdata.CostType == ShopData.eNCOST_TYPE.HARD_CURRENCY)
+        if (_shopdata.CostType == ShopData.eNCOST_TYPE.HARD_CURRENCY || _shopdata.CostType == ShopData.eNCOST_TYPE.REAL_MONEY)
         {
             m_spCostIcon.gameObject.SetActive(false);
             m_lbPrice.text      = UI_Shop.GetShopDataCostStr(_shopdata)+" TWD";

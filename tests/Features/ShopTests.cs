@@ -1,0 +1,59 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Features
+{
+	// The in-game shop of the first stage, against the game server stand-in.
+	[Collection("Engine")]
+	public class ShopTests
+	{
+		const string Tables = "UIRoot/UI_Shop/Panel/UI_ScrollView/";
+
+		static string Label(string path) => GameObject.Find(path).GetComponent<UILabel>().text;
+
+		static void Buy(string tab, string row)
+		{
+			FeatureGame.Click("UIRoot/UI_Shop/Panel/UI_Tab/" + tab);
+			FeatureGame.Click(Tables + row + "/Bt_Buy");
+		}
+
+		[Fact]
+		public void TheShopSellsForGoldGemsAndCoinsAndNotForMoney()
+		{
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Info.gold = 1000;
+				hero.Info.coin = 10;
+				hero.Account.Cash = 100;
+			});
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			FeatureGame.Click("UIRoot/UI_InGameMenu/UI_ButtonGroup/Bt_Shop");
+
+			// SHOP_DATA 101: the first level of the book of attack for gold.
+			Buy("Tg_Tab0", "Table0/ScrollView/UIGrid/ShopContents0");
+			FeatureGame.Until(() => PlayerManager.instance.m_PlayerInfo[0].gold == 900);
+			Assert.Equal(1, game.Hero.MyShop[0].level);
+
+			// 205: a healing potion for 5 coins.
+			Buy("Tg_Tab1", "Table1/ScrollView/UIGrid/ShopContents4");
+			FeatureGame.Until(() => PlayerManager.instance.m_PlayerInfo[0].coin == 5);
+			Assert.Contains(game.Hero.Potions, p => p.code == 1 && p.count == 1);
+
+			// 2: the high summon for 50 gems.
+			Buy("Tg_Tab4", "Table4/ScrollView/UIGrid/GachaContents1");
+			FeatureGame.Until(() => UserManager.instance.cash == 50);
+			Assert.Single(game.Hero.Pets);
+
+			// The gems for real money show their price; the first-purchase offer is its own row; a
+			// purchase is refused (no store receipt).
+			Buy("Tg_Tab3", "Table3/ScrollView/UIGrid/ShopContents0");
+			Assert.Equal("30 TWD", Label(Tables + "Table3/ScrollView/UIGrid/ShopContents0/Bt_Buy/Cost/Lb_Value"));
+			Assert.Equal("First gems", Label(Tables + "Table3/EventFirstPurchase/Lb_name"));
+			FeatureGame.Until(() => UI_Shop.PurchaseState == UI_Shop.ePURCHASE_STATE.NONE);
+			Assert.Equal(50, game.Hero.Account.Cash);
+		}
+	}
+}
