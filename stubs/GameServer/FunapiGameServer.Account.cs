@@ -42,7 +42,7 @@ public sealed partial class FunapiGameServer
 				id = req.changed_id;
 			}
 			if (!State.Accounts.TryGetValue(id, out Account account))
-				State.Accounts[id] = account = new Account(id);
+				State.Accounts[id] = account = new Account(id) { Cash = Tables.StartCash };
 			foreach (Session other in SessionsOf(account).Where(o => o != s).ToList())
 			{
 				other.Reply(MessageType.BroadCastDuplicatedLogIn, MessageType.BroadCastDuplicatedLogInRepl,
@@ -82,7 +82,7 @@ public sealed partial class FunapiGameServer
 				var info = new CharacterInfo
 				{
 					uid = State.NewUid(), name = req.name, attrclass = req.attrclass, level = 1,
-					current_stance = StanceType.NORMAL_ATTACK, currentstage = 1, max_floor = 1, gold = 0, coin = 0,
+					current_stance = StanceType.NORMAL_ATTACK, currentstage = 1, max_floor = 1, gold = Tables.StartGold, coin = Tables.StartCoin,
 					pvpinfo = new PvpInfo(), extendinventorySlotCount = Tables.StartInvenSlot,
 				};
 				var character = new Character(s.Account, info);
@@ -93,8 +93,8 @@ public sealed partial class FunapiGameServer
 				// The starting armour (SET_ITEM_DATA's set 1) of the class, worn.
 				foreach (GameTables.ItemRow row in Tables.Items.Values.Where(r => r.SetGroup == 1 && r.ClassKind == (int)req.attrclass))
 					GiveItem(character, row, 0).status = blame_messages.ItemStatus.Worn;
-				// The first pet: the client marks that summon (its list is 1-based) as owned.
-				character.Pets.Add(new PetInfo { index = 1, grade = 1, exp_level = 1, acquire = true, is_acquire = true, count = 1 });
+				// The first pet, the summon list's first (a pet's index is its place in that list; first_pet_index counts from 1).
+				character.Pets.Add(new PetInfo { index = 0, cont_index = 0, grade = 1, exp_level = 1, acquire = true, is_acquire = true, count = 1 });
 				s.Account.Characters.Add(character);
 				repl.error_code = ErrorCode.OK;
 				repl.character = info;
@@ -161,8 +161,10 @@ public sealed partial class FunapiGameServer
 				i.gaingold = req.pi_gaingold;
 				i.max_gaingold = req.pi_max_gaingold;
 				i.gold = req.total_gold;
-				if (req.petinfo.Count > 0)
-					c.Pets = req.petinfo;
+				// The equipped pets' exp gained in play (their levels come from PetExpLevelUp).
+				foreach (PetInfo pet in req.petinfo)
+					if (FindPet(c, pet.index) is PetInfo kept)
+						kept.exp = pet.exp;
 			}
 			s.Reply(MessageType.SimpleCharacterInfoRepl, MessageType.SimpleCharacterInfoRepl,
 				new SimpleCharacterInfoRepl { error_code = c != null ? ErrorCode.OK : ErrorCode.FALSE_DATA_ACCESS });
@@ -227,7 +229,10 @@ public sealed partial class FunapiGameServer
 			Character c = Selected(s, req.character_uid);
 			if (c != null)
 			{
-				c.Pets = req.mypets;
+				// The summon screen's save: the new marks it has seen.
+				foreach (PetInfo pet in req.mypets)
+					if (FindPet(c, pet.index) is PetInfo kept)
+						kept.is_acquire = pet.is_acquire;
 				c.Info.gold = req.total_gold;
 			}
 			s.Reply(MessageType.PutInPet, MessageType.PutInPetRepl,
@@ -247,16 +252,21 @@ public sealed partial class FunapiGameServer
 				new SyncDailyMissionsRepl { error_code = c != null ? ErrorCode.OK : ErrorCode.FALSE_DATA_ACCESS });
 		});
 
+		// The client's skills and spare points, kept when they hold the points the character owns
+		// (spent and spare), no attribute past 5.
 		On<UpdateSkillReq>(MessageType.UpdateSkillReq, (s, req) =>
 		{
 			Character c = Selected(s);
-			if (c != null)
+			static long Spent(List<SkillInfo> skills) => skills.Sum(k => k.first + k.second + k.third + k.fourth);
+			bool fair = c != null && req.skillpoint >= 0 && Spent(req.skills) + req.skillpoint == Spent(c.Skills) + c.Info.skillpoint1
+				&& req.skills.All(k => new[] { k.first, k.second, k.third, k.fourth }.All(p => p >= 0 && p <= 5));
+			if (fair)
 			{
 				c.Skills = req.skills;
 				c.Info.skillpoint1 = req.skillpoint;
 			}
 			s.Reply(MessageType.UpgradeSkill, MessageType.UPDATE_SKILL_REPL,
-				new UpdateSkillRepl { error_code = c != null ? ErrorCode.OK : ErrorCode.FALSE_DATA_ACCESS });
+				new UpdateSkillRepl { error_code = fair ? ErrorCode.OK : ErrorCode.FALSE_DATA_ACCESS });
 		});
 	}
 
