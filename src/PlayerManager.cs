@@ -786,11 +786,12 @@ public sealed class PlayerManager : IxbeTra
         m_PlayerInfo[playerIdx].playerObj.SetActive( false );
         m_PlayerInfo[playerIdx].playerCharBase = m_PlayerInfo[playerIdx].playerObj.GetComponent<CharacterBase>();
 
-        if ( SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER )
+        // 내 캐릭터 (slot 0); PVP builds its own below.
+        if ( SceneManager.instance.GetCurGameMode() != SceneManager.eGAMEMODE.eMODE_PVP && playerIdx == MYPLAYER_INDEX )
         {
             m_CharCtl = m_PlayerInfo[playerIdx].playerObj.AddComponent<MyCharacterController>();			
 			m_navigation = m_PlayerInfo[playerIdx].playerObj.GetComponent<Navigation>();
-            // A new CameraManager is added each time a chapter hero is built. The flag check near
+            // A new CameraManager is added each time the hero is built. The flag check near
             // the end only tests that one exists.
             m_CamManager = Camera.main.gameObject.AddComponent<CameraManager>();		
 			m_DpadMovePlayer =  m_PlayerInfo[playerIdx].playerObj.AddComponent<DPadMovePlayer>();						
