@@ -109,6 +109,10 @@ public class DayOfTheWeekDungeonManager : IxbeTra
 		if (strReward.Length > 0)
 			uint.TryParse(strReward[0], out unItemCode);
 		ItemData material = ItemManager.instance.GenerateItem(unItemCode);
+		if (msg.getmaterial != null)
+		{
+			InventoryManager.instance.InsertItemToInventory(NetworkManager.instance.ParseMaterialInfo(msg.getmaterial), false);
+		}
 
 		MissionManager.instance.CheckMission(eMISSION_KIND.eCLEAR_DAILY_DUNGEON);
 

@@ -997,7 +997,7 @@ public class EventTriggerManager : IxbeTra
         }
         else if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eGOLD_DUNGEON)
         {
-            NetworkManager.instance.networkSender.SendClearGoldDungeon(true, GoldDungeonManager.instance.nKillMonsterCount, GoldDungeonManager.instance.m_nTotalGold);
+            NetworkManager.instance.networkSender.SendClearGoldDungeon(true, GoldDungeonManager.instance.nKillMonsterCount, GoldDungeonManager.instance.m_nTotalGold + (uint)GoldDungeonManager.instance.nClearRewardGold);
         }
         else
         {

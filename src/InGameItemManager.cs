@@ -906,6 +906,12 @@ public class InGameItemManager : ObteVex.IxbeTra {
                 {
                     double g = GetDropGoldNum(npcDropIdx, dropIdx, npcProp.Npc_Type);
                     InGameManager.instance.m_TotalGainGold += g;
+                    if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eGOLD_DUNGEON)
+                    {
+                        // 골드던전: 몬스터의 골드는 런의 획득 골드로
+                        GoldDungeonManager.instance.nKillMonsterRewardGold = (uint)g;
+                        GoldDungeonManager.instance.GoldGain();
+                    }
 
                     SetGoodsDrop(blame_messages.RewardType.Item, eREWARD_TYPE.GOLD, g, myPos, npcProp);
                     break;

@@ -188,6 +188,8 @@ public partial class InGameManager : IxbeTra
 		if (m_bCheckTime)
 		{
 			m_fGameDurationTime += Time.deltaTime;
+			// 시련의 탑의 시간 (대화 중에는 멈춘다)
+			m_TrialDungeonPTime = m_fGameDurationTime;
 			PlayerInfo playerInfo = GetMyPlayerInfo();
 			if (playerInfo != null)
 			{

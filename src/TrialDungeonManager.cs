@@ -52,7 +52,15 @@ public class TrialDungeonManager : IxbeTra
 
 	public override void Initialize()
 	{
-		SetDungeonFloor(0);
+		// The highest floor the server has among the character's cleared maps.
+		int nClearedFloor = 0;
+		List<WorldMapInfo> maps = UserManager.instance.m_CurPlayingCharInfo != null ? UserManager.instance.m_CurPlayingCharInfo.MapInfos : null;
+		for (int i = 0; maps != null && i < maps.Count; ++i)
+		{
+			if (maps[i].dungeon_id > FLOOR_STAGE_BASE && maps[i].dungeon_id < FLOOR_STAGE_BASE + 1000)
+				nClearedFloor = Mathf.Max(nClearedFloor, (int)maps[i].dungeon_id - FLOOR_STAGE_BASE);
+		}
+		SetDungeonFloor(nClearedFloor);
 		m_SelFloor = m_PlayableFloor;
 		curTrialDungeonIdx = FLOOR_STAGE_BASE + m_PlayableFloor;
 		m_bStartTimer = false;

@@ -9,6 +9,8 @@ public class UI_GoldDungeonLobby : BaseScene
         UtilManager.instance.SetTicketPointUI(eTICKETPOINT_STATE.eVIEW_GP);
 
         UI_MyCharacterInfo myCharInfo = (UI_MyCharacterInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.MyCharacterInfo);
+        // 로비의 캐릭터 정보는 켜진 채로 (Awake에서 꺼지므로 그 안에 붙는 컴포넌트가 Awake를 돌도록)
+        myCharInfo.gameObject.SetActive(true);
         myCharInfo.Init(ClickEquipItem);
         SetRightInfo();
 
@@ -87,7 +89,24 @@ public class UI_GoldDungeonLobby : BaseScene
 
     void ChangeBuffItemInfo(MapData mData, int nIndex, UILabel lbItemInfo, UIToggle toggle, bool bCheck)
     {
-        
+        CharacterLobbyInfo lobbyInfo = UserManager.instance.m_CurPlayingCharInfo;
+        bool[] bought = lobbyInfo.mShopInfos[lobbyInfo.gModeName[1]].bMiniShopBuy;
+        bought[nIndex] = bCheck;
+        if (bCheck && nIndex == 3)
+        {
+            PlayerManager.instance.m_bAutoPlay_SKill = true;
+        }
+
+        // 선택한 버프, 해제했으면 아직 선택된 첫 버프의 설명
+        for (int i = bCheck ? nIndex : 0; i < (int)eMINISHOP_BUFFITEM_TYPE.eMAX; i++)
+        {
+            if (bought[i])
+            {
+                lbItemInfo.text = i < 3 ? mData.GetMiniShopDescription(mData, i) : "자동으로 스킬을 사용합니다.";
+                return;
+            }
+        }
+        lbItemInfo.text = "버프아이템을 선택해 주세요.";
     }
 
     void SetMiniShopBuff(MapData mData)

@@ -79,6 +79,11 @@ public class UI_WorldMap : BaseScene
         btnGameMode = transform.Find("GoldDungeon/Sp_UnLock").GetComponent<UIButton>();
         spGameModeDeactive = transform.Find("GoldDungeon/Sp_Lock").GetComponent<UISprite>();
         lbGameModeDeactive = transform.Find("GoldDungeon/Sp_Lock/lb_limit").GetComponent<UILabel>();
+        EventDelegate.Set(btnGameMode.onClick, () =>
+        {
+            SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.GoldDungeonLobby);
+        });
+        SetGameModeOpen(eGAMEMODE.eGOLDDUNGEON, ref btnGameMode, ref spGameModeDeactive, ref lbGameModeDeactive);
 
         GameObject newMarkBossRaid = null;
 
@@ -90,7 +95,7 @@ public class UI_WorldMap : BaseScene
         m_iStageAndBoss.Add(20002, 2002u);
         m_iStageAndBoss.Add(20003, 2003u);
 
-        // Raid01, Raid03, Raid04 and GoldDungeon are looked up but get no handler or level check,
+        // Raid01, Raid03 and Raid04 are looked up but get no handler or level check,
         // so they keep their prefab state.
         btnGameMode = transform.Find("Raid01/Sp_UnLock").GetComponent<UIButton>();
         spGameModeDeactive = transform.Find("Raid01/Sp_Lock").GetComponent<UISprite>();

@@ -85,29 +85,53 @@ public sealed partial class FunapiGameServer
 				: new CompleteScenarioRepl { error_code = ErrorCode.require_login });
 		});
 
-		// Day, gold and trial dungeons: entered, then cleared once.
+		// Day, gold and trial dungeons: entered (their mini shop's buffs paid in gold, buff_wallet), then cleared once.
+		// A day dungeon: today's FREE_TRY_COUNT tries free, then REENTRY_PRICE; another day's DIFFERENT_REENTRY_PRICE.
 		On<EnterDayDungeonReq>(MessageType.EnterDayDungeonReq, (s, req) =>
 		{
 			Character c = Selected(s);
 			var repl = new EnterDayDungeonRepl { error_code = c != null ? ErrorCode.ERROR_NONE : ErrorCode.require_login };
-			if (c != null)
+			if (c != null && Tables.EventMaps.TryGetValue(((int)req.day, (int)req.level), out var row))
 			{
-				c.Dungeon = new Dungeon((long)req.day * 100 + (long)req.level);
-				repl.wallet.AddRange(Wallets(c));
+				bool today = (int)req.day == (int)DateTime.Now.DayOfWeek;
+				long price = !today ? row.DifferentReentryPrice : EntriesToday(c, "day") >= row.FreeTries ? row.ReentryPrice : 0;
+				if (Pay(c, price + req.buff_wallet))
+				{
+					if (today)
+						CountEntry(c, "day");
+					c.Dungeon = new Dungeon((long)req.day * 100 + (long)req.level);
+					repl.wallet.AddRange(Wallets(c));
+				}
+				else
+					repl.error_code = ErrorCode.kNotEnoughGold;
 			}
+			else if (c != null)
+				repl.error_code = ErrorCode.INVALID_REQUEST;
 			s.Reply(MessageType.EnterDayDungeon, MessageType.Enter_DayDungeon_Repl, repl);
 		});
 
+		// The clear gives the difficulty's material (REWARD_GROUP's item, REWARD_COUNT of it).
 		On<ClearDayDungeonReq>(MessageType.ClearDayDungeonReq, (s, req) =>
-			s.Reply(MessageType.ClearDayDungeon, MessageType.Clear_DayDungeon_Repl,
-				new ClearDayDungeonRepl { error_code = EndDungeon(s) ? ErrorCode.ERROR_NONE : ErrorCode.INVALID_REQUEST }));
+		{
+			Dungeon dungeon = s.Character?.Dungeon;
+			var repl = new ClearDayDungeonRepl { error_code = EndDungeon(s) ? ErrorCode.ERROR_NONE : ErrorCode.INVALID_REQUEST };
+			if (dungeon != null && Tables.EventMaps.TryGetValue(((int)(dungeon.Id / 100), (int)(dungeon.Id % 100)), out var row))
+				repl.getmaterial = AddMaterial(s.Character, row.RewardItem, row.RewardCount);
+			s.Reply(MessageType.ClearDayDungeon, MessageType.Clear_DayDungeon_Repl, repl);
+		});
 
+		// The gold dungeon: RESTRICTION_DATA's START_GP entries a day.
 		On<EnterGoldDungeonReq>(MessageType.EnterGoldDungeonReq, (s, req) =>
 		{
 			Character c = Selected(s);
 			var repl = new EnterGoldDungeonRepl { error_code = c != null ? ErrorCode.ERROR_NONE : ErrorCode.require_login };
-			if (c != null)
+			if (c != null && EntriesToday(c, "gold") >= Tables.StartGp)
+				repl.error_code = ErrorCode.ERROR_ENTER_EVENT_GOLD_DUNGEON_NOT_ENOUGH_STAMINA;
+			else if (c != null && !Pay(c, req.buff_wallet))
+				repl.error_code = ErrorCode.kNotEnoughGold;
+			else if (c != null)
 			{
+				CountEntry(c, "gold");
 				c.Dungeon = new Dungeon(req.dungeon_id);
 				repl.wallets.AddRange(Wallets(c));
 			}
@@ -132,7 +156,9 @@ public sealed partial class FunapiGameServer
 		{
 			Character c = Selected(s);
 			var repl = new EnterTrialDungeonRepl { error_code = c != null ? ErrorCode.ERROR_NONE : ErrorCode.require_login };
-			if (c != null)
+			if (c != null && !Pay(c, req.buff_wallet))
+				repl.error_code = ErrorCode.kNotEnoughGold;
+			else if (c != null)
 			{
 				c.Dungeon = new Dungeon(req.dungeon_id);
 				repl.wallets.AddRange(Wallets(c));
@@ -140,13 +166,24 @@ public sealed partial class FunapiGameServer
 			s.Reply(MessageType.EnterTrialDungeon, MessageType.Enter_TrialDungeon_Repl, repl);
 		});
 
+		// A floor cleared gives its REWARD_GOLD; the highest floor cleared joins the character's maps.
 		On<ClearTrialDungeonReq>(MessageType.ClearTrialDungeonReq, (s, req) =>
 		{
 			Character c = s.Character;
-			bool ended = EndDungeon(s);
-			s.Reply(MessageType.ClearTrialDungeon, MessageType.Clear_TrialDungeon_Repl, ended
-				? new ClearTrialDungeonRepl { error_code = ErrorCode.ERROR_NONE, wallet = Wallet(RewardType.Gold, c.Info.gold) }
-				: new ClearTrialDungeonRepl { error_code = ErrorCode.INVALID_REQUEST });
+			Dungeon dungeon = c?.Dungeon;
+			if (!EndDungeon(s))
+			{
+				s.Reply(MessageType.ClearTrialDungeon, MessageType.Clear_TrialDungeon_Repl, new ClearTrialDungeonRepl { error_code = ErrorCode.INVALID_REQUEST });
+				return;
+			}
+			if (req.is_clear && Tables.Maps.TryGetValue((uint)dungeon.Id, out var map))
+			{
+				c.Info.gold += map.RewardGold;
+				if (!c.Info.maps.Any(m => m.dungeon_id == dungeon.Id))
+					c.Info.maps.Add(new WorldMapInfo { dungeon_id = dungeon.Id });
+			}
+			s.Reply(MessageType.ClearTrialDungeon, MessageType.Clear_TrialDungeon_Repl,
+				new ClearTrialDungeonRepl { error_code = ErrorCode.ERROR_NONE, wallet = Wallet(RewardType.Gold, c.Info.gold) });
 		});
 
 		On<PvpInfoReq>(MessageType.PvpInfoReq, (s, req) =>
@@ -164,6 +201,19 @@ public sealed partial class FunapiGameServer
 				? new FreeFightInfoRepl { error_code = ErrorCode.kSuccess, current_rank = pvp.pvp_myrank, score = pvp.pvp_myscore }
 				: new FreeFightInfoRepl { error_code = ErrorCode.require_login });
 		});
+	}
+
+	static int EntriesToday(Character c, string kind) => c.DayEntries.TryGetValue(kind, out var e) && e.Day == Today ? e.Count : 0;
+
+	static void CountEntry(Character c, string kind) => c.DayEntries[kind] = (Today, EntriesToday(c, kind) + 1);
+
+	// Takes the price in gold; false (nothing taken) when the character has less.
+	static bool Pay(Character c, long price)
+	{
+		if (c.Info.gold < price)
+			return false;
+		c.Info.gold -= price;
+		return true;
 	}
 
 	// Ends the dungeon the session's character is in; false when it is in none.

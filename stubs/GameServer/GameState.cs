@@ -47,6 +47,8 @@ public sealed class Character(Account account, CharacterInfo info)
 	public List<long> Friends { get; } = new();
 	public List<FriendMailInfo> FriendMails { get; } = new();
 	public Dungeon Dungeon { get; set; }
+	// Today's entries of the gold dungeon and tries of today's day dungeon (the day they count for, how many).
+	public Dictionary<string, (DateOnly Day, int Count)> DayEntries { get; } = new();
 	// Attendance: rewards taken in the current seven days and the day of the last one.
 	public int AttendCount { get; set; }
 	public DateOnly AttendDay { get; set; }

@@ -34,6 +34,7 @@ public sealed class GameTables
 	public sealed record RankRewardRow(int RankType, int Min, int Max, RewardRow Reward);
 	public sealed record DropRow(int Rate, int DropType, int RewardGroup, int Min, int Max);
 	public sealed record BoxRow(int Rate, int ItemType, int Tier, int Grade, uint LimitStage);
+	public sealed record EventMapRow(int FreeTries, uint ReentryPrice, uint DifferentReentryPrice, uint RewardItem, int RewardCount);
 	public sealed record StanceRow(int ClassId, List<long> ActiveSkills, List<long> OpenLevels);
 
 	public Dictionary<uint, ItemRow> Items { get; } = new();
@@ -52,6 +53,8 @@ public sealed class GameTables
 	public Dictionary<int, List<DropRow>> Drops { get; } = new();
 	public Dictionary<int, List<BoxRow>> Boxes { get; } = new();
 	public List<StanceRow> Stances { get; } = new();
+	// EVENT_MAP_DATA by (WEEK_TYPE, DIFFICULTY): the day dungeons' tries, prices and clear material.
+	public Dictionary<(int Day, int Level), EventMapRow> EventMaps { get; } = new();
 	// The potion of each kind (PotionData.ePOTION_KIND), the first of the kind in POTION_DATA.
 	public Dictionary<int, uint> PotionOfKind { get; } = new();
 	// The content index of each summonable pet: its place among the friendly rows of NPC_DATA.
@@ -63,7 +66,7 @@ public sealed class GameTables
 	// SHOPITEM_LV_UP_FACTOR_DATA row 0: the stat books' price factors (SpellBookLvUpFactorData), by stat.
 	readonly Dictionary<int, (uint Base, uint Norm, float Quot)> statCost = new();
 	// RESTRICTION_DATA row 0.
-	public int StartInvenSlot, AddInvenSlot, AddInvenCount, AddInvenCash, AddSkillPointCash, PvpTicketCash, FreeFightTicketCash, MaxCharacterLevel;
+	public int StartGp, StartInvenSlot, AddInvenSlot, AddInvenCount, AddInvenCash, AddSkillPointCash, PvpTicketCash, FreeFightTicketCash, MaxCharacterLevel;
 	// The top level of each stat book, by its stat (ShopData.eSTAT_TYPE), as UI_ShopContent caps them.
 	public Dictionary<long, int> MaxStatLevel { get; } = new();
 
@@ -129,6 +132,13 @@ public sealed class GameTables
 
 		var restriction = Load(new CExcelData_RESTRICTION_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
 		StartInvenSlot = restriction.RESTRICTION_DATABASE_GetSTART_INVEN_SLOT(0);
+		StartGp = (int)restriction.RESTRICTION_DATABASE_GetSTART_GP(0);
+		var eventMap = Load(new CExcelData_EVENT_MAP_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
+		for (int i = 0; i < eventMap.EVENT_MAP_DATABASE_nRecordCount; i++)
+			EventMaps[(eventMap.EVENT_MAP_DATABASE_GetWEEK_TYPE(i), eventMap.EVENT_MAP_DATABASE_GetDIFFICULTY(i))] = new EventMapRow(
+				eventMap.EVENT_MAP_DATABASE_GetFREE_TRY_COUNT(i), eventMap.EVENT_MAP_DATABASE_GetREENTRY_PRICE(i),
+				eventMap.EVENT_MAP_DATABASE_GetDIFFERENT_REENTRY_PRICE(i), uint.Parse(Cells(eventMap.EVENT_MAP_DATABASE_GetREWARD_GROUP(i))[0]),
+				eventMap.EVENT_MAP_DATABASE_GetREWARD_COUNT(i));
 		AddInvenSlot = restriction.RESTRICTION_DATABASE_GetADD_INVEN_SLOT(0);
 		AddInvenCount = restriction.RESTRICTION_DATABASE_GetADD_INVEN_COUNT(0);
 		AddInvenCash = restriction.RESTRICTION_DATABASE_GetADD_INVEN_CASH(0);

@@ -1,4 +1,4 @@
-using System.Linq;
+using System;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -9,24 +9,34 @@ namespace Tests.Features
 	public class GoldDungeonTests
 	{
 		[Fact]
-		public void EnteringAndClearingTheGoldDungeonPaysTheRun()
+		public void TheWorldMapLeadsInAndTheClearPaysKillAndClearGold()
 		{
-			using var game = new FeatureGame();
-			var lobby = (UI_GoldDungeonLobby)SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.GoldDungeonLobby);
-			EngineHost.Frame();
-			// The start button's handler, as its EventDelegate calls it (the lobby's hero panel needs the
-			// hero built in game, so the lobby's Awake stops before it wires the button).
-			typeof(UI_GoldDungeonLobby).GetMethod("ClickSinglePlayStart", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lobby, null);
-			FeatureGame.Until(() => MainManager.instance.currentFlow == eMAIN_FLOW.eINGAME);
+			using var game = new FeatureGame(hero => hero.Info.level = 4);
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/GoldDungeon/Sp_UnLock");
+			FeatureGame.Click("UIRoot/UI_GoldDungeonLobby/UI_GroupButton/Bt_SinglePlayStart");
+			// The hero of this mode has the camera and controls its stage's last trigger needs.
+			FeatureGame.Until(() => Camera.main != null && Camera.main.GetComponent<CameraManager>() != null && PlayerManager.instance.m_DpadMovePlayer != null, 20);
 			Assert.Equal(SceneManager.eGAMEMODE.eGOLD_DUNGEON, SceneManager.instance.GetCurGameMode());
 			Assert.Equal(35001, game.Hero.Dungeon.Id);
 
-			// The stage's last trigger (EventTriggerManager's mission complete) reports the run's gold.
+			// Kill gold picked up, then the stage's last trigger (mission complete) adds MAP_DATA's clear gold.
 			GoldDungeonManager.instance.m_nTotalGold = 700;
-			NetworkManager.instance.networkSender.SendClearGoldDungeon(true, GoldDungeonManager.instance.nKillMonsterCount, GoldDungeonManager.instance.m_nTotalGold);
-			FeatureGame.Until(() => PlayerManager.instance.m_PlayerInfo[0].gold == 700);
+			typeof(EventTriggerManager).GetMethod("Run_MissionComplete", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(EventTriggerManager.instance, new object[] { null, null, EventTriggerManager.instance.m_cameraManager });
+			FeatureGame.Until(() => PlayerManager.instance.m_PlayerInfo[0].gold == 1700);
+			Assert.Equal(1700, game.Hero.Info.gold);
 			Assert.True(SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.GoldDungeonResult).gameObject.activeSelf);
-			Assert.Equal(1, MissionManager.instance.GetCurrMissionDataList(eMISSION_TYPE.eDAILY).First(m => m.mission_Index == 115001).currentProgress);
+		}
+
+		[Fact]
+		public void TheDaysEntriesRunOut()
+		{
+			using var game = new FeatureGame(hero => hero.DayEntries["gold"] = (DateOnly.FromDateTime(DateTime.UtcNow), 5));
+			NetworkManager.instance.networkSender.SendEnterGoldDungeon(35001);
+			FeatureGame.Until(() => PopupManager.instance.m_PopupTwoButton != null);
+			Assert.Null(game.Hero.Dungeon);
+			Assert.Equal(SceneManager.eSCENE_STATE.MyLobby, SceneManager.instance.GetCurSceneState());
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using blame_messages;
 using UnityEngine;
 using Xunit;
 
@@ -8,7 +9,7 @@ namespace Tests.Features
 	public class TrialDungeonTests
 	{
 		[Fact]
-		public void EnteringAndClearingTheFirstFloor()
+		public void EnteringAndClearingTheFirstFloorPaysItsGold()
 		{
 			using var game = new FeatureGame();
 			SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.TrialTowerLobby);
@@ -21,8 +22,22 @@ namespace Tests.Features
 			// The floor's last trigger (EventTriggerManager's mission complete) reports the clear.
 			NetworkManager.instance.networkSender.SendClearTrialDungeonReq(true);
 			FeatureGame.Until(() => TrialDungeonManager.instance.m_LastFloor == 1);
+			Assert.Equal(500, game.Hero.Info.gold);
+			Assert.Contains(game.Hero.Info.maps, m => m.dungeon_id == 36001);
 			Assert.NotNull(SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.TrialDungeonClear));
 			Assert.Equal(1, MissionManager.instance.GetCurrMissionDataList(eMISSION_TYPE.eDAILY).First(m => m.mission_Index == 116001).currentProgress);
+		}
+
+		[Fact]
+		public void TheFloorReachedIsKeptOnTheServerAndTheNextFloorIsEntered()
+		{
+			using var game = new FeatureGame(hero => hero.Info.maps.Add(new WorldMapInfo { dungeon_id = 36001 }));
+			SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.TrialTowerLobby);
+			EngineHost.Frame();
+			Assert.Equal("시련의 탑 2층", GameObject.Find("UIRoot/UI_TrialTowerLobby/UI_Right/UI_Floor/Label").GetComponent<UILabel>().text);
+			FeatureGame.Click("UIRoot/UI_TrialTowerLobby/UI_Right/UI_Buttons/Bt_Enter");
+			FeatureGame.Until(() => game.Hero.Dungeon != null);
+			Assert.Equal(36002, game.Hero.Dungeon.Id);
 		}
 	}
 }
