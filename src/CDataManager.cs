@@ -468,6 +468,22 @@ public static class CDataManager
 
     private static void LoadScenarioData()
     {
+        CExcelData_SCENARIO_DATA.instance.Create();
+        CExcelData_SCENARIO_DATA.instance.MEMORYTEXT_Create();
+
+        m_scenarioDatas.Clear();
+        for (int i = 0; i < CExcelData_SCENARIO_DATA.instance.SCENARIO_DATABASE_nRecordCount; ++i)
+        {
+            ScenarioData data = new ScenarioData();
+            data.ScenarioIndex = (int)CExcelData_SCENARIO_DATA.instance.SCENARIO_DATABASE_GetSCENARIO_INDEX(i);
+            data.ScenarioName = CExcelData_SCENARIO_DATA.instance.SCENARIO_DATABASE_GetSCENARIO_NAME(i);
+            data.ScenarioInfo = CExcelData_SCENARIO_DATA.instance.SCENARIO_DATABASE_GetSCENARIO_INFO(i);
+            data.ConditionType = (ScenarioData.eCONDITION_TYPE)CExcelData_SCENARIO_DATA.instance.SCENARIO_DATABASE_GetCONDITION_TYPE(i);
+            data.ScenarioStage = (int)CExcelData_SCENARIO_DATA.instance.SCENARIO_DATABASE_GetSCENARIO_STAGE(i);
+            data.StartTalkEvent = (int)CExcelData_SCENARIO_DATA.instance.SCENARIO_DATABASE_GetSTART_TALK_EVENT(i);
+            data.EndTalkEvent = (int)CExcelData_SCENARIO_DATA.instance.SCENARIO_DATABASE_GetEND_TALK_EVENT(i);
+            m_scenarioDatas.Add(data);
+        }
     }
 
     private static void LoadTalkEvent()

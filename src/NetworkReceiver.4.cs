@@ -200,7 +200,9 @@ public partial class NetworkReceiver
 						SpawnDataManager.instance.EventTriggerIndex = MapManager.instance.LastPlayMapData.EventTriggerIndex;
 						MapManager.instance.m_strSceneMapName = MapManager.instance.LastPlayMapData.StageFileName;
 
-						SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_CHAPTER);
+						// 시나리오에서 고른 스테이지는 시나리오 던전으로
+						SceneManager.instance.SetCurGameMode(SceneManager.instance.GetSelectedGameMode() == SceneManager.eGAMEMODE.eMODE_SCENARIO ? SceneManager.eGAMEMODE.eMODE_SCENARIO : SceneManager.eGAMEMODE.eMODE_CHAPTER);
+						SceneManager.instance.SetSelectedGameMode(SceneManager.eGAMEMODE.eMODE_NONE);
 
 						LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eINGAME);
 					}

@@ -159,6 +159,8 @@ public class UI_Scenario : BaseScene
 			return;
 
 		MapManager.instance.LastPlayMapData = mapData;
+		// 시나리오 던전으로 입장 (ReceiveEnterDungeon이 모드로 쓴다)
+		SceneManager.instance.SetSelectedGameMode(SceneManager.eGAMEMODE.eMODE_SCENARIO);
 
 		SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.StageNewLobby);
 		Stack<SceneManager.eSCENE_STATE> stack = new Stack<SceneManager.eSCENE_STATE>();

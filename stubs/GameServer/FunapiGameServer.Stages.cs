@@ -73,9 +73,15 @@ public sealed partial class FunapiGameServer
 			s.Reply(MessageType.StageRanking, MessageType.RANKING_LIST_REPL, repl);
 		});
 
+		// The reply lists the scenarios the character has opened.
 		On<OpenScenarioReq>(MessageType.OpenScenarioReq, (s, req) =>
-			s.Reply(MessageType.OpenScenarioRepl, MessageType.blame_OpenScenarioRepl,
-				new OpenScenarioRepl { error_code = s.Character != null ? ErrorCode.kSuccess : ErrorCode.require_login }));
+		{
+			s.Character?.OpenedScenarios.Add(req.scenario_id);
+			var repl = new OpenScenarioRepl { error_code = s.Character != null ? ErrorCode.kSuccess : ErrorCode.require_login };
+			if (s.Character != null)
+				repl.scenarios.AddRange(s.Character.OpenedScenarios.Select(i => new ScenarioInfo()));
+			s.Reply(MessageType.OpenScenarioRepl, MessageType.blame_OpenScenarioRepl, repl);
+		});
 
 		On<CompleteScenarioReq>(MessageType.CompleteScenarioReq, (s, req) =>
 		{

@@ -54,6 +54,7 @@ public sealed class Character(Account account, CharacterInfo info)
 	public DateOnly AttendDay { get; set; }
 	// Clears of each chapter (MAP_DATA's THEME_INDEX) not yet turned into a chapter reward.
 	public Dictionary<int, long> ChapterClears { get; } = new();
+	public HashSet<int> OpenedScenarios { get; } = new();
 	public HashSet<int> CompletedScenarios { get; } = new();
 	public HashSet<int> RewardedScenarios { get; } = new();
 	// The week (days since 1970 / 7) each rank type's weekly reward was last taken.

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,34 +8,37 @@ namespace Tests.Features
 	public class QuestTests
 	{
 		[Fact]
-		public void AQuestIsOpenedByItsTalkClearedWithItsStageAndThenRewarded()
+		public void TheShippedQuestIsOpenedByItsTalkPlayedInScenarioModeAndRewarded()
 		{
-			// The game ships no scenario table (CDataManager.LoadScenarioData loads none): the quest is given here.
-			var quest = new ScenarioData { ScenarioIndex = 1, ScenarioName = "The goblin raid", ScenarioStage = 10001, StartTalkEvent = 901, EndTalkEvent = 902 };
-			CDataManager.ScenarioDatas.Add(quest);
-			try
-			{
-				using var game = new FeatureGame();
-				FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Quest");
-				FeatureGame.Click("UIRoot/UI_Scenario/Sp_Right/Bt_Ok");
-				FeatureGame.Click("UIRoot/UI_Talk/Lb_Skip");
-				FeatureGame.Until(() => quest.State == ScenarioData.eSCENARIO_STATE.OPEN);
-				Assert.Equal("시작", GameObject.Find("UIRoot/UI_Scenario/Sp_Right/Bt_Ok/Label").GetComponent<UILabel>().text);
+			using var game = new FeatureGame();
+			ScenarioData quest = QuestManager.instance.CurrentQuest;
+			quest.State = ScenarioData.eSCENARIO_STATE.NOT_OPEN;
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Quest");
+			Assert.Equal("The goblin raid", GameObject.Find("UIRoot/UI_Scenario/Sp_Right/UI_MissionInfo/Lb_Title").GetComponent<UILabel>().text);
+			FeatureGame.Click("UIRoot/UI_Scenario/Sp_Right/Bt_Ok");
+			FeatureGame.Click("UIRoot/UI_Talk/Lb_Skip");
+			FeatureGame.Until(() => quest.State == ScenarioData.eSCENARIO_STATE.OPEN);
+			Assert.Contains(quest.ScenarioIndex, game.Hero.OpenedScenarios);
 
-				// The scenario stage's clear (EventTriggerManager's mission complete) reports the current quest.
-				NetworkManager.instance.networkSender.SendCompleteScenarioReq(QuestManager.instance.CurrentQuest.ScenarioIndex);
-				FeatureGame.Until(() => quest.State == ScenarioData.eSCENARIO_STATE.CLEARED);
+			// Its stage, from the stage lobby, runs as a scenario dungeon.
+			FeatureGame.Click("UIRoot/UI_Scenario/Sp_Right/Bt_Ok");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			Assert.Equal(SceneManager.eGAMEMODE.eMODE_SCENARIO, SceneManager.instance.GetCurGameMode());
 
-				// Its reward is taken after its closing talk.
-				FeatureGame.Click("UIRoot/UI_Scenario/Sp_Right/Bt_Ok");
-				FeatureGame.Click("UIRoot/UI_Talk/Lb_Skip");
-				FeatureGame.Until(() => quest.State == ScenarioData.eSCENARIO_STATE.REWARDED);
-				Assert.Null(QuestManager.instance.CurrentQuest);
-			}
-			finally
-			{
-				CDataManager.ScenarioDatas.Remove(quest);
-			}
+			// The stage's last trigger (mission complete) reports the quest.
+			typeof(EventTriggerManager).GetMethod("Run_MissionComplete", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(EventTriggerManager.instance, new object[] { null, null, EventTriggerManager.instance.m_cameraManager });
+			FeatureGame.Until(() => quest.State == ScenarioData.eSCENARIO_STATE.CLEARED);
+			Assert.Contains(quest.ScenarioIndex, game.Hero.CompletedScenarios);
+			FeatureGame.Click("UIRoot/UI_ScenarioClear/UI_Buttons/Bt_Scenario");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_Scenario/Sp_Right/Bt_Ok") != null, 20);
+
+			// Its reward is taken after its closing talk.
+			FeatureGame.Click("UIRoot/UI_Scenario/Sp_Right/Bt_Ok");
+			FeatureGame.Click("UIRoot/UI_Talk/Lb_Skip");
+			FeatureGame.Until(() => quest.State == ScenarioData.eSCENARIO_STATE.REWARDED);
+			Assert.Contains(quest.ScenarioIndex, game.Hero.RewardedScenarios);
 		}
 	}
 }
