@@ -202,7 +202,9 @@ public partial class NetworkReceiver
 						// The chosen stage is the floor played (InGameManager.SetNextFloorInfos: stage - 10000).
 						PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = MapManager.instance.LastPlayMapData.StageIndex - InGameManager.FLOOR_STAGE_INDEX_BASE;
 
-						SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_CHAPTER);
+						// 시나리오에서 고른 스테이지는 시나리오 던전으로
+						SceneManager.instance.SetCurGameMode(SceneManager.instance.GetSelectedGameMode() == SceneManager.eGAMEMODE.eMODE_SCENARIO ? SceneManager.eGAMEMODE.eMODE_SCENARIO : SceneManager.eGAMEMODE.eMODE_CHAPTER);
+						SceneManager.instance.SetSelectedGameMode(SceneManager.eGAMEMODE.eMODE_NONE);
 
 						LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eINGAME);
 					}

@@ -50,11 +50,14 @@ public sealed class Character(Account account, CharacterInfo info)
 	public long LastSeen { get; set; }
 	public List<FriendMailInfo> FriendMails { get; } = new();
 	public Dungeon Dungeon { get; set; }
+	// Today's entries of the gold dungeon and tries of today's day dungeon (the day they count for, how many).
+	public Dictionary<string, (DateOnly Day, int Count)> DayEntries { get; } = new();
 	// Attendance: rewards taken in the current seven days and the day of the last one.
 	public int AttendCount { get; set; }
 	public DateOnly AttendDay { get; set; }
 	// Clears of each chapter (MAP_DATA's THEME_INDEX) not yet turned into a chapter reward.
 	public Dictionary<int, long> ChapterClears { get; } = new();
+	public HashSet<int> OpenedScenarios { get; } = new();
 	public HashSet<int> CompletedScenarios { get; } = new();
 	public HashSet<int> RewardedScenarios { get; } = new();
 	// The week (days since 1970 / 7) each rank type's weekly reward was last taken.
