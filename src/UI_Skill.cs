@@ -82,6 +82,8 @@ public class UI_Skill : BaseUIComponent {
         if(bActive == false){
             PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
             for(int i = 0 ; i < playerInfo.curSkillSlots.Length ; i++){
+                // An empty slot (0) holds no skill to re-apply.
+                if (playerInfo.curSkillSlots[i] == 0) continue;
                 int skill_Code = playerInfo.playerCharBase.m_AttackInfos[playerInfo.curSkillSlots[i]].skillinfo.skill_Code;
                 List<SkillAttributeData> dataList = SkillDataManager.instance.GetMySkillAttribute(skill_Code);
                 SkillDataManager.instance.InitSkillFromAtt(playerInfo.playerCharBase.m_AttackInfos[playerInfo.curSkillSlots[i]], dataList);

@@ -58,12 +58,17 @@ namespace Tests.Lobby
 		}
 
 		[Fact]
-		public void TheSkillButtonOpensTheSkillPanelOverTheLobby()
+		public void TheSkillButtonOpensTheSkillPanelOverTheLobbyAndItsCloseShutsIt()
 		{
-			using var game = new FeatureGame();
+			// The warrior's first stance skills, as a character gets them at its creation.
+			using var game = new FeatureGame(hero => hero.Skills.AddRange(new GameTables().Stances.First(r => r.ClassId == (int)CharacterClass.CLASS_WARRIOR)
+				.ActiveSkills.Select((id, at) => new SkillInfo { id = id, slot_no = at + 1, stance = (long)StanceType.NORMAL_ATTACK })));
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Skill");
 			Assert.True(InGameManager.instance.m_uiSkill.gameObject.activeSelf);
 			Assert.NotNull(Find("UIRoot/UI_MyLobby"));
+			// Its close sends the skills to the server, whose reply hides it.
+			FeatureGame.Click("UIRoot/UI_Skill/UI_Buttons/Bt_Close");
+			FeatureGame.Until(() => !InGameManager.instance.m_uiSkill.gameObject.activeSelf);
 		}
 
 		[Fact]
