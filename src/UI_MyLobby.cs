@@ -42,6 +42,13 @@ public class UI_MyLobby : BaseScene
     void Awake ()
     {
         SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.TopInfo);
+        // Back after an absence (the select reply asks for the check): the offline simulation, before a
+        // floor is entered; the next fight shows its reward.
+        if (MainManager.instance.m_bCheckSimul)
+        {
+            MainManager.instance.CheckDoingSimulation();
+            MainManager.instance.m_bCheckSimul = false;
+        }
         UtilManager.instance.SetTicketPointUI(eTICKETPOINT_STATE.eVIEW_AP);
 
         // Background, info and button panels each carry a TweenPosition. They stay disabled until
@@ -396,6 +403,10 @@ public class UI_MyLobby : BaseScene
     {
         if (InGameManager.instance.m_uiSkill == null)
             InGameManager.instance.m_uiSkill = (UI_Skill)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Skill);
+        // The lobby's hero takes its skills, as the fight's hero does when it is made (the panel's
+        // close re-applies those of the slots).
+        PlayerManager.instance.m_PlayerInfo[0].playerCharBase.charUniqID = 0;
+        PlayerManager.instance.m_PlayerInfo[0].playerCharBase.InitAttackInfos();
         InGameManager.instance.m_uiSkill.SetSkill();
         InGameManager.instance.m_uiSkill.SetActiveSkill(true, false);
     }

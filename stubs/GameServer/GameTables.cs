@@ -21,19 +21,20 @@ public sealed class GameTables
 
 	public sealed record ItemRow(uint Code, int Kind, int ClassKind, int SubKind, int Tier, int Grade, uint ChangeGrade, int MaxLevel,
 		uint DismantleId, uint DisCount, uint DisPrice, int StackCount, uint PriceSell, float[] AtkMin, float[] AtkMax, float[] Def,
-		float[] Hp, uint RandomOptionId, int OptionCount);
+		float[] Hp, uint RandomOptionId, int OptionCount, int SetGroup, uint SocketCount);
 	public sealed record OptionRow(float Rate, int Ability, float Min, float Max);
 	public sealed record MakeRow(uint Item, uint Item2, uint Price, List<(uint Code, int Count)> Materials);
 	public sealed record DismantleRow(float Percentage, uint Material, uint Count);
 	public sealed record ShopRow(uint Index, int ShopType, int LevelLimit, int CostType, uint CostValue, int ItemType, uint ItemValue,
 		int GiveCount, int ItemLimit, uint ItemLimitMax);
 	public sealed record MissionRow(uint Index, float Value, int Repeat, int RewardType, uint RewardIndex, uint RewardValue);
-	public sealed record MapRow(uint StageIndex, int Theme, uint RewardGold, uint PotionCode, int PotionCount);
+	public sealed record MapRow(uint StageIndex, int Theme, uint RewardGold, uint PotionCode, int PotionCount, uint BeforeStage = 0, uint NextStage = 0, int ClearRank1 = 0, int ClearRank2 = 0);
 	public sealed record LevelRow(uint NextExp, int SkillPoint);
 	public sealed record RewardRow(List<int> Types, List<long> Amounts);
 	public sealed record RankRewardRow(int RankType, int Min, int Max, RewardRow Reward);
 	public sealed record DropRow(int Rate, int DropType, int RewardGroup, int Min, int Max);
 	public sealed record BoxRow(int Rate, int ItemType, int Tier, int Grade, uint LimitStage);
+	public sealed record EventMapRow(int FreeTries, uint ReentryPrice, uint DifferentReentryPrice, uint RewardItem, int RewardCount);
 	public sealed record StanceRow(int ClassId, List<long> ActiveSkills, List<long> OpenLevels);
 
 	public Dictionary<uint, ItemRow> Items { get; } = new();
@@ -52,6 +53,8 @@ public sealed class GameTables
 	public Dictionary<int, List<DropRow>> Drops { get; } = new();
 	public Dictionary<int, List<BoxRow>> Boxes { get; } = new();
 	public List<StanceRow> Stances { get; } = new();
+	// EVENT_MAP_DATA by (WEEK_TYPE, DIFFICULTY): the day dungeons' tries, prices and clear material.
+	public Dictionary<(int Day, int Level), EventMapRow> EventMaps { get; } = new();
 	// The potion of each kind (PotionData.ePOTION_KIND), the first of the kind in POTION_DATA.
 	public Dictionary<int, uint> PotionOfKind { get; } = new();
 	// The content index of each summonable pet: its place among the friendly rows of NPC_DATA.
@@ -63,7 +66,8 @@ public sealed class GameTables
 	// SHOPITEM_LV_UP_FACTOR_DATA row 0: the stat books' price factors (SpellBookLvUpFactorData), by stat.
 	readonly Dictionary<int, (uint Base, uint Norm, float Quot)> statCost = new();
 	// RESTRICTION_DATA row 0.
-	public int StartInvenSlot, AddInvenSlot, AddInvenCount, AddInvenCash, AddSkillPointCash, PvpTicketCash, FreeFightTicketCash, MaxCharacterLevel;
+	public long StartGold, StartCash, StartCoin;
+	public int StartGp, StartInvenSlot, AddInvenSlot, AddInvenCount, AddInvenCash, AddSkillPointCash, PvpTicketCash, FreeFightTicketCash, MaxCharacterLevel;
 	// The top level of each stat book, by its stat (ShopData.eSTAT_TYPE), as UI_ShopContent caps them.
 	public Dictionary<long, int> MaxStatLevel { get; } = new();
 
@@ -78,7 +82,8 @@ public sealed class GameTables
 				item.ITEM_DATABASE_GetSTACK_COUNT(i), item.ITEM_DATABASE_GetPRICE_SELL(i),
 				Floats(item.ITEM_DATABASE_GetITEM_ATTACK_MIN_RATIO(i)), Floats(item.ITEM_DATABASE_GetITEM_ATTACK_MAX_RATIO(i)),
 				Floats(item.ITEM_DATABASE_GetITEM_DEF_MAX_RATIO(i)), Floats(item.ITEM_DATABASE_GetITEM_HP_MAX_RATIO(i)),
-				item.ITEM_DATABASE_GetRANDOM_OPTION_ID(i), item.ITEM_DATABASE_GetOPTION_COUNT(i));
+				item.ITEM_DATABASE_GetRANDOM_OPTION_ID(i), item.ITEM_DATABASE_GetOPTION_COUNT(i), item.ITEM_DATABASE_GetSET_GROUP_ID(i),
+				item.ITEM_DATABASE_GetSOCKET_COUNT(i));
 
 		var option = Load(new CExcelData_ITEM_OPTION_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
 		for (int i = 0; i < option.ITEM_OPTION_DATABASE_nRecordCount; i++)
@@ -128,7 +133,17 @@ public sealed class GameTables
 				shop.SHOP_DATABASE_GetGIVE_COUNT(i), shop.SHOP_DATABASE_GetITEM_LIMIT(i), shop.SHOP_DATABASE_GetITEM_LIMIT_MAX(i)));
 
 		var restriction = Load(new CExcelData_RESTRICTION_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
+		StartGold = restriction.RESTRICTION_DATABASE_GetSTART_GOLD(0);
+		StartCash = restriction.RESTRICTION_DATABASE_GetSTART_CASH(0);
+		StartCoin = restriction.RESTRICTION_DATABASE_GetSTART_COIN(0);
 		StartInvenSlot = restriction.RESTRICTION_DATABASE_GetSTART_INVEN_SLOT(0);
+		StartGp = (int)restriction.RESTRICTION_DATABASE_GetSTART_GP(0);
+		var eventMap = Load(new CExcelData_EVENT_MAP_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
+		for (int i = 0; i < eventMap.EVENT_MAP_DATABASE_nRecordCount; i++)
+			EventMaps[(eventMap.EVENT_MAP_DATABASE_GetWEEK_TYPE(i), eventMap.EVENT_MAP_DATABASE_GetDIFFICULTY(i))] = new EventMapRow(
+				eventMap.EVENT_MAP_DATABASE_GetFREE_TRY_COUNT(i), eventMap.EVENT_MAP_DATABASE_GetREENTRY_PRICE(i),
+				eventMap.EVENT_MAP_DATABASE_GetDIFFERENT_REENTRY_PRICE(i), uint.Parse(Cells(eventMap.EVENT_MAP_DATABASE_GetREWARD_GROUP(i))[0]),
+				eventMap.EVENT_MAP_DATABASE_GetREWARD_COUNT(i));
 		AddInvenSlot = restriction.RESTRICTION_DATABASE_GetADD_INVEN_SLOT(0);
 		AddInvenCount = restriction.RESTRICTION_DATABASE_GetADD_INVEN_COUNT(0);
 		AddInvenCash = restriction.RESTRICTION_DATABASE_GetADD_INVEN_CASH(0);
@@ -151,7 +166,8 @@ public sealed class GameTables
 		{
 			string[] potion = Cells(map.MAP_DATABASE_GetREWARD_POTION(i));
 			Maps[map.MAP_DATABASE_GetSTAGE_INDEX(i)] = new MapRow(map.MAP_DATABASE_GetSTAGE_INDEX(i), map.MAP_DATABASE_GetTHEME_INDEX(i),
-				map.MAP_DATABASE_GetREWARD_GOLD(i), potion.Length == 2 ? uint.Parse(potion[0]) : 0, potion.Length == 2 ? int.Parse(potion[1]) : 0);
+				map.MAP_DATABASE_GetREWARD_GOLD(i), potion.Length == 2 ? uint.Parse(potion[0]) : 0, potion.Length == 2 ? int.Parse(potion[1]) : 0,
+				map.MAP_DATABASE_GetBEFORE_STAGE_INDEX(i), map.MAP_DATABASE_GetNEXT_STAGE_INDEX(i), map.MAP_DATABASE_GetCLEAR_RANK_1(i), map.MAP_DATABASE_GetCLEAR_RANK_2(i));
 		}
 
 		var mission = Load(new CExcelData_MISSION_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
@@ -253,10 +269,14 @@ public sealed class GameTables
 	}
 
 	// A new item of a code as the client's ItemData rolls one: each stat ratio between its bounds, and
-	// OPTION_COUNT options of its option group (OPTION_RATE out of 100, the value between its bounds).
+	// OPTION_COUNT options of its option group (OPTION_RATE out of 100, the value between its bounds),
+	// and SOCKET_COUNT sockets, each taking one kind of the jewels ITEM_DATA has (their sub kind).
 	public ItemInfo NewItem(ItemRow row, long uid, long level, Random rng)
 	{
 		var item = new ItemInfo { id = row.Code, uid = uid, level = level, gettime = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), isNew = true, status = blame_messages.ItemStatus.Normal };
+		List<int> jewelKinds = Items.Values.Where(r => r.Kind == KindJewel).Select(r => r.SubKind).Distinct().ToList();
+		for (int i = 0; i < row.SocketCount && jewelKinds.Count > 0; i++)
+			item.socketProps.Add(new SocketProp { grade = jewelKinds[rng.Next(jewelKinds.Count)] });
 		void Stat(StatType type, float[] range)
 		{
 			if (range.Length >= 2)
