@@ -403,6 +403,10 @@ public class UI_MyLobby : BaseScene
     {
         if (InGameManager.instance.m_uiSkill == null)
             InGameManager.instance.m_uiSkill = (UI_Skill)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Skill);
+        // The lobby's hero takes its skills, as the fight's hero does when it is made (the panel's
+        // close re-applies those of the slots).
+        PlayerManager.instance.m_PlayerInfo[0].playerCharBase.charUniqID = 0;
+        PlayerManager.instance.m_PlayerInfo[0].playerCharBase.InitAttackInfos();
         InGameManager.instance.m_uiSkill.SetSkill();
         InGameManager.instance.m_uiSkill.SetActiveSkill(true, false);
     }
