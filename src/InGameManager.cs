@@ -709,6 +709,12 @@ public partial class InGameManager : IxbeTra
 			}
 		}
 
+		// 보스가 죽으면 보스 사망 연출
+		if (p_Npc == NpcManager.instance.NpcBoss)
+		{
+			EventTriggerManager.instance.BossDieSceneStart();
+		}
+
 		if (m_uiInGameInfo != null && p_Npc != NpcManager.instance.NpcBoss && prop.Npc_Type == eNPC_TYPE.eMONSTER)
 		{
 			m_uiInGameInfo.SetKillCount();

@@ -636,6 +636,7 @@ public partial class NetworkReceiver
 
         // The reward of the current quest (the cleared one) is taken: the next quest becomes current.
         QuestManager.instance.CurrentQuest.State = ScenarioData.eSCENARIO_STATE.REWARDED;
+        SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.Scenario);
     }
 
     public void BroadCastFreeFightKillRepl(string strMessageType, object body)
