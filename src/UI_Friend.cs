@@ -33,6 +33,10 @@ public class UI_Friend : BaseScene
         SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.TopInfo);
         UtilManager.instance.SetTicketPointUI(eTICKETPOINT_STATE.eVIEW_AP);
 
+        // The screen opened anew asks for the friend list: a request sent from here may have been
+        // accepted since.
+        UI_Friend_GameFriend.m_bCanSendList = true;
+
         // Components are added in Awake, so the prefab must not already carry them.
         GameFriend = transform.Find("Sp_GameFriend").gameObject.AddComponent<UI_Friend_GameFriend>();
         Application = transform.Find("Sp_FriendApplication").gameObject.AddComponent<UI_Friend_Application>();
