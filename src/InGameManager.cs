@@ -693,7 +693,9 @@ public partial class InGameManager : IxbeTra
 		{
 			++playerInfo.m_KillMonsterCount;
 			++playerInfo.m_MaxKillMonsterCount;
-			MissionManager.instance.CheckMission_NpcType(prop);
+			// The raid's boss counts on the raid's end screen (UI_RaidEnd).
+			if (prop.Npc_Class != eNPC_CLASS.eRAIDBOSS)
+				MissionManager.instance.CheckMission_NpcType(prop);
 		}
 
 		if (m_bOffLine && prop.Identity_Fnd != eTargetState.eFRIENDLY)
