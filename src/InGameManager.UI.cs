@@ -61,6 +61,7 @@ public partial class InGameManager
 		m_uiIngameMenu = (UI_InGameMenu)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameMenu);
 		m_uiInGameInfo = (UI_InGameInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameInfo);
 		m_uiInGameTopInfo = (UI_InGameTopInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameTopInfo);
+		m_uiInGameTopInfo.RefleshAll();
 		m_uiIngameFloor = (UI_InGameFloor)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameFloor);
 		m_uiIngameSummonInfo = (UI_InGameSummonInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameSummonInfo);
 		m_uiPotionButtons = (UI_PotionButtons)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.PotionButtons);
@@ -135,7 +136,10 @@ public partial class InGameManager
 		SetHideUI(p_bActive);
 		SetMenuUIActive(p_bActive);
 		SetActive(m_uiInGameTopInfo, p_bActive);
-		SetActive(m_uiFreeGiftButton, p_bActive);
+		if (m_uiFreeGiftButton != null)
+		{
+			m_uiFreeGiftButton.SetActive(p_bActive);
+		}
 		SetActive(m_uiGPGSButton, p_bActive);
 		SetActive(m_uiCamViewChange, p_bActive);
 		SetActiveAllSummonHpBar(p_bActive);

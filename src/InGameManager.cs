@@ -188,6 +188,8 @@ public partial class InGameManager : IxbeTra
 		if (m_bCheckTime)
 		{
 			m_fGameDurationTime += Time.deltaTime;
+			// 시련의 탑의 시간 (대화 중에는 멈춘다)
+			m_TrialDungeonPTime = m_fGameDurationTime;
 			PlayerInfo playerInfo = GetMyPlayerInfo();
 			if (playerInfo != null)
 			{
@@ -210,6 +212,7 @@ public partial class InGameManager : IxbeTra
 		CleanUpFloor();
 		m_eStatus = eSTATUS.eNONE;
 		RestoreTimeScale();
+		LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.DISABLE);
 	}
 	#endregion
 
@@ -268,6 +271,7 @@ public partial class InGameManager : IxbeTra
 	{
 		m_bStageLoading = true;
 		m_eStatus = eSTATUS.eNONE;
+		LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.DISABLE);
 		SceneManager.instance.SetCurMapCreateType(SceneManager.eMAP_CREATE_TYPE.IN_GAME);
 
 		MapData mapData = GetCurrentMapData();
@@ -288,6 +292,7 @@ public partial class InGameManager : IxbeTra
 				m_PreThemeIdx = m_CurTheme;
 			}
 			yield return MainManager.instance.StartCoroutine(MapManager.instance.LoadGameMap());
+			new SimpleCheatObject("Cheat");
 		}
 
 		SetUpFloor(mapData, p_bLoadMap);
@@ -422,6 +427,7 @@ public partial class InGameManager : IxbeTra
 	void StartPlay()
 	{
 		m_eStatus = eSTATUS.ePLAY;
+		LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.ENABLE);
 		m_bCheckTime = true;
 		m_bFinishFloor = false;
 		m_WarpInFinish = true;

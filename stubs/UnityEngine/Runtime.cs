@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (no public Unity type): the engine stand-in's internal machinery.
-// Keeps the live objects, runs the life cycle (Awake, OnEnable, Start, Update, LateUpdate, OnDisable,
+// Keeps the live objects, runs the life cycle (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable,
 // OnDestroy), steps coroutines and Invoke timers, destroys at the end of the frame, clones hierarchies
 // for Instantiate and fills placeholders. EngineHost drives it.
 using System;
@@ -238,8 +238,8 @@ namespace UnityEngine
 		static bool IsEngineAssembly(Type t) => t.Assembly == typeof(Object).Assembly;
 		static bool IsStandInAssembly(Type t) => IsEngineAssembly(t) || t.Assembly.GetName().Name == "Plugins";
 
-		// A blank row of a list (under a UIWrapContent or a kind of it) holds no script of the game: the code that binds
-		// the rows adds its own, as the missing prefab's rows had none.
+		// A blank row of a list (under a UIWrapContent, or the game's own kind of it) holds no script of
+		// the game: the code that binds the rows adds its own, as the missing prefab's rows had none.
 		internal static bool MayInvent(GameObject go, Type type)
 		{
 			if (IsStandInAssembly(type)) return true;
@@ -637,6 +637,7 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(false);
 			CallEach("LateUpdate");
+			CallEach("OnGUI");
 			s_InEndOfFrame = true;
 			RunCoroutines(true);
 			s_InEndOfFrame = false;
