@@ -555,7 +555,6 @@ public partial class InGameManager : IxbeTra
 			}
 		}
 		m_GameSaveState = eGAME_SAVE_STATE.NEXT_FLOOR;
-		MissionManager.instance.CheckMission(eMISSION_KIND.eCLEAR_SINGLE_DUNGEON);
 		SaveOnServer(playerInfo != null ? playerInfo.m_CurFloor : 0);
 	}
 
