@@ -402,7 +402,12 @@ public partial class InGameManager : IxbeTra
 			}
 			prop.Summon_Check_Die = false;
 			NpcInfo.NpcModelList model = npcManager.GetNpcModel(prop);
-			npcManager.LoadPlayerSummonPrefabObj(model.Model_Data_route + "/" + model.Model_Prefabs_Name, prop, model, prop.Summon_nContentIndex, true, null);
+			GameObject goSummon = npcManager.LoadPlayerSummonPrefabObj(model.Model_Data_route + "/" + model.Model_Prefabs_Name, prop, model, prop.Summon_nContentIndex, true, null);
+			// An equipped pet (as the summon screen's equip does): its abilities count and it gains exp.
+			if (!PetManager.Instance.EquipPets.ContainsKey(prop.Summon_nContentIndex))
+			{
+				PetManager.Instance.EquipPet(prop, goSummon.GetComponent<CharacterBase>().damageCalculationData);
+			}
 		}
 		npcManager.SetSummonAllWork(true);
 	}

@@ -1167,6 +1167,10 @@ public sealed class PlayerManager : IxbeTra
             prop.Summon_Check_Acquire = mypet[i].acquire;
             prop.Summon_Check_isAcquire = mypet[i].is_acquire;
             prop.Summon_nCount = (int)mypet[i].count;
+            prop.Summon_Check_equip = mypet[i].is_equip;
+            prop.Summon_EquipIndex = mypet[i].is_equip ? (int)mypet[i].equip_index : -1;
+            if (mypet[i].is_equip)
+                NpcManager.instance.m_PlayerEquipSummonProp[prop.Summon_EquipIndex] = prop;
 		}
 	}
 

@@ -252,13 +252,14 @@ public sealed partial class FunapiGameServer
 				new SyncDailyMissionsRepl { error_code = c != null ? ErrorCode.OK : ErrorCode.FALSE_DATA_ACCESS });
 		});
 
-		// The client's skills and spare points, kept when they hold the points the character owns
-		// (spent and spare), no attribute past 5.
+		// The client's skills and spare points, kept when they hold no more points than the character
+		// owns (LEVELUP_DATA's SKILL_POINT of each level reached, and the points bought), none past 5.
 		On<UpdateSkillReq>(MessageType.UpdateSkillReq, (s, req) =>
 		{
 			Character c = Selected(s);
-			static long Spent(List<SkillInfo> skills) => skills.Sum(k => k.first + k.second + k.third + k.fourth);
-			bool fair = c != null && req.skillpoint >= 0 && Spent(req.skills) + req.skillpoint == Spent(c.Skills) + c.Info.skillpoint1
+			long owned = c == null ? 0 : c.PurchasedSkillPoints + Enumerable.Range(2, Math.Max(0, (int)c.Info.level - 1))
+				.Sum(l => Tables.Levels.TryGetValue(((int)c.Info.attrclass, l), out var row) ? row.SkillPoint : 0);
+			bool fair = c != null && req.skillpoint >= 0 && req.skills.Sum(k => k.first + k.second + k.third + k.fourth) + req.skillpoint <= owned
 				&& req.skills.All(k => new[] { k.first, k.second, k.third, k.fourth }.All(p => p >= 0 && p <= 5));
 			if (fair)
 			{

@@ -55,5 +55,19 @@ namespace Tests.Features
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_Indicator") == null);
 			Assert.Equal(2, game.Hero.Pets[0].grade);
 		}
+
+		[Fact]
+		public void AnEquippedPetFightsBesideTheHeroAfterSignIn()
+		{
+			using var game = new FeatureGame(hero => hero.Pets.Add(new PetInfo { index = 1, cont_index = 1, grade = 1, exp_level = 1, acquire = true, count = 1, is_equip = true, equip_index = 0 }));
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+
+			Assert.Single(NpcManager.instance.m_PlayerSummonObjs);
+			Assert.True(PetManager.Instance.EquipPets.ContainsKey(1));
+			Assert.Equal(NpcManager.instance.m_PlayerSummonProp[1], NpcManager.instance.m_PlayerEquipSummonProp[0]);
+		}
 	}
 }
