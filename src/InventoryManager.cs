@@ -850,6 +850,9 @@ public class InventoryManager : IxbeTra
 		UI_Inventory inven = UI_Inventory.Current;
 		inven.Refresh();
 		inven.CloseItemPopup();
+		UI_MyCharacterInfo status = (UI_MyCharacterInfo)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.MyCharacterInfo);
+		if (status != null && status.gameObject.activeSelf)
+			status.Refresh();
 	}
 	
 	//아이템 락

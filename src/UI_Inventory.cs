@@ -67,11 +67,13 @@ public class UI_Inventory : BaseUIComponent
         //tween
         m_tweenPosition = UI_Menu.GetTweener<TweenPosition>(m_inventoryItems.transform);
 
-        // Outside the fight the inventory is a screen of its own: its back button leaves it.
+        // Outside the fight the inventory is a screen of its own: its back button leaves it, and the
+        // character's status (the fight menu's Status screen) opens with it.
         if (MainManager.instance.currentFlow != eMAIN_FLOW.eINGAME)
         {
             UI_BackButton backButton = (UI_BackButton)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.BackButton);
             backButton.AddCallback(() => { Destroy(gameObject); });
+            ((UI_MyCharacterInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.MyCharacterInfo)).Show(null);
         }
     }
 
