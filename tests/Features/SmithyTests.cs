@@ -33,6 +33,9 @@ namespace Tests.Features
 			FeatureGame.Click("UIRoot/UI_Toughen/Bt_Toughen");
 			FeatureGame.Until(() => game.Hero.Info.items[0].level == 1);
 			FeatureGame.Until(() => PlayerManager.instance.m_PlayerInfo[0].gold == 90);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_Toughen/UI_Result") != null);
+			Assert.Equal("+1", GameObject.Find("UIRoot/UI_Toughen/UI_Result/Lb_Level").GetComponent<UILabel>().text);
+			FeatureGame.Click("UIRoot/UI_Toughen/UI_Result/Bt_Ok");
 
 			FeatureGame.Click("UIRoot/UI_Toughen/UI_Item/Bt_Icon");
 			FeatureGame.Click(Cell + "1/Bt_Background");
