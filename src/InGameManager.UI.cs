@@ -70,6 +70,9 @@ public partial class InGameManager
 		m_uiGPGSButton = (UI_GPGSButton)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.GPGSButton);
 		m_uiNotice = (UI_Notice)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Notice);
 		m_uiMenu = (UI_Menu)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Menu);
+		// The offline simulation's reward (MainManager.CheckDoingSimulation, run in the lobby) is taken in the fight.
+		if (MainManager.instance.m_bSimReward)
+			SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.SimulResult);
 
 		m_uiShop = (UI_Shop)CreateClosed(SceneManager.eCOMPONENT.Shop);
 		m_uiInven = (UI_Inventory)CreateClosed(SceneManager.eCOMPONENT.Inventory);
@@ -133,7 +136,10 @@ public partial class InGameManager
 		SetHideUI(p_bActive);
 		SetMenuUIActive(p_bActive);
 		SetActive(m_uiInGameTopInfo, p_bActive);
-		SetActive(m_uiFreeGiftButton, p_bActive);
+		if (m_uiFreeGiftButton != null)
+		{
+			m_uiFreeGiftButton.SetActive(p_bActive);
+		}
 		SetActive(m_uiGPGSButton, p_bActive);
 		SetActive(m_uiCamViewChange, p_bActive);
 		SetActiveAllSummonHpBar(p_bActive);

@@ -202,7 +202,9 @@ public partial class NetworkReceiver
 						// The chosen stage is the floor played (InGameManager.SetNextFloorInfos: stage - 10000).
 						PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = MapManager.instance.LastPlayMapData.StageIndex - InGameManager.FLOOR_STAGE_INDEX_BASE;
 
-						SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_CHAPTER);
+						// 시나리오에서 고른 스테이지는 시나리오 던전으로
+						SceneManager.instance.SetCurGameMode(SceneManager.instance.GetSelectedGameMode() == SceneManager.eGAMEMODE.eMODE_SCENARIO ? SceneManager.eGAMEMODE.eMODE_SCENARIO : SceneManager.eGAMEMODE.eMODE_CHAPTER);
+						SceneManager.instance.SetSelectedGameMode(SceneManager.eGAMEMODE.eMODE_NONE);
 
 						LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eINGAME);
 					}
@@ -636,6 +638,7 @@ public partial class NetworkReceiver
 
         // The reward of the current quest (the cleared one) is taken: the next quest becomes current.
         QuestManager.instance.CurrentQuest.State = ScenarioData.eSCENARIO_STATE.REWARDED;
+        SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.Scenario);
     }
 
     public void BroadCastFreeFightKillRepl(string strMessageType, object body)
@@ -742,6 +745,7 @@ public partial class NetworkReceiver
 		}
 
         var popup = (UI_ItemPopup)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.ItemPopup);
+        var inven = UI_Inventory.Current;
 
 		// Selling from the item popup updates the gold wallet and closes the popups. Otherwise the
 		// inventory's own sell list handles the gain.
@@ -752,16 +756,16 @@ public partial class NetworkReceiver
 
 			SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.ItemPopup);
 			SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.Inventory_Compare);
-			InGameManager.instance.m_uiInven.Refresh();
-            InGameManager.instance.m_uiInven.m_inventoryItems.ShowSoldPopup((long)message.gain);
+			inven.Refresh();
+            inven.m_inventoryItems.ShowSoldPopup((long)message.gain);
         }
 		else
 		{
             // sell goods data setting
-            InGameManager.instance.m_uiInven.m_inventoryItems.inventoryStep = 1;
-            InGameManager.instance.m_uiInven.m_inventoryItems.SetGoodsData((long)message.gain);
-			InGameManager.instance.m_uiInven.m_inventoryItems.SetTablePosition();
-            InGameManager.instance.m_uiInven.m_inventoryItems.ShowSoldPopup((long)message.gain);
+            inven.m_inventoryItems.inventoryStep = 1;
+            inven.m_inventoryItems.SetGoodsData((long)message.gain);
+			inven.m_inventoryItems.SetTablePosition();
+            inven.m_inventoryItems.ShowSoldPopup((long)message.gain);
 		}
 	}
 

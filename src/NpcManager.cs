@@ -111,6 +111,7 @@ public class NpcManager : IxbeTra
 		CExcelData_NPC_DATA.instance.MEMORYTEXT_Create();
 		CExcelData_NPC_MODEL_LIST.instance.Create();
 		CExcelData_NPC_MODEL_LIST.instance.MEMORYTEXT_Create();
+		CExcelData_NPC_FACTOR_DATA.instance.Create();
 
 		IndexTables();
 	}
@@ -736,6 +737,12 @@ public class NpcManager : IxbeTra
 			prop.Summon_EquipObjIndex = -1;
 			prop.Grade = 1;
 			prop.SummonExpLevel = 1;
+			prop.SummonLevelMaxExp = HeroMedalLvUpFactorData.GetSummonMaxExp(1);
+			// The abilities of grades 2-5 (Pet.Initialize, UI_SummonInfo.SetGradeUp): NPC_DATA names none.
+			for (int iGrade = 1; iGrade < PetManager.Instance.m_SummonMaxGrade; ++iGrade)
+			{
+				prop.SummonPropety.Add(new NpcInfo.SummonPropetyOptions());
+			}
 			m_PlayerSummonProp.Add(prop);
 			m_PlayerSummonModelList.Add(GetNpcModel(prop));
 
