@@ -789,6 +789,23 @@ public partial class InGameManager : IxbeTra
 		NpcManager.instance.SetSummonAllStop(false);
 		EventTriggerManager.instance.InvokeStop();
 
+		// 골드, 요일, 시련, 시나리오 던전은 각자의 실패로 (UI_InGamePause의 포기, 임무 실패 트리거와 같이)
+		switch (SceneManager.instance.GetCurGameMode())
+		{
+			case SceneManager.eGAMEMODE.eGOLD_DUNGEON:
+				NetworkManager.instance.networkSender.SendClearGoldDungeon(true, GoldDungeonManager.instance.nKillMonsterCount, GoldDungeonManager.instance.m_nTotalGold);
+				return;
+			case SceneManager.eGAMEMODE.eMODE_DAY_OF_THE_WEEK_DUNGEON:
+				((UI_DayOfTheWeekFail)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.DayOfTheWeekFail)).Init((int)m_fGameDurationTime);
+				return;
+			case SceneManager.eGAMEMODE.eMODE_TRIAL_DUNGEON:
+				TrialDungeonManager.instance.ShowMissionFailResult();
+				return;
+			case SceneManager.eGAMEMODE.eMODE_SCENARIO:
+				((UI_ScenarioFail)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.ScenarioFail)).Init((int)m_fGameDurationTime, m_nCurretnGainExp);
+				return;
+		}
+
 		SetSimpleCharacterInfo(eGAME_SAVE_STATE.DIE);
 
 		UI_StageFail uiStageFail = (UI_StageFail)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.StageFail);

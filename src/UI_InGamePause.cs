@@ -154,7 +154,8 @@ public class UI_InGamePause : BaseUIComponent
 			}
 			else if ( SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eGOLD_DUNGEON )
 			{
-				GoldDungeonManager.instance.ShowDungeonResult();
+				// 실패도 골드던전 결과로: 모은 골드를 서버에 (결과창은 답에서)
+				NetworkManager.instance.networkSender.SendClearGoldDungeon(true, GoldDungeonManager.instance.nKillMonsterCount, GoldDungeonManager.instance.m_nTotalGold);
 			}
 			else if ( SceneManager.instance.GetCurGameMode() != SceneManager.eGAMEMODE.eMODE_PVP &&
                 SceneManager.instance.GetCurGameMode() != SceneManager.eGAMEMODE.eMODE_FREEFIGHT )
