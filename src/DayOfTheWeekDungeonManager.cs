@@ -30,8 +30,11 @@ public class DayOfTheWeekDungeonManager : IxbeTra
 		}
 	}
 
-	// The date the free pass was used; a pass is one a day.
-	private DateTime m_FreePassUseDate = DateTime.MinValue;
+	// The date the played character used its free pass (kept in PlayerPrefs); a pass is one a day.
+	private string FreePassKey
+	{
+		get { return "DayFreePass" + UserManager.instance.m_CurPlayingCharInfo.UniqueIndex; }
+	}
 
 	public DayoftheWeek eDayOfTheWeek { get; set; }
 	public DungeonLevel eDungeonLevel { get; set; }
@@ -56,8 +59,8 @@ public class DayOfTheWeekDungeonManager : IxbeTra
 	/// </summary>
 	public bool bFreePassUse
 	{
-		get { return m_FreePassUseDate == DateTime.Now.Date; }
-		set { m_FreePassUseDate = value ? DateTime.Now.Date : DateTime.MinValue; }
+		get { return PlayerPrefs.GetString(FreePassKey) == DateTime.Now.ToString("yyyyMMdd"); }
+		set { PlayerPrefs.SetString(FreePassKey, value ? DateTime.Now.ToString("yyyyMMdd") : string.Empty); }
 	}
 
 	public override void Process()

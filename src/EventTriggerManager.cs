@@ -134,6 +134,12 @@ public class EventTriggerManager : IxbeTra
             }
         }
 
+        // 시련의 탑: 미니샵에서 산 버프
+        if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_TRIAL_DUNGEON)
+        {
+            TrialDungeonManager.instance.ApplyMiniShopBuffs(PlayerManager.instance.GetMyPlayerInfo().playerCharBase);
+        }
+
         InitMode();
     }
 

@@ -113,6 +113,25 @@ public class TrialDungeonManager : IxbeTra
 	}
 
 	/// <summary>
+	/// The mini shop's buffs bought in the lobby (slots 0 to 2: the floor's MapData skills) are on
+	/// the hero for the floor.
+	/// </summary>
+	public void ApplyMiniShopBuffs(CharacterBase hero)
+	{
+		CharacterLobbyInfo lobbyInfo = UserManager.instance.m_CurPlayingCharInfo;
+		bool[] bought = lobbyInfo.mShopInfos[lobbyInfo.gModeName[(int)CommonValue.eSHOPINFOMODE.TRIAL_DUNGEON]].bMiniShopBuy;
+		MapData mapData = MapManager.instance.GetMapDataByStageIndex(curTrialDungeonIdx);
+		uint[] skills = { mapData.MiniShop_1st_SkillCode, mapData.MiniShop_2nd_SkillCode, mapData.MiniShop_3rd_SkillCode };
+		List<long> hpEffectColorGroup = new List<long>();
+		int hpEffectSpawnCount = 0;
+		for (int i = 0; i < skills.Length; ++i)
+		{
+			if (bought[i])
+				hero.BuffLinkSkill(hero, hero.GetAttackInfo((int)skills[i]).skillinfo, 0, false, ref hpEffectColorGroup, ref hpEffectSpawnCount);
+		}
+	}
+
+	/// <summary>
 	/// The server took the clear: its rewards are the player's and the clear screen shows them.
 	/// </summary>
 	public void DungeonResultShow(ClearTrialDungeonRepl msg)

@@ -39,5 +39,17 @@ namespace Tests.Features
 			FeatureGame.Until(() => game.Hero.Dungeon != null);
 			Assert.Equal(36002, game.Hero.Dungeon.Id);
 		}
+		[Fact]
+		public void ABoughtBuffIsPaidAndOnTheHero()
+		{
+			using var game = new FeatureGame(hero => hero.Info.gold = 100);
+			SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.TrialTowerLobby);
+			EngineHost.Frame();
+			GameObject.Find("UIRoot/UI_TrialTowerLobby/UI_Right/UI_Buff/Slot0/Tg_Slot").GetComponent<UIToggle>().value = true;
+			FeatureGame.Click("UIRoot/UI_TrialTowerLobby/UI_Right/UI_Buttons/Bt_Enter");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			Assert.Equal(0, game.Hero.Info.gold);
+			Assert.NotEmpty(PlayerManager.instance.GetMyPlayerInfo().playerCharBase.m_BuffController.GetUIBuffData());
+		}
 	}
 }
