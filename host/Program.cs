@@ -3,8 +3,10 @@
 //   click PATH       sends OnClick to the object at PATH (root name / child / ...), as a touch would
 //   type PATH TEXT   sets the value of the UIInput at PATH
 //   key NAME         presses a key (a KeyCode name: Escape, Home, ...)
+//   gui TEXT         presses the GUI button (drawn in OnGUI) whose text is TEXT
 //   wait SECONDS     runs that many seconds of frames
 //   show             prints the active objects' paths, with their labels' texts
+//   away SECONDS     the player leaves the app for that long (no frames run) and comes back
 //   quit             ends (so do Application.Quit and the end of the input)
 using System;
 using System.Collections.Concurrent;
@@ -60,6 +62,9 @@ static bool Run(string line)
 			if (Enum.TryParse<KeyCode>(arg, true, out var key)) EngineHost.PressKey(key);
 			else Console.WriteLine("no key " + arg);
 			break;
+		case "gui":
+			if (!EngineHost.PressGuiButton(arg)) Console.WriteLine("no GUI button " + arg);
+			break;
 		case "wait":
 			if (float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds))
 				// paced as the frames run between commands, so the servers' replies come in meanwhile
@@ -70,11 +75,18 @@ static bool Run(string line)
 				}
 			else Console.WriteLine("wait SECONDS");
 			break;
+		case "away":
+			if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var away))
+				Console.WriteLine("away SECONDS");
+			EngineHost.SetPaused(true);
+			Thread.Sleep(TimeSpan.FromSeconds(away));
+			EngineHost.SetPaused(false);
+			break;
 		case "show":
 			foreach (var root in EngineHost.RootObjects()) Show(root.transform, root.name);
 			break;
 		default:
-			Console.WriteLine("commands: click PATH, type PATH TEXT, key NAME, wait SECONDS, show, quit");
+			Console.WriteLine("commands: click PATH, type PATH TEXT, key NAME, gui TEXT, wait SECONDS, away SECONDS, show, quit");
 			break;
 	}
 	return true;

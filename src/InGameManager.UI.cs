@@ -61,6 +61,7 @@ public partial class InGameManager
 		m_uiIngameMenu = (UI_InGameMenu)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameMenu);
 		m_uiInGameInfo = (UI_InGameInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameInfo);
 		m_uiInGameTopInfo = (UI_InGameTopInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameTopInfo);
+		m_uiInGameTopInfo.RefleshAll();
 		m_uiIngameFloor = (UI_InGameFloor)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameFloor);
 		m_uiIngameSummonInfo = (UI_InGameSummonInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameSummonInfo);
 		m_uiPotionButtons = (UI_PotionButtons)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.PotionButtons);
@@ -69,6 +70,9 @@ public partial class InGameManager
 		m_uiGPGSButton = (UI_GPGSButton)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.GPGSButton);
 		m_uiNotice = (UI_Notice)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Notice);
 		m_uiMenu = (UI_Menu)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Menu);
+		// The offline simulation's reward (MainManager.CheckDoingSimulation, run in the lobby) is taken in the fight.
+		if (MainManager.instance.m_bSimReward)
+			SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.SimulResult);
 
 		m_uiShop = (UI_Shop)CreateClosed(SceneManager.eCOMPONENT.Shop);
 		m_uiInven = (UI_Inventory)CreateClosed(SceneManager.eCOMPONENT.Inventory);
@@ -132,7 +136,10 @@ public partial class InGameManager
 		SetHideUI(p_bActive);
 		SetMenuUIActive(p_bActive);
 		SetActive(m_uiInGameTopInfo, p_bActive);
-		SetActive(m_uiFreeGiftButton, p_bActive);
+		if (m_uiFreeGiftButton != null)
+		{
+			m_uiFreeGiftButton.SetActive(p_bActive);
+		}
 		SetActive(m_uiGPGSButton, p_bActive);
 		SetActive(m_uiCamViewChange, p_bActive);
 		SetActiveAllSummonHpBar(p_bActive);

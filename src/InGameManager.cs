@@ -212,6 +212,7 @@ public partial class InGameManager : IxbeTra
 		CleanUpFloor();
 		m_eStatus = eSTATUS.eNONE;
 		RestoreTimeScale();
+		LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.DISABLE);
 	}
 	#endregion
 
@@ -270,6 +271,7 @@ public partial class InGameManager : IxbeTra
 	{
 		m_bStageLoading = true;
 		m_eStatus = eSTATUS.eNONE;
+		LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.DISABLE);
 		SceneManager.instance.SetCurMapCreateType(SceneManager.eMAP_CREATE_TYPE.IN_GAME);
 
 		MapData mapData = GetCurrentMapData();
@@ -290,6 +292,7 @@ public partial class InGameManager : IxbeTra
 				m_PreThemeIdx = m_CurTheme;
 			}
 			yield return MainManager.instance.StartCoroutine(MapManager.instance.LoadGameMap());
+			new SimpleCheatObject("Cheat");
 		}
 
 		SetUpFloor(mapData, p_bLoadMap);
@@ -401,7 +404,12 @@ public partial class InGameManager : IxbeTra
 			}
 			prop.Summon_Check_Die = false;
 			NpcInfo.NpcModelList model = npcManager.GetNpcModel(prop);
-			npcManager.LoadPlayerSummonPrefabObj(model.Model_Data_route + "/" + model.Model_Prefabs_Name, prop, model, prop.Summon_nContentIndex, true, null);
+			GameObject goSummon = npcManager.LoadPlayerSummonPrefabObj(model.Model_Data_route + "/" + model.Model_Prefabs_Name, prop, model, prop.Summon_nContentIndex, true, null);
+			// An equipped pet (as the summon screen's equip does): its abilities count and it gains exp.
+			if (!PetManager.Instance.EquipPets.ContainsKey(prop.Summon_nContentIndex))
+			{
+				PetManager.Instance.EquipPet(prop, goSummon.GetComponent<CharacterBase>().damageCalculationData);
+			}
 		}
 		npcManager.SetSummonAllWork(true);
 	}
@@ -424,6 +432,7 @@ public partial class InGameManager : IxbeTra
 	void StartPlay()
 	{
 		m_eStatus = eSTATUS.ePLAY;
+		LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.ENABLE);
 		m_bCheckTime = true;
 		m_bFinishFloor = false;
 		m_WarpInFinish = true;
@@ -593,6 +602,7 @@ public partial class InGameManager : IxbeTra
 	{
 		LocalDBManager.instance.PutCharacterData(GetMyPlayerInfo());
 		LocalDBManager.instance.SaveVersion();
+		LocalDBManager.instance.SaveLocalDB();
 		LocalDBManager.instance.SetSaveVersionNSendPutInCharInfo(p_iStageSelect);
 	}
 
@@ -693,6 +703,9 @@ public partial class InGameManager : IxbeTra
 		{
 			++playerInfo.m_KillMonsterCount;
 			++playerInfo.m_MaxKillMonsterCount;
+			// The raid's boss counts on the raid's end screen (UI_RaidEnd).
+			if (prop.Npc_Class != eNPC_CLASS.eRAIDBOSS)
+				MissionManager.instance.CheckMission_NpcType(prop);
 		}
 
 		if (m_bOffLine && prop.Identity_Fnd != eTargetState.eFRIENDLY)

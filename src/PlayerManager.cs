@@ -1158,6 +1158,20 @@ public sealed class PlayerManager : IxbeTra
 
 			NpcManager.instance.m_PlayerSummonList[tmpIndex].nCount = (int)mypet[i].count;
             NpcManager.instance.m_PlayerSummonList[tmpIndex].nContentIndex = (int)mypet[i].cont_index % 1000;
+
+            // The summon's own properties, which the summon screens read, follow the list.
+            NpcInfo.NpcProp prop = NpcManager.instance.m_PlayerSummonProp[tmpIndex];
+            prop.Grade = NpcManager.instance.m_PlayerSummonList[tmpIndex].Grade;
+            prop.SummonExpLevel = (uint)NpcManager.instance.m_PlayerSummonList[tmpIndex].ExpLevel;
+            prop.SummonLevelMaxExp = HeroMedalLvUpFactorData.GetSummonMaxExp((int)prop.SummonExpLevel);
+            prop.SummonExp = mypet[i].exp;
+            prop.Summon_Check_Acquire = mypet[i].acquire;
+            prop.Summon_Check_isAcquire = mypet[i].is_acquire;
+            prop.Summon_nCount = (int)mypet[i].count;
+            prop.Summon_Check_equip = mypet[i].is_equip;
+            prop.Summon_EquipIndex = mypet[i].is_equip ? (int)mypet[i].equip_index : -1;
+            if (mypet[i].is_equip)
+                NpcManager.instance.m_PlayerEquipSummonProp[prop.Summon_EquipIndex] = prop;
 		}
 	}
 

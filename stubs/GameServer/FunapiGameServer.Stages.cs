@@ -13,14 +13,23 @@ public sealed partial class FunapiGameServer
 
 	static List<WalletInfo> Wallets(Character c) => new() { Wallet(RewardType.Gold, c.Info.gold), Wallet(RewardType.Cash, c.Account.Cash) };
 
+	// The stage ranking's grades, best first: a grade holds the ranked up to its share of all of them.
+	static readonly (string Name, double Rate)[] RankGrades = { ("Gold", 0.1), ("Silver", 0.3), ("Bronze", 1.0) };
+
 	void RegisterStages()
 	{
 		On<EnterDungeonReq>(MessageType.EnterDungeonReq, (s, req) =>
 		{
+			// A stage whose BEFORE_STAGE_INDEX is not cleared is closed; the buffs bought (buff_wallet) are
+			// paid in gold. The code keeps no AP, so no AP is asked.
 			Character c = Selected(s);
-			var repl = new EnterDungeonRepl { error_code = c != null ? ErrorCode.kSuccess : ErrorCode.require_login };
-			if (c != null)
+			Tables.Maps.TryGetValue((uint)req.dungeon_id, out var stage);
+			var repl = new EnterDungeonRepl { error_code = c == null ? ErrorCode.require_login
+				: stage != null && stage.BeforeStage != 0 && !c.Info.maps.Any(m => m.dungeon_id == stage.BeforeStage) ? ErrorCode.kEnterDungeon_NotClearPreviousDungeon
+				: req.buff_wallet > c.Info.gold ? ErrorCode.kNotEnoughGold : ErrorCode.kSuccess };
+			if (repl.error_code == ErrorCode.kSuccess)
 			{
+				c.Info.gold -= req.buff_wallet;
 				c.Dungeon = new Dungeon(req.dungeon_id);
 				repl.wallets.AddRange(Wallets(c));
 			}
@@ -36,7 +45,9 @@ public sealed partial class FunapiGameServer
 				new KillMonsterRepl { error_code = dungeon != null ? ErrorCode.kSuccess : ErrorCode.INVALID_REQUEST });
 		});
 
-		// The cleared dungeon joins the character's maps; the floor reached moves on.
+		// The cleared dungeon joins the character's maps with its rank (3 within CLEAR_RANK_1 seconds, 2 within
+		// CLEAR_RANK_2, else 1; the best one kept); the player goes on into the stage's next floor. The run's gold
+		// is the client's until its floor is saved (PutInCharacterInfoReq), so the wallet sent is the cash.
 		On<ClearDungeonReq>(MessageType.ClearDungeonReq, (s, req) =>
 		{
 			Character c = s.Character;
@@ -46,30 +57,53 @@ public sealed partial class FunapiGameServer
 				s.Reply(MessageType.ClearDungeonRepl, MessageType.blame_ClearDungeonRepl, new ClearDungeonRepl { error_code = ErrorCode.INVALID_REQUEST });
 				return;
 			}
-			c.Dungeon = null;
-			if (!c.Info.maps.Any(m => m.dungeon_id == dungeon.Id))
-				c.Info.maps.Add(new WorldMapInfo { dungeon_id = dungeon.Id });
+			Tables.Maps.TryGetValue((uint)dungeon.Id, out var map);
+			c.Dungeon = map != null && Tables.Maps.ContainsKey(map.NextStage) ? new Dungeon(map.NextStage) : null;
+			long rank = map == null ? 1 : req.clear_time <= map.ClearRank1 ? 3 : req.clear_time <= map.ClearRank2 ? 2 : 1;
+			WorldMapInfo cleared = c.Info.maps.FirstOrDefault(m => m.dungeon_id == dungeon.Id);
+			if (cleared == null)
+				c.Info.maps.Add(cleared = new WorldMapInfo { dungeon_id = dungeon.Id });
+			cleared.rank = Math.Max(cleared.rank, rank);
 			// A clear counts toward its chapter's reward (MAP_DATA's THEME_INDEX).
-			if (Tables.Maps.TryGetValue((uint)dungeon.Id, out var map))
+			if (map != null)
 				c.ChapterClears[map.Theme] = c.ChapterClears.GetValueOrDefault(map.Theme) + 1;
 			s.Reply(MessageType.ClearDungeonRepl, MessageType.blame_ClearDungeonRepl,
-				new ClearDungeonRepl { error_code = ErrorCode.kSuccess, wallet = Wallet(RewardType.Gold, c.Info.gold) });
+				new ClearDungeonRepl { error_code = ErrorCode.kSuccess, rank = rank, wallet = Wallet(RewardType.Cash, c.Account.Cash) });
 		});
 
-		// Characters ranked by the highest floor reached.
+		// Characters ranked by the highest floor reached, in grades (RankGrades) by their share of the
+		// ranked: the character's grade is listed, with every grade's size and floors. A grade nobody is
+		// in takes the lowest floor of the grades above it.
 		On<StageRankingListReq>(MessageType.StageRankingListReq, (s, req) =>
 		{
-			if (Selected(s, req.character_uid) == null)
+			Character me = Selected(s, req.character_uid);
+			if (me == null)
 			{
 				s.Reply(MessageType.StageRanking, MessageType.RANKING_LIST_REPL, new StageRankingListRepl { error_code = ErrorCode.RANK_NOT_EXIST });
 				return;
 			}
 			var ranked = State.Characters.OrderByDescending(c => c.Info.max_floor).ToList();
-			var repl = new StageRankingListRepl { error_code = ErrorCode.SUCCESS };
-			repl.cur_group_rankers.AddRange(ranked.Select((c, i) => new RankerInfo
+			int Grade(int i) => Array.FindIndex(RankGrades, g => i < Math.Ceiling(g.Rate * ranked.Count));
+			int myGrade = Grade(ranked.IndexOf(me));
+			var repl = new StageRankingListRepl { error_code = ErrorCode.SUCCESS, my_group_grade = myGrade };
+			long floorAbove = ranked[0].Info.max_floor;
+			for (int g = 0; g < RankGrades.Length; g++)
 			{
-				name = c.Info.name, rank = i + 1, floor = c.Info.max_floor, up_rankers_count = i, total_rankers_count = ranked.Count,
-			}));
+				var members = ranked.Select((c, i) => (c, i)).Where(r => Grade(r.i) == g).ToList();
+				if (members.Count > 0)
+					floorAbove = members[^1].c.Info.max_floor;
+				repl.grade_ranks.Add(new RankGradeInfo
+				{
+					grade = g, people_num = members.Count, rank_rate = RankGrades[g].Rate,
+					floor_area_min = floorAbove, floor_area_max = members.Count > 0 ? members[0].c.Info.max_floor : floorAbove,
+				});
+				if (g == myGrade)
+					repl.cur_group_rankers.AddRange(members.Select((r, n) => new RankerInfo
+					{
+						name = r.c.Info.name, rank = n + 1, floor = r.c.Info.max_floor, grade_number = g, grade_name = RankGrades[g].Name,
+						up_rankers_count = r.i, total_rankers_count = ranked.Count,
+					}));
+			}
 			s.Reply(MessageType.StageRanking, MessageType.RANKING_LIST_REPL, repl);
 		});
 

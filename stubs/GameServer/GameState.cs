@@ -45,6 +45,9 @@ public sealed class Character(Account account, CharacterInfo info)
 	public bool TutorialComplete { get; set; }
 	public List<MailInfo> Mails { get; } = new();
 	public List<long> Friends { get; } = new();
+	// Friendship points received (by mail), and when the character was last played (seconds since 1970).
+	public long FriendPoint { get; set; }
+	public long LastSeen { get; set; }
 	public List<FriendMailInfo> FriendMails { get; } = new();
 	public Dungeon Dungeon { get; set; }
 	// Today's entries of the gold dungeon and tries of today's day dungeon (the day they count for, how many).
@@ -66,7 +69,7 @@ public sealed class Character(Account account, CharacterInfo info)
 	// Friendship points sent today, by friend.
 	public DateOnly FriendshipDay { get; set; }
 	public HashSet<long> FriendshipSent { get; } = new();
-	// Skill points bought with gems, all told.
+	// Skill points bought (with gems and in the shop), all told.
 	public long PurchasedSkillPoints { get; set; }
 	// The free gift offered and not yet taken.
 	public FreeGiftInfo PendingGift { get; set; }
