@@ -68,6 +68,8 @@ public class UI_Inventory_Content : MonoBehaviour
     {
         { ItemData.eITEM_KIND.EQUIP, "UI_ItemInfo"},
         { ItemData.eITEM_KIND.JEWEL, "UI_JewelInfo"},
+        { ItemData.eITEM_KIND.ETC, "UI_MaterialInfo"},
+        { ItemData.eITEM_KIND.PROMOTION_STONE, "UI_MaterialInfo"},
     };
 
     UILabel m_lbUpgrade;    
@@ -243,8 +245,7 @@ public class UI_Inventory_Content : MonoBehaviour
         {
             ClickEquipItem(itemData);
         });
-        // This is called for every non-null item, but m_dicUiItemInfo only has EQUIP and JEWEL
-        // keys. Any other kind reaching this line throws KeyNotFoundException.
+        // Each kind's lock button is on its info panel (m_dicUiItemInfo).
         SetItemLockButton(itemData);
 
         if (InventoryManager.instance.m_InvenMode == InventoryManager.eINVEN_MODE.NORMAL)

@@ -108,6 +108,21 @@ namespace Tests.Features
 			Assert.True(GameObject.Find(Cell + "0/UI_ItemInfo/Sp_Locked").activeInHierarchy);
 		}
 
+		// Materials are listed in the Etc tab with their stack.
+		[Fact]
+		public void MaterialsAreListedInTheEtcTab()
+		{
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Info.extendinventorySlotCount = 20;
+				hero.Info.materials.Add(new MaterialInfo { material_index = 900001, remain = 4 });
+			});
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Inventory");
+			FeatureGame.Click("UIRoot/UI_InventoryItems/UI_Tab/UI_Etc");
+			Assert.Equal("Iron ore", GameObject.Find(Cell + "0/Lb_Name").GetComponent<UILabel>().text);
+			Assert.Equal("4", GameObject.Find(Cell + "0/UI_MaterialInfo/Lb_Number").GetComponent<UILabel>().text);
+		}
+
 		// Leaving the lobby's inventory: its back button goes back to the lobby.
 		[Fact]
 		public void TheLobbysInventoryIsLeftByItsBackButton()
