@@ -199,8 +199,12 @@ public partial class NetworkReceiver
 						// dungeon that was requested.
 						SpawnDataManager.instance.EventTriggerIndex = MapManager.instance.LastPlayMapData.EventTriggerIndex;
 						MapManager.instance.m_strSceneMapName = MapManager.instance.LastPlayMapData.StageFileName;
+						// The chosen stage is the floor played (InGameManager.SetNextFloorInfos: stage - 10000).
+						PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = MapManager.instance.LastPlayMapData.StageIndex - InGameManager.FLOOR_STAGE_INDEX_BASE;
 
-						SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_CHAPTER);
+						// 시나리오에서 고른 스테이지는 시나리오 던전으로
+						SceneManager.instance.SetCurGameMode(SceneManager.instance.GetSelectedGameMode() == SceneManager.eGAMEMODE.eMODE_SCENARIO ? SceneManager.eGAMEMODE.eMODE_SCENARIO : SceneManager.eGAMEMODE.eMODE_CHAPTER);
+						SceneManager.instance.SetSelectedGameMode(SceneManager.eGAMEMODE.eMODE_NONE);
 
 						LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eINGAME);
 					}
@@ -634,6 +638,7 @@ public partial class NetworkReceiver
 
         // The reward of the current quest (the cleared one) is taken: the next quest becomes current.
         QuestManager.instance.CurrentQuest.State = ScenarioData.eSCENARIO_STATE.REWARDED;
+        SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.Scenario);
     }
 
     public void BroadCastFreeFightKillRepl(string strMessageType, object body)

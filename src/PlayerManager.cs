@@ -786,11 +786,12 @@ public sealed class PlayerManager : IxbeTra
         m_PlayerInfo[playerIdx].playerObj.SetActive( false );
         m_PlayerInfo[playerIdx].playerCharBase = m_PlayerInfo[playerIdx].playerObj.GetComponent<CharacterBase>();
 
-        if ( SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER )
+        // 내 캐릭터 (slot 0); PVP builds its own below.
+        if ( SceneManager.instance.GetCurGameMode() != SceneManager.eGAMEMODE.eMODE_PVP && playerIdx == MYPLAYER_INDEX )
         {
             m_CharCtl = m_PlayerInfo[playerIdx].playerObj.AddComponent<MyCharacterController>();			
 			m_navigation = m_PlayerInfo[playerIdx].playerObj.GetComponent<Navigation>();
-            // A new CameraManager is added each time a chapter hero is built. The flag check near
+            // A new CameraManager is added each time the hero is built. The flag check near
             // the end only tests that one exists.
             m_CamManager = Camera.main.gameObject.AddComponent<CameraManager>();		
 			m_DpadMovePlayer =  m_PlayerInfo[playerIdx].playerObj.AddComponent<DPadMovePlayer>();						
@@ -1157,6 +1158,20 @@ public sealed class PlayerManager : IxbeTra
 
 			NpcManager.instance.m_PlayerSummonList[tmpIndex].nCount = (int)mypet[i].count;
             NpcManager.instance.m_PlayerSummonList[tmpIndex].nContentIndex = (int)mypet[i].cont_index % 1000;
+
+            // The summon's own properties, which the summon screens read, follow the list.
+            NpcInfo.NpcProp prop = NpcManager.instance.m_PlayerSummonProp[tmpIndex];
+            prop.Grade = NpcManager.instance.m_PlayerSummonList[tmpIndex].Grade;
+            prop.SummonExpLevel = (uint)NpcManager.instance.m_PlayerSummonList[tmpIndex].ExpLevel;
+            prop.SummonLevelMaxExp = HeroMedalLvUpFactorData.GetSummonMaxExp((int)prop.SummonExpLevel);
+            prop.SummonExp = mypet[i].exp;
+            prop.Summon_Check_Acquire = mypet[i].acquire;
+            prop.Summon_Check_isAcquire = mypet[i].is_acquire;
+            prop.Summon_nCount = (int)mypet[i].count;
+            prop.Summon_Check_equip = mypet[i].is_equip;
+            prop.Summon_EquipIndex = mypet[i].is_equip ? (int)mypet[i].equip_index : -1;
+            if (mypet[i].is_equip)
+                NpcManager.instance.m_PlayerEquipSummonProp[prop.Summon_EquipIndex] = prop;
 		}
 	}
 

@@ -23,6 +23,13 @@ public sealed partial class FunapiGameServer
 				s.Reply(MessageType.Login, MessageType.LoginRepl, new LoginRepl { error_code = ErrorCode.INVALID_ID });
 				return;
 			}
+			// A client older than GAME_MIN_CLIENT_VERSION is told to update.
+			if (int.TryParse(Environment.GetEnvironmentVariable("GAME_MIN_CLIENT_VERSION"), out int minVersion)
+				&& (!int.TryParse(req.client_version, out int version) || version < minVersion))
+			{
+				s.Reply(MessageType.Login, MessageType.LoginRepl, new LoginRepl { error_code = ErrorCode.VERSION_CHECK });
+				return;
+			}
 			// A changed id (a guest account linked to a platform id) takes the account over.
 			string id = req.id;
 			if (!string.IsNullOrEmpty(req.changed_id) && req.changed_id != "NONE" && req.changed_id != req.id)
@@ -35,7 +42,7 @@ public sealed partial class FunapiGameServer
 				id = req.changed_id;
 			}
 			if (!State.Accounts.TryGetValue(id, out Account account))
-				State.Accounts[id] = account = new Account(id);
+				State.Accounts[id] = account = new Account(id) { Cash = Tables.StartCash };
 			foreach (Session other in SessionsOf(account).Where(o => o != s).ToList())
 			{
 				other.Reply(MessageType.BroadCastDuplicatedLogIn, MessageType.BroadCastDuplicatedLogInRepl,
@@ -75,7 +82,7 @@ public sealed partial class FunapiGameServer
 				var info = new CharacterInfo
 				{
 					uid = State.NewUid(), name = req.name, attrclass = req.attrclass, level = 1,
-					current_stance = StanceType.NORMAL_ATTACK, currentstage = 1, max_floor = 1, gold = 0, coin = 0,
+					current_stance = StanceType.NORMAL_ATTACK, currentstage = 1, max_floor = 1, gold = Tables.StartGold, coin = Tables.StartCoin,
 					pvpinfo = new PvpInfo(), extendinventorySlotCount = Tables.StartInvenSlot,
 				};
 				var character = new Character(s.Account, info);
@@ -86,8 +93,8 @@ public sealed partial class FunapiGameServer
 				// The starting armour (SET_ITEM_DATA's set 1) of the class, worn.
 				foreach (GameTables.ItemRow row in Tables.Items.Values.Where(r => r.SetGroup == 1 && r.ClassKind == (int)req.attrclass))
 					GiveItem(character, row, 0).status = blame_messages.ItemStatus.Worn;
-				// The first pet: the client marks that summon (its list is 1-based) as owned.
-				character.Pets.Add(new PetInfo { index = 1, grade = 1, exp_level = 1, acquire = true, is_acquire = true, count = 1 });
+				// The first pet, the summon list's first (a pet's index is its place in that list; first_pet_index counts from 1).
+				character.Pets.Add(new PetInfo { index = 0, cont_index = 0, grade = 1, exp_level = 1, acquire = true, is_acquire = true, count = 1 });
 				s.Account.Characters.Add(character);
 				repl.error_code = ErrorCode.OK;
 				repl.character = info;
@@ -121,6 +128,7 @@ public sealed partial class FunapiGameServer
 			}
 			s.Character = c;
 			s.Account.LastSelected = c.Info.uid;
+			c.LastSeen = Now;
 			var repl = new SelectCharacterRepl
 			{
 				error_code = ErrorCode.OK, select_character = c.Info,
@@ -153,8 +161,10 @@ public sealed partial class FunapiGameServer
 				i.gaingold = req.pi_gaingold;
 				i.max_gaingold = req.pi_max_gaingold;
 				i.gold = req.total_gold;
-				if (req.petinfo.Count > 0)
-					c.Pets = req.petinfo;
+				// The equipped pets' exp gained in play (their levels come from PetExpLevelUp).
+				foreach (PetInfo pet in req.petinfo)
+					if (FindPet(c, pet.index) is PetInfo kept)
+						kept.exp = pet.exp;
 			}
 			s.Reply(MessageType.SimpleCharacterInfoRepl, MessageType.SimpleCharacterInfoRepl,
 				new SimpleCharacterInfoRepl { error_code = c != null ? ErrorCode.OK : ErrorCode.FALSE_DATA_ACCESS });
@@ -184,9 +194,13 @@ public sealed partial class FunapiGameServer
 			i.max_gaingold = req.pi_max_gaingold;
 			i.gold = req.gold;
 			i.savedversion = req.savedversion;
-			if (req.stageSelectNum > 0)
+			// 416 marks the save after a rebirth (ReceiveRebirthReward), whose floor the rebirth has set.
+			if (req.stageSelectNum > 0 && req.stageSelectNum != 416)
 				i.currentstage = req.stageSelectNum;
 			c.Skills = req.skills;
+			// A reward taken stays taken: the client's save carries the counts only.
+			foreach (MissionInfo m in req.missions)
+				m.is_reward |= c.Missions.Any(o => o.index == m.index && o.is_reward);
 			c.Missions = req.missions;
 			c.Potions = req.potions;
 			c.TutorialType = req.tutorial_type;
@@ -215,7 +229,10 @@ public sealed partial class FunapiGameServer
 			Character c = Selected(s, req.character_uid);
 			if (c != null)
 			{
-				c.Pets = req.mypets;
+				// The summon screen's save: the new marks it has seen.
+				foreach (PetInfo pet in req.mypets)
+					if (FindPet(c, pet.index) is PetInfo kept)
+						kept.is_acquire = pet.is_acquire;
 				c.Info.gold = req.total_gold;
 			}
 			s.Reply(MessageType.PutInPet, MessageType.PutInPetRepl,
@@ -226,21 +243,31 @@ public sealed partial class FunapiGameServer
 		{
 			Character c = Selected(s, req.character_uid);
 			if (c != null)
-				c.Missions = req.missions;
+			{
+				// A new day: the daily missions the client lists start over, the others stay.
+				c.Missions.RemoveAll(m => req.missions.Any(d => d.index == m.index));
+				c.Missions.AddRange(req.missions);
+			}
 			s.Reply(MessageType.SyncDailyMissionsRepl, MessageType.SyncDailyMissionsRepl,
 				new SyncDailyMissionsRepl { error_code = c != null ? ErrorCode.OK : ErrorCode.FALSE_DATA_ACCESS });
 		});
 
+		// The client's skills and spare points, kept when they hold no more points than the character
+		// owns (LEVELUP_DATA's SKILL_POINT of each level reached, and the points bought), none past 5.
 		On<UpdateSkillReq>(MessageType.UpdateSkillReq, (s, req) =>
 		{
 			Character c = Selected(s);
-			if (c != null)
+			long owned = c == null ? 0 : c.PurchasedSkillPoints + Enumerable.Range(2, Math.Max(0, (int)c.Info.level - 1))
+				.Sum(l => Tables.Levels.TryGetValue(((int)c.Info.attrclass, l), out var row) ? row.SkillPoint : 0);
+			bool fair = c != null && req.skillpoint >= 0 && req.skills.Sum(k => k.first + k.second + k.third + k.fourth) + req.skillpoint <= owned
+				&& req.skills.All(k => new[] { k.first, k.second, k.third, k.fourth }.All(p => p >= 0 && p <= 5));
+			if (fair)
 			{
 				c.Skills = req.skills;
 				c.Info.skillpoint1 = req.skillpoint;
 			}
 			s.Reply(MessageType.UpgradeSkill, MessageType.UPDATE_SKILL_REPL,
-				new UpdateSkillRepl { error_code = c != null ? ErrorCode.OK : ErrorCode.FALSE_DATA_ACCESS });
+				new UpdateSkillRepl { error_code = fair ? ErrorCode.OK : ErrorCode.FALSE_DATA_ACCESS });
 		});
 	}
 

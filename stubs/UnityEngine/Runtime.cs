@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (no public Unity type): the engine stand-in's internal machinery.
-// Keeps the live objects, runs the life cycle (Awake, OnEnable, Start, Update, LateUpdate, OnDisable,
+// Keeps the live objects, runs the life cycle (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable,
 // OnDestroy), steps coroutines and Invoke timers, destroys at the end of the frame, clones hierarchies
 // for Instantiate and fills placeholders. EngineHost drives it.
 using System;
@@ -602,6 +602,18 @@ namespace UnityEngine
 			s_StartQueue.Clear();
 		}
 
+		// The player leaves the app (paused) or comes back: every live behaviour hears OnApplicationFocus
+		// and OnApplicationPause, as Unity sends them.
+		internal static void ApplicationPause(bool paused)
+		{
+			foreach (var mb in s_Behaviours.ToArray())
+			{
+				if (mb.m_Destroyed || !mb.m_EnableCalled) continue;
+				foreach (var (name, value) in new[] { ("OnApplicationFocus", !paused), ("OnApplicationPause", paused) })
+					if (FindMethod(mb.GetType(), name, 1) is MethodInfo m) CallMethod(mb, m, value, true);
+			}
+		}
+
 		static void CallEach(string message)
 		{
 			foreach (var mb in s_Behaviours.ToArray())
@@ -625,6 +637,7 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(false);
 			CallEach("LateUpdate");
+			CallEach("OnGUI");
 			s_InEndOfFrame = true;
 			RunCoroutines(true);
 			s_InEndOfFrame = false;
