@@ -1002,7 +1002,7 @@ public class EventTriggerManager : IxbeTra
         else
         {
             // Modes with no dedicated request, chapters among them, finish through the local item
-            // manager instead of a network message.
+            // manager (which sends a chapter's clear).
             InGameItemManager.instance.ClearDungeon();
         }
     }
