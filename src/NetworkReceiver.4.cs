@@ -199,12 +199,14 @@ public partial class NetworkReceiver
 						// dungeon that was requested.
 						SpawnDataManager.instance.EventTriggerIndex = MapManager.instance.LastPlayMapData.EventTriggerIndex;
 						MapManager.instance.m_strSceneMapName = MapManager.instance.LastPlayMapData.StageFileName;
-						// The chosen stage is the floor played (InGameManager.SetNextFloorInfos: stage - 10000).
-						PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = MapManager.instance.LastPlayMapData.StageIndex - InGameManager.FLOOR_STAGE_INDEX_BASE;
-
 						// 시나리오에서 고른 스테이지는 시나리오 던전으로
 						SceneManager.instance.SetCurGameMode(SceneManager.instance.GetSelectedGameMode() == SceneManager.eGAMEMODE.eMODE_SCENARIO ? SceneManager.eGAMEMODE.eMODE_SCENARIO : SceneManager.eGAMEMODE.eMODE_CHAPTER);
 						SceneManager.instance.SetSelectedGameMode(SceneManager.eGAMEMODE.eMODE_NONE);
+
+						// The chosen stage is the floor played (InGameManager.SetNextFloorInfos: stage - 10000); a
+						// scenario's own stage is no floor.
+						if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
+							PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = MapManager.instance.LastPlayMapData.StageIndex - InGameManager.FLOOR_STAGE_INDEX_BASE;
 
 						LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eINGAME);
 					}

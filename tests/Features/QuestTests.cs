@@ -25,6 +25,7 @@ namespace Tests.Features
 			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
 			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
 			Assert.Equal(SceneManager.eGAMEMODE.eMODE_SCENARIO, SceneManager.instance.GetCurGameMode());
+			Assert.Equal(1, PlayerManager.instance.m_PlayerInfo[0].m_CurFloor);
 
 			// The stage's last trigger (mission complete) reports the quest.
 			typeof(EventTriggerManager).GetMethod("Run_MissionComplete", BindingFlags.NonPublic | BindingFlags.Instance)
