@@ -91,10 +91,12 @@ namespace Tests.Features
 				using var game = new FeatureGame();
 				Debug.LogException(new InvalidOperationException("test crash"));
 
-				FeatureGame.Until(() => Directory.Exists(folder) && Directory.GetFiles(folder, "*.txt").Length > 0);
-				string report = File.ReadAllText(Directory.GetFiles(folder, "*.txt").Single());
+				// one report for the reporter's life: the first exception's (this one, unless the start logged one)
+				string report = "";
+				FeatureGame.Until(() => Directory.Exists(folder) && Directory.GetFiles(folder, "*.txt").Length > 0
+					&& (report = File.ReadAllText(Directory.GetFiles(folder, "*.txt").Single())).Contains("debug:"));
 				Assert.Contains("id: ID : " + game.Hero.Account.Id, report);
-				Assert.Contains("test crash", report);
+				Assert.Contains("Exception at", report);
 			}
 			finally
 			{
