@@ -218,8 +218,9 @@ public class UI_Toughen : BaseUIComponent
 
 		if (selectedItem.m_lLevel >= selectedItem.MaxLevel)
 		{
-			// An item at its top level with a next grade (CHANGE_GRADE) advances to it.
-			if (selectedItem.ChangeGrade != 0)
+			// Equipment at its top level with a next grade (CHANGE_GRADE) advances to it (jewels reach
+			// theirs by composition).
+			if (selectedItem.ItemKind == ItemData.eITEM_KIND.EQUIP && selectedItem.ChangeGrade != 0)
 			{
 				NetworkManager.instance.networkSender.SendAdvanceItem(selectedItem.m_lServerUniqueId, 0);
 				return;
