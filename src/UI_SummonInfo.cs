@@ -365,6 +365,8 @@ public class UI_SummonInfo : BaseUIComponent
         InGameManager.instance.SetHideSummon(false);
         InGameManager.instance.SetHideUI(true);
         m_bActive = false;
+        // The screen closes as the back key closes it (the fight's time scale back).
+        InGameManager.instance.m_uiSummon.SetActivePlayerSummonInfo(false);
     }
 
     private void SummonPopup(UI_Summon_Contents content, bool Select)

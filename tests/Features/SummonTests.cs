@@ -54,6 +54,9 @@ namespace Tests.Features
 			FeatureGame.Click(Info + "Summon_DetailInfoPopup/Bt_GradeUp/Bt_BackGround");
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_Indicator") == null);
 			Assert.Equal(2, game.Hero.Pets[0].grade);
+
+			FeatureGame.Click(Info + "bt_BackButton");
+			Assert.Null(GameObject.Find("UIRoot/UI_Summon"));
 		}
 
 		[Fact]
