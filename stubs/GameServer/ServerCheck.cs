@@ -51,9 +51,14 @@ public sealed class ServerCheck
 				}))
 				: path.StartsWith("/patch/android/") ? Patch(path.Substring("/patch/android/".Length))
 				: path == "/crashreport/crashreport.php" && context.Request.HttpMethod == "POST" ? KeepCrashReport(context.Request) : null;
-			context.Response.StatusCode = body != null ? 200 : 404;
-			context.Response.OutputStream.Write(body ?? Encoding.UTF8.GetBytes("not found"));
-			context.Response.Close();
+			// a reply cut off by the stand-in's stop (or the client's going) ends that request only
+			try
+			{
+				context.Response.StatusCode = body != null ? 200 : 404;
+				context.Response.OutputStream.Write(body ?? Encoding.UTF8.GetBytes("not found"));
+				context.Response.Close();
+			}
+			catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is IOException) { }
 		}
 	}
 
