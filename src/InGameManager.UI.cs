@@ -55,6 +55,10 @@ public partial class InGameManager
 
 		if (IsSingleMode(SceneManager.instance.GetCurGameMode()) == false)
 		{
+			if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_PVP)
+			{
+				SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Combo);
+			}
 			return;
 		}
 

@@ -343,6 +343,12 @@ public partial class InGameManager : IxbeTra
 			for (int i = 0; i < playerManager.m_PlayerInfo.Count; ++i)
 			{
 				playerManager.CreatePlayers(i, SceneManager.eMAP_CREATE_TYPE.IN_GAME);
+				// The server's object id (BroadcastPutObjectsRepl) names the hero in the fight's messages.
+				playerManager.m_PlayerInfo[i].playerCharBase.m_IngameObjectID = (int)playerManager.m_PlayerInfo[i].objID;
+			}
+			if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_PVP)
+			{
+				((UI_InGamePvPCharacterInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGamePvPCharacterInfo)).Init();
 			}
 		}
 
@@ -440,6 +446,14 @@ public partial class InGameManager : IxbeTra
 		if (IsCutscenePlaying() == false)
 		{
 			SetActiveAllUI(true);
+		}
+
+		// Online the loading screen waits for the server's word that every player's map is loaded.
+		if (m_bOffLine == false)
+		{
+			m_Loading = (UI_Loading)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Loading);
+			NetworkManager.instance.networkSender.SendCompleteMultiLoadReq();
+			return;
 		}
 
 		PlayerInfo playerInfo = GetMyPlayerInfo();

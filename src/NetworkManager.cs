@@ -833,7 +833,7 @@ public class NetworkManager : IxbeTra
     {
         RaidManager.RaidMemberInfo raidMemberInfo = new RaidManager.RaidMemberInfo();
 
-        if (raidMemberInfo.rMemInfo == null)
+        if (raidMemberInfo.rMemInfo.curEquipItems == null)
         {      
             raidMemberInfo.rMemInfo = new PlayerInfo();
             raidMemberInfo.rMemInfo.curEquipItems = new EquipedItems();

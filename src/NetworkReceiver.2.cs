@@ -822,6 +822,13 @@ public partial class NetworkReceiver
             // The server stance is one-based and is stored zero-based, so stance 1 becomes 0.
             RaidManager.instance.m_RaidPcInfo[i].istance = msg.pcs[i].stance - 1;
             RaidManager.instance.m_RaidPcInfo[i].iStartPos = new Vector3((float)msg.pcs[i].start_pos.x, (float)msg.pcs[i].start_pos.y, (float)msg.pcs[i].start_pos.z);
+            // The players built on the map take their object id and hit points from here.
+            int player = PlayerManager.instance.GetPlayerIndexByName(msg.pcs[i].name);
+            if (player != -1)
+            {
+                PlayerManager.instance.m_PlayerInfo[player].objID = msg.pcs[i].object_id;
+                PlayerManager.instance.m_PlayerInfo[player].imaxHP = msg.pcs[i].max_hp;
+            }
         }
 
         // Client 맵 생성

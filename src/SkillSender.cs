@@ -5,8 +5,8 @@ using System.Collections.Generic;
 /// Deals a character's skill: finds who the skill reaches (one target, or everyone in its area and
 /// angle, on the side the skill aims at), rolls each hit through DamageManager with the two
 /// characters' DamageCalculationData, puts the skill's other affects on them as buffs and lets the
-/// target take the hit. With p_bCollectOnly the targets are only gathered (online, the server
-/// works out the result).
+/// target take the hit. With p_bCollectOnly the targets and their damage are only gathered (online,
+/// the client reports them and the server's broadcast hits the targets).
 /// </summary>
 public class SkillSender : MonoBehaviour
 {
@@ -235,10 +235,6 @@ public class SkillSender : MonoBehaviour
 		{
 			CharacterBase target = p_Targets[i];
 			target.m_HitSkillNetData.Clear();
-			if (p_bCollectOnly)
-			{
-				continue;
-			}
 
 			double dDamage = 0;
 			bool bCritical = false;
@@ -260,7 +256,7 @@ public class SkillSender : MonoBehaviour
 					dDamage += DamageManager.instance.DamageProcess(p_Src.damageCalculationData, target.damageCalculationData, p_SkillInfo, iAffect, ref bCri, (byte)p_Src.m_CharacterType, (byte)target.m_CharacterType);
 					bCritical |= bCri;
 				}
-				else if (target.m_BuffController != null)
+				else if (target.m_BuffController != null && p_bCollectOnly == false)
 				{
 					BuffData buff = BuffController.CreateBuffFactory(p_Src, target.m_BuffController, p_SkillInfo, iAffect);
 					if (buff != null)
@@ -281,7 +277,11 @@ public class SkillSender : MonoBehaviour
 
 			target.m_HitSkillNetData.m_iDamage = (long)dDamage;
 			target.m_HitSkillNetData.m_bCritical = bCritical;
-			target.GetHitSkill(p_Src, p_SkillInfo, p_iHitIndex);
+			// Online the damage goes to the server, whose broadcast hits the target.
+			if (p_bCollectOnly == false)
+			{
+				target.GetHitSkill(p_Src, p_SkillInfo, p_iHitIndex);
+			}
 		}
 	}
 }

@@ -27,6 +27,7 @@ public class UI_PvpEnd : BaseUIComponent
         m_spOutComeLose = m_goResult.transform.Find("Outcome/UI_Lose").gameObject;
         m_spOutComeWin.SetActive(false);
         m_spOutComeLose.SetActive(false);
+        m_lbWinnerName = m_goResult.transform.Find("Lb_WinnerName").GetComponent<UILabel>();
 
         m_btExit = m_goResult.transform.Find("UI_Button/Bt_Exit").GetComponent<UIButton>();
         EventDelegate.Set(m_btExit.onClick, ClickGotoDungeon);
@@ -265,6 +266,7 @@ public class UI_PvpEnd : BaseUIComponent
     /// </summary>
     private void ClickGotoDungeon()
     {
+        SetNextStep();
     }
 
     /// <summary>
@@ -272,5 +274,6 @@ public class UI_PvpEnd : BaseUIComponent
     /// </summary>
     private void ClickGotoLobby()
     {
+        SetNextStep();
     }
 }

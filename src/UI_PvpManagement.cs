@@ -325,8 +325,13 @@ public class UI_PvpManagement : BaseScene {
 		spGauge.fillAmount = (float)(UserManager.instance.m_CurPlayingCharInfo.pvpDayPoint) / (float)CDataManager.pvp_StreakRewardInfo[(int)step].streakPoint;
 	}
 	
+	// The game goes into PvP and joins the PvP dungeon's room, as the in-game request does once saved.
 	void ClickBattleStart()
 	{
+		RaidManager.instance.m_SelectedMode = RaidManager.SelectedMode.PVP;
+		SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_PVP);
+		RaidManager.instance.dungeonID = 20010;
+		NetworkManager.instance.networkSender.SendJoinMulti(RaidManager.instance.dungeonID, blame_messages.MultiMode.REAL);
 	}
 
 	void ClickRecordView()

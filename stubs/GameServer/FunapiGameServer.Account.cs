@@ -83,6 +83,9 @@ public sealed partial class FunapiGameServer
 				GameTables.StanceRow stance = Tables.Stances.FirstOrDefault(r => r.ClassId == (int)req.attrclass);
 				if (stance != null)
 					character.Skills.AddRange(stance.ActiveSkills.Select((id, at) => new SkillInfo { id = id, slot_no = at + 1, stance = (long)StanceType.NORMAL_ATTACK }));
+				// The stat books of the shop (SHOP_TYPE 1), not read yet (level 0): the hero's powers read them.
+				character.MyShop.AddRange(Tables.Shop.Where(r => r.ShopType == GameTables.ShopStatItem).Select(r => r.Index).Distinct()
+					.Select(code => new MyShopInfo { code = code }));
 				// The first pet: the client marks that summon (its list is 1-based) as owned.
 				character.Pets.Add(new PetInfo { index = 1, grade = 1, exp_level = 1, acquire = true, is_acquire = true, count = 1 });
 				s.Account.Characters.Add(character);

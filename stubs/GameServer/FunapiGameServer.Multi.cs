@@ -1,7 +1,9 @@
 // The game server stand-in: multi-play rooms (create, join, public flag, start, loading, exit),
 // raid invitations, and the players' moves, attacks, skills, intro skips and revivals passed on to
 // the others in the room, friendly pvp invitations. A join with no open room of that dungeon and mode
-// opens one.
+// opens one; a pvp dungeon's room (MAP_DATA MODE_TYPE 3) starts once two players are in it. The server
+// keeps the players' hit points (LEVELUP_DATA's LV_MAX_HP at the start) and takes off the damage the
+// attackers report; the pvp player left with none loses.
 using blame_messages;
 using Fun;
 
@@ -82,6 +84,8 @@ public sealed partial class FunapiGameServer
 			EnterRoom(s, room);
 			s.Reply(MessageType.JoinMulti, MessageType.JoinMultiRepl, new JoinMultiRepl { error_code = ErrorCode.SUCCESS });
 			BroadcastParty(room);
+			if (IsPvp(room) && room.Members.Count == 2)
+				StartRoom(room);
 		});
 
 		On<ChangePublicReq>(MessageType.ChangePublicReq, (s, req) =>
@@ -107,15 +111,7 @@ public sealed partial class FunapiGameServer
 				s.Reply(MessageType.StartMulti, MessageType.StartMultiRepl, new StartMultiRepl { error_code = ErrorCode.INVALID_REQUEST });
 				return;
 			}
-			room.Started = true;
-			Broadcast(room, MessageType.StartMulti, MessageType.StartMultiRepl, new StartMultiRepl { error_code = ErrorCode.SUCCESS });
-			var objects = new BroadcastPutObjectsRepl();
-			objects.pcs.AddRange(room.Members.Select(m => new PcObjectInfo
-			{
-				object_id = m.Character.Info.uid, name = m.Character.Info.name, stance = (long)m.Character.Info.current_stance,
-				start_pos = new Vec3(),
-			}));
-			Broadcast(room, MessageType.BroadCastPutObjectRepl, MessageType.BroadcastPutObjectsRepl, objects);
+			StartRoom(room);
 		});
 
 		On<CompleteMultiLoadReq>(MessageType.CompleteMultiLoadReq, (s, req) =>
@@ -155,9 +151,11 @@ public sealed partial class FunapiGameServer
 			{
 				object_id = req.object_id, pos = req.pos, new_pos = req.new_pos, skill_code = req.skill_code,
 				special_attack_type = req.special_attack_type, normal_attack_type = req.normal_attack_type,
+				remain_hp = Hit(s.Room, req.object_id, req.targets),
 			};
 			attack.targets.AddRange(req.targets);
-			Broadcast(s.Room, MessageType.BroadcastAttackRepl, MessageType.Blame_BroadcastAttackRepl, attack, s);
+			Broadcast(s.Room, MessageType.BroadcastAttackRepl, MessageType.Blame_BroadcastAttackRepl, attack);
+			DecidePvp(s.Room, req.object_id, req.targets);
 		});
 
 		On<PcActiveSkillReq>(MessageType.PcActiveSkillReq, (s, req) =>
@@ -169,9 +167,11 @@ public sealed partial class FunapiGameServer
 			{
 				object_id = req.object_id, pos = req.pos, new_pos = req.new_pos, area = req.area, skill_code = req.skill_code,
 				isdamage = req.isdamage, normal_attack_type = req.normal_attack_type,
+				remain_hp = Hit(s.Room, req.object_id, req.affected_targets),
 			};
 			skill.affected_targets.AddRange(req.affected_targets);
-			Broadcast(s.Room, MessageType.BroadcastActiveSkillRepl, MessageType.Blame_BroadcastActiveSkillRepl, skill, s);
+			Broadcast(s.Room, MessageType.BroadcastActiveSkillRepl, MessageType.Blame_BroadcastActiveSkillRepl, skill);
+			DecidePvp(s.Room, req.object_id, req.affected_targets);
 		});
 
 		On<PcIntroSkipReq>(MessageType.PcIntroSkipReq, (s, req) =>
@@ -286,6 +286,72 @@ public sealed partial class FunapiGameServer
 				error_code = guestObject != 0 ? ErrorCode.ERROR_NONE : ErrorCode.ERROR_CANCEL_INVITE_PVP_NOT_EXIST_PVP,
 			});
 		});
+	}
+
+	bool IsPvp(Room room) => Tables.Maps.TryGetValue((uint)room.DungeonId, out var map) && map.Mode == (int)eMAP_MODE_TYPE.ePVP;
+
+	// Everyone gets the start and the players to put on the map, at full hit points.
+	void StartRoom(Room room)
+	{
+		room.Started = true;
+		room.Players.AddRange(room.Members);
+		Broadcast(room, MessageType.StartMulti, MessageType.StartMultiRepl, new StartMultiRepl { error_code = ErrorCode.SUCCESS });
+		var objects = new BroadcastPutObjectsRepl();
+		objects.pcs.AddRange(room.Players.Select((m, at) =>
+		{
+			CharacterInfo info = m.Character.Info;
+			room.Hp[at] = Tables.Levels.TryGetValue(((int)info.attrclass, (int)info.level), out var row) ? row.MaxHp : 1;
+			return new PcObjectInfo
+			{
+				object_id = at, name = info.name, stance = (long)info.current_stance, start_pos = new Vec3(),
+				hp = (long)room.Hp[at], max_hp = (long)room.Hp[at],
+			};
+		}));
+		Broadcast(room, MessageType.BroadCastPutObjectRepl, MessageType.BroadcastPutObjectsRepl, objects);
+	}
+
+	// The attacker's reported damage comes off its targets' hit points; each target carries what is left.
+	// Returns the attacker's hit points.
+	static double Hit(Room room, long attacker, List<AffectedTargetInfo> targets)
+	{
+		foreach (AffectedTargetInfo target in targets.Where(t => room.Hp.ContainsKey(t.object_id)))
+			target.remain_hp = room.Hp[target.object_id] = Math.Max(0, room.Hp[target.object_id] - target.damage);
+		return room.Hp.GetValueOrDefault(attacker);
+	}
+
+	// A pvp player with no hit points left loses to the attacker: both records change, the winner's day
+	// point counts, the ranks follow the scores.
+	void DecidePvp(Room room, long attacker, List<AffectedTargetInfo> targets)
+	{
+		AffectedTargetInfo dead = targets.FirstOrDefault(t => room.Hp.GetValueOrDefault(t.object_id, 1) <= 0 && t.object_id != attacker);
+		if (room.Ended || !IsPvp(room) || dead == null || attacker < 0 || attacker >= room.Players.Count)
+			return;
+		room.Ended = true;
+		Character winner = room.Players[(int)attacker].Character, loser = room.Players[(int)dead.object_id].Character;
+		PvpInfo w = winner.Info.pvpinfo ??= new PvpInfo(), l = loser.Info.pvpinfo ??= new PvpInfo();
+		w.pvpstreak++;
+		w.pvp_wincount++;
+		w.pvp_myscore++;
+		w.pvp_winstack_point++;
+		l.pvpstreak = 0;
+		l.pvp_losecount++;
+		winner.DayPoints[MultiMode.PVP] = winner.DayPoints.GetValueOrDefault(MultiMode.PVP) + 1;
+		RankPvp();
+		Broadcast(room, MessageType.BroadcastPVPResultRepl, MessageType.Blame_BroadCastPvpResultRepl, new BroadCastPvpResultRepl
+		{
+			winner = winner.Info.name, loser = loser.Info.name,
+			win_streak = w.pvpstreak, win_stack_point = w.pvp_winstack_point, win_win_count = w.pvp_wincount, win_lose_count = w.pvp_losecount,
+			lose_streak = l.pvpstreak, lose_stack_point = l.pvp_winstack_point, lose_win_count = l.pvp_wincount, lose_lose_count = l.pvp_losecount,
+		});
+	}
+
+	// Characters that have fought ranked by score (1 the highest); the others have no rank.
+	void RankPvp()
+	{
+		var fought = State.Characters.Where(c => c.Info.pvpinfo != null && c.Info.pvpinfo.pvp_wincount + c.Info.pvpinfo.pvp_losecount > 0)
+			.OrderByDescending(c => c.Info.pvpinfo.pvp_myscore).ToList();
+		for (int i = 0; i < fought.Count; i++)
+			fought[i].Info.pvpinfo.pvp_myrank = i + 1;
 	}
 
 	// The session leaves its room; the others hear who left.

@@ -28,15 +28,24 @@ public sealed partial class FunapiGameServer
 				Mail(c, reward.Types[i] == (int)ePVP_REWARD_TYPE.eCASH ? RewardType.Cash : RewardType.Gold, reward.Amounts[i], memo);
 	}
 
+	GameTables.RankRewardRow WeeklyReward(Character c, RankType type)
+	{
+		long rank = c.Info.pvpinfo?.pvp_myrank ?? 0;
+		return Tables.WeeklyRewards.FirstOrDefault(r => r.RankType == (int)type && rank >= r.Min && rank <= r.Max);
+	}
+
+	// A rank reward this week not taken yet.
+	bool HasWeeklyReward(Character c, RankType type) =>
+		WeeklyReward(c, type) != null && !(c.WeekRewardTaken.TryGetValue(type, out long taken) && taken == Today.DayNumber / 7);
+
 	// The weekly reward of the character's rank in a rank type, once a week.
 	ErrorCode TakeWeeklyReward(Character c, RankType type)
 	{
-		long rank = c.Info.pvpinfo?.pvp_myrank ?? 0;
-		GameTables.RankRewardRow row = Tables.WeeklyRewards.FirstOrDefault(r => r.RankType == (int)type && rank >= r.Min && rank <= r.Max);
+		GameTables.RankRewardRow row = WeeklyReward(c, type);
 		long week = Today.DayNumber / 7;
 		if (row == null)
 			return ErrorCode.RANK_NOT_EXIST;
-		if (c.WeekRewardTaken.TryGetValue(type, out long taken) && taken == week)
+		if (!HasWeeklyReward(c, type))
 			return ErrorCode.ALREADY_HAVE_REWARD;
 		c.WeekRewardTaken[type] = week;
 		MailPvpReward(c, row.Reward, "weekly rank reward");

@@ -149,11 +149,20 @@ public sealed partial class FunapiGameServer
 				: new ClearTrialDungeonRepl { error_code = ErrorCode.INVALID_REQUEST });
 		});
 
+		// The record, the day's points and streak step, whether the week's rank reward is out of reach or
+		// taken (is_week_reward), and the rank among the character and its friends.
 		On<PvpInfoReq>(MessageType.PvpInfoReq, (s, req) =>
 		{
-			PvpInfo pvp = s.Character?.Info.pvpinfo;
+			Character c = s.Character;
+			PvpInfo pvp = c?.Info.pvpinfo;
 			s.Reply(MessageType.PvpInfo, MessageType.blame_PvpInfoRepl, pvp != null
-				? new PvpInfoRepl { error_code = ErrorCode.kSuccess, current_rank = pvp.pvp_myrank, score = pvp.pvp_myscore }
+				? new PvpInfoRepl
+				{
+					error_code = ErrorCode.kSuccess, current_rank = pvp.pvp_myrank, score = pvp.pvp_myscore,
+					daypoint = c.DayPoints.GetValueOrDefault(MultiMode.PVP), dayrewardstep = c.DayRewardSteps.GetValueOrDefault(MultiMode.PVP),
+					is_week_reward = !HasWeeklyReward(c, RankType.PVP), current_rank_friend = pvp.pvp_myrank > 0
+						? 1 + c.Friends.Select(State.FindCharacter).Count(f => f?.Info.pvpinfo?.pvp_myscore > pvp.pvp_myscore) : 0,
+				}
 				: new PvpInfoRepl { error_code = ErrorCode.require_login });
 		});
 

@@ -84,4 +84,9 @@ public sealed class Room(long dungeonId, MultiMode mode)
 	public List<Session> Members { get; } = new();
 	public bool IsPublic { get; set; }
 	public bool Started { get; set; }
+	// Once started: the players put on the map (object id = index) and the hit points the server keeps
+	// by object id; Ended once the match is decided.
+	public List<Session> Players { get; } = new();
+	public Dictionary<long, double> Hp { get; } = new();
+	public bool Ended { get; set; }
 }

@@ -28,8 +28,8 @@ public sealed class GameTables
 	public sealed record ShopRow(uint Index, int ShopType, int LevelLimit, int CostType, uint CostValue, int ItemType, uint ItemValue,
 		int GiveCount, int ItemLimit, uint ItemLimitMax);
 	public sealed record MissionRow(uint Index, float Value, int Repeat, int RewardType, uint RewardIndex, uint RewardValue);
-	public sealed record MapRow(uint StageIndex, int Theme, uint RewardGold, uint PotionCode, int PotionCount);
-	public sealed record LevelRow(uint NextExp, int SkillPoint);
+	public sealed record MapRow(uint StageIndex, int Theme, uint RewardGold, uint PotionCode, int PotionCount, int Mode = 0);
+	public sealed record LevelRow(uint NextExp, int SkillPoint, int MaxHp = 0);
 	public sealed record RewardRow(List<int> Types, List<long> Amounts);
 	public sealed record RankRewardRow(int RankType, int Min, int Max, RewardRow Reward);
 	public sealed record DropRow(int Rate, int DropType, int RewardGroup, int Min, int Max);
@@ -144,14 +144,14 @@ public sealed class GameTables
 		var level = Load(new CExcelData_LEVELUP_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
 		for (int i = 0; i < level.LEVELUP_DATABASE_nRecordCount; i++)
 			Levels[(level.LEVELUP_DATABASE_GetCLASS_GROUP(i), level.LEVELUP_DATABASE_GetLEVEL_INDEX(i))] =
-				new LevelRow(level.LEVELUP_DATABASE_GetNEXT_EXP(i), level.LEVELUP_DATABASE_GetSKILL_POINT(i));
+				new LevelRow(level.LEVELUP_DATABASE_GetNEXT_EXP(i), level.LEVELUP_DATABASE_GetSKILL_POINT(i), level.LEVELUP_DATABASE_GetLV_MAX_HP(i));
 
 		var map = Load(new CExcelData_MAP_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
 		for (int i = 0; i < map.MAP_DATABASE_nRecordCount; i++)
 		{
 			string[] potion = Cells(map.MAP_DATABASE_GetREWARD_POTION(i));
 			Maps[map.MAP_DATABASE_GetSTAGE_INDEX(i)] = new MapRow(map.MAP_DATABASE_GetSTAGE_INDEX(i), map.MAP_DATABASE_GetTHEME_INDEX(i),
-				map.MAP_DATABASE_GetREWARD_GOLD(i), potion.Length == 2 ? uint.Parse(potion[0]) : 0, potion.Length == 2 ? int.Parse(potion[1]) : 0);
+				map.MAP_DATABASE_GetREWARD_GOLD(i), potion.Length == 2 ? uint.Parse(potion[0]) : 0, potion.Length == 2 ? int.Parse(potion[1]) : 0, map.MAP_DATABASE_GetMODE_TYPE(i));
 		}
 
 		var mission = Load(new CExcelData_MISSION_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());

@@ -1,0 +1,71 @@
+using System;
+using System.Net.Sockets;
+using System.Threading;
+using blame_messages;
+using Fun;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Features
+{
+	[Collection("Engine")]
+	public class PvpTests
+	{
+		// A second player at the same server, speaking its frames as a client does; it joins and never fights.
+		sealed class Rival : IDisposable
+		{
+			readonly TcpClient m_client;
+
+			public Rival(string address, int port) => m_client = new TcpClient(address, port);
+
+			public void Send(object request, MessageType type)
+			{
+				byte[] frame = FunapiFrame.Encode(type.ToString(), "", FunapiMessage.CreateFunMessage(request, type));
+				m_client.GetStream().Write(frame);
+				Thread.Sleep(100);
+			}
+
+			public void Dispose() => m_client.Dispose();
+		}
+
+		[Fact]
+		public void APvpMatchFromTheManagementScreenIsWonByTheFightAndRanked()
+		{
+			// The world map opens PvP at level 5; the hero's powers read its attack book (shop 101).
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Info.level = 5;
+				hero.MyShop.Add(new MyShopInfo { code = 101 });
+			});
+			var account = new Account("rival");
+			var rival = new Character(account, new CharacterInfo
+			{
+				uid = game.Server.State.NewUid(), name = "Rival", attrclass = CharacterClass.CLASS_WARRIOR, level = 1, pvpinfo = new PvpInfo(),
+			});
+			account.Characters.Add(rival);
+			game.Server.State.Accounts[account.Id] = account;
+
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
+			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
+
+			string address = Environment.GetEnvironmentVariable("GAME_SERVER_HOST").Split(':')[0];
+			using var other = new Rival(address, game.Server.Port);
+			other.Send(new LoginReq { id = account.Id }, MessageType.LoginReq);
+			other.Send(new SelectCharacterReq { character_uid = rival.Info.uid }, MessageType.SelectCharacterReq);
+			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+
+			// The hero beats the rival, whose hit points the server kept from the damage the hero's client reported.
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpEnd/Result/Outcome/UI_Win") != null, 60);
+			Assert.Equal(1, game.Hero.Info.pvpinfo.pvp_wincount);
+			Assert.Equal(1, game.Hero.Info.pvpinfo.pvp_myrank);
+			Assert.Equal(1, rival.Info.pvpinfo.pvp_losecount);
+			Assert.Equal(2, rival.Info.pvpinfo.pvp_myrank);
+			Assert.Equal(1, game.Hero.DayPoints[MultiMode.PVP]);
+		}
+	}
+}
