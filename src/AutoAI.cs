@@ -170,14 +170,14 @@ public class AutoAI : AI
 
 	/// <summary>
 	/// The auto battle button (PlayerManager.SetCheckAuto: a flag for each game mode) switches the
-	/// local hero's auto play of a single play mode on and off; the other heroes are driven by
-	/// their modes.
+	/// local hero's auto play on and off, but in PvP (its countdown starts it); the other heroes are
+	/// driven by their modes.
 	/// </summary>
 	void FollowAutoButton()
 	{
 		SceneManager.eGAMEMODE eMode = SceneManager.instance.GetCurGameMode();
 		bool[] autoInMode = PlayerManager.instance.m_bCheckAutoInMpde;
-		if (autoInMode == null || (int)eMode >= autoInMode.Length || InGameManager.IsSingleMode(eMode) == false || IsLocalHero() == false)
+		if (autoInMode == null || (int)eMode >= autoInMode.Length || eMode == SceneManager.eGAMEMODE.eMODE_PVP || IsLocalHero() == false)
 		{
 			return;
 		}

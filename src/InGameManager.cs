@@ -188,6 +188,8 @@ public partial class InGameManager : IxbeTra
 		if (m_bCheckTime)
 		{
 			m_fGameDurationTime += Time.deltaTime;
+			// 시련의 탑의 시간 (대화 중에는 멈춘다)
+			m_TrialDungeonPTime = m_fGameDurationTime;
 			PlayerInfo playerInfo = GetMyPlayerInfo();
 			if (playerInfo != null)
 			{
@@ -210,6 +212,7 @@ public partial class InGameManager : IxbeTra
 		CleanUpFloor();
 		m_eStatus = eSTATUS.eNONE;
 		RestoreTimeScale();
+		LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.DISABLE);
 	}
 	#endregion
 
@@ -268,6 +271,7 @@ public partial class InGameManager : IxbeTra
 	{
 		m_bStageLoading = true;
 		m_eStatus = eSTATUS.eNONE;
+		LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.DISABLE);
 		SceneManager.instance.SetCurMapCreateType(SceneManager.eMAP_CREATE_TYPE.IN_GAME);
 
 		MapData mapData = GetCurrentMapData();
@@ -288,6 +292,7 @@ public partial class InGameManager : IxbeTra
 				m_PreThemeIdx = m_CurTheme;
 			}
 			yield return MainManager.instance.StartCoroutine(MapManager.instance.LoadGameMap());
+			new SimpleCheatObject("Cheat");
 		}
 
 		SetUpFloor(mapData, p_bLoadMap);
@@ -349,6 +354,14 @@ public partial class InGameManager : IxbeTra
 			if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_PVP)
 			{
 				((UI_InGamePvPCharacterInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGamePvPCharacterInfo)).Init();
+			}
+			else if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_FREEFIGHT)
+			{
+				UI_InGameFreeFightInfo freeFightInfo = (UI_InGameFreeFightInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameFreeFightInfo);
+				for (int i = 0; i < playerManager.m_PlayerInfo.Count; ++i)
+				{
+					freeFightInfo.AddUserInfo(playerManager.m_PlayerInfo[i]);
+				}
 			}
 		}
 
@@ -428,6 +441,7 @@ public partial class InGameManager : IxbeTra
 	void StartPlay()
 	{
 		m_eStatus = eSTATUS.ePLAY;
+		LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.ENABLE);
 		m_bCheckTime = true;
 		m_bFinishFloor = false;
 		m_WarpInFinish = true;
@@ -563,6 +577,7 @@ public partial class InGameManager : IxbeTra
 			}
 		}
 		m_GameSaveState = eGAME_SAVE_STATE.NEXT_FLOOR;
+		MissionManager.instance.CheckMission(eMISSION_KIND.eCLEAR_SINGLE_DUNGEON);
 		SaveOnServer(playerInfo != null ? playerInfo.m_CurFloor : 0);
 	}
 
@@ -605,6 +620,7 @@ public partial class InGameManager : IxbeTra
 	{
 		LocalDBManager.instance.PutCharacterData(GetMyPlayerInfo());
 		LocalDBManager.instance.SaveVersion();
+		LocalDBManager.instance.SaveLocalDB();
 		LocalDBManager.instance.SetSaveVersionNSendPutInCharInfo(p_iStageSelect);
 	}
 
@@ -705,6 +721,7 @@ public partial class InGameManager : IxbeTra
 		{
 			++playerInfo.m_KillMonsterCount;
 			++playerInfo.m_MaxKillMonsterCount;
+			MissionManager.instance.CheckMission_NpcType(prop);
 		}
 
 		if (m_bOffLine && prop.Identity_Fnd != eTargetState.eFRIENDLY)

@@ -199,8 +199,12 @@ public partial class NetworkReceiver
 						// dungeon that was requested.
 						SpawnDataManager.instance.EventTriggerIndex = MapManager.instance.LastPlayMapData.EventTriggerIndex;
 						MapManager.instance.m_strSceneMapName = MapManager.instance.LastPlayMapData.StageFileName;
+						// The chosen stage is the floor played (InGameManager.SetNextFloorInfos: stage - 10000).
+						PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = MapManager.instance.LastPlayMapData.StageIndex - InGameManager.FLOOR_STAGE_INDEX_BASE;
 
-						SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_CHAPTER);
+						// 시나리오에서 고른 스테이지는 시나리오 던전으로
+						SceneManager.instance.SetCurGameMode(SceneManager.instance.GetSelectedGameMode() == SceneManager.eGAMEMODE.eMODE_SCENARIO ? SceneManager.eGAMEMODE.eMODE_SCENARIO : SceneManager.eGAMEMODE.eMODE_CHAPTER);
+						SceneManager.instance.SetSelectedGameMode(SceneManager.eGAMEMODE.eMODE_NONE);
 
 						LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eINGAME);
 					}
@@ -740,6 +744,7 @@ public partial class NetworkReceiver
 		}
 
         var popup = (UI_ItemPopup)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.ItemPopup);
+        var inven = UI_Inventory.Current;
 
 		// Selling from the item popup updates the gold wallet and closes the popups. Otherwise the
 		// inventory's own sell list handles the gain.
@@ -750,16 +755,16 @@ public partial class NetworkReceiver
 
 			SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.ItemPopup);
 			SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.Inventory_Compare);
-			InGameManager.instance.m_uiInven.Refresh();
-            InGameManager.instance.m_uiInven.m_inventoryItems.ShowSoldPopup((long)message.gain);
+			inven.Refresh();
+            inven.m_inventoryItems.ShowSoldPopup((long)message.gain);
         }
 		else
 		{
             // sell goods data setting
-            InGameManager.instance.m_uiInven.m_inventoryItems.inventoryStep = 1;
-            InGameManager.instance.m_uiInven.m_inventoryItems.SetGoodsData((long)message.gain);
-			InGameManager.instance.m_uiInven.m_inventoryItems.SetTablePosition();
-            InGameManager.instance.m_uiInven.m_inventoryItems.ShowSoldPopup((long)message.gain);
+            inven.m_inventoryItems.inventoryStep = 1;
+            inven.m_inventoryItems.SetGoodsData((long)message.gain);
+			inven.m_inventoryItems.SetTablePosition();
+            inven.m_inventoryItems.ShowSoldPopup((long)message.gain);
 		}
 	}
 

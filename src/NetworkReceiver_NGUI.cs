@@ -316,6 +316,10 @@ public partial class NetworkReceiver
 		case ErrorCode.OK:
 			UI_ChangeCharacter ui_CharacterLobby = (UI_ChangeCharacter)SceneManager.instance.GetCurrentScene();
 			LobbyManager.instance.DeleteCharacter(ui_CharacterLobby.DeletedCharacter);
+			// The played character's index follows the shorter list, and the screen is built
+			// again with the characters that are left.
+			UserManager.instance.SetCharacterIndex(UserManager.instance.m_CurPlayingCharInfo.UniqueIndex);
+			SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.ChangeCharacter);
 			break;
 		default:
 			//LogError show to user , Error Code is message.error_code;
@@ -363,6 +367,13 @@ public partial class NetworkReceiver
 			MissionManager.instance.LoadMission(receiveMessage.missions);
 			
 			SkillDataManager.instance.SetMySkillInfo(receiveMessage.skills);
+			// The current stance's skills in slots (1-based) are the played character's skill slots, as a party member's are.
+			for (int i = 0; i < receiveMessage.skills.Count; i++)
+			{
+				SkillInfo skill = receiveMessage.skills[i];
+				if (skill.stance == (long)receiveMessage.select_character.current_stance && skill.slot_no > 0 && skill.slot_no <= PlayerManager.instance.m_PlayerInfo[0].m_nCurSkillCount)
+					PlayerManager.instance.m_PlayerInfo[0].curSkillSlots[skill.slot_no - 1] = skill.id;
+			}
 			
 			PlayerManager.instance.SetMyPotion(receiveMessage.potions);	
 			PlayerManager.instance.SetMyShop(receiveMessage.myshop);
@@ -384,6 +395,10 @@ public partial class NetworkReceiver
 
 			//로컬디비에 저장해준다 
 			LocalDBManager.instance.PutCharacterData( PlayerManager.instance.m_PlayerInfo[0] );
+			// The local copy is read back when its save counter is not behind the server's.
+			LocalDBManager.instance.LoadCharacter();
+			if (LocalDBManager.instance.CheckSavedVersion())
+				LocalDBManager.instance.LoadCharacterInfoByDBData();
 							
 			//받아온 Cash 정보를 넣어준다 
 			UserManager.instance.InsertGoods(RewardType.CASH, receiveMessage.remain_cash);

@@ -258,8 +258,14 @@ public class UI_FreeFightManagement : BaseScene
 		spGauge.fillAmount = (float)UserManager.instance.m_CurPlayingCharInfo.freefightDayPoint / CDataManager.freeFightRewardInfo[(int)step].streakPoint;
 	}
 
+	// The game goes into the free fight and joins the free-fight dungeon's room; the PvP way puts the
+	// other players and the map on the field (NetworkReceiver).
 	private void ClickBattleStart()
 	{
+		RaidManager.instance.m_SelectedMode = RaidManager.SelectedMode.PVP;
+		SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_FREEFIGHT);
+		RaidManager.instance.dungeonID = 20020;
+		NetworkManager.instance.networkSender.SendJoinMulti(RaidManager.instance.dungeonID, MultiMode.MultiMode_Free);
 	}
 
 	private void RankingReward()

@@ -1,9 +1,10 @@
 // The game server stand-in: multi-play rooms (create, join, public flag, start, loading, exit),
 // raid invitations, and the players' moves, attacks, skills, intro skips and revivals passed on to
 // the others in the room, friendly pvp invitations. A join with no open room of that dungeon and mode
-// opens one; a pvp dungeon's room (MAP_DATA MODE_TYPE 3) starts once two players are in it. The server
-// keeps the players' hit points (LEVELUP_DATA's LV_MAX_HP at the start) and takes off the damage the
-// attackers report; the pvp player left with none loses.
+// opens one; a pvp or free-fight dungeon's room (MAP_DATA MODE_TYPE 3, 4) starts once two players are in
+// it. The server keeps the players' hit points (LEVELUP_DATA's LV_MAX_HP at the start) and takes off the
+// damage the attackers report: the pvp player left with none loses; in a free fight the attacker scores
+// a kill and the victim rises again, until the fight's time (FreeFightTime from all loaded) is up.
 using blame_messages;
 using Fun;
 
@@ -12,6 +13,8 @@ namespace GameServer;
 public sealed partial class FunapiGameServer
 {
 	readonly Dictionary<string, Room> invitations = new();
+	// A free fight's length, as UI_InGameFreeFightInfo counts it down.
+	public TimeSpan FreeFightTime { get; set; } = TimeSpan.FromSeconds(150);
 	// Friendly pvp invitations waiting for an answer: the invited player's object id -> the host.
 	readonly Dictionary<long, Session> pvpInvitations = new();
 
@@ -84,7 +87,7 @@ public sealed partial class FunapiGameServer
 			EnterRoom(s, room);
 			s.Reply(MessageType.JoinMulti, MessageType.JoinMultiRepl, new JoinMultiRepl { error_code = ErrorCode.SUCCESS });
 			BroadcastParty(room);
-			if (IsPvp(room) && room.Members.Count == 2)
+			if ((IsPvp(room) || IsFreeFight(room)) && room.Members.Count == 2)
 				StartRoom(room);
 		});
 
@@ -121,7 +124,11 @@ public sealed partial class FunapiGameServer
 			s.Reply(MessageType.CompleteMultiLoadRepl, MessageType.blame_CompleteMultiLoadRepl,
 				new CompleteMultiLoadRepl { error_code = room != null ? ErrorCode.kSuccess : ErrorCode.INVALID_REQUEST });
 			if (room != null && room.Members.All(m => m.Loaded))
+			{
 				Broadcast(room, MessageType.BroadcastCompleteMultiLoadRepl, MessageType.blame_BroadcastCompleteMultiLoadRepl, new BroadcastCompleteMultiLoadRepl());
+				if (IsFreeFight(room))
+					Task.Delay(FreeFightTime).ContinueWith(_ => { lock (gate) EndFreeFight(room); });
+			}
 		});
 
 		On<ExitMultiReq>(MessageType.ExitMultiReq, (s, req) =>
@@ -156,6 +163,7 @@ public sealed partial class FunapiGameServer
 			attack.targets.AddRange(req.targets);
 			Broadcast(s.Room, MessageType.BroadcastAttackRepl, MessageType.Blame_BroadcastAttackRepl, attack);
 			DecidePvp(s.Room, req.object_id, req.targets);
+			CountKills(s.Room, req.object_id, req.targets);
 		});
 
 		On<PcActiveSkillReq>(MessageType.PcActiveSkillReq, (s, req) =>
@@ -172,6 +180,7 @@ public sealed partial class FunapiGameServer
 			skill.affected_targets.AddRange(req.affected_targets);
 			Broadcast(s.Room, MessageType.BroadcastActiveSkillRepl, MessageType.Blame_BroadcastActiveSkillRepl, skill);
 			DecidePvp(s.Room, req.object_id, req.affected_targets);
+			CountKills(s.Room, req.object_id, req.affected_targets);
 		});
 
 		On<PcIntroSkipReq>(MessageType.PcIntroSkipReq, (s, req) =>
@@ -290,6 +299,47 @@ public sealed partial class FunapiGameServer
 
 	bool IsPvp(Room room) => Tables.Maps.TryGetValue((uint)room.DungeonId, out var map) && map.Mode == (int)eMAP_MODE_TYPE.ePVP;
 
+	bool IsFreeFight(Room room) => Tables.Maps.TryGetValue((uint)room.DungeonId, out var map) && map.Mode == (int)eMAP_MODE_TYPE.eFREEFIGHT;
+
+	// A free-fight player with no hit points left is the attacker's kill (everyone hears it) and rises
+	// again at full hit points.
+	void CountKills(Room room, long attacker, List<AffectedTargetInfo> targets)
+	{
+		if (room.Ended || !IsFreeFight(room) || attacker < 0 || attacker >= room.Players.Count)
+			return;
+		foreach (AffectedTargetInfo dead in targets.Where(t => t.object_id != attacker && room.Hp.GetValueOrDefault(t.object_id, 1) <= 0))
+		{
+			room.Kills[attacker] = room.Kills.GetValueOrDefault(attacker) + 1;
+			Broadcast(room, MessageType.BroadCastFreeFightKillRepl, MessageType.blame_BroadCastFreeFightKillRepl, new BroadCastFreeFightKillRepl
+			{
+				killer = room.Players[(int)attacker].Character.Info.name, victim = room.Players[(int)dead.object_id].Character.Info.name,
+			});
+			room.Hp[dead.object_id] = room.MaxHp[dead.object_id];
+			Broadcast(room, MessageType.BroadCastReviveRepl, MessageType.blame_BroadCastReviveRepl, new BroadCastReviveRepl { object_id = dead.object_id });
+		}
+	}
+
+	// The free fight's time is up: each player's kills join its score and day points, the ranks follow
+	// the scores, and each player still in the room hears its kills.
+	void EndFreeFight(Room room)
+	{
+		room.Ended = true;
+		for (int at = 0; at < room.Players.Count; at++)
+		{
+			Character c = room.Players[at].Character;
+			long kills = room.Kills.GetValueOrDefault(at);
+			c.FreeFightScore += kills;
+			c.DayPoints[MultiMode.MultiMode_Free] = c.DayPoints.GetValueOrDefault(MultiMode.MultiMode_Free) + kills;
+		}
+		var ranked = State.Characters.Where(c => c.FreeFightScore > 0).OrderByDescending(c => c.FreeFightScore).ToList();
+		for (int i = 0; i < ranked.Count; i++)
+			ranked[i].FreeFightRank = i + 1;
+		for (int at = 0; at < room.Players.Count; at++)
+			if (room.Players[at].Room == room)
+				room.Players[at].Reply(MessageType.FreeFightResultRepl, MessageType.blame_FreeFightResultRepl,
+					new FreeFightResultRepl { score = room.Kills.GetValueOrDefault(at) });
+	}
+
 	// Everyone gets the start and the players to put on the map, at full hit points.
 	void StartRoom(Room room)
 	{
@@ -300,7 +350,7 @@ public sealed partial class FunapiGameServer
 		objects.pcs.AddRange(room.Players.Select((m, at) =>
 		{
 			CharacterInfo info = m.Character.Info;
-			room.Hp[at] = Tables.Levels.TryGetValue(((int)info.attrclass, (int)info.level), out var row) ? row.MaxHp : 1;
+			room.Hp[at] = room.MaxHp[at] = Tables.Levels.TryGetValue(((int)info.attrclass, (int)info.level), out var row) ? row.MaxHp : 1;
 			return new PcObjectInfo
 			{
 				object_id = at, name = info.name, stance = (long)info.current_stance, start_pos = new Vec3(),
@@ -336,22 +386,14 @@ public sealed partial class FunapiGameServer
 		l.pvpstreak = 0;
 		l.pvp_losecount++;
 		winner.DayPoints[MultiMode.PVP] = winner.DayPoints.GetValueOrDefault(MultiMode.PVP) + 1;
-		RankPvp();
+		PvpRank(winner);
+		PvpRank(loser);
 		Broadcast(room, MessageType.BroadcastPVPResultRepl, MessageType.Blame_BroadCastPvpResultRepl, new BroadCastPvpResultRepl
 		{
 			winner = winner.Info.name, loser = loser.Info.name,
 			win_streak = w.pvpstreak, win_stack_point = w.pvp_winstack_point, win_win_count = w.pvp_wincount, win_lose_count = w.pvp_losecount,
 			lose_streak = l.pvpstreak, lose_stack_point = l.pvp_winstack_point, lose_win_count = l.pvp_wincount, lose_lose_count = l.pvp_losecount,
 		});
-	}
-
-	// Characters that have fought ranked by score (1 the highest); the others have no rank.
-	void RankPvp()
-	{
-		var fought = State.Characters.Where(c => c.Info.pvpinfo != null && c.Info.pvpinfo.pvp_wincount + c.Info.pvpinfo.pvp_losecount > 0)
-			.OrderByDescending(c => c.Info.pvpinfo.pvp_myscore).ToList();
-		for (int i = 0; i < fought.Count; i++)
-			fought[i].Info.pvpinfo.pvp_myrank = i + 1;
 	}
 
 	// The session leaves its room; the others hear who left.

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (no public Unity type): the engine stand-in's internal machinery.
-// Keeps the live objects, runs the life cycle (Awake, OnEnable, Start, Update, LateUpdate, OnDisable,
+// Keeps the live objects, runs the life cycle (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable,
 // OnDestroy), steps coroutines and Invoke timers, destroys at the end of the frame, clones hierarchies
 // for Instantiate and fills placeholders. EngineHost drives it.
 using System;
@@ -238,14 +238,15 @@ namespace UnityEngine
 		static bool IsEngineAssembly(Type t) => t.Assembly == typeof(Object).Assembly;
 		static bool IsStandInAssembly(Type t) => IsEngineAssembly(t) || t.Assembly.GetName().Name == "Plugins";
 
-		// A blank row of a list (under a UIWrapContent) holds no script of the game: the code that binds
-		// the rows adds its own, as the missing prefab's rows had none.
+		// A blank row of a list (under a UIWrapContent, or the game's own kind of it) holds no script of
+		// the game: the code that binds the rows adds its own, as the missing prefab's rows had none.
 		internal static bool MayInvent(GameObject go, Type type)
 		{
 			if (IsStandInAssembly(type)) return true;
 			for (var t = go.transform.m_Parent; (object)t != null; t = t.m_Parent)
 				foreach (var c in t.m_GameObject.m_Components)
-					if (c.GetType().Name == "UIWrapContent") return false;
+					for (var ct = c.GetType(); ct != null; ct = ct.BaseType)
+						if (ct.Name == "UIWrapContent") return false;
 			return true;
 		}
 
@@ -601,6 +602,18 @@ namespace UnityEngine
 			s_StartQueue.Clear();
 		}
 
+		// The player leaves the app (paused) or comes back: every live behaviour hears OnApplicationFocus
+		// and OnApplicationPause, as Unity sends them.
+		internal static void ApplicationPause(bool paused)
+		{
+			foreach (var mb in s_Behaviours.ToArray())
+			{
+				if (mb.m_Destroyed || !mb.m_EnableCalled) continue;
+				foreach (var (name, value) in new[] { ("OnApplicationFocus", !paused), ("OnApplicationPause", paused) })
+					if (FindMethod(mb.GetType(), name, 1) is MethodInfo m) CallMethod(mb, m, value, true);
+			}
+		}
+
 		static void CallEach(string message)
 		{
 			foreach (var mb in s_Behaviours.ToArray())
@@ -624,6 +637,7 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(false);
 			CallEach("LateUpdate");
+			CallEach("OnGUI");
 			s_InEndOfFrame = true;
 			RunCoroutines(true);
 			s_InEndOfFrame = false;
