@@ -67,5 +67,42 @@ namespace Tests.Features
 			Assert.Equal(2, rival.Info.pvpinfo.pvp_myrank);
 			Assert.Equal(1, game.Hero.DayPoints[MultiMode.PVP]);
 		}
+	
+
+		[Fact]
+		public void AFreeFightCountsTheKillsToItsEndAndRank()
+		{
+			// The world map opens the free fight at level 8.
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Info.level = 8;
+				hero.MyShop.Add(new MyShopInfo { code = 101 });
+			});
+			game.Server.FreeFightTime = TimeSpan.FromSeconds(5);
+			var account = new Account("rival");
+			var rival = new Character(account, new CharacterInfo { uid = game.Server.State.NewUid(), name = "Rival", attrclass = CharacterClass.CLASS_WARRIOR, level = 1 });
+			account.Characters.Add(rival);
+			game.Server.State.Accounts[account.Id] = account;
+
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/FreeFight/Sp_UnLock");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_FreeFightManagement/UI_Right/Bt_BattleStart") != null);
+			FeatureGame.Click("UIRoot/UI_FreeFightManagement/UI_Right/Bt_BattleStart");
+
+			string address = Environment.GetEnvironmentVariable("GAME_SERVER_HOST").Split(':')[0];
+			using var other = new Rival(address, game.Server.Port);
+			other.Send(new LoginReq { id = account.Id }, MessageType.LoginReq);
+			other.Send(new SelectCharacterReq { character_uid = rival.Info.uid }, MessageType.SelectCharacterReq);
+			other.Send(new JoinMultiReq { dungeon_uid = 20020, mode = MultiMode.MultiMode_Free }, MessageType.JoinMultiReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+
+			// The rival rises after each kill; at the fight's end the kills are the hero's score.
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_FreeFightEnd") != null, 20);
+			Assert.True(game.Hero.FreeFightScore > 0);
+			Assert.Equal(1, game.Hero.FreeFightRank);
+			Assert.Equal("0 [6eeb32](+" + game.Hero.FreeFightScore + ")[-]", GameObject.Find("UIRoot/UI_FreeFightEnd/Result/TotalScore/Lb_Value").GetComponent<UILabel>().text);
+		}
 	}
 }
