@@ -642,6 +642,9 @@ public partial class NetworkReceiver
         {
             case ErrorCode.SUCCESS:				
                 RaidManager.instance.m_MasterRaidName = PlayerManager.instance.playerInfoList[0].strName;
+                // The room is made: the game goes into the raid and its lobby opens.
+                SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_RAID);
+                SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.RaidLobby);
                 
 				break;
 
@@ -682,7 +685,7 @@ public partial class NetworkReceiver
 				// members are recorded but no player character is created.
 				if (RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName != null 
 				    && PlayerManager.instance.m_PlayerInfo[0].strName.Equals(RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName) == false
-				    && RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.PVP)
+				    && (RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.PVP || RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.RAID))
 				{	
 					index = PlayerManager.instance.GetPlayerIndexByName(RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName);
 					// An index of -1 means there is no local player entry yet, so one is loaded.
@@ -722,6 +725,12 @@ public partial class NetworkReceiver
 				}
 			}
 		}        
+
+        // The raid lobby shows the party as it is now.
+        if (SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.RaidLobby)
+        {
+            ((UI_RaidLobby)SceneManager.instance.GetCurrentScene()).SetPartyInfo();
+        }
     }
 
     public void ReceiveStartMulti(string strMessageType, object body)
@@ -851,7 +860,7 @@ public partial class NetworkReceiver
         }
 
         // Client 맵 생성
-        if (RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.PVP)
+        if (RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.PVP || RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.RAID)
         {
             // Both map lookups use the map sequence index for the dungeon id. The dungeon id must
             // be a key in dyMapDataSequenceIndex.

@@ -368,6 +368,9 @@ public partial class NetworkReceiver
         switch (repl.error_code)
         {
             case ErrorCode.ok:
+                // In the inviter's room: the game goes into the raid and its lobby opens.
+                SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_RAID);
+                SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.RaidLobby);
                 break;
 
             default:

@@ -104,5 +104,34 @@ namespace Tests.Features
 			Assert.Equal(1, game.Hero.FreeFightRank);
 			Assert.Equal("0 [6eeb32](+" + game.Hero.FreeFightScore + ")[-]", GameObject.Find("UIRoot/UI_FreeFightEnd/Result/TotalScore/Lb_Value").GetComponent<UILabel>().text);
 		}
+	
+
+		[Fact]
+		public void ARaidRoomTakesTheInvitedPlayerToItsLobbyAndMap()
+		{
+			using var game = new FeatureGame(hero => hero.MyShop.Add(new MyShopInfo { code = 101 }));
+			var account = new Account("rival");
+			var rival = new Character(account, new CharacterInfo { uid = game.Server.State.NewUid(), name = "Rival", attrclass = CharacterClass.CLASS_WARRIOR, level = 1 });
+			account.Characters.Add(rival);
+			game.Server.State.Accounts[account.Id] = account;
+
+			// The rival makes a raid room and invites the hero, who accepts.
+			string address = Environment.GetEnvironmentVariable("GAME_SERVER_HOST").Split(':')[0];
+			using var other = new Rival(address, game.Server.Port);
+			other.Send(new LoginReq { id = account.Id }, MessageType.LoginReq);
+			other.Send(new SelectCharacterReq { character_uid = rival.Info.uid }, MessageType.SelectCharacterReq);
+			other.Send(new CreateMultiReq { dungeon_uid = 20001 }, MessageType.CreateMultiReq);
+			other.Send(new InviteRaidReq { invitee_name = "Hero" }, MessageType.InviteRaidReq);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PopupTwoButton/Bt_Right") != null);
+			FeatureGame.Click("UIRoot/UI_PopupTwoButton/Bt_Right");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_RaidLobby/SlotGroup/Sp_PartySlot1/Lb_Name")?.GetComponent<UILabel>().text == "Hero");
+			Assert.Equal("Rival", GameObject.Find("UIRoot/UI_RaidLobby/SlotGroup/Sp_PartySlot0/Lb_Name").GetComponent<UILabel>().text);
+
+			// The rival starts: both players are put on the raid's map with its boss.
+			other.Send(new StartMultiReq(), MessageType.StartMultiReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && GameObject.Find("Npc_101") != null, 20);
+			Assert.Equal(SceneManager.eGAMEMODE.eMODE_RAID, SceneManager.instance.GetCurGameMode());
+			Assert.Equal(new[] { "Hero", "Rival" }, PlayerManager.instance.m_PlayerInfo.ConvertAll(p => p.strName).ToArray());
+		}
 	}
 }
