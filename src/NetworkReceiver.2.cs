@@ -790,6 +790,12 @@ public partial class NetworkReceiver
         switch (msg.error_code)
         {
             case ErrorCode.SUCCESS:
+                // A raid's room joined: the game goes into the raid and its lobby opens.
+                if (RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.RAID)
+                {
+                    SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_RAID);
+                    SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.RaidLobby);
+                }
                 break;
             // Blacklisted users get a fixed entry-denied popup. Error codes not handled here are
             // ignored with no popup.

@@ -238,8 +238,12 @@ public class UI_PopupRaidDungeonInfo : BaseScene
         NetworkManager.instance.networkSender.SendCreateMulti(RaidManager.instance.dungeonID, blame_messages.MultiMode.Hell, m_bCheckClose);
     }
 
+    // Joins an open room of the chosen raid, as a made room is entered (ClickMakeRoom).
     void ClickQuickEnter()
     {
+        RaidManager.instance.InitDeleteMember();
+        RaidManager.instance.m_SelectedMode = RaidManager.SelectedMode.RAID;
+        NetworkManager.instance.networkSender.SendJoinMulti(RaidManager.instance.dungeonID, blame_messages.MultiMode.REAL);
     }
 
     /// <summary>

@@ -4,7 +4,9 @@
 // opens one; a pvp or free-fight dungeon's room (MAP_DATA MODE_TYPE 3, 4) starts once two players are in
 // it. The server keeps the players' hit points (LEVELUP_DATA's LV_MAX_HP at the start) and takes off the
 // damage the attackers report: the pvp player left with none loses; in a free fight the attacker scores
-// a kill and the victim rises again, until the fight's time (FreeFightTime from all loaded) is up.
+// a kill and the victim rises again, until the fight's time (FreeFightTime from all loaded) is up. A raid
+// (MODE_TYPE 2) keeps its NPCs' hit points (its spawn file's NPCs, NPC_DATA's NPC_MAX_HP) too: once they
+// have none the raid is won and each player gets the stage's gold and an item of its class.
 using blame_messages;
 using Fun;
 
@@ -164,6 +166,7 @@ public sealed partial class FunapiGameServer
 			Broadcast(s.Room, MessageType.BroadcastAttackRepl, MessageType.Blame_BroadcastAttackRepl, attack);
 			DecidePvp(s.Room, req.object_id, req.targets);
 			CountKills(s.Room, req.object_id, req.targets);
+			DecideRaid(s.Room);
 		});
 
 		On<PcActiveSkillReq>(MessageType.PcActiveSkillReq, (s, req) =>
@@ -181,6 +184,7 @@ public sealed partial class FunapiGameServer
 			Broadcast(s.Room, MessageType.BroadcastActiveSkillRepl, MessageType.Blame_BroadcastActiveSkillRepl, skill);
 			DecidePvp(s.Room, req.object_id, req.affected_targets);
 			CountKills(s.Room, req.object_id, req.affected_targets);
+			DecideRaid(s.Room);
 		});
 
 		On<PcIntroSkipReq>(MessageType.PcIntroSkipReq, (s, req) =>
@@ -358,6 +362,31 @@ public sealed partial class FunapiGameServer
 			};
 		}));
 		Broadcast(room, MessageType.BroadCastPutObjectRepl, MessageType.BroadcastPutObjectsRepl, objects);
+		foreach (var npc in Tables.RaidNpcs.GetValueOrDefault((uint)room.DungeonId) ?? new())
+			room.Hp[npc.Key] = npc.Value;
+	}
+
+	// The raid's NPCs have no hit points left: each player still in the room gets the damage table, the
+	// stage's gold (MAP_DATA REWARD_GOLD) and an item of its class.
+	void DecideRaid(Room room)
+	{
+		var npcs = Tables.RaidNpcs.GetValueOrDefault((uint)room.DungeonId);
+		if (room.Ended || npcs == null || npcs.Keys.Any(id => room.Hp.GetValueOrDefault(id) > 0))
+			return;
+		room.Ended = true;
+		uint gold = Tables.Maps.TryGetValue((uint)room.DungeonId, out var map) ? map.RewardGold : 0;
+		foreach (Session player in room.Players.Where(p => p.Room == room))
+		{
+			Character c = player.Character;
+			c.Info.gold += gold;
+			var result = new BroadCastRaidResultRepl
+			{
+				getitem = GiveItem(c, Tables.Items.Values.First(r => r.ClassKind == (int)c.Info.attrclass), 0),
+				wallet = Wallet(RewardType.Gold, c.Info.gold),
+			};
+			result.rdi.AddRange(room.Players.Select((p, at) => new RaidDamageInfo { obj_id = at, damage = room.Damage.GetValueOrDefault(at) }));
+			player.Reply(MessageType.BroadCastRaidResultRepl, MessageType.BroadCastRaidResult_Repl, result);
+		}
 	}
 
 	// The attacker's reported damage comes off its targets' hit points; each target carries what is left.
@@ -365,7 +394,10 @@ public sealed partial class FunapiGameServer
 	static double Hit(Room room, long attacker, List<AffectedTargetInfo> targets)
 	{
 		foreach (AffectedTargetInfo target in targets.Where(t => room.Hp.ContainsKey(t.object_id)))
+		{
 			target.remain_hp = room.Hp[target.object_id] = Math.Max(0, room.Hp[target.object_id] - target.damage);
+			room.Damage[attacker] = room.Damage.GetValueOrDefault(attacker) + target.damage;
+		}
 		return room.Hp.GetValueOrDefault(attacker);
 	}
 

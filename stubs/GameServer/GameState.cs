@@ -99,5 +99,7 @@ public sealed class Room(long dungeonId, MultiMode mode)
 	public Dictionary<long, double> Hp { get; } = new();
 	public Dictionary<long, double> MaxHp { get; } = new();
 	public Dictionary<long, long> Kills { get; } = new();
+	// A raid's damage dealt by each player (object id).
+	public Dictionary<long, long> Damage { get; } = new();
 	public bool Ended { get; set; }
 }

@@ -59,6 +59,8 @@ public sealed class GameTables
 	public Dictionary<int, uint> PotionOfKind { get; } = new();
 	// The content index of each summonable pet: its place among the friendly rows of NPC_DATA.
 	public List<int> Pets { get; } = new();
+	// The NPCs of each raid stage (its spawn file) by spawner id (their object id), with NPC_DATA's NPC_MAX_HP.
+	public Dictionary<uint, Dictionary<long, double>> RaidNpcs { get; } = new();
 
 	// ITEM_LV_UP_FACTOR_DATA row 0, as InGameItemManager.LoadItemLvUpFactor reads it.
 	float levelUpQuot, levelUpNorm, sellQuot;
@@ -224,6 +226,37 @@ public sealed class GameTables
 		for (int i = 0; i < npc.NPC_DATABASE_nRecordCount; i++)
 			if (npc.NPC_DATABASE_GetIDENTITY_FRIENDLY(i) == (byte)eTargetState.eFRIENDLY)
 				Pets.Add(Pets.Count);
+
+		// The spawn file as SpawnDataManager reads it: heroes (two ints, nine texts), then NPCs (five ints: id,
+		// group, code, radius, AI group; nine texts).
+		for (int i = 0; i < map.MAP_DATABASE_nRecordCount; i++)
+		{
+			if (map.MAP_DATABASE_GetMODE_TYPE(i) != (byte)eMAP_MODE_TYPE.eRAID)
+				continue;
+			var reader = new BinaryReader(new MemoryStream(((UnityEngine.TextAsset)UnityEngine.Resources.Load("Data/MapToolFileBinFile/" + map.MAP_DATABASE_GetSPAWN_BIN_FILE(i))).bytes));
+			var npcs = RaidNpcs[map.MAP_DATABASE_GetSTAGE_INDEX(i)] = new Dictionary<long, double>();
+			reader.ReadInt32();
+			for (int n = reader.ReadInt32(); n > 0; n--)
+				Skip(reader, 2, 9);
+			for (int n = reader.ReadInt32(); n > 0; n--)
+			{
+				long id = reader.ReadInt32();
+				reader.ReadInt32();
+				uint code = (uint)reader.ReadInt32();
+				Skip(reader, 2, 9);
+				for (int row = 0; row < npc.NPC_DATABASE_nRecordCount; row++)
+					if (npc.NPC_DATABASE_GetNPC_CODE(row) == code)
+						npcs[id] = npc.NPC_DATABASE_GetNPC_MAX_HP(row);
+			}
+		}
+	}
+
+	static void Skip(BinaryReader reader, int ints, int texts)
+	{
+		for (int i = 0; i < ints; i++)
+			reader.ReadInt32();
+		for (int i = 0; i < texts; i++)
+			reader.ReadString();
 	}
 
 	static T Load<T>(T table, Func<T, bool> create, Func<T, bool> text)

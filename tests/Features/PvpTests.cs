@@ -132,6 +132,12 @@ namespace Tests.Features
 			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && GameObject.Find("Npc_101") != null, 20);
 			Assert.Equal(SceneManager.eGAMEMODE.eMODE_RAID, SceneManager.instance.GetCurGameMode());
 			Assert.Equal(new[] { "Hero", "Rival" }, PlayerManager.instance.m_PlayerInfo.ConvertAll(p => p.strName).ToArray());
+
+			// The hero beats the boss, whose hit points the server kept from the damage reported: the raid's result.
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+			FeatureGame.Until(() => SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.RaidEnd) != null, 30);
+			Assert.Equal(300, game.Hero.Info.gold);
+			Assert.Contains(game.Hero.Info.items, i => i.status != blame_messages.ItemStatus.Worn);
 		}
 	}
 }
