@@ -130,6 +130,10 @@ public sealed partial class FunapiGameServer
 				Broadcast(room, MessageType.BroadcastCompleteMultiLoadRepl, MessageType.blame_BroadcastCompleteMultiLoadRepl, new BroadcastCompleteMultiLoadRepl());
 				if (IsFreeFight(room))
 					Task.Delay(FreeFightTime).ContinueWith(_ => { lock (gate) EndFreeFight(room); });
+				// The raid's NPCs are played by the room's host.
+				if (Tables.RaidNpcs.ContainsKey((uint)room.DungeonId))
+					Broadcast(room, MessageType.NpcControllerRepl, MessageType.Blame_NpcControllerRepl,
+						new NpcControllerRepl { error_code = ErrorCode.Success, order_name = room.Members[0].Character.Info.name });
 			}
 		});
 
