@@ -681,8 +681,8 @@ public partial class NetworkReceiver
         {
 			for (int i = 0; i < RaidManager.instance.m_PartyMemberList.Length; i++)
 			{			
-				// Only other named players in PVP are loaded as characters. In other modes the
-				// members are recorded but no player character is created.
+				// Only other named players in PVP (free fight included) and raid are loaded as
+				// characters. In other modes the members are recorded but no player character is created.
 				if (RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName != null 
 				    && PlayerManager.instance.m_PlayerInfo[0].strName.Equals(RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName) == false
 				    && (RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.PVP || RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.RAID))

@@ -13,10 +13,9 @@ public class UI_WeeklyRewardInfo : BaseUIComponent
     /// </summary>
     private void Awake()
     {
-        // Runs before m_Contents exists, so the list must not be touched here; InitContent only
-        // adds to it after this returns, once the table starts filling rows.
-        InitDailyStreakRewardInfo();
+        // The list exists before the table fills its first rows (InitContent adds to it).
         m_Contents = new List<UI_WeeklyReward_Contents>();
+        InitDailyStreakRewardInfo();
     }
 
     /// <summary>
