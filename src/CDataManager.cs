@@ -1082,9 +1082,17 @@ public static class CDataManager
         }
     }
 
+    // The league table holds both rank types: the free fight's rows move to their own list.
     private static void LoadFreeFightWeeklyRewardInfo()
     {
-
+        Dictionary<int, ArenaManager.PvPWeeklyRewardInfo> allRewardInfo = pvp_WeeklyRewardInfo;
+        pvp_WeeklyRewardInfo = new Dictionary<int, ArenaManager.PvPWeeklyRewardInfo>();
+        freefight_WeeklyRewardInfo = new Dictionary<int, ArenaManager.PvPWeeklyRewardInfo>();
+        foreach (ArenaManager.PvPWeeklyRewardInfo rewardInfo in allRewardInfo.Values)
+        {
+            Dictionary<int, ArenaManager.PvPWeeklyRewardInfo> rewardInfos = rewardInfo.RankType == (int)blame_messages.RankType.RankType_FreeFight ? freefight_WeeklyRewardInfo : pvp_WeeklyRewardInfo;
+            rewardInfos.Add(rewardInfos.Count, rewardInfo);
+        }
     }
 
     private static void LoadItemLvUpFactorData()

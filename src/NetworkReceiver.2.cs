@@ -642,6 +642,9 @@ public partial class NetworkReceiver
         {
             case ErrorCode.SUCCESS:				
                 RaidManager.instance.m_MasterRaidName = PlayerManager.instance.playerInfoList[0].strName;
+                // The room is made: the game goes into the raid and its lobby opens.
+                SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_RAID);
+                SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.RaidLobby);
                 
 				break;
 
@@ -678,11 +681,11 @@ public partial class NetworkReceiver
         {
 			for (int i = 0; i < RaidManager.instance.m_PartyMemberList.Length; i++)
 			{			
-				// Only other named players in PVP are loaded as characters. In other modes the
-				// members are recorded but no player character is created.
+				// Only other named players in PVP (free fight included) and raid are loaded as
+				// characters. In other modes the members are recorded but no player character is created.
 				if (RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName != null 
 				    && PlayerManager.instance.m_PlayerInfo[0].strName.Equals(RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName) == false
-				    && RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.PVP)
+				    && (RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.PVP || RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.RAID))
 				{	
 					index = PlayerManager.instance.GetPlayerIndexByName(RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName);
 					// An index of -1 means there is no local player entry yet, so one is loaded.
@@ -722,6 +725,12 @@ public partial class NetworkReceiver
 				}
 			}
 		}        
+
+        // The raid lobby shows the party as it is now.
+        if (SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.RaidLobby)
+        {
+            ((UI_RaidLobby)SceneManager.instance.GetCurrentScene()).SetPartyInfo();
+        }
     }
 
     public void ReceiveStartMulti(string strMessageType, object body)
@@ -781,6 +790,12 @@ public partial class NetworkReceiver
         switch (msg.error_code)
         {
             case ErrorCode.SUCCESS:
+                // A raid's room joined: the game goes into the raid and its lobby opens.
+                if (RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.RAID)
+                {
+                    SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_RAID);
+                    SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.RaidLobby);
+                }
                 break;
             // Blacklisted users get a fixed entry-denied popup. Error codes not handled here are
             // ignored with no popup.
@@ -841,10 +856,17 @@ public partial class NetworkReceiver
             // The server stance is one-based and is stored zero-based, so stance 1 becomes 0.
             RaidManager.instance.m_RaidPcInfo[i].istance = msg.pcs[i].stance - 1;
             RaidManager.instance.m_RaidPcInfo[i].iStartPos = new Vector3((float)msg.pcs[i].start_pos.x, (float)msg.pcs[i].start_pos.y, (float)msg.pcs[i].start_pos.z);
+            // The players built on the map take their object id and hit points from here.
+            int player = PlayerManager.instance.GetPlayerIndexByName(msg.pcs[i].name);
+            if (player != -1)
+            {
+                PlayerManager.instance.m_PlayerInfo[player].objID = msg.pcs[i].object_id;
+                PlayerManager.instance.m_PlayerInfo[player].imaxHP = msg.pcs[i].max_hp;
+            }
         }
 
         // Client 맵 생성
-        if (RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.PVP)
+        if (RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.PVP || RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.RAID)
         {
             // Both map lookups use the map sequence index for the dungeon id. The dungeon id must
             // be a key in dyMapDataSequenceIndex.

@@ -90,6 +90,9 @@ public sealed partial class FunapiGameServer
 				GameTables.StanceRow stance = Tables.Stances.FirstOrDefault(r => r.ClassId == (int)req.attrclass);
 				if (stance != null)
 					character.Skills.AddRange(stance.ActiveSkills.Select((id, at) => new SkillInfo { id = id, slot_no = at + 1, stance = (long)StanceType.NORMAL_ATTACK }));
+				// The stat books of the shop (SHOP_TYPE 1), not read yet (level 0): the hero's powers read them.
+				character.MyShop.AddRange(Tables.Shop.Where(r => r.ShopType == GameTables.ShopStatItem).Select(r => r.Index).Distinct()
+					.Select(code => new MyShopInfo { code = code }));
 				// The starting armour (SET_ITEM_DATA's set 1) of the class, worn.
 				foreach (GameTables.ItemRow row in Tables.Items.Values.Where(r => r.SetGroup == 1 && r.ClassKind == (int)req.attrclass))
 					GiveItem(character, row, 0).status = blame_messages.ItemStatus.Worn;

@@ -1,7 +1,12 @@
 // The game server stand-in: multi-play rooms (create, join, public flag, start, loading, exit),
 // raid invitations, and the players' moves, attacks, skills, intro skips and revivals passed on to
 // the others in the room, friendly pvp invitations. A join with no open room of that dungeon and mode
-// opens one.
+// opens one; a pvp or free-fight dungeon's room (MAP_DATA MODE_TYPE 3, 4) starts once two players are in
+// it. The server keeps the players' hit points (LEVELUP_DATA's LV_MAX_HP at the start) and takes off the
+// damage the attackers report: the pvp player left with none loses; in a free fight the attacker scores
+// a kill and the victim rises again, until the fight's time (FreeFightTime from all loaded) is up. A raid
+// (MODE_TYPE 2) keeps its NPCs' hit points (its spawn file's NPCs, NPC_DATA's NPC_MAX_HP) too: once they
+// have none the raid is won and each player gets the stage's gold and an item of its class.
 using blame_messages;
 using Fun;
 
@@ -10,6 +15,8 @@ namespace GameServer;
 public sealed partial class FunapiGameServer
 {
 	readonly Dictionary<string, Room> invitations = new();
+	// A free fight's length, as UI_InGameFreeFightInfo counts it down.
+	public TimeSpan FreeFightTime { get; set; } = TimeSpan.FromSeconds(150);
 	// Friendly pvp invitations waiting for an answer: the invited player's object id -> the host.
 	readonly Dictionary<long, Session> pvpInvitations = new();
 
@@ -82,6 +89,8 @@ public sealed partial class FunapiGameServer
 			EnterRoom(s, room);
 			s.Reply(MessageType.JoinMulti, MessageType.JoinMultiRepl, new JoinMultiRepl { error_code = ErrorCode.SUCCESS });
 			BroadcastParty(room);
+			if ((IsPvp(room) || IsFreeFight(room)) && room.Members.Count == 2)
+				StartRoom(room);
 		});
 
 		On<ChangePublicReq>(MessageType.ChangePublicReq, (s, req) =>
@@ -107,15 +116,7 @@ public sealed partial class FunapiGameServer
 				s.Reply(MessageType.StartMulti, MessageType.StartMultiRepl, new StartMultiRepl { error_code = ErrorCode.INVALID_REQUEST });
 				return;
 			}
-			room.Started = true;
-			Broadcast(room, MessageType.StartMulti, MessageType.StartMultiRepl, new StartMultiRepl { error_code = ErrorCode.SUCCESS });
-			var objects = new BroadcastPutObjectsRepl();
-			objects.pcs.AddRange(room.Members.Select(m => new PcObjectInfo
-			{
-				object_id = m.Character.Info.uid, name = m.Character.Info.name, stance = (long)m.Character.Info.current_stance,
-				start_pos = new Vec3(),
-			}));
-			Broadcast(room, MessageType.BroadCastPutObjectRepl, MessageType.BroadcastPutObjectsRepl, objects);
+			StartRoom(room);
 		});
 
 		On<CompleteMultiLoadReq>(MessageType.CompleteMultiLoadReq, (s, req) =>
@@ -125,7 +126,15 @@ public sealed partial class FunapiGameServer
 			s.Reply(MessageType.CompleteMultiLoadRepl, MessageType.blame_CompleteMultiLoadRepl,
 				new CompleteMultiLoadRepl { error_code = room != null ? ErrorCode.kSuccess : ErrorCode.INVALID_REQUEST });
 			if (room != null && room.Members.All(m => m.Loaded))
+			{
 				Broadcast(room, MessageType.BroadcastCompleteMultiLoadRepl, MessageType.blame_BroadcastCompleteMultiLoadRepl, new BroadcastCompleteMultiLoadRepl());
+				if (IsFreeFight(room))
+					Task.Delay(FreeFightTime).ContinueWith(_ => { lock (gate) EndFreeFight(room); });
+				// The raid's NPCs are played by the room's host.
+				if (Tables.RaidNpcs.ContainsKey((uint)room.DungeonId))
+					Broadcast(room, MessageType.NpcControllerRepl, MessageType.Blame_NpcControllerRepl,
+						new NpcControllerRepl { error_code = ErrorCode.Success, order_name = room.Members[0].Character.Info.name });
+			}
 		});
 
 		On<ExitMultiReq>(MessageType.ExitMultiReq, (s, req) =>
@@ -155,9 +164,13 @@ public sealed partial class FunapiGameServer
 			{
 				object_id = req.object_id, pos = req.pos, new_pos = req.new_pos, skill_code = req.skill_code,
 				special_attack_type = req.special_attack_type, normal_attack_type = req.normal_attack_type,
+				remain_hp = Hit(s.Room, req.object_id, req.targets),
 			};
 			attack.targets.AddRange(req.targets);
-			Broadcast(s.Room, MessageType.BroadcastAttackRepl, MessageType.Blame_BroadcastAttackRepl, attack, s);
+			Broadcast(s.Room, MessageType.BroadcastAttackRepl, MessageType.Blame_BroadcastAttackRepl, attack);
+			DecidePvp(s.Room, req.object_id, req.targets);
+			CountKills(s.Room, req.object_id, req.targets);
+			DecideRaid(s.Room);
 		});
 
 		On<PcActiveSkillReq>(MessageType.PcActiveSkillReq, (s, req) =>
@@ -169,9 +182,13 @@ public sealed partial class FunapiGameServer
 			{
 				object_id = req.object_id, pos = req.pos, new_pos = req.new_pos, area = req.area, skill_code = req.skill_code,
 				isdamage = req.isdamage, normal_attack_type = req.normal_attack_type,
+				remain_hp = Hit(s.Room, req.object_id, req.affected_targets),
 			};
 			skill.affected_targets.AddRange(req.affected_targets);
-			Broadcast(s.Room, MessageType.BroadcastActiveSkillRepl, MessageType.Blame_BroadcastActiveSkillRepl, skill, s);
+			Broadcast(s.Room, MessageType.BroadcastActiveSkillRepl, MessageType.Blame_BroadcastActiveSkillRepl, skill);
+			DecidePvp(s.Room, req.object_id, req.affected_targets);
+			CountKills(s.Room, req.object_id, req.affected_targets);
+			DecideRaid(s.Room);
 		});
 
 		On<PcIntroSkipReq>(MessageType.PcIntroSkipReq, (s, req) =>
@@ -285,6 +302,133 @@ public sealed partial class FunapiGameServer
 			{
 				error_code = guestObject != 0 ? ErrorCode.ERROR_NONE : ErrorCode.ERROR_CANCEL_INVITE_PVP_NOT_EXIST_PVP,
 			});
+		});
+	}
+
+	bool IsPvp(Room room) => Tables.Maps.TryGetValue((uint)room.DungeonId, out var map) && map.Mode == (int)eMAP_MODE_TYPE.ePVP;
+
+	bool IsFreeFight(Room room) => Tables.Maps.TryGetValue((uint)room.DungeonId, out var map) && map.Mode == (int)eMAP_MODE_TYPE.eFREEFIGHT;
+
+	// A free-fight player with no hit points left is the attacker's kill (everyone hears it) and rises
+	// again at full hit points.
+	void CountKills(Room room, long attacker, List<AffectedTargetInfo> targets)
+	{
+		if (room.Ended || !IsFreeFight(room) || attacker < 0 || attacker >= room.Players.Count)
+			return;
+		foreach (AffectedTargetInfo dead in targets.Where(t => t.object_id != attacker && room.Hp.GetValueOrDefault(t.object_id, 1) <= 0))
+		{
+			room.Kills[attacker] = room.Kills.GetValueOrDefault(attacker) + 1;
+			Broadcast(room, MessageType.BroadCastFreeFightKillRepl, MessageType.blame_BroadCastFreeFightKillRepl, new BroadCastFreeFightKillRepl
+			{
+				killer = room.Players[(int)attacker].Character.Info.name, victim = room.Players[(int)dead.object_id].Character.Info.name,
+			});
+			room.Hp[dead.object_id] = room.MaxHp[dead.object_id];
+			Broadcast(room, MessageType.BroadCastReviveRepl, MessageType.blame_BroadCastReviveRepl, new BroadCastReviveRepl { object_id = dead.object_id });
+		}
+	}
+
+	// The free fight's time is up: each player's kills join its score and day points, the ranks follow
+	// the scores, and each player still in the room hears its kills.
+	void EndFreeFight(Room room)
+	{
+		room.Ended = true;
+		for (int at = 0; at < room.Players.Count; at++)
+		{
+			Character c = room.Players[at].Character;
+			long kills = room.Kills.GetValueOrDefault(at);
+			c.FreeFightScore += kills;
+			c.DayPoints[MultiMode.MultiMode_Free] = c.DayPoints.GetValueOrDefault(MultiMode.MultiMode_Free) + kills;
+		}
+		var ranked = State.Characters.Where(c => c.FreeFightScore > 0).OrderByDescending(c => c.FreeFightScore).ToList();
+		for (int i = 0; i < ranked.Count; i++)
+			ranked[i].FreeFightRank = i + 1;
+		for (int at = 0; at < room.Players.Count; at++)
+			if (room.Players[at].Room == room)
+				room.Players[at].Reply(MessageType.FreeFightResultRepl, MessageType.blame_FreeFightResultRepl,
+					new FreeFightResultRepl { score = room.Kills.GetValueOrDefault(at) });
+	}
+
+	// Everyone gets the start and the players to put on the map, at full hit points.
+	void StartRoom(Room room)
+	{
+		room.Started = true;
+		room.Players.AddRange(room.Members);
+		Broadcast(room, MessageType.StartMulti, MessageType.StartMultiRepl, new StartMultiRepl { error_code = ErrorCode.SUCCESS });
+		var objects = new BroadcastPutObjectsRepl();
+		objects.pcs.AddRange(room.Players.Select((m, at) =>
+		{
+			CharacterInfo info = m.Character.Info;
+			room.Hp[at] = room.MaxHp[at] = Tables.Levels.TryGetValue(((int)info.attrclass, (int)info.level), out var row) ? row.MaxHp : 1;
+			return new PcObjectInfo
+			{
+				object_id = at, name = info.name, stance = (long)info.current_stance, start_pos = new Vec3(),
+				hp = (long)room.Hp[at], max_hp = (long)room.Hp[at],
+			};
+		}));
+		Broadcast(room, MessageType.BroadCastPutObjectRepl, MessageType.BroadcastPutObjectsRepl, objects);
+		foreach (var npc in Tables.RaidNpcs.GetValueOrDefault((uint)room.DungeonId) ?? new())
+			room.Hp[npc.Key] = npc.Value;
+	}
+
+	// The raid's NPCs have no hit points left: each player still in the room gets the damage table, the
+	// stage's gold (MAP_DATA REWARD_GOLD) and an item of its class.
+	void DecideRaid(Room room)
+	{
+		var npcs = Tables.RaidNpcs.GetValueOrDefault((uint)room.DungeonId);
+		if (room.Ended || npcs == null || npcs.Keys.Any(id => room.Hp.GetValueOrDefault(id) > 0))
+			return;
+		room.Ended = true;
+		uint gold = Tables.Maps.TryGetValue((uint)room.DungeonId, out var map) ? map.RewardGold : 0;
+		foreach (Session player in room.Players.Where(p => p.Room == room))
+		{
+			Character c = player.Character;
+			c.Info.gold += gold;
+			var result = new BroadCastRaidResultRepl
+			{
+				getitem = GiveItem(c, Tables.Items.Values.First(r => r.ClassKind == (int)c.Info.attrclass), 0),
+				wallet = Wallet(RewardType.Gold, c.Info.gold),
+			};
+			result.rdi.AddRange(room.Players.Select((p, at) => new RaidDamageInfo { obj_id = at, damage = room.Damage.GetValueOrDefault(at) }));
+			player.Reply(MessageType.BroadCastRaidResultRepl, MessageType.BroadCastRaidResult_Repl, result);
+		}
+	}
+
+	// The attacker's reported damage comes off its targets' hit points; each target carries what is left.
+	// Returns the attacker's hit points.
+	static double Hit(Room room, long attacker, List<AffectedTargetInfo> targets)
+	{
+		foreach (AffectedTargetInfo target in targets.Where(t => room.Hp.ContainsKey(t.object_id)))
+		{
+			target.remain_hp = room.Hp[target.object_id] = Math.Max(0, room.Hp[target.object_id] - target.damage);
+			room.Damage[attacker] = room.Damage.GetValueOrDefault(attacker) + target.damage;
+		}
+		return room.Hp.GetValueOrDefault(attacker);
+	}
+
+	// A pvp player with no hit points left loses to the attacker: both records change, the winner's day
+	// point counts, the ranks follow the scores.
+	void DecidePvp(Room room, long attacker, List<AffectedTargetInfo> targets)
+	{
+		AffectedTargetInfo dead = targets.FirstOrDefault(t => room.Hp.GetValueOrDefault(t.object_id, 1) <= 0 && t.object_id != attacker);
+		if (room.Ended || !IsPvp(room) || dead == null || attacker < 0 || attacker >= room.Players.Count)
+			return;
+		room.Ended = true;
+		Character winner = room.Players[(int)attacker].Character, loser = room.Players[(int)dead.object_id].Character;
+		PvpInfo w = winner.Info.pvpinfo ??= new PvpInfo(), l = loser.Info.pvpinfo ??= new PvpInfo();
+		w.pvpstreak++;
+		w.pvp_wincount++;
+		w.pvp_myscore++;
+		w.pvp_winstack_point++;
+		l.pvpstreak = 0;
+		l.pvp_losecount++;
+		winner.DayPoints[MultiMode.PVP] = winner.DayPoints.GetValueOrDefault(MultiMode.PVP) + 1;
+		PvpRank(winner);
+		PvpRank(loser);
+		Broadcast(room, MessageType.BroadcastPVPResultRepl, MessageType.Blame_BroadCastPvpResultRepl, new BroadCastPvpResultRepl
+		{
+			winner = winner.Info.name, loser = loser.Info.name,
+			win_streak = w.pvpstreak, win_stack_point = w.pvp_winstack_point, win_win_count = w.pvp_wincount, win_lose_count = w.pvp_losecount,
+			lose_streak = l.pvpstreak, lose_stack_point = l.pvp_winstack_point, lose_win_count = l.pvp_wincount, lose_lose_count = l.pvp_losecount,
 		});
 	}
 

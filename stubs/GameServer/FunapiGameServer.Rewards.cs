@@ -35,11 +35,22 @@ public sealed partial class FunapiGameServer
 		return c.Info.pvpinfo.pvp_myrank = 1 + State.Characters.Count(o => (o.Info.pvpinfo?.pvp_myscore ?? 0) > c.Info.pvpinfo.pvp_myscore);
 	}
 
+	GameTables.RankRewardRow WeeklyReward(Character c, RankType type)
+	{
+		long rank = type == RankType.PVP ? PvpRank(c) : c.FreeFightRank;
+		return Tables.WeeklyRewards.FirstOrDefault(r => r.RankType == (int)type && rank >= r.Min && rank <= r.Max);
+	}
+
+	// A rank reward this week not taken yet, for a character that has fought in that rank type (the
+	// management screens offer it in place of the start).
+	bool HasWeeklyReward(Character c, RankType type) =>
+		(type == RankType.PVP ? c.Info.pvpinfo?.pvp_wincount + c.Info.pvpinfo?.pvp_losecount > 0 : c.FreeFightRank > 0)
+		&& WeeklyReward(c, type) != null && !(c.WeekRewardTaken.TryGetValue(type, out long taken) && taken == Today.DayNumber / 7);
+
 	// The weekly reward of the character's rank in a rank type, once a week.
 	ErrorCode TakeWeeklyReward(Character c, RankType type)
 	{
-		long rank = PvpRank(c);
-		GameTables.RankRewardRow row = Tables.WeeklyRewards.FirstOrDefault(r => r.RankType == (int)type && rank >= r.Min && rank <= r.Max);
+		GameTables.RankRewardRow row = WeeklyReward(c, type);
 		long week = Today.DayNumber / 7;
 		if (row == null)
 			return ErrorCode.RANK_NOT_EXIST;

@@ -1,5 +1,5 @@
 // The game server stand-in: stages and dungeons (enter, monster kills, clear), the day, gold and trial
-// dungeons, scenarios, the stage ranking and the pvp / free-fight records. A clear counts toward its
+// dungeons, scenarios, the stage ranking and the pvp / free-fight records (free fight: its own score and rank). A clear counts toward its
 // chapter's reward (FunapiGameServer.Rewards.cs); what a clear or a kill earns is left out of the
 // replies, which carry the wallets the stand-in keeps.
 using blame_messages;
@@ -226,19 +226,36 @@ public sealed partial class FunapiGameServer
 				new ClearTrialDungeonRepl { error_code = ErrorCode.ERROR_NONE, wallet = Wallet(RewardType.Gold, c.Info.gold) });
 		});
 
+		// The record, the day's points and streak step, whether the week's rank reward is out of reach or
+		// taken (is_week_reward), and the rank among the character and its friends.
 		On<PvpInfoReq>(MessageType.PvpInfoReq, (s, req) =>
 		{
-			PvpInfo pvp = s.Character?.Info.pvpinfo;
+			Character c = s.Character;
+			PvpInfo pvp = c?.Info.pvpinfo;
 			s.Reply(MessageType.PvpInfo, MessageType.blame_PvpInfoRepl, pvp != null
-				? new PvpInfoRepl { error_code = ErrorCode.kSuccess, current_rank = pvp.pvp_myrank, score = pvp.pvp_myscore }
+				? new PvpInfoRepl
+				{
+					error_code = ErrorCode.kSuccess, current_rank = PvpRank(c), score = pvp.pvp_myscore,
+					daypoint = c.DayPoints.GetValueOrDefault(MultiMode.PVP), dayrewardstep = c.DayRewardSteps.GetValueOrDefault(MultiMode.PVP),
+					is_week_reward = !HasWeeklyReward(c, RankType.PVP),
+					current_rank_friend = 1 + c.Friends.Select(State.FindCharacter).Count(f => f?.Info.pvpinfo?.pvp_myscore > pvp.pvp_myscore),
+				}
 				: new PvpInfoRepl { error_code = ErrorCode.require_login });
 		});
 
+		// The free fight's score (kills), rank, day points and streak step, and whether its week's rank
+		// reward is out of reach or taken.
 		On<FreeFightInfoReq>(MessageType.FreeFightInfoReq, (s, req) =>
 		{
-			PvpInfo pvp = s.Character?.Info.pvpinfo;
-			s.Reply(MessageType.FreeFightInfo, MessageType.blame_FreeFightInfoRepl, pvp != null
-				? new FreeFightInfoRepl { error_code = ErrorCode.kSuccess, current_rank = pvp.pvp_myrank, score = pvp.pvp_myscore }
+			Character c = s.Character;
+			s.Reply(MessageType.FreeFightInfo, MessageType.blame_FreeFightInfoRepl, c != null
+				? new FreeFightInfoRepl
+				{
+					error_code = ErrorCode.kSuccess, current_rank = c.FreeFightRank, score = c.FreeFightScore,
+					daypoint = c.DayPoints.GetValueOrDefault(MultiMode.MultiMode_Free), dayrewardstep = c.DayRewardSteps.GetValueOrDefault(MultiMode.MultiMode_Free),
+					is_week_reward = !HasWeeklyReward(c, RankType.RankType_FreeFight), current_rank_friend = c.FreeFightRank > 0
+						? 1 + c.Friends.Select(State.FindCharacter).Count(f => f?.FreeFightScore > c.FreeFightScore) : 0,
+				}
 				: new FreeFightInfoRepl { error_code = ErrorCode.require_login });
 		});
 	}

@@ -66,6 +66,9 @@ public sealed class Character(Account account, CharacterInfo info)
 	public Dictionary<MultiMode, long> DayPoints { get; } = new();
 	public Dictionary<MultiMode, int> DayRewardSteps { get; } = new();
 	public Dictionary<MultiMode, long> Tickets { get; } = new();
+	// Free fight: kills all told (the score) and the rank by it (0: none yet).
+	public long FreeFightScore { get; set; }
+	public long FreeFightRank { get; set; }
 	// Friendship points sent today, by friend.
 	public DateOnly FriendshipDay { get; set; }
 	public HashSet<long> FriendshipSent { get; } = new();
@@ -90,4 +93,13 @@ public sealed class Room(long dungeonId, MultiMode mode)
 	public List<Session> Members { get; } = new();
 	public bool IsPublic { get; set; }
 	public bool Started { get; set; }
+	// Once started: the players put on the map (object id = index) and the hit points the server keeps
+	// by object id; Ended once the match is decided.
+	public List<Session> Players { get; } = new();
+	public Dictionary<long, double> Hp { get; } = new();
+	public Dictionary<long, double> MaxHp { get; } = new();
+	public Dictionary<long, long> Kills { get; } = new();
+	// A raid's damage dealt by each player (object id).
+	public Dictionary<long, long> Damage { get; } = new();
+	public bool Ended { get; set; }
 }

@@ -28,8 +28,8 @@ public sealed class GameTables
 	public sealed record ShopRow(uint Index, int ShopType, int LevelLimit, int CostType, uint CostValue, int ItemType, uint ItemValue,
 		int GiveCount, int ItemLimit, uint ItemLimitMax);
 	public sealed record MissionRow(uint Index, float Value, int Repeat, int RewardType, uint RewardIndex, uint RewardValue);
-	public sealed record MapRow(uint StageIndex, int Theme, uint RewardGold, uint PotionCode, int PotionCount, uint BeforeStage = 0, uint NextStage = 0, int ClearRank1 = 0, int ClearRank2 = 0);
-	public sealed record LevelRow(uint NextExp, int SkillPoint);
+	public sealed record MapRow(uint StageIndex, int Theme, uint RewardGold, uint PotionCode, int PotionCount, uint BeforeStage = 0, uint NextStage = 0, int ClearRank1 = 0, int ClearRank2 = 0, int Mode = 0);
+	public sealed record LevelRow(uint NextExp, int SkillPoint, int MaxHp = 0);
 	public sealed record RewardRow(List<int> Types, List<long> Amounts);
 	public sealed record RankRewardRow(int RankType, int Min, int Max, RewardRow Reward);
 	public sealed record DropRow(int Rate, int DropType, int RewardGroup, int Min, int Max);
@@ -59,6 +59,8 @@ public sealed class GameTables
 	public Dictionary<int, uint> PotionOfKind { get; } = new();
 	// The content index of each summonable pet: its place among the friendly rows of NPC_DATA.
 	public List<int> Pets { get; } = new();
+	// The NPCs of each raid stage (its spawn file) by spawner id (their object id), with NPC_DATA's NPC_MAX_HP.
+	public Dictionary<uint, Dictionary<long, double>> RaidNpcs { get; } = new();
 
 	// ITEM_LV_UP_FACTOR_DATA row 0, as InGameItemManager.LoadItemLvUpFactor reads it.
 	float levelUpQuot, levelUpNorm, sellQuot;
@@ -159,7 +161,7 @@ public sealed class GameTables
 		var level = Load(new CExcelData_LEVELUP_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
 		for (int i = 0; i < level.LEVELUP_DATABASE_nRecordCount; i++)
 			Levels[(level.LEVELUP_DATABASE_GetCLASS_GROUP(i), level.LEVELUP_DATABASE_GetLEVEL_INDEX(i))] =
-				new LevelRow(level.LEVELUP_DATABASE_GetNEXT_EXP(i), level.LEVELUP_DATABASE_GetSKILL_POINT(i));
+				new LevelRow(level.LEVELUP_DATABASE_GetNEXT_EXP(i), level.LEVELUP_DATABASE_GetSKILL_POINT(i), level.LEVELUP_DATABASE_GetLV_MAX_HP(i));
 
 		var map = Load(new CExcelData_MAP_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
 		for (int i = 0; i < map.MAP_DATABASE_nRecordCount; i++)
@@ -167,7 +169,7 @@ public sealed class GameTables
 			string[] potion = Cells(map.MAP_DATABASE_GetREWARD_POTION(i));
 			Maps[map.MAP_DATABASE_GetSTAGE_INDEX(i)] = new MapRow(map.MAP_DATABASE_GetSTAGE_INDEX(i), map.MAP_DATABASE_GetTHEME_INDEX(i),
 				map.MAP_DATABASE_GetREWARD_GOLD(i), potion.Length == 2 ? uint.Parse(potion[0]) : 0, potion.Length == 2 ? int.Parse(potion[1]) : 0,
-				map.MAP_DATABASE_GetBEFORE_STAGE_INDEX(i), map.MAP_DATABASE_GetNEXT_STAGE_INDEX(i), map.MAP_DATABASE_GetCLEAR_RANK_1(i), map.MAP_DATABASE_GetCLEAR_RANK_2(i));
+				map.MAP_DATABASE_GetBEFORE_STAGE_INDEX(i), map.MAP_DATABASE_GetNEXT_STAGE_INDEX(i), map.MAP_DATABASE_GetCLEAR_RANK_1(i), map.MAP_DATABASE_GetCLEAR_RANK_2(i), map.MAP_DATABASE_GetMODE_TYPE(i));
 		}
 
 		var mission = Load(new CExcelData_MISSION_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
@@ -224,6 +226,37 @@ public sealed class GameTables
 		for (int i = 0; i < npc.NPC_DATABASE_nRecordCount; i++)
 			if (npc.NPC_DATABASE_GetIDENTITY_FRIENDLY(i) == (byte)eTargetState.eFRIENDLY)
 				Pets.Add(Pets.Count);
+
+		// The spawn file as SpawnDataManager reads it: heroes (two ints, nine texts), then NPCs (five ints: id,
+		// group, code, radius, AI group; nine texts).
+		for (int i = 0; i < map.MAP_DATABASE_nRecordCount; i++)
+		{
+			if (map.MAP_DATABASE_GetMODE_TYPE(i) != (byte)eMAP_MODE_TYPE.eRAID)
+				continue;
+			var reader = new BinaryReader(new MemoryStream(((UnityEngine.TextAsset)UnityEngine.Resources.Load("Data/MapToolFileBinFile/" + map.MAP_DATABASE_GetSPAWN_BIN_FILE(i))).bytes));
+			var npcs = RaidNpcs[map.MAP_DATABASE_GetSTAGE_INDEX(i)] = new Dictionary<long, double>();
+			reader.ReadInt32();
+			for (int n = reader.ReadInt32(); n > 0; n--)
+				Skip(reader, 2, 9);
+			for (int n = reader.ReadInt32(); n > 0; n--)
+			{
+				long id = reader.ReadInt32();
+				reader.ReadInt32();
+				uint code = (uint)reader.ReadInt32();
+				Skip(reader, 2, 9);
+				for (int row = 0; row < npc.NPC_DATABASE_nRecordCount; row++)
+					if (npc.NPC_DATABASE_GetNPC_CODE(row) == code)
+						npcs[id] = npc.NPC_DATABASE_GetNPC_MAX_HP(row);
+			}
+		}
+	}
+
+	static void Skip(BinaryReader reader, int ints, int texts)
+	{
+		for (int i = 0; i < ints; i++)
+			reader.ReadInt32();
+		for (int i = 0; i < texts; i++)
+			reader.ReadString();
 	}
 
 	static T Load<T>(T table, Func<T, bool> create, Func<T, bool> text)

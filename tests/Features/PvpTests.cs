@@ -1,0 +1,147 @@
+using System;
+using System.Net.Sockets;
+using System.Threading;
+using blame_messages;
+using Fun;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Features
+{
+	[Collection("Engine")]
+	public class PvpTests
+	{
+		// A second player at the same server, speaking its frames as a client does; it joins and never fights.
+		sealed class Rival : IDisposable
+		{
+			readonly TcpClient m_client;
+
+			public Rival(string address, int port) => m_client = new TcpClient(address, port);
+
+			public void Send(object request, MessageType type)
+			{
+				byte[] frame = FunapiFrame.Encode(type.ToString(), "", FunapiMessage.CreateFunMessage(request, type));
+				m_client.GetStream().Write(frame);
+				Thread.Sleep(100);
+			}
+
+			public void Dispose() => m_client.Dispose();
+		}
+
+		[Fact]
+		public void APvpMatchFromTheManagementScreenIsWonByTheFightAndRanked()
+		{
+			// The world map opens PvP at level 5; the hero's powers read its attack book (shop 101).
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Info.level = 5;
+				hero.MyShop.Add(new MyShopInfo { code = 101 });
+			});
+			var account = new Account("rival");
+			var rival = new Character(account, new CharacterInfo
+			{
+				uid = game.Server.State.NewUid(), name = "Rival", attrclass = CharacterClass.CLASS_WARRIOR, level = 1, pvpinfo = new PvpInfo(),
+			});
+			account.Characters.Add(rival);
+			game.Server.State.Accounts[account.Id] = account;
+
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
+			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
+
+			string address = Environment.GetEnvironmentVariable("GAME_SERVER_HOST").Split(':')[0];
+			using var other = new Rival(address, game.Server.Port);
+			other.Send(new LoginReq { id = account.Id }, MessageType.LoginReq);
+			other.Send(new SelectCharacterReq { character_uid = rival.Info.uid }, MessageType.SelectCharacterReq);
+			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+
+			// The hero beats the rival, whose hit points the server kept from the damage the hero's client reported.
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpEnd/Result/Outcome/UI_Win") != null, 60);
+			Assert.Equal(1, game.Hero.Info.pvpinfo.pvp_wincount);
+			Assert.Equal(1, game.Hero.Info.pvpinfo.pvp_myrank);
+			Assert.Equal(1, rival.Info.pvpinfo.pvp_losecount);
+			Assert.Equal(2, rival.Info.pvpinfo.pvp_myrank);
+			Assert.Equal(1, game.Hero.DayPoints[MultiMode.PVP]);
+		}
+	
+
+		[Fact]
+		public void AFreeFightCountsTheKillsToItsEndAndRank()
+		{
+			// The world map opens the free fight at level 8.
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Info.level = 8;
+				hero.MyShop.Add(new MyShopInfo { code = 101 });
+			});
+			game.Server.FreeFightTime = TimeSpan.FromSeconds(5);
+			var account = new Account("rival");
+			var rival = new Character(account, new CharacterInfo { uid = game.Server.State.NewUid(), name = "Rival", attrclass = CharacterClass.CLASS_WARRIOR, level = 1 });
+			account.Characters.Add(rival);
+			game.Server.State.Accounts[account.Id] = account;
+
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/FreeFight/Sp_UnLock");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_FreeFightManagement/UI_Right/Bt_BattleStart") != null);
+			// Its weekly rank rewards list the league table's free-fight rows.
+			FeatureGame.Click("UIRoot/UI_FreeFightManagement/UI_Right/Bt_RankingReward");
+			Assert.Equal("x300", GameObject.Find("UIRoot/UI_WeeklyRewardInfo/UI_List/Row/UI_Reward_0/Lb_Reward").GetComponent<UILabel>().text);
+			FeatureGame.Click("UIRoot/UI_WeeklyRewardInfo/Btn_Close");
+			FeatureGame.Click("UIRoot/UI_FreeFightManagement/UI_Right/Bt_BattleStart");
+
+			string address = Environment.GetEnvironmentVariable("GAME_SERVER_HOST").Split(':')[0];
+			using var other = new Rival(address, game.Server.Port);
+			other.Send(new LoginReq { id = account.Id }, MessageType.LoginReq);
+			other.Send(new SelectCharacterReq { character_uid = rival.Info.uid }, MessageType.SelectCharacterReq);
+			other.Send(new JoinMultiReq { dungeon_uid = 20020, mode = MultiMode.MultiMode_Free }, MessageType.JoinMultiReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+
+			// The rival rises after each kill; at the fight's end the kills are the hero's score.
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_FreeFightEnd") != null, 20);
+			Assert.True(game.Hero.FreeFightScore > 0);
+			Assert.Equal(1, game.Hero.FreeFightRank);
+			Assert.Equal("0 [6eeb32](+" + game.Hero.FreeFightScore + ")[-]", GameObject.Find("UIRoot/UI_FreeFightEnd/Result/TotalScore/Lb_Value").GetComponent<UILabel>().text);
+		}
+	
+
+		[Fact]
+		public void ARaidRoomTakesTheInvitedPlayerToItsLobbyAndMap()
+		{
+			using var game = new FeatureGame(hero => hero.MyShop.Add(new MyShopInfo { code = 101 }));
+			var account = new Account("rival");
+			var rival = new Character(account, new CharacterInfo { uid = game.Server.State.NewUid(), name = "Rival", attrclass = CharacterClass.CLASS_WARRIOR, level = 1 });
+			account.Characters.Add(rival);
+			game.Server.State.Accounts[account.Id] = account;
+
+			// The rival makes a raid room and invites the hero, who accepts.
+			string address = Environment.GetEnvironmentVariable("GAME_SERVER_HOST").Split(':')[0];
+			using var other = new Rival(address, game.Server.Port);
+			other.Send(new LoginReq { id = account.Id }, MessageType.LoginReq);
+			other.Send(new SelectCharacterReq { character_uid = rival.Info.uid }, MessageType.SelectCharacterReq);
+			other.Send(new CreateMultiReq { dungeon_uid = 20001 }, MessageType.CreateMultiReq);
+			other.Send(new InviteRaidReq { invitee_name = "Hero" }, MessageType.InviteRaidReq);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PopupTwoButton/Bt_Right") != null);
+			FeatureGame.Click("UIRoot/UI_PopupTwoButton/Bt_Right");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_RaidLobby/SlotGroup/Sp_PartySlot1/Lb_Name")?.GetComponent<UILabel>().text == "Hero");
+			Assert.Equal("Rival", GameObject.Find("UIRoot/UI_RaidLobby/SlotGroup/Sp_PartySlot0/Lb_Name").GetComponent<UILabel>().text);
+
+			// The rival starts: both players are put on the raid's map with its boss.
+			other.Send(new StartMultiReq(), MessageType.StartMultiReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && GameObject.Find("Npc_101") != null, 20);
+			Assert.Equal(SceneManager.eGAMEMODE.eMODE_RAID, SceneManager.instance.GetCurGameMode());
+			Assert.Equal(new[] { "Hero", "Rival" }, PlayerManager.instance.m_PlayerInfo.ConvertAll(p => p.strName).ToArray());
+
+			// The hero beats the boss, whose hit points the server kept from the damage reported: the raid's result.
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+			FeatureGame.Until(() => SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.RaidEnd) != null, 30);
+			Assert.Equal(300, game.Hero.Info.gold);
+			Assert.Contains(game.Hero.Info.items, i => i.status != blame_messages.ItemStatus.Worn);
+		}
+	}
+}
