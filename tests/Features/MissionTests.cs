@@ -81,10 +81,9 @@ namespace Tests.Features
 			FeatureGame.Until(() => hunter.missionState == eMISSION_CLEAR_STATE.eNOT_CLEAR);
 			game.Hero.Info.savedversion = -1;
 			LocalDBManager.instance.SetSaveVersionNSendPutInCharInfo(1);
-			FeatureGame.Until(() => game.Hero.Info.savedversion != -1);
-
-			Assert.Equal(0, game.Hero.Missions.Single(m => m.index == 122001).count);
-			Assert.True(game.Hero.Missions.Single(m => m.index == 911001).is_reward);
+			// (the server's thread writes the save's fields one by one)
+			FeatureGame.Until(() => game.Hero.Info.savedversion != -1
+				&& game.Hero.Missions.Single(m => m.index == 122001).count == 0 && game.Hero.Missions.Single(m => m.index == 911001).is_reward);
 		}
 	}
 }

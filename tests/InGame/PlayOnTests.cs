@@ -132,8 +132,8 @@ namespace Tests.InGame
 			Assert.Equal("The first floor is clear of goblins. Their chief waits above.", Label("UIRoot/UI_Talk/Lb_Text"));
 			FeatureGame.Click("UIRoot/UI_Talk/Lb_Skip");
 			Assert.Equal(4, TutorialManager.instance.m_TutoriaStep);
-			FeatureGame.Until(() => game.Hero.Info.max_floor == 2, 60);
-			Assert.Equal(4, game.Hero.TutorialStep);
+			// (the server's thread writes the save's fields one by one)
+			FeatureGame.Until(() => game.Hero.Info.max_floor == 2 && game.Hero.TutorialStep == 4, 60);
 			Assert.Null(GameObject.Find("UIRoot/UI_Tutorial_1Floor"));
 		}
 	}

@@ -45,10 +45,9 @@ namespace Tests.InGame
 			Assert.Equal(350, InGameManager.instance.m_nTotalGainExp);
 			Assert.Equal("Hero", Label("UIRoot/UI_StageClear/Panel/Lb_name"));
 
-			// The drops' gold and coins (the chief drops coins) are the player's: clear screen and top bar.
+			// The drops' gold is the player's (the top bar shows it); coins drop by chance (NPC_DROP_DATA).
 			PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
-			Assert.True(player.gold > 0 && player.coin > 0);
-			Assert.NotEqual("0", Label("UIRoot/UI_StageClear/Panel/Coin/Label"));
+			Assert.True(player.gold > 0);
 			Assert.Equal(UI_Menu.NumToUnitStr(player.gold), Label("UIRoot/UI_InGameTopInfo/Bt_Gold/Label"));
 			// The clear goes to the server and comes back as the stage's clear and the chapter's count.
 			FeatureGame.Until(() => MapManager.instance.GetMapDataByStageIndex(10001).IsClear, 10);
@@ -56,8 +55,8 @@ namespace Tests.InGame
 			Assert.Equal(1, UserManager.instance.ChapterCounts[0].count);
 
 			// The clear screen moves on by itself: the floor is saved on the server, then the next one starts.
-			FeatureGame.Until(() => game.Hero.Info.max_floor == 2, 30);
-			Assert.Equal(player.gold, game.Hero.Info.gold);
+			// (the server's thread writes the save's fields one by one)
+			FeatureGame.Until(() => game.Hero.Info.max_floor == 2 && game.Hero.Info.gold == player.gold, 30);
 			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 30);
 			Assert.Null(GameObject.Find("UIRoot/UI_StageClear"));
 			Assert.Equal(2, PlayerManager.instance.m_PlayerInfo[0].m_CurFloor);
