@@ -66,7 +66,7 @@ static bool Run(string line)
 			if (!EngineHost.PressGuiButton(arg)) Console.WriteLine("no GUI button " + arg);
 			break;
 		case "wait":
-			if (float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds))
+			if (Seconds(arg, out var seconds))
 				// paced as the frames run between commands, so the servers' replies come in meanwhile
 				for (float left = seconds; left > 0f && !EngineHost.QuitRequested; left -= EngineHost.FrameTime)
 				{
@@ -76,7 +76,7 @@ static bool Run(string line)
 			else Console.WriteLine("wait SECONDS");
 			break;
 		case "away":
-			if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var away))
+			if (!Seconds(arg, out var away))
 				Console.WriteLine("away SECONDS");
 			EngineHost.SetPaused(true);
 			Thread.Sleep(TimeSpan.FromSeconds(away));
@@ -91,6 +91,9 @@ static bool Run(string line)
 	}
 	return true;
 }
+
+static bool Seconds(string arg, out float seconds) =>
+	float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds);
 
 // The active object at "Root/Child/...": a root object of that name, then its children by name.
 static GameObject Find(string path)

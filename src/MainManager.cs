@@ -1083,6 +1083,16 @@ public sealed class MainManager : KSMono
 		return false;
 	}
 
+	// The check the select reply asks for (m_bCheckSimul), run once.
+	public void CheckAskedSimulation()
+	{
+		if ( m_bCheckSimul )
+		{
+			CheckDoingSimulation();
+			m_bCheckSimul = false;
+		}
+	}
+
 	public void CheckDoingSimulation()
 	{
 		// 시뮬레이션 시작

@@ -84,11 +84,7 @@ public class MyLobbyManager : IxbeTra
             PlayerManager.instance.playerInfoList[0].m_CurFloor = 1;
         }
 
-        if (MainManager.instance.m_bCheckSimul)
-        {
-            MainManager.instance.CheckDoingSimulation();
-            MainManager.instance.m_bCheckSimul = false;
-        }
+        MainManager.instance.CheckAskedSimulation();
 
         if (RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.Alone)
         {

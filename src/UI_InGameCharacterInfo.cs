@@ -11,6 +11,7 @@ public class UI_InGameCharacterInfo : BaseUIComponent
 	UISlider		m_slHP;
 	UILabel			m_lbHP;
 	double			m_dbShownHP = -1;
+	long			m_lShownLevel = -1;
 
 	void Awake()
 	{
@@ -24,6 +25,7 @@ public class UI_InGameCharacterInfo : BaseUIComponent
 	{
 		m_Hero = p_Hero;
 		m_dbShownHP = -1;
+		m_lShownLevel = -1;
 
 		PlayerInfo playerInfo = (p_Hero.m_CharAi != null) ? p_Hero.m_CharAi.GetPlayProp() : null;
 		if (playerInfo != null)
@@ -38,9 +40,13 @@ public class UI_InGameCharacterInfo : BaseUIComponent
 		if (m_Hero == null)
 			return;
 
+		// The level label changes only when the level does.
 		PlayerInfo playerInfo = (m_Hero.m_CharAi != null) ? m_Hero.m_CharAi.GetPlayProp() : null;
-		if (playerInfo != null)
+		if (playerInfo != null && playerInfo.level != m_lShownLevel)
+		{
+			m_lShownLevel = playerInfo.level;
 			m_lbLevel.text = CDataManager.m_LocalText["level_short"] + " " + playerInfo.level;
+		}
 
 		double dbMax = m_Hero.damageCalculationData.fMAX_HIT_POINT;
 		double dbCur = m_Hero.damageCalculationData.fCURRENT_HIT_POINT;

@@ -44,11 +44,7 @@ public class UI_MyLobby : BaseScene
         SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.TopInfo);
         // Back after an absence (the select reply asks for the check): the offline simulation, before a
         // floor is entered; the next fight shows its reward.
-        if (MainManager.instance.m_bCheckSimul)
-        {
-            MainManager.instance.CheckDoingSimulation();
-            MainManager.instance.m_bCheckSimul = false;
-        }
+        MainManager.instance.CheckAskedSimulation();
         UtilManager.instance.SetTicketPointUI(eTICKETPOINT_STATE.eVIEW_AP);
 
         // Background, info and button panels each carry a TweenPosition. They stay disabled until

@@ -44,11 +44,11 @@ public sealed class ServerCheck
 			catch (Exception) { return; }
 			string path = context.Request.Url.AbsolutePath;
 			byte[] body = path == "/server_check2.php"
-				? Encoding.UTF8.GetBytes(JsonSerializer.Serialize(new Dictionary<string, object>
+				? Json(new
 				{
-					["server_status"] = int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_STATUS"), out int status) ? status : 0,
-					["message"] = Environment.GetEnvironmentVariable("GAME_SERVER_MESSAGE") ?? "",
-				}))
+					server_status = int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_STATUS"), out int status) ? status : 0,
+					message = Environment.GetEnvironmentVariable("GAME_SERVER_MESSAGE") ?? "",
+				})
 				: path.StartsWith("/patch/android/") ? Patch(path.Substring("/patch/android/".Length))
 				: path == "/crashreport/crashreport.php" && context.Request.HttpMethod == "POST" ? KeepCrashReport(context.Request) : null;
 			// a reply cut off by the stand-in's stop (or the client's going) ends that request only
