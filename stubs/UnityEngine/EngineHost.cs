@@ -65,6 +65,7 @@ namespace UnityEngine
 			Resources.Reset();
 			PlayerPrefs.Forget();
 			Random.Reset();
+			Advertisements.Advertisement.Reset();
 			QuitRequested = false;
 		}
 	}

@@ -39,6 +39,9 @@ namespace UnityEngine.Advertisements
 			Hook();
 		}
 
+		/// <summary>An engine restart ends an ad still playing (its clock starts again at 0).</summary>
+		internal static void Reset() => s_showing.Clear();
+
 		static void Hook()
 		{
 			EngineHost.OnFrame -= OnFrame;
