@@ -76,6 +76,8 @@ namespace Tests.Features
 				FeatureGame.Click("UIRoot/UI_FreeGiftButton/Panel/Button");
 				FeatureGame.Until(() => popup.gameObject.activeSelf);
 				bool gems = popup.m_FreeGiftInfo.drop_type == (long)eDROP_TYPE.CASH_AD;
+				// The ad's button does nothing while a floor's clear holds the fight.
+				FeatureGame.Until(() => InGameManager.instance.CanAccessState(), 60);
 				FeatureGame.Click("UIRoot/UI_FreeGiftPopup/Panel/Buttons/Bt_Right");
 				if (gems)
 					FeatureGame.Until(() => UserManager.instance.cash > 0);
