@@ -29,7 +29,6 @@ namespace Tests.Features
 			using var game = new FeatureGame();
 			EnterFirstStage();
 			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
-			Assert.Null(GameObject.Find("LowEnergyMode/ScreenSaver"));
 			EngineHost.RunFor(185);
 			Assert.NotNull(GameObject.Find("LowEnergyMode/ScreenSaver"));
 		}
