@@ -9,7 +9,8 @@ public partial class NetworkReceiver
 {
     /// <summary>
     /// Handles the ranking list reply. Stores the local player's PvP counters in slot 0, then
-    /// refreshes the ranking screen only if it is the one showing.
+    /// refreshes the ranking screen or the PvP / free-fight management screen that asked, if it is
+    /// the one showing.
     /// </summary>
     public void ReceiveRankingListRepl(string strMessageType, object body)
     {
@@ -43,6 +44,14 @@ public partial class NetworkReceiver
             UI_Menu.Instance.m_uiRanking != null)
         {
             UI_Menu.Instance.m_uiRanking.SetRanking(message);
+        }
+        else if (SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.PvpManagement)
+        {
+            ((UI_PvpManagement)SceneManager.instance.GetCurrentScene()).SetRanking(message);
+        }
+        else if (SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.FreeFightManagement)
+        {
+            ((UI_FreeFightManagement)SceneManager.instance.GetCurrentScene()).SetRanking(message);
         }
     }
 

@@ -58,6 +58,8 @@ public class UI_FreeFightManagement : BaseScene
 		// Labels and buttons must be found before Init below writes to them.
 		InitInfo();
 		InitButtons();
+		InitLayer();
+		InitTab();
 
 		// Copied once; the countdown does not advance to the following week while this scene stays
 		// open.
@@ -141,8 +143,14 @@ public class UI_FreeFightManagement : BaseScene
 		}
 	}
 
+	// The whole ranking and the friends' fill their layers; the chosen tab (the whole one at first) shows.
 	public void SetRanking( RankingListRepl message )
 	{
+		m_rankings = message.rankings;
+		m_Friendrankings = message.friend_rankings;
+		m_AllRankLayer.Init(m_rankings);
+		m_FriendLayer.Init(m_Friendrankings);
+		ChangeTab(m_tgFriendRanking.value ? eTAB.FRIEND : eTAB.ALL, true);
 	}
 
 	private void InitTab()

@@ -70,6 +70,8 @@ public class UI_PvpManagement : BaseScene {
 		InitInfo ();
         
 		InitButtons ();
+		InitLayer ();
+		InitTab ();
         // The reset time is read once on Awake, so a change in ArenaManager afterwards does not
         // reach the countdown.
         m_dtSetting = ArenaManager.instance.RemainTime;
@@ -164,8 +166,14 @@ public class UI_PvpManagement : BaseScene {
         }
 	}
 
+    // The league and the friends' rankings fill their layers; the chosen tab (the league's at first) shows.
     public void SetRanking(blame_messages.RankingListRepl message)
     {
+        m_leagueRankings = message.rankings;
+        m_FriendRankings = message.friend_rankings;
+        m_LeagueLayer.Init(m_leagueRankings);
+        m_FriendLayer.Init(m_FriendRankings);
+        ChangeTab(m_tgFriendRanking.value ? eTAB.FRIEND : eTAB.LEAGUE, true);
     }
 
 	#region " 초기화 "
@@ -274,8 +282,7 @@ public class UI_PvpManagement : BaseScene {
             {
 				case eTAB.LEAGUE:
                     m_LbFriendsNone.gameObject.SetActive(false);
-                    // Reading Count here throws if the static list is still null, and InitTab and
-                    // InitLayer, which set up these fields, are not called from Awake.
+                    // Reading Count here throws if the static list is still null (no ranking reply yet).
                     if (0 < m_leagueRankings.Count)
                     {
                         m_LeagueLayer.gameObject.SetActive(true);

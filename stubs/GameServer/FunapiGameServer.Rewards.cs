@@ -41,10 +41,16 @@ public sealed partial class FunapiGameServer
 		return Tables.WeeklyRewards.FirstOrDefault(r => r.RankType == (int)type && rank >= r.Min && rank <= r.Max);
 	}
 
+	// Whether the character has fought in that rank type, and its score there.
+	static bool HasRecord(Character c, RankType type) =>
+		type == RankType.PVP ? c.Info.pvpinfo?.pvp_wincount + c.Info.pvpinfo?.pvp_losecount > 0 : c.FreeFightRank > 0;
+
+	static long Score(Character c, RankType type) => type == RankType.PVP ? c.Info.pvpinfo?.pvp_myscore ?? 0 : c.FreeFightScore;
+
 	// A rank reward this week not taken yet, for a character that has fought in that rank type (the
 	// management screens offer it in place of the start).
 	bool HasWeeklyReward(Character c, RankType type) =>
-		(type == RankType.PVP ? c.Info.pvpinfo?.pvp_wincount + c.Info.pvpinfo?.pvp_losecount > 0 : c.FreeFightRank > 0)
+		HasRecord(c, type)
 		&& WeeklyReward(c, type) != null && !(c.WeekRewardTaken.TryGetValue(type, out long taken) && taken == Today.DayNumber / 7);
 
 	// The weekly reward of the character's rank in a rank type, once a week.
@@ -182,15 +188,30 @@ public sealed partial class FunapiGameServer
 				new ReceiveWeekRewardRepl { error_code = c == null ? ErrorCode.require_login : TakeWeeklyReward(c, req.rtype) });
 		});
 
-		// The character's pvp record with its place.
+		// The character's pvp record with its place, and the rank type's rankings by score: everyone who
+		// has fought in it at their place, and the character and its friends who have, placed among
+		// themselves (equal scores share a place).
 		On<RankingListReq>(MessageType.RankingListReq, (s, req) =>
 		{
 			Character c = Selected(s);
-			if (c != null)
-				PvpRank(c);
-			s.Reply(MessageType.RankingListRepl, MessageType.blame_RankingListRepl, c != null
-				? new RankingListRepl { error_code = ErrorCode.ok, pvpinfo = c.Info.pvpinfo }
-				: new RankingListRepl { error_code = ErrorCode.require_login });
+			if (c == null)
+			{
+				s.Reply(MessageType.RankingListRepl, MessageType.blame_RankingListRepl, new RankingListRepl { error_code = ErrorCode.require_login });
+				return;
+			}
+			PvpRank(c);
+			var repl = new RankingListRepl { error_code = ErrorCode.ok, pvpinfo = c.Info.pvpinfo };
+			List<Character> ranked = State.Characters.Where(o => HasRecord(o, req.rank_type)).OrderByDescending(o => Score(o, req.rank_type)).ToList();
+			List<Character> friends = ranked.Where(o => o == c || c.Friends.Contains(o.Info.uid)).ToList();
+			repl.rankings.AddRange(ranked.Select(o => new RankingInfo
+			{
+				rank = req.rank_type == RankType.PVP ? PvpRank(o) : o.FreeFightRank, name = o.Info.name, score = Score(o, req.rank_type),
+			}));
+			repl.friend_rankings.AddRange(friends.Select(o => new RankingInfo
+			{
+				rank = 1 + friends.Count(f => Score(f, req.rank_type) > Score(o, req.rank_type)), name = o.Info.name, score = Score(o, req.rank_type),
+			}));
+			s.Reply(MessageType.RankingListRepl, MessageType.blame_RankingListRepl, repl);
 		});
 
 		On<PvpRankRewardReq>(MessageType.PvpRankRewardReq, (s, req) =>

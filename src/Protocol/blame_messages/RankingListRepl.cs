@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ProtoBuf;
 
 namespace blame_messages
@@ -10,5 +11,11 @@ namespace blame_messages
 
 		[ProtoMember(2)]
 		public PvpInfo pvpinfo;
+
+		[ProtoMember(3)]
+		public List<RankingInfo> rankings = new List<RankingInfo>();
+
+		[ProtoMember(4)]
+		public List<RankingInfo> friend_rankings = new List<RankingInfo>();
 	}
 }
