@@ -595,14 +595,14 @@ public class CharacterBase : MonoBehaviour
 			return;
 		}
 		GameObject goTarget = (attackTarget != null) ? attackTarget.gameObject : null;
-		bool bLocal = InGameManager.instance.m_bOffLine || (m_CharacterType == eCharacter.eNPC && InGameManager.instance.m_bHostPlay);
-		if (bLocal)
+		if (InGameManager.instance.m_bOffLine)
 		{
 			m_skSender.DoSkill(this, goTarget, p_SkillInfo, p_iHitIndex, false);
 		}
-		else if (m_CharUniqID == 0)
+		else if (m_CharUniqID == 0 || (m_CharacterType == eCharacter.eNPC && InGameManager.instance.m_bHostPlay))
 		{
 			// 온라인: 맞은 대상을 모아서 서버에 보낸다. 결과는 서버가 알려준다.
+			// (An NPC's hits are sent by the client that plays the NPCs.)
 			m_skSender.DoSkill(this, goTarget, p_SkillInfo, p_iHitIndex, true);
 			List<CharacterBase> targets = m_skSender.GetTargetsInRange();
 			if (IsNormalAttack(p_SkillInfo))
@@ -631,7 +631,7 @@ public class CharacterBase : MonoBehaviour
 		}
 
 		double dDamage = m_HitSkillNetData.m_iDamage;
-		if (InGameManager.instance.m_bOffLine || (m_CharacterType == eCharacter.eNPC && InGameManager.instance.m_bHostPlay))
+		if (InGameManager.instance.m_bOffLine)
 		{
 			m_DamageCalculationData.fCURRENT_HIT_POINT -= dDamage;
 			if (m_DamageCalculationData.fCURRENT_HIT_POINT < 0)

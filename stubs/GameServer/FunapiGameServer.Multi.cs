@@ -198,8 +198,11 @@ public sealed partial class FunapiGameServer
 					new BroadCastPcIntroSkipRepl { object_id = req.object_id }, s);
 		});
 
+		// The player rises again at full hit points.
 		On<PcReviveReq>(MessageType.PcReviveReq, (s, req) =>
 		{
+			if (s.Room != null && s.Room.MaxHp.TryGetValue(req.object_id, out double max))
+				s.Room.Hp[req.object_id] = max;
 			if (s.Room != null)
 				Broadcast(s.Room, MessageType.BroadCastReviveRepl, MessageType.blame_BroadCastReviveRepl,
 					new BroadCastReviveRepl { object_id = req.object_id });

@@ -13,7 +13,7 @@ namespace Tests.Features
 	public class PvpTests
 	{
 		// A second player at the same server, speaking its frames as a client does; it joins and never fights.
-		sealed class Rival : IDisposable
+		internal sealed class Rival : IDisposable
 		{
 			readonly TcpClient m_client;
 

@@ -1,0 +1,56 @@
+using System;
+using blame_messages;
+using Fun;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Features
+{
+	[Collection("Engine")]
+	public class BattleEndTests
+	{
+		[Fact]
+		public void TheRaidBossKillsAHeroWhoRebirthsAndTheRaidEnds()
+		{
+			using var game = new FeatureGame(hero => { hero.Info.level = 30; hero.Info.gold = 1000; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
+			var account = new Account("rival");
+			var rival = new Character(account, new CharacterInfo { uid = game.Server.State.NewUid(), name = "Rival", attrclass = CharacterClass.CLASS_WARRIOR, level = 1 });
+			account.Characters.Add(rival);
+			game.Server.State.Accounts[account.Id] = account;
+
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/Raid02/Sp_UnLock");
+			FeatureGame.Click("UIRoot/UI_PopupRaidDungeonInfo/UI_PopupBase/UI_GroupButton/Bt_Open");
+			FeatureGame.Click("UIRoot/UI_PopupRaidDungeonInfo/UI_PopupBase/UI_GroupButton/Bt_MakeRoom");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_RaidLobby/BottomUtilGroup/Master/Bt_Start") != null);
+
+			string address = Environment.GetEnvironmentVariable("GAME_SERVER_HOST").Split(':')[0];
+			using var other = new PvpTests.Rival(address, game.Server.Port);
+			other.Send(new LoginReq { id = account.Id }, MessageType.LoginReq);
+			other.Send(new SelectCharacterReq { character_uid = rival.Info.uid }, MessageType.SelectCharacterReq);
+			other.Send(new JoinMultiReq { dungeon_uid = 20001, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_RaidLobby/SlotGroup/Sp_PartySlot1/Lb_Name")?.GetComponent<UILabel>().text == "Rival");
+			FeatureGame.Click("UIRoot/UI_RaidLobby/BottomUtilGroup/Master/Bt_Start");
+			FeatureGame.Until(() => GameObject.Find("Npc_101") != null && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+
+			// The boss, played by the hero's client (the room's host), hits through the server: the hero dies once and rebirths.
+			var hero = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
+			FeatureGame.Until(() => SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.PopupRaidRebirth) != null, 30);
+			Assert.Equal(CHAR_STATE.DEATH, hero.m_CharState);
+			FeatureGame.Click(SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.PopupRaidRebirth).transform.Find("Bt_Right").gameObject);
+			FeatureGame.Until(() => hero.m_CharState != CHAR_STATE.DEATH);
+
+			Assert.Equal(hero.damageCalculationData.fMAX_HIT_POINT, hero.damageCalculationData.fCURRENT_HIT_POINT);
+
+			// Reborn, the hero beats the boss: the raid's result, its gold slot the stage's gold that the balance gained.
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+			FeatureGame.Until(() => SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.RaidEnd) != null, 60);
+			Transform end = SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.RaidEnd).transform;
+			Assert.Equal("300골드", end.Find("UI_Top/victory_info/UI_ItemGroup/UI_Item2/Lb_Item").GetComponent<UILabel>().text);
+			Assert.Equal(1300, PlayerManager.instance.m_PlayerInfo[0].gold);
+		}
+	}
+}
