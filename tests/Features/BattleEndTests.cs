@@ -52,5 +52,34 @@ namespace Tests.Features
 			Assert.Equal("300골드", end.Find("UI_Top/victory_info/UI_ItemGroup/UI_Item2/Lb_Item").GetComponent<UILabel>().text);
 			Assert.Equal(1300, PlayerManager.instance.m_PlayerInfo[0].gold);
 		}
+
+		[Fact]
+		public void APvpEndPlaysTheVictorySceneAndSavesTheRecord()
+		{
+			using var game = new FeatureGame(hero => { hero.Info.level = 5; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
+			var account = new Account("rival");
+			var rival = new Character(account, new CharacterInfo { uid = game.Server.State.NewUid(), name = "Rival", attrclass = CharacterClass.CLASS_WARRIOR, level = 1, pvpinfo = new PvpInfo() });
+			account.Characters.Add(rival);
+			game.Server.State.Accounts[account.Id] = account;
+
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
+			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
+			string address = Environment.GetEnvironmentVariable("GAME_SERVER_HOST").Split(':')[0];
+			using var other = new PvpTests.Rival(address, game.Server.Port);
+			other.Send(new LoginReq { id = account.Id }, MessageType.LoginReq);
+			other.Send(new SelectCharacterReq { character_uid = rival.Info.uid }, MessageType.SelectCharacterReq);
+			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+
+			// The end's victory scene (blank art) plays on the winner, and the record is kept on the device.
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpEnd/Result/Outcome/UI_Win") != null, 60);
+			var victory = GameObject.Find("Victory_PVP(Clone)").GetComponent<CinemaDirector.Cutscene>();
+			Assert.Equal(CinemaDirector.Cutscene.CutsceneState.Playing, victory.State);
+			Assert.Equal(PlayerManager.instance.m_PlayerInfo[0].playerObj.transform, victory.transform.parent);
+			Assert.Equal(1, JsonUtility.FromJson<PlayerPvpInfo>(PlayerPrefs.GetString("pvpData_" + eCharacter.eWarrior)).winCount);
+		}
 	}
 }

@@ -1,6 +1,8 @@
 // Stand-in for the CinemaDirector plug-in's CinemaDirector.Cutscene: a timeline that plays over the host's
 // frames. Play starts it; it runs by the scaled frame time and, once its Duration has passed, stops and
-// raises CutsceneFinished. Its track groups are the TrackGroup components of its children.
+// raises CutsceneFinished. Its track groups are the TrackGroup components of its children, one a child, read by
+// index; a blank cutscene (its prefab not shipped) answers an index past them with blank groups up to it, as a
+// blank object answers Find.
 using System;
 using UnityEngine;
 
@@ -31,7 +33,7 @@ namespace CinemaDirector
 		/// <summary>Seconds played since Play.</summary>
 		public float RunningTime { get; private set; }
 
-		public TrackGroup[] TrackGroups => GetComponentsInChildren<TrackGroup>(true);
+		public TrackGroupList TrackGroups => new TrackGroupList(this);
 
 		public void Play()
 		{
