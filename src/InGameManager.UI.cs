@@ -52,6 +52,8 @@ public partial class InGameManager
 		m_uiIngameButtons = (UI_InGameButtons)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGameButtons);
 		m_uiDPad = (UI_DPad)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.DPad);
 		SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.InGamePause);
+		// A boss's death closes the summon panel in every mode (EventTriggerManager.BossDieSceneStart).
+		m_uiSummon = (UI_Summon)CreateClosed(SceneManager.eCOMPONENT.Summon);
 
 		if (IsSingleMode(SceneManager.instance.GetCurGameMode()) == false)
 		{
@@ -81,7 +83,6 @@ public partial class InGameManager
 		m_uiShop = (UI_Shop)CreateClosed(SceneManager.eCOMPONENT.Shop);
 		m_uiInven = (UI_Inventory)CreateClosed(SceneManager.eCOMPONENT.Inventory);
 		m_uiSkill = (UI_Skill)CreateClosed(SceneManager.eCOMPONENT.Skill);
-		m_uiSummon = (UI_Summon)CreateClosed(SceneManager.eCOMPONENT.Summon);
 		m_uiRebirth = (UI_Rebirth)CreateClosed(SceneManager.eCOMPONENT.Rebirth);
 		m_uiFreeGiftPopup = (UI_FreeGiftPopup)CreateClosed(SceneManager.eCOMPONENT.FreeGiftPopup);
 		m_uiFreePotionPopup = (UI_FreePotionPopup)CreateClosed(SceneManager.eCOMPONENT.FreePotionPopup);
