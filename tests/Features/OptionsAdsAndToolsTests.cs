@@ -73,13 +73,13 @@ namespace Tests.Features
 			{
 				FeatureGame.Until(() => GameObject.Find("UIRoot/UI_FreeGiftButton/Panel/Button") != null, 120);
 				FeatureGame.Click("UIRoot/UI_FreeGiftButton/Panel/Button");
-				FeatureGame.Until(() => popup.gameObject.activeSelf);
+				FeatureGame.Until(() => popup.gameObject.activeSelf, 30);
 				bool gems = popup.m_FreeGiftInfo.drop_type == (long)eDROP_TYPE.CASH_AD;
 				// The ad's button does nothing while a floor's clear holds the fight.
 				FeatureGame.Until(() => InGameManager.instance.CanAccessState(), 60);
 				FeatureGame.Click("UIRoot/UI_FreeGiftPopup/Panel/Buttons/Bt_Right");
 				if (gems)
-					FeatureGame.Until(() => UserManager.instance.cash > 0);
+					FeatureGame.Until(() => UserManager.instance.cash > 0, 30);
 			}
 			FeatureGame.Click("UIRoot/UI_FreeGiftPopup/Panel/Buttons/Bt_Right");
 			Assert.Equal(game.Hero.Account.Cash, UserManager.instance.cash);
