@@ -76,8 +76,8 @@ public partial class NetworkReceiver
 		}
     }
 	/// <summary>
-	/// On success nothing is done here. Only failures reach the player, as a popup with the raw
-	/// error code name.
+	/// On success the new jewel joins the inventory in place of the two put in, as for items.
+	/// Failures reach the player as a popup with the raw error code name.
 	/// </summary>
 	public void ReceiveComposeJewelRepl(string strMessageType, object body)
 	{
@@ -89,8 +89,14 @@ public partial class NetworkReceiver
 
 		var message = funMessage as ComposeJewelRepl;
 
-		if (message.error_code == blame_messages.ErrorCode.kSuccess)
+		if (message.error_code == blame_messages.ErrorCode.kSuccess && message.new_jewel != null)
 		{
+			UI_Composition ui = (UI_Composition)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Composition);
+			ItemData jewel = NetworkManager.instance.ParseItemInfo(message.new_jewel);
+			InventoryManager.instance.InsertItemToInventory(jewel, false);
+			InventoryManager.instance.InventoryItemRemove(ui.SelectedItem0, 1);
+			InventoryManager.instance.InventoryItemRemove(ui.SelectedItem1, 1);
+			MainManager.instance.StartCoroutine(ui.RunResult(jewel));
 			return;
 		}
 

@@ -165,8 +165,10 @@ public sealed partial class FunapiGameServer
 		}
 
 		On<ComposeJewelReq>(MessageType.ComposeJewelReq, (s, req) =>
-			s.Reply(MessageType.ComposeJewelRepl, MessageType.blame_ComposeJewelRepl,
-				new ComposeJewelRepl { error_code = Compose(s, req.first_jewel_uid, req.second_jewel_uid, GameTables.KindJewel, out _) }));
+		{
+			ErrorCode code = Compose(s, req.first_jewel_uid, req.second_jewel_uid, GameTables.KindJewel, out ItemInfo made);
+			s.Reply(MessageType.ComposeJewelRepl, MessageType.blame_ComposeJewelRepl, new ComposeJewelRepl { error_code = code, new_jewel = made });
+		});
 
 		On<ComposeItemReq>(MessageType.ComposeItemReq, (s, req) =>
 		{

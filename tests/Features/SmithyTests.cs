@@ -79,6 +79,27 @@ namespace Tests.Features
 			Assert.Equal(106002, game.Hero.Info.items.Single().id);
 		}
 
+		// Two garnets at their top level make a fine garnet, which joins the inventory at once.
+		[Fact]
+		public void TwoTopLevelGarnetsAreComposedIntoAFineGarnet()
+		{
+			ItemInfo[] garnets = { ItemTests.Item(900, 11001, 5), ItemTests.Item(901, 11001, 5) };
+			foreach (ItemInfo garnet in garnets)
+				garnet.options.Add(new StatInfo { type = 2, value = 7 });
+			using var game = Smithy("UI_Composition", 0, garnets);
+			FeatureGame.Click("UIRoot/UI_InventoryItems/UI_Tab/UI_Jewel");
+			FeatureGame.Click(Cell + "0/Bt_Background");
+			FeatureGame.Click("UIRoot/UI_JewelPopup/UI_Buttons/Bt_RegistComposition");
+			FeatureGame.Click(Cell + "1/Bt_Background");
+			FeatureGame.Click("UIRoot/UI_JewelPopup/UI_Buttons/Bt_RegistComposition");
+			FeatureGame.Click("UIRoot/UI_Composition/Bt_Compose");
+			FeatureGame.Click("UIRoot/UI_PopupTwoButton/Bt_Right");
+			FeatureGame.Until(() => InventoryManager.instance.inventoryItems.Any(i => i.ItemCode == 11002));
+
+			Assert.DoesNotContain(InventoryManager.instance.inventoryItems, i => i.ItemCode == 11001);
+			Assert.Equal(11002u, game.Hero.Info.items.Single().id);
+		}
+
 		// A jewel of the socket's kind (a garnet) is set into the weapon from its popup's socket.
 		[Fact]
 		public void AGarnetIsSetIntoTheWeaponsSocket()
