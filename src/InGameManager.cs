@@ -412,11 +412,16 @@ public partial class InGameManager : IxbeTra
 		for (int i = 0; i < npcManager.m_PlayerEquipSummonProp.Length; ++i)
 		{
 			NpcInfo.NpcProp prop = npcManager.m_PlayerEquipSummonProp[i];
-			if (prop == null || HasSummonObject(prop))
+			if (prop == null)
 			{
 				continue;
 			}
+			// A summon that fell on the last floor stands again here (HasSummonObject brings its object back).
 			prop.Summon_Check_Die = false;
+			if (HasSummonObject(prop))
+			{
+				continue;
+			}
 			NpcInfo.NpcModelList model = npcManager.GetNpcModel(prop);
 			GameObject goSummon = npcManager.LoadPlayerSummonPrefabObj(model.Model_Data_route + "/" + model.Model_Prefabs_Name, prop, model, prop.Summon_nContentIndex, true, null);
 			// An equipped pet (as the summon screen's equip does): its abilities count and it gains exp.
