@@ -72,5 +72,27 @@ namespace Tests.Features
 			Assert.True(PetManager.Instance.EquipPets.ContainsKey(1));
 			Assert.Equal(NpcManager.instance.m_PlayerSummonProp[1], NpcManager.instance.m_PlayerEquipSummonProp[0]);
 		}
+
+		// A pet that fell on a floor stands again on the next one and shares the kills' exp again.
+		[Fact]
+		public void AFallenPetIsAliveAgainOnTheNextFloor()
+		{
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Info.maps.Add(new WorldMapInfo { dungeon_id = 10001, rank = 3 });
+				hero.Pets.Add(new PetInfo { index = 1, cont_index = 1, grade = 1, exp_level = 1, acquire = true, count = 1, is_equip = true, equip_index = 0 });
+			});
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage01/Sp_StageOn0");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			NpcManager.instance.OnSummonDie(NpcManager.instance.m_PlayerSummonObjs[0]);
+			Assert.Equal(0, PetManager.Instance.SummonAliveCount());
+
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_InGameFloor/Lb_Floor")?.GetComponent<UILabel>().text == "3 Floor"
+				&& InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 90);
+			Assert.Equal(1, PetManager.Instance.SummonAliveCount());
+		}
 	}
 }
