@@ -1,4 +1,3 @@
-using System;
 using blame_messages;
 using Fun;
 using GameServer;
@@ -14,10 +13,7 @@ namespace Tests.Features
 		public void TheRaidBossKillsAHeroWhoRebirthsAndTheRaidEnds()
 		{
 			using var game = new FeatureGame(hero => { hero.Info.level = 30; hero.Info.gold = 1000; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
-			var account = new Account("rival");
-			var rival = new Character(account, new CharacterInfo { uid = game.Server.State.NewUid(), name = "Rival", attrclass = CharacterClass.CLASS_WARRIOR, level = 1 });
-			account.Characters.Add(rival);
-			game.Server.State.Accounts[account.Id] = account;
+			Character rival = PvpTests.Player(game, "Rival");
 
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
 			FeatureGame.Click("UIRoot/UI_WorldMap/Raid02/Sp_UnLock");
@@ -25,10 +21,7 @@ namespace Tests.Features
 			FeatureGame.Click("UIRoot/UI_PopupRaidDungeonInfo/UI_PopupBase/UI_GroupButton/Bt_MakeRoom");
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_RaidLobby/BottomUtilGroup/Master/Bt_Start") != null);
 
-			string address = Environment.GetEnvironmentVariable("GAME_SERVER_HOST").Split(':')[0];
-			using var other = new PvpTests.Rival(address, game.Server.Port);
-			other.Send(new LoginReq { id = account.Id }, MessageType.LoginReq);
-			other.Send(new SelectCharacterReq { character_uid = rival.Info.uid }, MessageType.SelectCharacterReq);
+			using var other = new PvpTests.Rival(game, rival);
 			other.Send(new JoinMultiReq { dungeon_uid = 20001, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_RaidLobby/SlotGroup/Sp_PartySlot1/Lb_Name")?.GetComponent<UILabel>().text == "Rival");
 			FeatureGame.Click("UIRoot/UI_RaidLobby/BottomUtilGroup/Master/Bt_Start");
@@ -57,19 +50,13 @@ namespace Tests.Features
 		public void APvpEndPlaysTheVictorySceneAndSavesTheRecord()
 		{
 			using var game = new FeatureGame(hero => { hero.Info.level = 5; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
-			var account = new Account("rival");
-			var rival = new Character(account, new CharacterInfo { uid = game.Server.State.NewUid(), name = "Rival", attrclass = CharacterClass.CLASS_WARRIOR, level = 1, pvpinfo = new PvpInfo() });
-			account.Characters.Add(rival);
-			game.Server.State.Accounts[account.Id] = account;
+			Character rival = PvpTests.Player(game, "Rival", new PvpInfo());
 
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
 			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
 			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
-			string address = Environment.GetEnvironmentVariable("GAME_SERVER_HOST").Split(':')[0];
-			using var other = new PvpTests.Rival(address, game.Server.Port);
-			other.Send(new LoginReq { id = account.Id }, MessageType.LoginReq);
-			other.Send(new SelectCharacterReq { character_uid = rival.Info.uid }, MessageType.SelectCharacterReq);
+			using var other = new PvpTests.Rival(game, rival);
 			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
 			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
 			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);

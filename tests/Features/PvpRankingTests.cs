@@ -9,15 +9,6 @@ namespace Tests.Features
 	[Collection("Engine")]
 	public class PvpRankingTests
 	{
-		static Character Player(FeatureGame game, string name, PvpInfo pvp = null)
-		{
-			var account = new Account(name);
-			var c = new Character(account, new CharacterInfo { uid = game.Server.State.NewUid(), name = name, attrclass = CharacterClass.CLASS_WARRIOR, level = 1, pvpinfo = pvp });
-			account.Characters.Add(c);
-			game.Server.State.Accounts[account.Id] = account;
-			return c;
-		}
-
 		// A layer's rows as "rank name score" (null while its table is hidden).
 		static string Rows(string layer)
 		{
@@ -34,9 +25,9 @@ namespace Tests.Features
 				hero.Info.level = 5;
 				hero.Info.pvpinfo = new PvpInfo { pvp_wincount = 1, pvp_losecount = 1, pvp_myscore = 1 };
 			});
-			Character friend = Player(game, "Rival", new PvpInfo { pvp_wincount = 3, pvp_myscore = 3 });
-			Player(game, "Other", new PvpInfo { pvp_wincount = 2, pvp_myscore = 2 });
-			Player(game, "Idle");
+			Character friend = PvpTests.Player(game, "Rival", new PvpInfo { pvp_wincount = 3, pvp_myscore = 3 });
+			PvpTests.Player(game, "Other", new PvpInfo { pvp_wincount = 2, pvp_myscore = 2 });
+			PvpTests.Player(game, "Idle");
 			game.Hero.Friends.Add(friend.Info.uid);
 
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
@@ -55,7 +46,7 @@ namespace Tests.Features
 		public void TheFreeFightRankingListsItsFightersAndNoneAmongFriendsWithoutKills()
 		{
 			using var game = new FeatureGame(hero => hero.Info.level = 8);
-			Character rival = Player(game, "Rival");
+			Character rival = PvpTests.Player(game, "Rival");
 			rival.FreeFightScore = 4;
 			rival.FreeFightRank = 1;
 

@@ -17,7 +17,13 @@ namespace Tests.Features
 		{
 			readonly TcpClient m_client;
 
-			public Rival(string address, int port) => m_client = new TcpClient(address, port);
+			// Connects to the game's server and signs in as the character.
+			public Rival(FeatureGame game, Character character)
+			{
+				m_client = new TcpClient(Environment.GetEnvironmentVariable("GAME_SERVER_HOST").Split(':')[0], game.Server.Port);
+				Send(new LoginReq { id = character.Account.Id }, MessageType.LoginReq);
+				Send(new SelectCharacterReq { character_uid = character.Info.uid }, MessageType.SelectCharacterReq);
+			}
 
 			public void Send(object request, MessageType type)
 			{
@@ -29,6 +35,16 @@ namespace Tests.Features
 			public void Dispose() => m_client.Dispose();
 		}
 
+		// A level-1 warrior of its own account, kept on the game's server.
+		internal static Character Player(FeatureGame game, string name, PvpInfo pvp = null)
+		{
+			var account = new Account(name);
+			var c = new Character(account, new CharacterInfo { uid = game.Server.State.NewUid(), name = name, attrclass = CharacterClass.CLASS_WARRIOR, level = 1, pvpinfo = pvp });
+			account.Characters.Add(c);
+			game.Server.State.Accounts[account.Id] = account;
+			return c;
+		}
+
 		[Fact]
 		public void APvpMatchFromTheManagementScreenIsWonByTheFightAndRanked()
 		{
@@ -38,23 +54,14 @@ namespace Tests.Features
 				hero.Info.level = 5;
 				hero.MyShop.Add(new MyShopInfo { code = 101 });
 			});
-			var account = new Account("rival");
-			var rival = new Character(account, new CharacterInfo
-			{
-				uid = game.Server.State.NewUid(), name = "Rival", attrclass = CharacterClass.CLASS_WARRIOR, level = 1, pvpinfo = new PvpInfo(),
-			});
-			account.Characters.Add(rival);
-			game.Server.State.Accounts[account.Id] = account;
+			Character rival = Player(game, "Rival", new PvpInfo());
 
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
 			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
 			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
 
-			string address = Environment.GetEnvironmentVariable("GAME_SERVER_HOST").Split(':')[0];
-			using var other = new Rival(address, game.Server.Port);
-			other.Send(new LoginReq { id = account.Id }, MessageType.LoginReq);
-			other.Send(new SelectCharacterReq { character_uid = rival.Info.uid }, MessageType.SelectCharacterReq);
+			using var other = new Rival(game, rival);
 			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
 			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
 			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
@@ -79,10 +86,7 @@ namespace Tests.Features
 				hero.MyShop.Add(new MyShopInfo { code = 101 });
 			});
 			game.Server.FreeFightTime = TimeSpan.FromSeconds(5);
-			var account = new Account("rival");
-			var rival = new Character(account, new CharacterInfo { uid = game.Server.State.NewUid(), name = "Rival", attrclass = CharacterClass.CLASS_WARRIOR, level = 1 });
-			account.Characters.Add(rival);
-			game.Server.State.Accounts[account.Id] = account;
+			Character rival = Player(game, "Rival");
 
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
 			FeatureGame.Click("UIRoot/UI_WorldMap/FreeFight/Sp_UnLock");
@@ -93,10 +97,7 @@ namespace Tests.Features
 			FeatureGame.Click("UIRoot/UI_WeeklyRewardInfo/Btn_Close");
 			FeatureGame.Click("UIRoot/UI_FreeFightManagement/UI_Right/Bt_BattleStart");
 
-			string address = Environment.GetEnvironmentVariable("GAME_SERVER_HOST").Split(':')[0];
-			using var other = new Rival(address, game.Server.Port);
-			other.Send(new LoginReq { id = account.Id }, MessageType.LoginReq);
-			other.Send(new SelectCharacterReq { character_uid = rival.Info.uid }, MessageType.SelectCharacterReq);
+			using var other = new Rival(game, rival);
 			other.Send(new JoinMultiReq { dungeon_uid = 20020, mode = MultiMode.MultiMode_Free }, MessageType.JoinMultiReq);
 			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
 			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
@@ -114,16 +115,10 @@ namespace Tests.Features
 		public void ARaidRoomTakesTheInvitedPlayerToItsLobbyAndMap()
 		{
 			using var game = new FeatureGame(hero => hero.MyShop.Add(new MyShopInfo { code = 101 }));
-			var account = new Account("rival");
-			var rival = new Character(account, new CharacterInfo { uid = game.Server.State.NewUid(), name = "Rival", attrclass = CharacterClass.CLASS_WARRIOR, level = 1 });
-			account.Characters.Add(rival);
-			game.Server.State.Accounts[account.Id] = account;
+			Character rival = Player(game, "Rival");
 
 			// The rival makes a raid room and invites the hero, who accepts.
-			string address = Environment.GetEnvironmentVariable("GAME_SERVER_HOST").Split(':')[0];
-			using var other = new Rival(address, game.Server.Port);
-			other.Send(new LoginReq { id = account.Id }, MessageType.LoginReq);
-			other.Send(new SelectCharacterReq { character_uid = rival.Info.uid }, MessageType.SelectCharacterReq);
+			using var other = new Rival(game, rival);
 			other.Send(new CreateMultiReq { dungeon_uid = 20001 }, MessageType.CreateMultiReq);
 			other.Send(new InviteRaidReq { invitee_name = "Hero" }, MessageType.InviteRaidReq);
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PopupTwoButton/Bt_Right") != null);
