@@ -100,12 +100,7 @@ public partial class NetworkReceiver
 
 		if (message.error_code == blame_messages.ErrorCode.kSuccess && message.new_jewel != null)
 		{
-			UI_Composition ui = (UI_Composition)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Composition);
-			ItemData jewel = NetworkManager.instance.ParseItemInfo(message.new_jewel);
-			InventoryManager.instance.InsertItemToInventory(jewel, false);
-			InventoryManager.instance.InventoryItemRemove(ui.SelectedItem0, 1);
-			InventoryManager.instance.InventoryItemRemove(ui.SelectedItem1, 1);
-			MainManager.instance.StartCoroutine(ui.RunResult(jewel));
+			TakeComposed(message.new_jewel);
 			return;
 		}
 
@@ -131,28 +126,9 @@ public partial class NetworkReceiver
             return;
         }
 
-		// The composition screen is read before the item checks because its two selections decide
-		// which items are consumed.
-		UI_Composition ui = (UI_Composition)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Composition);
-
 		if(message.new_item != null)
 		{
-			// Parse first, so that the same ItemData instance is both stored in the inventory and
-			// shown by the result animation.
-			ItemData item = NetworkManager.instance.ParseItemInfo(message.new_item);
-
-			// The new item goes in before the two source items are removed. Reversing the order
-			// changes nothing visible, but the result must exist before RunResult shows it.
-			InventoryManager.instance.InsertItemToInventory(item, false);
-
-			// One of each selected source item is consumed. This relies on the screen still
-			// holding the same selections that were sent with the request.
-			InventoryManager.instance.InventoryItemRemove(ui.SelectedItem0, 1);
-			InventoryManager.instance.InventoryItemRemove(ui.SelectedItem1, 1);
-
-			// RunResult runs as a coroutine on MainManager, so it keeps running even if this
-			// receiver is not a MonoBehaviour.
-			MainManager.instance.StartCoroutine(ui.RunResult(item));
+			TakeComposed(message.new_item);
 		}
 		else
 		{
@@ -161,6 +137,33 @@ public partial class NetworkReceiver
 			PopupManager.instance.ShowPopupOneButton(message.GetType() + "\nItem정보 없음", CDataManager.m_LocalText["ok"], null);
 		}
     }
+
+	/// <summary>
+	/// A composed item or jewel takes the place of the composition screen's two selections.
+	/// </summary>
+	void TakeComposed(ItemInfo newItem)
+	{
+		// The composition screen is read first because its two selections decide which items are
+		// consumed.
+		UI_Composition ui = (UI_Composition)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Composition);
+
+		// Parse first, so that the same ItemData instance is both stored in the inventory and
+		// shown by the result animation.
+		ItemData item = NetworkManager.instance.ParseItemInfo(newItem);
+
+		// The new item goes in before the two source items are removed. Reversing the order
+		// changes nothing visible, but the result must exist before RunResult shows it.
+		InventoryManager.instance.InsertItemToInventory(item, false);
+
+		// One of each selected source item is consumed. This relies on the screen still
+		// holding the same selections that were sent with the request.
+		InventoryManager.instance.InventoryItemRemove(ui.SelectedItem0, 1);
+		InventoryManager.instance.InventoryItemRemove(ui.SelectedItem1, 1);
+
+		// RunResult runs as a coroutine on MainManager, so it keeps running even if this
+		// receiver is not a MonoBehaviour.
+		MainManager.instance.StartCoroutine(ui.RunResult(item));
+	}
 
     /// <summary>
     /// Handles entering a chapter dungeon. On success, wallets and the drop table are applied
