@@ -249,7 +249,7 @@ namespace Tests.Start
 			string saved = Path.Combine(Application.persistentDataPath, "resources", "test_extra.uab");
 			Directory.CreateDirectory(Path.Combine(patch, "android", "resources", "7"));
 			File.WriteAllText(Path.Combine(patch, "android", "resources", "7", "test_extra.uab"), "new art");
-			File.Delete(saved);
+			if (File.Exists(saved)) File.Delete(saved);
 			Environment.SetEnvironmentVariable("GAME_PATCH_DIR", patch);
 			try
 			{
