@@ -102,6 +102,8 @@ namespace Tests.Features
 		{
 			using var game = Game(Item(900, 106001));
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Inventory");
+			// The items against the slots.
+			Assert.Equal("1 / 20", GameObject.Find("UIRoot/UI_InventoryItems/UI_Extend/Sprite/Lb_Number").GetComponent<UILabel>().text);
 			FeatureGame.Click(Cell + "0/UI_ItemInfo/Bt_Lock");
 			FeatureGame.Until(() => Client(900).itemIsLock);
 			Assert.True(game.Hero.Info.items[0].islock);
