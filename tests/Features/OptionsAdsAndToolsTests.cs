@@ -39,6 +39,9 @@ namespace Tests.Features
 			// Saved off on an earlier run: applied as the options load.
 			using var game = new FeatureGame(hero => PlayerPrefs.SetInt("Notice", (int)eTOGGLESTATE.NOTUSE));
 			Assert.True(Tapjoy.IsPushNotificationDisabled);
+			// The lobby's options show its switch off.
+			FeatureGame.Click("UIRoot/UI_TopInfo/Bt_Option");
+			Assert.NotNull(GameObject.Find("UIRoot/UI_Option/Panel/Sp_Option3/Tg_Switch/Sp_Off"));
 			// The option panel's switch turned on.
 			MainManager.instance.SaveOptionData(eOPTIONVALUE.OP_NOTICE, (int)eTOGGLESTATE.PLAYABLE);
 			Assert.False(Tapjoy.IsPushNotificationDisabled);

@@ -36,8 +36,8 @@ public class UIToggle : MonoBehaviour
 	{
 		if (m_started) return;
 		m_started = true;
-		// Starting on counts as a change (onChange runs); starting off is no change.
-		m_isActive = false;
+		// The start state counts as a change (onChange runs), whether on or off.
+		m_isActive = !startsActive;
 		Set(startsActive);
 	}
 
