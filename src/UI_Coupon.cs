@@ -98,12 +98,17 @@ public class UI_Coupon : BaseUIComponent {
 			if(Time.realtimeSinceStartup - t >= NET_WAIT_SEC)
 			{
 				UI_Menu.HideIndicator();
+				if (0 < UI_Menu.m_fPrevTimeScale)
+					Time.timeScale = UI_Menu.m_fPrevTimeScale;
 				UI_Menu.ShowPopupOK(CDataManager.m_LocalText["network_error_popup"]);
 				yield break;
 			}
 		}
 
 		UI_Menu.HideIndicator();
+		// ShowIndicator stopped time; the scale it saved comes back, as the shop's ApplyValue does.
+		if (0 < UI_Menu.m_fPrevTimeScale)
+			Time.timeScale = UI_Menu.m_fPrevTimeScale;
 
 		if(m_NetState == 1)
 		{

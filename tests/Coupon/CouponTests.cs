@@ -88,6 +88,8 @@ namespace Tests.Coupon
 			Assert.Equal((100, 100, 5000, 5000), (UI_Coupon.recvCASH, UI_Coupon.CASH, UI_Coupon.recvGOLD, UI_Coupon.GOLD));
 			Character hero = m_game.State.FindCharacter(1);
 			Assert.Equal((100.0, 5000.0, 100L), (hero.Account.Cash, hero.Info.gold, UserManager.instance.cash));
+			// The indicator's stop of time ends with the reply (the top bar's refresh runs on it).
+			Assert.Equal(1f, Time.timeScale);
 		}
 
 		[Fact]
