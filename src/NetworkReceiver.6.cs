@@ -48,7 +48,8 @@ public partial class NetworkReceiver
                             NpcManager.instance.m_PlayerSummonList[_petcode].nCount += (int)repl.pets[i].count;
                             NpcManager.instance.m_PlayerSummonProp[_petcode].Summon_nCount = NpcManager.instance.m_PlayerSummonList[_petcode].nCount;
                             NpcManager.instance.m_PlayerSummonList[_petcode].isAcquire = NpcManager.instance.m_PlayerSummonProp[_petcode].Summon_Check_isAcquire = true;
-                            InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Pet(true);
+                            if (InGameManager.instance.m_uiIngameMenu != null)
+                                InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Pet(true);
                         }
                         else                                                            // 보유 중이지 않다면
                         {
@@ -61,10 +62,12 @@ public partial class NetworkReceiver
                             NpcManager.instance.m_PlayerSummonList[_petcode].nCount += (int)repl.pets[i].count;
                             NpcManager.instance.m_PlayerSummonProp[_petcode].Summon_nCount = NpcManager.instance.m_PlayerSummonList[_petcode].nCount;
 
-                            InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Pet(true);
+                            if (InGameManager.instance.m_uiIngameMenu != null)
+                                InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Pet(true);
                         }
 
-                        InGameManager.instance.m_uiIngameMenu.Set_isUpMark_Pet(true, NpcManager.instance.m_PlayerSummonProp[_petcode]);
+                        if (InGameManager.instance.m_uiIngameMenu != null)
+                            InGameManager.instance.m_uiIngameMenu.Set_isUpMark_Pet(true, NpcManager.instance.m_PlayerSummonProp[_petcode]);
                         InGameManager.instance.m_uiShop.UiGacha.PurchaseSummon(NpcManager.instance.m_PlayerSummonList[_petcode], repl.pets[i]);
                     }
 
@@ -138,7 +141,8 @@ public partial class NetworkReceiver
                     }
 
                     // Only the heal potion button is refreshed, whatever potion codes came back.
-                    InGameManager.instance.m_uiPotionButtons.Refresh(PotionData.ePOTION_KIND.HEAL);
+                    if (InGameManager.instance.m_uiPotionButtons != null)
+                        InGameManager.instance.m_uiPotionButtons.Refresh(PotionData.ePOTION_KIND.HEAL);
                 }
 
                 if (repl.p_skillpointSpecified)
@@ -160,7 +164,8 @@ public partial class NetworkReceiver
                         NpcManager.instance.m_PlayerSummonList[(int)repl.p_petcode].isAcquire
                              = NpcManager.instance.m_PlayerSummonProp[(int)repl.p_petcode].Summon_Check_isAcquire
                              = true;
-                        InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Pet(true);
+                        if (InGameManager.instance.m_uiIngameMenu != null)
+                            InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Pet(true);
                     }
                     else                                                                // 보유 중이지 않다면
                     {
@@ -174,10 +179,12 @@ public partial class NetworkReceiver
                             = NpcManager.instance.m_PlayerSummonProp[(int)repl.p_petcode].Summon_nCount
                             = 1;
 
-                        InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Pet(true);
+                        if (InGameManager.instance.m_uiIngameMenu != null)
+                            InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Pet(true);
                     }
 
-                    InGameManager.instance.m_uiIngameMenu.Set_isUpMark_Pet(true, NpcManager.instance.m_PlayerSummonProp[(int)repl.p_petcode]);
+                    if (InGameManager.instance.m_uiIngameMenu != null)
+                        InGameManager.instance.m_uiIngameMenu.Set_isUpMark_Pet(true, NpcManager.instance.m_PlayerSummonProp[(int)repl.p_petcode]);
 
                     // Summons are saved locally only when the reply carried a pet.
                     LocalDBManager.instance.SaveSummon();
@@ -206,10 +213,10 @@ public partial class NetworkReceiver
                 if (InGameManager.instance.m_uiShop.gameObject.activeSelf)
                     InGameManager.instance.m_uiShop.ApplyValue(is_receipt_validate);
 
-                if (InGameManager.instance.m_uiPurchasePopup.gameObject.activeSelf)
+                if (InGameManager.instance.m_uiPurchasePopup != null && InGameManager.instance.m_uiPurchasePopup.gameObject.activeSelf)
                     InGameManager.instance.m_uiPurchasePopup.ApplyValue(is_receipt_validate);
 
-                if (InGameManager.instance.m_uiFreePotionPopup.gameObject.activeSelf)
+                if (InGameManager.instance.m_uiFreePotionPopup != null && InGameManager.instance.m_uiFreePotionPopup.gameObject.activeSelf)
                     InGameManager.instance.m_uiFreePotionPopup.ApplyValue(is_receipt_validate);
 
                 break; // case ErrorCode.ok:
@@ -234,10 +241,10 @@ public partial class NetworkReceiver
                 if (InGameManager.instance.m_uiShop.gameObject.activeSelf)
                     InGameManager.instance.m_uiShop.ApplyValue(true);
 
-                if (InGameManager.instance.m_uiPurchasePopup.gameObject.activeSelf)
+                if (InGameManager.instance.m_uiPurchasePopup != null && InGameManager.instance.m_uiPurchasePopup.gameObject.activeSelf)
                     InGameManager.instance.m_uiPurchasePopup.ApplyValue(true);
 
-                if (InGameManager.instance.m_uiFreePotionPopup.gameObject.activeSelf)
+                if (InGameManager.instance.m_uiFreePotionPopup != null && InGameManager.instance.m_uiFreePotionPopup.gameObject.activeSelf)
                     InGameManager.instance.m_uiFreePotionPopup.ApplyValue(true);
 
                 break; // case ErrorCode.receipt_validation_error

@@ -481,6 +481,9 @@ public class UI_Shop : BaseUIComponent
         }
 
         UI_Menu.HideIndicator();
+        // The fight gives the stopped time back as its shop closes; the lobby's shop, once answered.
+        if (MainManager.instance.currentFlow != eMAIN_FLOW.eINGAME && 0 < UI_Menu.m_fPrevTimeScale)
+            Time.timeScale = UI_Menu.m_fPrevTimeScale;
         if (_callback != null)
             _callback.Invoke();
     }
@@ -806,19 +809,24 @@ public class UI_Shop : BaseUIComponent
             UI_Menu.AddGoods(eDROP_TYPE.GOLD, -COST);
         }
 
-        InGameManager.instance.m_uiInGameTopInfo.RefleshAll();
+        // The fight's top bar and buttons are not there in the lobby (its top bar refreshes itself).
+        if (InGameManager.instance.m_uiInGameTopInfo != null)
+            InGameManager.instance.m_uiInGameTopInfo.RefleshAll();
 
-        if (data.ItemType == ShopData.eNITEM_TYPE.POTION_ATTACK)
+        if (InGameManager.instance.m_uiPotionButtons != null)
         {
-            InGameManager.instance.m_uiPotionButtons.Refresh(PotionData.ePOTION_KIND.ATTACK);
-        }
-        else if (data.ItemType == ShopData.eNITEM_TYPE.POTION_SPEED)
-        {
-            InGameManager.instance.m_uiPotionButtons.Refresh(PotionData.ePOTION_KIND.GAME_SPEED);
-        }
-        else if (data.ItemType == ShopData.eNITEM_TYPE.POTION_AUTOSKILL)
-        {
-            InGameManager.instance.m_uiIngameButtons.m_uiAutoSkillButton.Refresh();
+            if (data.ItemType == ShopData.eNITEM_TYPE.POTION_ATTACK)
+            {
+                InGameManager.instance.m_uiPotionButtons.Refresh(PotionData.ePOTION_KIND.ATTACK);
+            }
+            else if (data.ItemType == ShopData.eNITEM_TYPE.POTION_SPEED)
+            {
+                InGameManager.instance.m_uiPotionButtons.Refresh(PotionData.ePOTION_KIND.GAME_SPEED);
+            }
+            else if (data.ItemType == ShopData.eNITEM_TYPE.POTION_AUTOSKILL)
+            {
+                InGameManager.instance.m_uiIngameButtons.m_uiAutoSkillButton.Refresh();
+            }
         }
 
         if (data.CostType == ShopData.eNCOST_TYPE.REAL_MONEY)

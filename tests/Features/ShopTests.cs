@@ -55,5 +55,31 @@ namespace Tests.Features
 			FeatureGame.Until(() => UI_Shop.PurchaseState == UI_Shop.ePURCHASE_STATE.NONE);
 			Assert.Equal(50, game.Hero.Account.Cash);
 		}
+
+		// The lobby's shop (no fight's top bar, buttons or menu): a book of attack, its gold on the
+		// lobby's top bar.
+		[Fact]
+		public void TheLobbysShopSellsABook()
+		{
+			using var game = new FeatureGame(hero => hero.Info.gold = 1000);
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Shop");
+			Buy("Tg_Tab0", "Table0/ScrollView/UIGrid/ShopContents0");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PopupOneButton") != null);
+			Assert.Equal(CDataManager.m_LocalText["purchase_complete"], Label("UIRoot/UI_PopupOneButton/Lb_Message"));
+			FeatureGame.Until(() => Label("UIRoot/UI_TopInfo/Bt_Gold/Label") == "900");
+		}
+
+		// The lobby's high summon: its card shown, its gems charged on the top bar.
+		[Fact]
+		public void TheLobbysShopSummons()
+		{
+			using var game = new FeatureGame(hero => hero.Account.Cash = 100);
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Shop");
+			Buy("Tg_Tab4", "Table4/ScrollView/UIGrid/GachaContents1");
+			const string Card = Tables + "Table4/UI_GACHA/SummonCards/SummonCard/Text_GainCardCount";
+			FeatureGame.Until(() => GameObject.Find(Card) != null);
+			Assert.Equal("+1", Label(Card));
+			FeatureGame.Until(() => Label("UIRoot/UI_TopInfo/Bt_Cash/Label") == "50");
+		}
 	}
 }
