@@ -746,7 +746,7 @@ public class InventoryManager : IxbeTra
 			}
 			
 			UserManager.instance.SetGoods( RewardType.GOLD, -price );
-			InGameManager.instance.m_uiInven.Refresh();
+			UI_Inventory.Current.Refresh();
 		}
 		else {
 			return;
@@ -757,8 +757,8 @@ public class InventoryManager : IxbeTra
 		InGameItemManager.instance.SetLevelUpItem( item, true );
 		PlayerManager.instance.m_PlayerInfo[ 0 ].playerCharBase.damageCalculationData.SetItemOptionDataOnEquip(item);
 		//아이템 강화 후 보유한 돈으로 강화가 가능 하기 때문에, 강화 했을 경우 강화 팝업이 있으면 refresh
-		if(InGameManager.instance.m_uiInven.m_ItemPopup != null)
-			InGameManager.instance.m_uiInven.m_ItemPopup.Refresh();
+		if(UI_Inventory.Current.m_ItemPopup != null)
+			UI_Inventory.Current.m_ItemPopup.Refresh();
 	}
 	
 	/// <summary>

@@ -72,7 +72,7 @@ public class UI_Inventory : BaseUIComponent
         if (MainManager.instance.currentFlow != eMAIN_FLOW.eINGAME)
         {
             UI_BackButton backButton = (UI_BackButton)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.BackButton);
-            backButton.AddCallback(() => { Destroy(gameObject); });
+            backButton.AddCallback(() => { NetworkManager.instance.networkSender.SendPutInInventory(); Destroy(gameObject); });
             ((UI_MyCharacterInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.MyCharacterInfo)).Show(null);
         }
     }
@@ -333,9 +333,10 @@ public class UI_Inventory : BaseUIComponent
     /// </summary>
     public void ClickInvenClose()
     {
-        // Outside the fight, closing leaves the inventory's screen as its back button does.
+        // Outside the fight, closing saves the inventory and leaves its screen, as its back button does.
         if (MainManager.instance.currentFlow != eMAIN_FLOW.eINGAME)
         {
+            NetworkManager.instance.networkSender.SendPutInInventory();
             Destroy(gameObject);
             SceneManager.instance.GoPrevScene();
             return;

@@ -96,6 +96,24 @@ namespace Tests.Features
 			Assert.DoesNotContain(InventoryManager.instance.inventoryItems, i => i.m_lServerUniqueId == 900);
 		}
 
+		// An upgrade from the worn weapon's popup in the lobby reaches the server as the inventory is left.
+		[Fact]
+		public void TheLobbysUpgradeIsSavedAsTheInventoryIsLeft()
+		{
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Info.extendinventorySlotCount = 20;
+				hero.Info.gold = 1000;
+				hero.Info.items.Add(Item(900, 106002, 0, blame_messages.ItemStatus.Worn));
+			});
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Inventory");
+			FeatureGame.Click(Cell + "0/Bt_Background");
+			FeatureGame.Click("UIRoot/UI_ItemPopup/UI_Buttons/Bt_Upgrade");
+			Assert.Equal(1, Client(900).m_lLevel);
+			FeatureGame.Click("UIRoot/UI_BackButton/Bt_Back");
+			FeatureGame.Until(() => game.Hero.Info.items.Exists(i => i.uid == 900 && i.level == 1));
+		}
+
 		// The cell's lock button locks the item on the server.
 		[Fact]
 		public void TheCellsLockButtonLocksTheItem()
