@@ -605,10 +605,11 @@ public partial class NetworkReceiver
         {
             case ErrorCode.ok:
                 {
-                    // The component is cast and used without a null check, so the skill equip UI
-                    // must be open.
+                    // The swap is the equip popup's choice: a popup closed before the reply has
+                    // none left to apply (the server keeps it).
                     UI_Skill_Equip scene = (UI_Skill_Equip)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Skill_Equip);
-                    scene.ReceiveFromServer();
+                    if (scene != null)
+                        scene.ReceiveFromServer();
                 }
                 break; // case ErrorCode.ok:
 

@@ -383,7 +383,7 @@ public class UI_Skill : BaseUIComponent {
         // Resets the stance in playerInfo.m_eStanceType, which can differ from m_eCurTab shown in
         // the confirmation text.
         int stanceId = (int)playerInfo.m_eStanceType - 1;
-        PlayerStanceInfo stanceInfo = PlayerManager.instance.GetPlayerStanceInfo(playerInfo.playerCharBase, stanceId);
+        PlayerStanceInfo stanceInfo = PlayerManager.instance.m_PlayerStanceData[(byte)playerInfo.jobType][stanceId];
         Dictionary<long, SkillInfo> skills = SkillDataManager.instance.SortSkillBySlot(stanceInfo);
 
         Dictionary<long, SkillInfo>.Enumerator enu = skills.GetEnumerator();

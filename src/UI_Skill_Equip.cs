@@ -90,10 +90,11 @@ public class UI_Skill_Equip : BaseUIComponent
             int nSkillId = (int)skills[(long)(i + 1)].id;
             m_rightSkills[i].Init(nSkillId, () => ClickRightSkill(skill));
         }
-        // Re-sorts the current slot data and rebuilds the in-game buttons so the battle HUD
-        // matches the new order.
+        // Re-sorts the current slot data and rebuilds the in-game buttons (the fight's only) so the
+        // battle HUD matches the new order.
         SkillDataManager.instance.SetSortCurrentSkillSlot(stanceInfo);
-        PlayerManager.instance.m_inGameButtons.m_ButtonGroup.SetSkill(PlayerManager.instance.m_PlayerInfo[0].playerCharBase, true);
+        if (PlayerManager.instance.m_inGameButtons != null)
+            PlayerManager.instance.m_inGameButtons.m_ButtonGroup.SetSkill(PlayerManager.instance.m_PlayerInfo[0].playerCharBase, true);
 
         for (int i = 0; i < m_contentsSkill.Count; i++)
         {

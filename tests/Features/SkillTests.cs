@@ -67,6 +67,49 @@ namespace Tests.Features
 			Assert.Equal("2/2", Label("UIRoot/UI_Skill/Sp_SkillPoint/Lb_Value"));
 		}
 
+		// The lobby's skill screen (its hero has no fight's AI): the reset gives the spent point back.
+		[Fact]
+		public void TheLobbysResetGivesThePointsBack()
+		{
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Info.level = 2;
+				hero.Skills.AddRange(new long[] { 1111, 1112, 1113, 1114 }.Select((id, at) => new SkillInfo { id = id, slot_no = at + 1, stance = 1, first = id == 1111 ? 1 : 0 }));
+			});
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Skill");
+			FeatureGame.Click("UIRoot/UI_Skill/UI_Buttons/Bt_Init");
+			FeatureGame.Click("UIRoot/UI_PopupTwoButton/Bt_Right");
+			FeatureGame.Until(() => game.Hero.Info.skillpoint1 == 1);
+			Assert.Equal(0, game.Hero.Skills.First(k => k.id == 1111).first);
+			Assert.Equal("1/1", Label("UIRoot/UI_Skill/Sp_SkillPoint/Lb_Value"));
+		}
+
+		// The lobby's swap (no fight's skill buttons): skill 1111 into skill 1112's slot, on the server
+		// too; then back into slot 1 with the popup closed before the reply. Neither reply throws.
+		[Fact]
+		public void TheLobbysSwapIsKept()
+		{
+			using var game = new FeatureGame(hero =>
+				hero.Skills.AddRange(new long[] { 1111, 1112, 1113, 1114 }.Select((id, at) => new SkillInfo { id = id, slot_no = at + 1, stance = 1 })));
+			var exceptions = new System.Collections.Generic.List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text + "\n" + stack); };
+			Application.logMessageReceived += onLog;
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Skill");
+			FeatureGame.Click("UIRoot/UI_Skill/UI_Buttons/Bt_Insert");
+			FeatureGame.Click("UIRoot/UI_Skill_Equip/UI_Table/Row");
+			FeatureGame.Click("UIRoot/UI_Skill_Equip/Sp_Equiped/Bt_Slot1");
+			FeatureGame.Until(() => SkillDataManager.instance.MySkills[1111].slot_no == 2);
+			Assert.Equal(2, game.Hero.Skills.First(k => k.id == 1111).slot_no);
+
+			FeatureGame.Click("UIRoot/UI_Skill_Equip/UI_Table/Row");
+			GameObject.Find("UIRoot/UI_Skill_Equip/Sp_Equiped/Bt_Slot0").SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			FeatureGame.Click("UIRoot/UI_Skill_Equip/UI_Buttons/Bt_Close");
+			FeatureGame.Until(() => game.Hero.Skills.First(k => k.id == 1111).slot_no == 1);
+			FeatureGame.Click("UIRoot/UI_Skill/UI_Buttons/Bt_Close");
+			Application.logMessageReceived -= onLog;
+			Assert.Empty(exceptions);
+		}
+
 		[Fact]
 		public void SkillsWithMorePointsThanOwnedAreNotKept()
 		{
