@@ -601,6 +601,9 @@ public class UI_Shop : BaseUIComponent
                 else
                 {
                     UI_Menu.HideIndicator();
+                    // The lobby's shop is not slowed: the time the check stopped comes back.
+                    if (MainManager.instance.currentFlow != eMAIN_FLOW.eINGAME && 0 < UI_Menu.m_fPrevTimeScale)
+                        Time.timeScale = UI_Menu.m_fPrevTimeScale;
                 }
             });
     }

@@ -63,6 +63,9 @@ namespace Tests.Features
 		{
 			using var game = new FeatureGame(hero => hero.Info.gold = 1000);
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Shop");
+			// Its opening's check of free gems leaves the lobby's time running.
+			EngineHost.RunFor(1);
+			Assert.Equal(1f, Time.timeScale);
 			Buy("Tg_Tab0", "Table0/ScrollView/UIGrid/ShopContents0");
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PopupOneButton") != null);
 			Assert.Equal(CDataManager.m_LocalText["purchase_complete"], Label("UIRoot/UI_PopupOneButton/Lb_Message"));
