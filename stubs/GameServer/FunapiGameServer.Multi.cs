@@ -168,9 +168,9 @@ public sealed partial class FunapiGameServer
 			};
 			attack.targets.AddRange(req.targets);
 			Broadcast(s.Room, MessageType.BroadcastAttackRepl, MessageType.Blame_BroadcastAttackRepl, attack);
-			DecidePvp(s.Room, req.object_id, req.targets);
 			CountKills(s.Room, req.object_id, req.targets);
 			DecideRaid(s.Room);
+			DecidePvp(s.Room, req.object_id, req.targets);
 		});
 
 		On<PcActiveSkillReq>(MessageType.PcActiveSkillReq, (s, req) =>
@@ -186,9 +186,9 @@ public sealed partial class FunapiGameServer
 			};
 			skill.affected_targets.AddRange(req.affected_targets);
 			Broadcast(s.Room, MessageType.BroadcastActiveSkillRepl, MessageType.Blame_BroadcastActiveSkillRepl, skill);
-			DecidePvp(s.Room, req.object_id, req.affected_targets);
 			CountKills(s.Room, req.object_id, req.affected_targets);
 			DecideRaid(s.Room);
+			DecidePvp(s.Room, req.object_id, req.affected_targets);
 		});
 
 		On<PcIntroSkipReq>(MessageType.PcIntroSkipReq, (s, req) =>
@@ -409,7 +409,7 @@ public sealed partial class FunapiGameServer
 	}
 
 	// A pvp player with no hit points left loses to the attacker: both records change, the winner's day
-	// point counts, the ranks follow the scores.
+	// point counts, the ranks follow the scores, and the players leave the room.
 	void DecidePvp(Room room, long attacker, List<AffectedTargetInfo> targets)
 	{
 		AffectedTargetInfo dead = targets.FirstOrDefault(t => room.Hp.GetValueOrDefault(t.object_id, 1) <= 0 && t.object_id != attacker);
@@ -433,6 +433,10 @@ public sealed partial class FunapiGameServer
 			win_streak = w.pvpstreak, win_stack_point = w.pvp_winstack_point, win_win_count = w.pvp_wincount, win_lose_count = w.pvp_losecount,
 			lose_streak = l.pvpstreak, lose_stack_point = l.pvp_winstack_point, lose_win_count = l.pvp_wincount, lose_lose_count = l.pvp_losecount,
 		});
+		// The match is over: its players leave the room, so that their next join makes or finds a new one.
+		foreach (Session player in room.Members)
+			player.Room = null;
+		room.Members.Clear();
 	}
 
 	// The session leaves its room; the others hear who left.

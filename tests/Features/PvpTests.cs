@@ -74,7 +74,36 @@ namespace Tests.Features
 			Assert.Equal(2, rival.Info.pvpinfo.pvp_myrank);
 			Assert.Equal(1, game.Hero.DayPoints[MultiMode.PVP]);
 		}
-	
+
+		[Fact]
+		public void ASecondPvpMatchInTheSessionStartsAndEnds()
+		{
+			using var game = new FeatureGame(hero => { hero.Info.level = 5; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
+			Character rival = Player(game, "Rival", new PvpInfo());
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
+			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
+			using var other = new Rival(game, rival);
+			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpEnd/Result/Outcome/UI_Win") != null, 60);
+			FeatureGame.Click("UIRoot/UI_PvpEnd/Result/UI_Button/Bt_Exit");
+
+			// Back at the management screen (the week's reward taken), the hero meets the rival, who joined first, again.
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_WorldMap/PvP/Sp_UnLock") != null, 20);
+			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_GetReward") != null);
+			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_GetReward");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
+			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
+			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpEnd/Result/Outcome/UI_Win") != null, 60);
+			Assert.Equal(2, game.Hero.Info.pvpinfo.pvp_wincount);
+		}
 
 		[Fact]
 		public void AFreeFightCountsTheKillsToItsEndAndRank()
