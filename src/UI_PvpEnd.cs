@@ -73,7 +73,7 @@ public class UI_PvpEnd : BaseUIComponent
         // null, and the cutscene setup below needs it to be set.
         m_winnerPlayerInfo = GetPlayerInfo(strWinnerName);
 
-        m_lbWinnerName.text = PlayerManager.instance.m_PlayerInfo[0].strName;
+        m_lbWinnerName.text = strWinnerName;
         
         // Entry 0 of m_PlayerInfo is the local player. Only that player's stored PvP record is
         // updated, copied from the side they were on.

@@ -106,6 +106,29 @@ namespace Tests.Features
 		}
 
 		[Fact]
+		public void APvpMatchLostShowsTheWinnersName()
+		{
+			using var game = new FeatureGame(hero => { hero.Info.level = 5; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
+			Character rival = Player(game, "Rival", new PvpInfo());
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
+			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
+			using var other = new Rival(game, rival);
+			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+
+			// The rival's blow (object 1 on object 0, the hero) takes all the hero's hit points.
+			var blow = new PcAttackReq { object_id = 1, pos = new Vec3(), new_pos = new Vec3() };
+			blow.targets.Add(new AffectedTargetInfo { object_id = 0, damage = 100000, current_pos = new Vec3(), new_pos = new Vec3() });
+			other.Send(blow, MessageType.PcAttackReq);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpEnd/Result/Outcome/UI_Lose") != null, 30);
+			Assert.Equal("Rival", GameObject.Find("UIRoot/UI_PvpEnd/Result/Lb_WinnerName").GetComponent<UILabel>().text);
+		}
+	
+
+		[Fact]
 		public void AFreeFightCountsTheKillsToItsEndAndRank()
 		{
 			// The world map opens the free fight at level 8.
