@@ -714,6 +714,8 @@ public partial class NetworkReceiver
                         // The hit reaction runs only when skill info is known.
                         destBase.GetHitSkill(srcBase, srcBase.m_AttackInfos[(int)netMsg.skill_code].skillinfo, (int)netMsg.normal_attack_type);
                     }
+                    // The server's hit points decide a death even where no hit reaction ran.
+                    destBase.CheckDie(DIE_TYPE.eDIE_NORMAL);
 
                     // A perfect dodge is turned into a guard break extra affect and clears the
                     // caster's returned target.

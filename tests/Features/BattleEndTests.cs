@@ -47,6 +47,34 @@ namespace Tests.Features
 		}
 
 		[Fact]
+		public void ARaidHeroLeftWithNoHitPointsByASkillDies()
+		{
+			using var game = new FeatureGame(hero => { hero.Info.level = 30; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
+			Character rival = PvpTests.Player(game, "Rival");
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/Raid02/Sp_UnLock");
+			FeatureGame.Click("UIRoot/UI_PopupRaidDungeonInfo/UI_PopupBase/UI_GroupButton/Bt_Open");
+			FeatureGame.Click("UIRoot/UI_PopupRaidDungeonInfo/UI_PopupBase/UI_GroupButton/Bt_MakeRoom");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_RaidLobby/BottomUtilGroup/Master/Bt_Start") != null);
+			using var other = new PvpTests.Rival(game, rival);
+			other.Send(new JoinMultiReq { dungeon_uid = 20001, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_RaidLobby/SlotGroup/Sp_PartySlot1/Lb_Name")?.GetComponent<UILabel>().text == "Rival");
+			FeatureGame.Click("UIRoot/UI_RaidLobby/BottomUtilGroup/Master/Bt_Start");
+			FeatureGame.Until(() => GameObject.Find("Npc_101") != null && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+
+			// A skill this client has no info on (code 0) leaves the hero with no hit points on the server: he dies at once.
+			var hero = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
+			var skill = new PcActiveSkillReq { object_id = 1, pos = new Vec3(), new_pos = new Vec3(), area = new Vec3(), isdamage = true };
+			skill.affected_targets.Add(new AffectedTargetInfo { object_id = 0, damage = 100000, current_pos = new Vec3(), new_pos = new Vec3() });
+			other.Send(skill, MessageType.PcActiveSkillReq);
+			FeatureGame.Until(() => hero.damageCalculationData.fCURRENT_HIT_POINT == 0);
+			Assert.Equal(CHAR_STATE.DEATH, hero.m_CharState);
+			FeatureGame.Until(() => SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.PopupRaidRebirth) != null);
+		}
+
+		[Fact]
 		public void APvpEndPlaysTheVictorySceneAndSavesTheRecord()
 		{
 			using var game = new FeatureGame(hero => { hero.Info.level = 5; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
