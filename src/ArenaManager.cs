@@ -31,7 +31,7 @@ public class ArenaManager : IxbeTra
 	public DateTime RemainTime { get; private set; }
 	public long AccumulateScore { get; private set; }
 	public long WinningStreak { get; private set; }
-	public long FreeFightAccumulateScore { get; private set; }
+	public long FreeFightAccumulateScore { get; set; }
 
 	public class PvpDataInfo
 	{

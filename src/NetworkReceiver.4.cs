@@ -601,7 +601,10 @@ public partial class NetworkReceiver
 			return;
 		}
 
-		UI_FreeFightManagement ui = (UI_FreeFightManagement)SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.FreeFightManagement);
+		// The open management screen is refreshed; from elsewhere (the world map) it opens.
+		UI_FreeFightManagement ui = SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.FreeFightManagement
+			? (UI_FreeFightManagement)SceneManager.instance.GetCurrentScene()
+			: (UI_FreeFightManagement)SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.FreeFightManagement);
 		ui.Init(message);
     }
 

@@ -66,6 +66,8 @@ public class UI_FreeFightManagement : BaseScene
 		m_dtSetting = ArenaManager.instance.RemainTime;
 
 		NetworkManager.instance.networkSender.SendRankingList(RankType.RankType_FreeFight);
+		// The scores and ranks as they are now (after a fight, too); the reply fills this screen.
+		NetworkManager.instance.networkSender.SendFreeFightInfo();
 
 		if (m_info != null)
 			Init(m_info);
@@ -118,7 +120,8 @@ public class UI_FreeFightManagement : BaseScene
 		else
 			m_lbMyAllRank.text = "- 위";
 
-		//누적점수
+		//누적점수 (the free fight's end shows it too)
+		ArenaManager.instance.FreeFightAccumulateScore = info.score;
 		if (info.score > 0)
 			m_lbAccumulateScore.text = info.score + " 킬";
 		else

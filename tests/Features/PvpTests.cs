@@ -131,11 +131,12 @@ namespace Tests.Features
 		[Fact]
 		public void AFreeFightCountsTheKillsToItsEndAndRank()
 		{
-			// The world map opens the free fight at level 8.
+			// The world map opens the free fight at level 8; the hero has two kills of earlier fights.
 			using var game = new FeatureGame(hero =>
 			{
 				hero.Info.level = 8;
 				hero.MyShop.Add(new MyShopInfo { code = 101 });
+				hero.FreeFightScore = 2;
 			});
 			game.Server.FreeFightTime = TimeSpan.FromSeconds(5);
 			Character rival = Player(game, "Rival");
@@ -155,11 +156,17 @@ namespace Tests.Features
 			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
 			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
 
-			// The rival rises after each kill; at the fight's end the kills are the hero's score.
+			// The rival rises after each kill; at the fight's end the kills join the hero's score.
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_FreeFightEnd") != null, 20);
-			Assert.True(game.Hero.FreeFightScore > 0);
+			long kills = game.Hero.FreeFightScore - 2;
+			Assert.True(kills > 0);
 			Assert.Equal(1, game.Hero.FreeFightRank);
-			Assert.Equal("0 [6eeb32](+" + game.Hero.FreeFightScore + ")[-]", GameObject.Find("UIRoot/UI_FreeFightEnd/Result/TotalScore/Lb_Value").GetComponent<UILabel>().text);
+			Assert.Equal("2 [6eeb32](+" + kills + ")[-]", GameObject.Find("UIRoot/UI_FreeFightEnd/Result/TotalScore/Lb_Value").GetComponent<UILabel>().text);
+
+			// Its exit goes back to the management screen, which shows the new score and day's kills.
+			FeatureGame.Click("UIRoot/UI_FreeFightEnd/Result/ExitButton/Bt_Exit");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_FreeFightManagement/UI_Right/UI_AccumulateScore/Lb_AccumulateScore")?.GetComponent<UILabel>().text == game.Hero.FreeFightScore + " 킬", 20);
+			Assert.Equal(kills + " 킬", GameObject.Find("UIRoot/UI_FreeFightManagement/UI_Right/UI_WinningStreakCount/Lb_WinningStreak").GetComponent<UILabel>().text);
 		}
 	
 
