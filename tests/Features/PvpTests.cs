@@ -74,16 +74,69 @@ namespace Tests.Features
 			Assert.Equal(2, rival.Info.pvpinfo.pvp_myrank);
 			Assert.Equal(1, game.Hero.DayPoints[MultiMode.PVP]);
 		}
+
+		[Fact]
+		public void ASecondPvpMatchInTheSessionStartsAndEnds()
+		{
+			using var game = new FeatureGame(hero => { hero.Info.level = 5; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
+			Character rival = Player(game, "Rival", new PvpInfo());
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
+			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
+			using var other = new Rival(game, rival);
+			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpEnd/Result/Outcome/UI_Win") != null, 60);
+			FeatureGame.Click("UIRoot/UI_PvpEnd/Result/UI_Button/Bt_Exit");
+
+			// Back at the management screen (the week's reward taken), the hero meets the rival, who joined first, again.
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_WorldMap/PvP/Sp_UnLock") != null, 20);
+			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_GetReward") != null);
+			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_GetReward");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
+			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
+			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpEnd/Result/Outcome/UI_Win") != null, 60);
+			Assert.Equal(2, game.Hero.Info.pvpinfo.pvp_wincount);
+		}
+
+		[Fact]
+		public void APvpMatchLostShowsTheWinnersName()
+		{
+			using var game = new FeatureGame(hero => { hero.Info.level = 5; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
+			Character rival = Player(game, "Rival", new PvpInfo());
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
+			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
+			using var other = new Rival(game, rival);
+			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+
+			// The rival's blow (object 1 on object 0, the hero) takes all the hero's hit points.
+			var blow = new PcAttackReq { object_id = 1, pos = new Vec3(), new_pos = new Vec3() };
+			blow.targets.Add(new AffectedTargetInfo { object_id = 0, damage = 100000, current_pos = new Vec3(), new_pos = new Vec3() });
+			other.Send(blow, MessageType.PcAttackReq);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpEnd/Result/Outcome/UI_Lose") != null, 30);
+			Assert.Equal("Rival", GameObject.Find("UIRoot/UI_PvpEnd/Result/Lb_WinnerName").GetComponent<UILabel>().text);
+		}
 	
 
 		[Fact]
 		public void AFreeFightCountsTheKillsToItsEndAndRank()
 		{
-			// The world map opens the free fight at level 8.
+			// The world map opens the free fight at level 8; the hero has two kills of earlier fights.
 			using var game = new FeatureGame(hero =>
 			{
 				hero.Info.level = 8;
 				hero.MyShop.Add(new MyShopInfo { code = 101 });
+				hero.FreeFightScore = 2;
 			});
 			game.Server.FreeFightTime = TimeSpan.FromSeconds(5);
 			Character rival = Player(game, "Rival");
@@ -103,11 +156,17 @@ namespace Tests.Features
 			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
 			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
 
-			// The rival rises after each kill; at the fight's end the kills are the hero's score.
+			// The rival rises after each kill; at the fight's end the kills join the hero's score.
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_FreeFightEnd") != null, 20);
-			Assert.True(game.Hero.FreeFightScore > 0);
+			long kills = game.Hero.FreeFightScore - 2;
+			Assert.True(kills > 0);
 			Assert.Equal(1, game.Hero.FreeFightRank);
-			Assert.Equal("0 [6eeb32](+" + game.Hero.FreeFightScore + ")[-]", GameObject.Find("UIRoot/UI_FreeFightEnd/Result/TotalScore/Lb_Value").GetComponent<UILabel>().text);
+			Assert.Equal("2 [6eeb32](+" + kills + ")[-]", GameObject.Find("UIRoot/UI_FreeFightEnd/Result/TotalScore/Lb_Value").GetComponent<UILabel>().text);
+
+			// Its exit goes back to the management screen, which shows the new score and day's kills.
+			FeatureGame.Click("UIRoot/UI_FreeFightEnd/Result/ExitButton/Bt_Exit");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_FreeFightManagement/UI_Right/UI_AccumulateScore/Lb_AccumulateScore")?.GetComponent<UILabel>().text == game.Hero.FreeFightScore + " 킬", 20);
+			Assert.Equal(kills + " 킬", GameObject.Find("UIRoot/UI_FreeFightManagement/UI_Right/UI_WinningStreakCount/Lb_WinningStreak").GetComponent<UILabel>().text);
 		}
 	
 
