@@ -150,6 +150,8 @@ public class UI_InGamePause : BaseUIComponent
 			}
 			else if ( SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_TRIAL_DUNGEON)
 			{
+				// The fail screen's time runs on scaled time: the pause is lifted first.
+				InGameManager.instance.ResumeGame();
 				TrialDungeonManager.instance.ShowMissionFailResult();
 			}
 			else if ( SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eGOLD_DUNGEON )

@@ -40,6 +40,20 @@ namespace Tests.Features
 			Assert.Equal(36002, game.Hero.Dungeon.Id);
 		}
 		[Fact]
+		public void GivingUpShowsTheFailScreenWithTheFightsTime()
+		{
+			using var game = new FeatureGame();
+			SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.TrialTowerLobby);
+			EngineHost.Frame();
+			FeatureGame.Click("UIRoot/UI_TrialTowerLobby/UI_Right/UI_Buttons/Bt_Enter");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			FeatureGame.Click("UIRoot/UI_InGamePause/Bt_Pause");
+			FeatureGame.Click("UIRoot/UI_PopupTwoButton/Bt_Right");
+			string time = System.TimeSpan.FromSeconds((int)InGameManager.instance.m_TrialDungeonPTime).ToString().Substring(3);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_TrialDungeonFail/UI_Infos/UI_Time/Lb_Value").GetComponent<UILabel>().text == time);
+		}
+
+		[Fact]
 		public void ABoughtBuffIsPaidAndOnTheHero()
 		{
 			using var game = new FeatureGame(hero => hero.Info.gold = 100);
