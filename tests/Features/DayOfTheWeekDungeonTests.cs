@@ -32,5 +32,18 @@ namespace Tests.Features
 			FeatureGame.Until(() => game.Hero.Dungeon != null);
 			Assert.Equal(5, game.Hero.Info.gold);
 		}
+
+		[Fact]
+		public void ABoughtBuffIsDescribedAndPaid()
+		{
+			using var game = new FeatureGame(hero => hero.Info.gold = 100);
+			DayOfTheWeekDungeonManager.instance.LobbyDungeonJoin();
+			EngineHost.Frame();
+			GameObject.Find("UIRoot/UI_DayOfTheWeekDungeon/UI_Right/UI_BuffItem0/Tg_BuffItem").GetComponent<UIToggle>().value = true;
+			Assert.Equal("Deals 200% damage.", GameObject.Find("UIRoot/UI_DayOfTheWeekDungeon/UI_Right/Lb_BuffItemDescription").GetComponent<UILabel>().text);
+			FeatureGame.Click("UIRoot/UI_DayOfTheWeekDungeon/UI_Right/Bt_Start");
+			FeatureGame.Until(() => game.Hero.Dungeon != null);
+			Assert.Equal(0, game.Hero.Info.gold);
+		}
 	}
 }
