@@ -125,7 +125,7 @@ public sealed partial class FunapiGameServer
 			s.Reply(MessageType.RewardMissionRepl, MessageType.REWARD_MISSION_REPL, repl);
 		});
 
-		// A completed scenario's reward, once.
+		// A completed scenario's reward, once, by mail: its stage's REWARD_GOLD (MAP_DATA).
 		On<RewardScenarioReq>(MessageType.RewardScenarioReq, (s, req) =>
 		{
 			Character c = Selected(s);
@@ -133,6 +133,8 @@ public sealed partial class FunapiGameServer
 				: !c.CompletedScenarios.Contains(req.scenario_id) ? ErrorCode.INVALID_REQUEST
 				: !c.RewardedScenarios.Add(req.scenario_id) ? ErrorCode.ALREADY_HAVE_REWARD
 				: ErrorCode.kSuccess;
+			if (code == ErrorCode.kSuccess && Tables.ScenarioStages.TryGetValue((uint)req.scenario_id, out uint stage) && Tables.Maps.TryGetValue(stage, out var map))
+				Mail(c, RewardType.Gold, map.RewardGold, "scenario reward");
 			s.Reply(MessageType.RewardScenarioRepl, MessageType.blame_RewardScenarioRepl, new RewardScenarioRepl { error_code = code });
 		});
 

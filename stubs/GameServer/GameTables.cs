@@ -47,6 +47,8 @@ public sealed class GameTables
 	public Dictionary<(int ClassId, int Level), LevelRow> Levels { get; } = new();
 	public Dictionary<(int UserType, int Day), (int Type, uint Quantity)> Attendance { get; } = new();
 	public Dictionary<int, uint> ChapterRewards { get; } = new();
+	// SCENARIO_DATA: each scenario's stage (SCENARIO_STAGE).
+	public Dictionary<uint, uint> ScenarioStages { get; } = new();
 	// The streak rewards of PVP_DATA by code (1 pvp, 2 free fight), in table order: step n is row n.
 	public Dictionary<int, List<(int StreakPoint, RewardRow Reward)>> StreakRewards { get; } = new();
 	public List<RankRewardRow> WeeklyRewards { get; } = new();
@@ -186,6 +188,10 @@ public sealed class GameTables
 		var chapter = Load(new CExcelData_REWARD_CHAPTER_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
 		for (int i = 0; i < chapter.REWARD_CHAPTER_DATABASE_nRecordCount; i++)
 			ChapterRewards.TryAdd(chapter.REWARD_CHAPTER_DATABASE_GetCHAPTER_INDEX(i), chapter.REWARD_CHAPTER_DATABASE_GetREWARD_VALUE(i));
+
+		var scenario = Load(new CExcelData_SCENARIO_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
+		for (int i = 0; i < scenario.SCENARIO_DATABASE_nRecordCount; i++)
+			ScenarioStages[scenario.SCENARIO_DATABASE_GetSCENARIO_INDEX(i)] = scenario.SCENARIO_DATABASE_GetSCENARIO_STAGE(i);
 
 		var pvp = Load(new CExcelData_PVP_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
 		for (int i = 0; i < pvp.PVP_DATABASE_nRecordCount; i++)

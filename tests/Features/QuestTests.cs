@@ -40,6 +40,8 @@ namespace Tests.Features
 			FeatureGame.Click("UIRoot/UI_Talk/Lb_Skip");
 			FeatureGame.Until(() => quest.State == ScenarioData.eSCENARIO_STATE.REWARDED);
 			Assert.Contains(quest.ScenarioIndex, game.Hero.RewardedScenarios);
+			// It comes by mail: its stage's (37001) gold.
+			Assert.Contains(game.Hero.Mails, m => m.type == blame_messages.RewardType.Gold && m.value == 100);
 		}
 	}
 }
