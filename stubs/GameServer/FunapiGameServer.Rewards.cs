@@ -53,10 +53,10 @@ public sealed partial class FunapiGameServer
 		HasRecord(c, type)
 		&& WeeklyReward(c, type) != null && !(c.WeekRewardTaken.TryGetValue(type, out long taken) && taken == Today.DayNumber / 7);
 
-	// The weekly reward of the character's rank in a rank type, once a week.
+	// The weekly reward of the character's rank in a rank type (none without a record there), once a week.
 	ErrorCode TakeWeeklyReward(Character c, RankType type)
 	{
-		GameTables.RankRewardRow row = WeeklyReward(c, type);
+		GameTables.RankRewardRow row = HasRecord(c, type) ? WeeklyReward(c, type) : null;
 		long week = Today.DayNumber / 7;
 		if (row == null)
 			return ErrorCode.RANK_NOT_EXIST;

@@ -72,7 +72,7 @@ namespace Tests.Features
 		public void TheRankingListsTheGradesAndItsRewardComesByMail()
 		{
 			using var game = new FeatureGame(hero => hero.Info.max_floor = 3);
-			Other(game, "Kai", 2);
+			Character kai = Other(game, "Kai", 2);
 			// The menu's rank row, in a fight.
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
 			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
@@ -83,8 +83,14 @@ namespace Tests.Features
 			Assert.Equal(new long[] { 1, 0, 1 }, InGameManager.instance.m_GroupRankers.Select(g => g.people_num));
 			Assert.Equal("Gold", GameObject.Find("UIRoot/UI_Ranking/Panel/Title/Lb_gradeName").GetComponent<UILabel>().text);
 
+			// The reward is the pvp place's: none without a pvp record, then the second place's behind Kai.
 			FeatureGame.Click("UIRoot/UI_Ranking/Panel/MyInfo/Bt_Recv");
-			FeatureGame.Until(() => game.Hero.Mails.Any(m => m.type == RewardType.Cash && m.value == 500));
+			FeatureGame.Until(() => PopupManager.instance.m_PopupOneButton?.transform.Find("Lb_Message").GetComponent<UILabel>().text == CDataManager.m_LocalText["cant_reward"]);
+			PopupManager.instance.PopupOneButtonClose();
+			kai.Info.pvpinfo = new PvpInfo { pvp_wincount = 1, pvp_myscore = 3 };
+			game.Hero.Info.pvpinfo = new PvpInfo { pvp_losecount = 1, pvp_myscore = 1 };
+			FeatureGame.Click("UIRoot/UI_Ranking/Panel/MyInfo/Bt_Recv");
+			FeatureGame.Until(() => game.Hero.Mails.Any(m => m.type == RewardType.Cash && m.value == 200));
 			FeatureGame.Until(() => PopupManager.instance.m_PopupOneButton != null);
 			// A second time in the week it can't be taken.
 			PopupManager.instance.PopupOneButtonClose();
