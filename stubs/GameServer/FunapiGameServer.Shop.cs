@@ -176,7 +176,8 @@ public sealed partial class FunapiGameServer
 			s.Reply(MessageType.PurchaseShopItemRepl, MessageType.purchase_shop_item_repl, repl);
 		});
 
-		// A pet random box: GIVE_COUNT pets of the summon list, one card each.
+		// A pet random box: GIVE_COUNT pets of the summon list, one card each; the free one once in
+		// FREE_GOTCHA_1_SEC.
 		On<UsePetRandomBoxReq>(MessageType.UsePetRandomBoxReq, (s, req) =>
 		{
 			Character c = Selected(s);
@@ -186,7 +187,7 @@ public sealed partial class FunapiGameServer
 				repl.error_code = ErrorCode.require_login;
 			else if (row == null || Tables.Pets.Count == 0)
 				repl.error_code = ErrorCode.INVALID_REQUEST;
-			else if (OverLimit(c, row))
+			else if (OverLimit(c, row) || row.CostType == GameTables.CostFree && Now - Purchased(c, row.Index).purchased_time < Tables.FreeGotchaSec)
 				repl.error_code = ErrorCode.randombox_purchase_limit_over;
 			else if (!CanPay(c, row.CostType, row.CostValue))
 				repl.error_code = ShortOf(row.CostType);
@@ -198,7 +199,9 @@ public sealed partial class FunapiGameServer
 					PetInfo pet = GivePet(c, Tables.Pets[rng.Next(Tables.Pets.Count)], 1);
 					repl.pets.Add(new PetInfo { index = pet.index, cont_index = pet.cont_index, grade = pet.grade, exp_level = pet.exp_level, acquire = true, is_acquire = true, count = 1 });
 				}
-				Purchased(c, row.Index).count++;
+				ShopPurchasedInfo bought = Purchased(c, row.Index);
+				bought.count++;
+				bought.purchased_time = Now;
 				repl.total_cash = c.Account.Cash;
 				repl.total_coin = c.Info.coin;
 			}

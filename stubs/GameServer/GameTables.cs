@@ -69,7 +69,7 @@ public sealed class GameTables
 	readonly Dictionary<int, (uint Base, uint Norm, float Quot)> statCost = new();
 	// RESTRICTION_DATA row 0.
 	public long StartGold, StartCash, StartCoin;
-	public int StartGp, StartInvenSlot, AddInvenSlot, AddInvenCount, AddInvenCash, AddSkillPointCash, PvpTicketCash, FreeFightTicketCash, MaxCharacterLevel;
+	public int StartGp, StartInvenSlot, AddInvenSlot, AddInvenCount, AddInvenCash, AddSkillPointCash, PvpTicketCash, FreeFightTicketCash, MaxCharacterLevel, FreeGotchaSec;
 	// The top level of each stat book, by its stat (ShopData.eSTAT_TYPE), as UI_ShopContent caps them.
 	public Dictionary<long, int> MaxStatLevel { get; } = new();
 
@@ -153,6 +153,7 @@ public sealed class GameTables
 		PvpTicketCash = restriction.RESTRICTION_DATABASE_GetPP_ADD_CASH(0);
 		FreeFightTicketCash = restriction.RESTRICTION_DATABASE_GetFP_ADD_CASH(0);
 		MaxCharacterLevel = restriction.RESTRICTION_DATABASE_GetCHAR_MAX_LV(0);
+		FreeGotchaSec = restriction.RESTRICTION_DATABASE_GetFREE_GOTCHA_1_SEC(0);
 		MaxStatLevel[1] = restriction.RESTRICTION_DATABASE_GetMAX_STAT_ATT(0);
 		MaxStatLevel[2] = restriction.RESTRICTION_DATABASE_GetMAX_STAT_DEF(0);
 		MaxStatLevel[3] = restriction.RESTRICTION_DATABASE_GetMAX_STAT_GOLD(0);

@@ -59,6 +59,27 @@ namespace Tests.Features
 			Assert.Null(GameObject.Find("UIRoot/UI_Summon"));
 		}
 
+		// RESTRICTION_DATA's FREE_GOTCHA_1_SEC (an hour) between two free summons.
+		[Fact]
+		public void ASecondFreeSummonWithinTheHourIsRefused()
+		{
+			using var game = new FeatureGame();
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			FeatureGame.Click("UIRoot/UI_InGameMenu/UI_ButtonGroup/Bt_Shop");
+			FeatureGame.Click("UIRoot/UI_Shop/Panel/UI_Tab/Tg_Tab4");
+			const string buy = "UIRoot/UI_Shop/Panel/UI_ScrollView/Table4/ScrollView/UIGrid/GachaContents0/Bt_Buy";
+			FeatureGame.Click(buy);
+			FeatureGame.Until(() => GameObject.Find(Gacha + "Btn_summonConfirm") != null);
+
+			FeatureGame.Click(buy);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PopupOneButton") != null);
+			Assert.Equal("Randombox error 1", GameObject.Find("UIRoot/UI_PopupOneButton/Lb_Message").GetComponent<UILabel>().text);
+			Assert.Equal(1, game.Hero.Pets.Sum(p => p.count));
+		}
+
 		[Fact]
 		public void AnEquippedPetFightsBesideTheHeroAfterSignIn()
 		{
