@@ -200,7 +200,7 @@ public partial class InGameManager
 		}
 		if (m_uiIngameSummonInfo != null && p_Prop.Summon_EquipIndex >= 0)
 		{
-			m_uiIngameSummonInfo.SummonSlotInit(p_Prop.Summon_EquipIndex);
+			m_uiIngameSummonInfo.SetSummonSlot(p_Prop);
 		}
 	}
 

@@ -431,6 +431,10 @@ public partial class InGameManager : IxbeTra
 			}
 		}
 		npcManager.SetSummonAllWork(true);
+		if (m_uiIngameSummonInfo != null)
+		{
+			m_uiIngameSummonInfo.GameStartSummonSlot();
+		}
 	}
 
 	static bool HasSummonObject(NpcInfo.NpcProp p_Prop)

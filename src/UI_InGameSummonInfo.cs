@@ -123,7 +123,7 @@ public class UI_InGameSummonInfo : BaseUIComponent
     /// <summary>
     /// Fills a slot for each equipped companion; with none equipped the panel is hidden.
     /// </summary>
-    void GameStartSummonSlot()
+    public void GameStartSummonSlot()
     { 
         bool m_bIsExist = false;
 

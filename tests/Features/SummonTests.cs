@@ -83,7 +83,7 @@ namespace Tests.Features
 		[Fact]
 		public void AnEquippedPetFightsBesideTheHeroAfterSignIn()
 		{
-			using var game = new FeatureGame(hero => hero.Pets.Add(new PetInfo { index = 1, cont_index = 1, grade = 1, exp_level = 1, acquire = true, count = 1, is_equip = true, equip_index = 0 }));
+			using var game = new FeatureGame(hero => hero.Pets.Add(new PetInfo { index = 1, cont_index = 1, grade = 1, exp_level = 3, acquire = true, count = 1, is_equip = true, equip_index = 0 }));
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
 			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
 			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
@@ -92,6 +92,8 @@ namespace Tests.Features
 			Assert.Single(NpcManager.instance.m_PlayerSummonObjs);
 			Assert.True(PetManager.Instance.EquipPets.ContainsKey(1));
 			Assert.Equal(NpcManager.instance.m_PlayerSummonProp[1], NpcManager.instance.m_PlayerEquipSummonProp[0]);
+			// The fight's pet slot shows its level from the first floor.
+			Assert.Equal("3", GameObject.Find("UIRoot/UI_InGameSummonInfo/SummonSlot/Summon_slot_0/Sp_Level/Lb_Level").GetComponent<UILabel>().text);
 		}
 
 		// A pet that fell on a floor stands again on the next one and shares the kills' exp again.
