@@ -221,20 +221,24 @@ public sealed partial class FunapiGameServer
 
 		// A monster's drop: an item of the random box group (a slot by SLOT_RATE, stepped back while the
 		// character's floor is below its LIMIT_STAGE; an item of its tier and grade for the character's
-		// class, or an accessory; its level near the worn item of that slot), or a pet of the summon list.
+		// class, or an accessory; its level near the worn item of that slot), or a pet of the pet group (a
+		// row by SLOT_RATE, its ITEM_TIER the pet's place in the summon list).
 		On<DropItemReq>(MessageType.DropItemReq, (s, req) =>
 		{
 			Character c = Selected(s);
 			var repl = new DropItemRepl { error_code = ErrorCode.OK, is_boss = req.is_boss };
 			if (c == null)
 				repl.error_code = ErrorCode.FALSE_DATA_ACCESS;
+			else if (!Tables.Boxes.TryGetValue(req.drop_reward_group_id, out var group) || req.drop_type != DropType.Item && req.drop_type != DropType.Pet)
+				repl.error_code = ErrorCode.INVALID_REQUEST;
 			else if (req.drop_type == DropType.Pet)
 			{
-				if (Tables.Pets.Count > 0)
-					repl.droppet = GivePet(c, Tables.Pets[rng.Next(Tables.Pets.Count)], 1);
+				int pet = (GameTables.Roll(group, b => b.Rate, rng)?.Tier ?? 0) - 1;
+				if (Tables.Pets.Contains(pet))
+					repl.droppet = GivePet(c, pet, 1);
+				else
+					repl.error_code = ErrorCode.INVALID_REQUEST;
 			}
-			else if (req.drop_type != DropType.Item || !Tables.Boxes.TryGetValue(req.drop_reward_group_id, out var group))
-				repl.error_code = ErrorCode.INVALID_REQUEST;
 			else if (InventoryFull(c))
 				repl.error_code = ErrorCode.OVER_INVEN_ITEM_COUNT;
 			else
