@@ -207,6 +207,8 @@ public class EventTriggerManager : IxbeTra
     public void BossDieSceneStop()
     {
         CinemaSceneManager.instance.CutSceneStop(Cutscene_BossDie);
+
+        CinemaSceneManager.instance.m_bBossCutScenePlaying = false;
     }
 
     public bool IsResetChecker()
@@ -380,6 +382,12 @@ public class EventTriggerManager : IxbeTra
         {
             if (checkers[i].GetState() == EventTriggerChecker.eSTATE.RUN_TRIGGER)
             {
+                // The clear waits for the boss's death scene to end (BossDieSceneStop); the boss's drop comes back in it.
+                if (checkers[i].EventData.ActionType == EventTriggerData.eACTION_TYPE.MISSION_COMPLETE && CinemaSceneManager.instance.m_bBossCutScenePlaying)
+                {
+                    continue;
+                }
+
                 RunAction(checkers[i]);
 
                 // Closed before TriggerON and TriggerOff are applied, so a trigger that turns

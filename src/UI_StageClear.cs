@@ -110,9 +110,10 @@ public class UI_StageClear : BaseUIComponent
 		}
 
 		// The chest raises this flag when its opening finishes; it is cleared here so the reward
-		// panel is shown only once per opening.
+		// panel and the next button are shown only once per opening.
 		if (m_RewardChest != null && m_RewardChest.m_bFinishOpenBox) {
 			m_RewardObj.SetActive(true);
+			m_BtNext.gameObject.SetActive(true);
 			m_RewardChest.m_bFinishOpenBox = false;
 		}
 	}

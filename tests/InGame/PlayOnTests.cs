@@ -108,6 +108,28 @@ namespace Tests.InGame
 			FeatureGame.Until(() => notice.activeSelf == false, 10);
 		}
 
+		// Floor 15's chief drops the pet of group 30008 (RANDOMBOX_DATA: the first of the summon list); the
+		// clear waits for his death scene, in which the drop comes back, and shows the pet.
+		[Fact]
+		public void TheChiefOfFloor15DropsHisPetAndTheClearShowsIt()
+		{
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Info.maps.Add(new WorldMapInfo { dungeon_id = 10001, rank = 3 });
+				hero.Info.maps.Add(new WorldMapInfo { dungeon_id = 10002, rank = 3 });
+			});
+			Enter(2);
+			Play();
+			Player.m_CurFloor = Player.m_MaxFloor = 15;
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_StageClear/Panel/Rewards/UI_Reward/Lb_Name") != null, 90);
+			Assert.Equal(NpcManager.instance.m_PlayerSummonList[0].m_PlayerSummonName, Label("UIRoot/UI_StageClear/Panel/Rewards/UI_Reward/Lb_Name"));
+			Assert.Contains(game.Hero.Pets, pet => pet.index == 0 && pet.count == 1);
+			Assert.False(InGameManager.instance.m_bAutoNextFloor);
+			FeatureGame.Click("UIRoot/UI_StageClear/Panel/Bt_Next");
+			FeatureGame.Until(() => game.Hero.Info.max_floor == 16, 30);
+		}
+
 		[Fact]
 		public void ANewCharacterPlaysTheFirstFloorsTutorialToItsEnd()
 		{
