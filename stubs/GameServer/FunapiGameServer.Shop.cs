@@ -187,7 +187,7 @@ public sealed partial class FunapiGameServer
 				repl.error_code = ErrorCode.require_login;
 			else if (row == null || Tables.Pets.Count == 0)
 				repl.error_code = ErrorCode.INVALID_REQUEST;
-			else if (OverLimit(c, row) || row.CostType == GameTables.CostFree && Now - Purchased(c, row.Index).purchased_time < Tables.FreeGotchaSec)
+			else if (OverLimit(c, row) || row.CostType == GameTables.CostFree && Now - (c.Purchased.FirstOrDefault(p => p.shop_code == row.Index)?.purchased_time ?? 0) < Tables.FreeGotchaSec)
 				repl.error_code = ErrorCode.randombox_purchase_limit_over;
 			else if (!CanPay(c, row.CostType, row.CostValue))
 				repl.error_code = ShortOf(row.CostType);
