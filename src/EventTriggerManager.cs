@@ -134,10 +134,14 @@ public class EventTriggerManager : IxbeTra
             }
         }
 
-        // 시련의 탑: 미니샵에서 산 버프
+        // 시련의 탑, 요일 던전: 미니샵에서 산 버프
         if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_TRIAL_DUNGEON)
         {
-            TrialDungeonManager.instance.ApplyMiniShopBuffs(PlayerManager.instance.GetMyPlayerInfo().playerCharBase);
+            TrialDungeonManager.instance.ApplyMiniShopBuffs(PlayerManager.instance.GetMyPlayerInfo().playerCharBase, CommonValue.eSHOPINFOMODE.TRIAL_DUNGEON, TrialDungeonManager.instance.curTrialDungeonIdx);
+        }
+        else if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_DAY_OF_THE_WEEK_DUNGEON)
+        {
+            TrialDungeonManager.instance.ApplyMiniShopBuffs(PlayerManager.instance.GetMyPlayerInfo().playerCharBase, CommonValue.eSHOPINFOMODE.DAY_DUNGEON, DayOfTheWeekDungeonManager.instance.nMapIndex);
         }
 
         InitMode();

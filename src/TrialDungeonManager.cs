@@ -113,14 +113,14 @@ public class TrialDungeonManager : IxbeTra
 	}
 
 	/// <summary>
-	/// The mini shop's buffs bought in the lobby (slots 0 to 2: the floor's MapData skills) are on
-	/// the hero for the floor.
+	/// The mini shop's buffs bought in the mode's lobby (slots 0 to 2: the stage's MapData skills)
+	/// are on the hero for the stage.
 	/// </summary>
-	public void ApplyMiniShopBuffs(CharacterBase hero)
+	public void ApplyMiniShopBuffs(CharacterBase hero, CommonValue.eSHOPINFOMODE eShopMode, int nStageIndex)
 	{
 		CharacterLobbyInfo lobbyInfo = UserManager.instance.m_CurPlayingCharInfo;
-		bool[] bought = lobbyInfo.mShopInfos[lobbyInfo.gModeName[(int)CommonValue.eSHOPINFOMODE.TRIAL_DUNGEON]].bMiniShopBuy;
-		MapData mapData = MapManager.instance.GetMapDataByStageIndex(curTrialDungeonIdx);
+		bool[] bought = lobbyInfo.mShopInfos[lobbyInfo.gModeName[(int)eShopMode]].bMiniShopBuy;
+		MapData mapData = MapManager.instance.GetMapDataByStageIndex(nStageIndex);
 		uint[] skills = { mapData.MiniShop_1st_SkillCode, mapData.MiniShop_2nd_SkillCode, mapData.MiniShop_3rd_SkillCode };
 		List<long> hpEffectColorGroup = new List<long>();
 		int hpEffectSpawnCount = 0;

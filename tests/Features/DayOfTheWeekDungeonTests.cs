@@ -34,16 +34,17 @@ namespace Tests.Features
 		}
 
 		[Fact]
-		public void ABoughtBuffIsDescribedAndPaid()
+		public void ABoughtBuffIsDescribedPaidAndOnTheHero()
 		{
 			using var game = new FeatureGame(hero => hero.Info.gold = 100);
 			DayOfTheWeekDungeonManager.instance.LobbyDungeonJoin();
 			EngineHost.Frame();
 			GameObject.Find("UIRoot/UI_DayOfTheWeekDungeon/UI_Right/UI_BuffItem0/Tg_BuffItem").GetComponent<UIToggle>().value = true;
-			Assert.Equal("Deals 200% damage.", GameObject.Find("UIRoot/UI_DayOfTheWeekDungeon/UI_Right/Lb_BuffItemDescription").GetComponent<UILabel>().text);
+			Assert.Equal("Physical attack +20% on this floor.", GameObject.Find("UIRoot/UI_DayOfTheWeekDungeon/UI_Right/Lb_BuffItemDescription").GetComponent<UILabel>().text);
 			FeatureGame.Click("UIRoot/UI_DayOfTheWeekDungeon/UI_Right/Bt_Start");
-			FeatureGame.Until(() => game.Hero.Dungeon != null);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
 			Assert.Equal(0, game.Hero.Info.gold);
+			Assert.NotEmpty(PlayerManager.instance.GetMyPlayerInfo().playerCharBase.m_BuffController.GetUIBuffData());
 		}
 	}
 }
