@@ -143,6 +143,13 @@ public class TutorialManager : IxbeTra
 		{
 			SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.Talk);
 			SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.Tutorial_1Floor);
+			// The skill buttons that the sequence locked (SetBlock and the lock sprite) open again.
+			for (int i = 0; PlayerManager.instance.m_inGameButtons != null && i < PlayerManager.instance.m_inGameButtons.m_ButtonGroup.Skills.Length; i++)
+			{
+				UI_InGameButton skillButton = PlayerManager.instance.m_inGameButtons.m_ButtonGroup.Skills[i].GetComponent<UI_InGameButton>();
+				skillButton.m_goLock.SetActive(false);
+				skillButton.SetBlock(false);
+			}
 		}
 		if (m_TutoPanel != null)
 			Destroy(m_TutoPanel);
@@ -216,6 +223,7 @@ public class TutorialManager : IxbeTra
 	private void StartFloorTutorial(PlayerInfo playerInfo)
 	{
 		int nFloor = playerInfo.m_CurFloor;
+		int nStep = m_TutoriaStep;
 		m_nTutorialFloor = nFloor;
 
 		if (playerInfo.m_MaxRebirthTimes == 0)
@@ -227,7 +235,7 @@ public class TutorialManager : IxbeTra
 						return;
 					break;
 				case 2: case 3: case 5: case 7: case 9: case 10: case 16:
-					m_TutoriaStep = 0;
+					nStep = 0;
 					break;
 				default:
 					return;
@@ -235,7 +243,7 @@ public class TutorialManager : IxbeTra
 		}
 		else if (playerInfo.m_MaxRebirthTimes == 1 && nFloor == 1)
 		{
-			m_TutoriaStep = 0;
+			nStep = 0;
 		}
 		else
 		{
@@ -243,10 +251,11 @@ public class TutorialManager : IxbeTra
 		}
 
 		// A sequence opens with its floor's talk (group floor * 10 + step, 320 after the rebirth);
-		// a floor whose talk the table lacks has none.
-		uint unTalkGroup = playerInfo.m_MaxRebirthTimes == 0 ? (uint)(nFloor * 10 + m_TutoriaStep) : 320u;
+		// a floor whose talk the table lacks has none and keeps the step the player reached.
+		uint unTalkGroup = playerInfo.m_MaxRebirthTimes == 0 ? (uint)(nFloor * 10 + nStep) : 320u;
 		if (TalkManager.instance.DicTalkDatasByGroupIndex.ContainsKey(unTalkGroup) == false)
 			return;
+		m_TutoriaStep = nStep;
 
 		m_tutorial_1 = (UI_Tutorial_1Floor)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Tutorial_1Floor);
 		m_Tuto_Effect_Obj = m_tutorial_1.transform.Find("FX_Tutorial").gameObject;

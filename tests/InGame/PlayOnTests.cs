@@ -135,6 +135,16 @@ namespace Tests.InGame
 			// (the server's thread writes the save's fields one by one)
 			FeatureGame.Until(() => game.Hero.Info.max_floor == 2 && game.Hero.TutorialStep == 4, 60);
 			Assert.Null(GameObject.Find("UIRoot/UI_Tutorial_1Floor"));
+			Assert.Null(GameObject.Find("UIRoot/UI_InGameButtons/UI_ButtonGroup/Bt_Skill3/Sp_Lock"));
+		}
+
+		[Fact]
+		public void AFinishedFirstFloorsTutorialKeepsItsStepOnTheNextFloor()
+		{
+			using var game = new FeatureGame(hero => { hero.TutorialComplete = false; hero.TutorialStep = 4; hero.Info.maps.Add(new WorldMapInfo { dungeon_id = 10001, rank = 3 }); });
+			Enter(1);
+			Play();
+			Assert.Equal(4, TutorialManager.instance.m_TutoriaStep);
 		}
 	}
 }
