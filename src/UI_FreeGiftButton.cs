@@ -158,7 +158,8 @@ public class UI_FreeGiftButton : BaseUIComponent
 				m_TweenPositionButton.gameObject.SetActive(true);
 				m_TweenPositionButton.enabled = true;
 			} else {
-				ResetTimer ();
+				// A wait that ran out while the screens were off shows the button at once.
+				StartCoroutine ( WaitForShow( Mathf.Max( 0, m_fDelay - ( Time.realtimeSinceStartup - m_fDelayStart ) ) ) );
 			}
 		}
 	}

@@ -87,6 +87,21 @@ namespace Tests.Features
 		}
 
 		[Fact]
+		public void AFreeGiftWaitThatRanOutWhileTheScreensWereOffShowsTheButton()
+		{
+			using var game = new FeatureGame();
+			EnterFirstStage();
+			// A floor change (the fight's screens off, the fight held) that outlasts the wait (4-7 minutes).
+			InGameManager.instance.SetActiveAllUI(false);
+			InGameManager.instance.m_bPauseAll = true;
+			EngineHost.RunFor(425);
+			InGameManager.instance.m_bPauseAll = false;
+			InGameManager.instance.SetActiveAllUI(true);
+			EngineHost.RunFor(3);
+			Assert.NotNull(GameObject.Find("UIRoot/UI_FreeGiftButton/Panel/Button"));
+		}
+
+		[Fact]
 		public void TheFreePotionPopupShowsAFreeAndABoughtPotion()
 		{
 			using var game = new FeatureGame();
