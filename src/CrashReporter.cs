@@ -256,7 +256,7 @@ public class CrashReporter : MonoBehaviour {
 	private string GetCharacterName()  
 	{
 		string characterName =string.Empty;
-		if(PlayerManager.instance!=null && PlayerManager.instance.m_PlayerInfo!=null && PlayerManager.instance.m_PlayerInfo[0]!=null)
+		if(PlayerManager.instance!=null && PlayerManager.instance.m_PlayerInfo!=null && PlayerManager.instance.m_PlayerInfo.Count>0 && PlayerManager.instance.m_PlayerInfo[0]!=null)
 			characterName =PlayerManager.instance.m_PlayerInfo[0].strName;
 	
 		return characterName;

@@ -351,6 +351,13 @@ public partial class NetworkReceiver
 			UserManager.instance.InsertCharacterLobbyInfo(UserManager.instance.m_CurPlayingCharIdx, ui_select);        //m_CurPlayingCharInfo는 아직 set전이라서 설정하지 않음
 			UserManager.instance.SetCurrentPlayingCharacterInfo(UserManager.instance.m_CurPlayingCharIdx);     //멀티 플레이어를 위해 설정해줌
 
+			// A character made or picked while another is loaded takes its place (its object
+			// destroyed) as player 0, whose level and saves are read below.
+			if (PlayerManager.instance.m_PlayerInfo.Count > 0)
+			{
+				GameObject.DestroyObject(PlayerManager.instance.m_PlayerInfo[0].playerObj);
+				PlayerManager.instance.m_PlayerInfo.Clear();
+			}
 			PlayerManager.instance.InitPlayerInfoData((int)(receiveMessage.select_character.attrclass));            
             // m_bChangeChar is read here and again after the scene change, and is reset only at
             // the end of this handler.

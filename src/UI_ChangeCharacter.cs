@@ -143,12 +143,9 @@ public class UI_ChangeCharacter : BaseScene
 
 				UserManager.instance.SetCurrentPlayingCharacterInfo(UserManager.instance.m_CharacterInfos.IndexOf(this.m_selectedContent.CharacterInfo));
 				UserManager.instance.m_CurPlayingCharInfo.SetChannelIndex(curChannelIdx);
-				// The old player object is destroyed and the player list emptied before the select
-				// request, so the reload rebuilds the player from scratch.
-				GameObject.DestroyObject(PlayerManager.instance.m_PlayerInfo[0].playerObj);
-				PlayerManager.instance.m_PlayerInfo[0] = null;
-				PlayerManager.instance.m_PlayerInfo.Clear();
-
+				// The select reply puts the picked character in the old one's place (its object
+				// destroyed), so the reload rebuilds the player from scratch; until then the lobby
+				// (top bar, the last fight's D-pad mover) still reads the old player 0.
 				NetworkManager.instance.networkSender.SendSelectCharacterReq(UserManager.instance.m_CurPlayingCharInfo.UniqueIndex);
 
                 MyLobbyManager.instance.SetReload(true);

@@ -146,5 +146,59 @@ namespace Tests.Lobby
 			FeatureGame.Until(() => Find("UIRoot/UI_MyLobby/UI_CharacterInfo/UI_Icon/Lb_Name")?.GetComponent<UILabel>().text == "Hero");
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<CharacterBase>().Where(c => c.gameObject.activeInHierarchy && c.transform.parent == null));
 		}
+
+		// The first stage played (while CONDITION is awaited), then left for the lobby.
+		static void PlayAndLeave(Func<bool> p_Condition)
+		{
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+			FeatureGame.Until(p_Condition, 60);
+			FeatureGame.Click("UIRoot/UI_InGamePause/Bt_Pause");
+			FeatureGame.Click("UIRoot/UI_PopupTwoButton/Bt_Right");
+			FeatureGame.Until(() => Find("UIRoot/UI_BackButton/Bt_Back") != null, 20);
+			FeatureGame.Click("UIRoot/UI_BackButton/Bt_Back");
+			FeatureGame.Until(() => Find(SIDE + "Bt_SelChar") != null, 20);
+		}
+
+		static string Label(string path) => Find(path).GetComponent<UILabel>().text;
+
+		[Fact]
+		public void CharactersChangedAfterPlayingShowTheirOwnLevelsWithoutAnException()
+		{
+			const string LEVEL = "UIRoot/UI_MyLobby/UI_CharacterInfo/UI_Icon/Lb_Level_Value";
+			var exceptions = new System.Collections.Generic.List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text + stack); };
+			using var game = new FeatureGame(hero => hero.Info.level = 10);
+			// The warrior clears a floor (kept on the phone too), then a magician is made for the account.
+			PlayAndLeave(() => game.Hero.Info.max_floor == 2);
+			string heroLevel = Label(LEVEL);
+			Application.logMessageReceived += onLog;
+			try
+			{
+				FeatureGame.Click(SIDE + "Bt_SelChar");
+				FeatureGame.Click("UIRoot/UI_ChangeCharacter/UI_Slot/Row_1/UI_Empty/Bt_Create");
+				FeatureGame.Click("UIRoot/UI_CharacterSelect/Panel/UI_Create/Tg_Magician");
+				Find("UIRoot/UI_CharacterSelect/Panel/UI_Create/UI_Input").GetComponent<UIInput>().value = "Other" + Guid.NewGuid().ToString("N").Substring(0, 6);
+				FeatureGame.Click("UIRoot/UI_CharacterSelect/Panel/UI_Create/Bt_Create");
+				FeatureGame.Until(() => Find("UIRoot/UI_MyLobby/UI_CharacterInfo/UI_Icon/Lb_Name")?.GetComponent<UILabel>().text.StartsWith("Other") == true);
+				Assert.Equal("1", Label(LEVEL));
+
+				// She plays too, and the warrior is picked again.
+				PlayAndLeave(() => true);
+				FeatureGame.Click(SIDE + "Bt_SelChar");
+				FeatureGame.Click(FeatureGame.Row("UIRoot/UI_ChangeCharacter/UI_Slot", "UI_Character/Lb_Name", "Hero").gameObject);
+				FeatureGame.Click("UIRoot/UI_ChangeCharacter/UI_FrontPanel/Bt_GameStart");
+				FeatureGame.Until(() => Find("UIRoot/UI_MyLobby/UI_CharacterInfo/UI_Icon/Lb_Name")?.GetComponent<UILabel>().text == "Hero");
+				Assert.Equal(heroLevel, Label(LEVEL));
+				Assert.True(exceptions.Count == 0, string.Join("\n----\n", exceptions));
+			}
+			finally
+			{
+				Application.logMessageReceived -= onLog;
+			}
+		}
 	}
 }
