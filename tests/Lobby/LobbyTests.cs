@@ -156,7 +156,9 @@ namespace Tests.Lobby
 			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
 			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
 			FeatureGame.Until(p_Condition, 60);
+			FeatureGame.Until(() => Find("UIRoot/UI_InGamePause/Bt_Pause") != null, 60);
 			FeatureGame.Click("UIRoot/UI_InGamePause/Bt_Pause");
+			FeatureGame.Until(() => Find("UIRoot/UI_PopupTwoButton/Bt_Right") != null);
 			FeatureGame.Click("UIRoot/UI_PopupTwoButton/Bt_Right");
 			FeatureGame.Until(() => Find("UIRoot/UI_BackButton/Bt_Back") != null, 20);
 			FeatureGame.Click("UIRoot/UI_BackButton/Bt_Back");
