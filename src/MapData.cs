@@ -171,4 +171,30 @@ public class MapData
 		}
 		return true;
 	}
+
+	/// <summary>
+	/// A mini shop toggle of mode mName was set (bCheck) or cleared: the buy flag follows it, slot 3
+	/// turns the auto skill on, and the description of the chosen (else the first still chosen) buff
+	/// is returned.
+	/// </summary>
+	public string ChooseMiniShopBuff(string mName, int nIndex, bool bCheck)
+	{
+		CharacterLobbyInfo lobbyInfo = UserManager.instance.m_CurPlayingCharInfo;
+		bool[] bought = lobbyInfo.mShopInfos[mName].bMiniShopBuy;
+		bought[nIndex] = bCheck;
+		if (bCheck && nIndex == 3)
+		{
+			PlayerManager.instance.m_bAutoPlay_SKill = true;
+		}
+
+		// 선택한 버프, 해제했으면 아직 선택된 첫 버프의 설명
+		for (int i = bCheck ? nIndex : 0; i < (int)eMINISHOP_BUFFITEM_TYPE.eMAX; i++)
+		{
+			if (bought[i])
+			{
+				return i < 3 ? GetMiniShopDescription(this, i) : "자동으로 스킬을 사용합니다.";
+			}
+		}
+		return "버프아이템을 선택해 주세요.";
+	}
 }

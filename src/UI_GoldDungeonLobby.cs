@@ -89,24 +89,7 @@ public class UI_GoldDungeonLobby : BaseScene
 
     void ChangeBuffItemInfo(MapData mData, int nIndex, UILabel lbItemInfo, UIToggle toggle, bool bCheck)
     {
-        CharacterLobbyInfo lobbyInfo = UserManager.instance.m_CurPlayingCharInfo;
-        bool[] bought = lobbyInfo.mShopInfos[lobbyInfo.gModeName[1]].bMiniShopBuy;
-        bought[nIndex] = bCheck;
-        if (bCheck && nIndex == 3)
-        {
-            PlayerManager.instance.m_bAutoPlay_SKill = true;
-        }
-
-        // 선택한 버프, 해제했으면 아직 선택된 첫 버프의 설명
-        for (int i = bCheck ? nIndex : 0; i < (int)eMINISHOP_BUFFITEM_TYPE.eMAX; i++)
-        {
-            if (bought[i])
-            {
-                lbItemInfo.text = i < 3 ? mData.GetMiniShopDescription(mData, i) : "자동으로 스킬을 사용합니다.";
-                return;
-            }
-        }
-        lbItemInfo.text = "버프아이템을 선택해 주세요.";
+        lbItemInfo.text = mData.ChooseMiniShopBuff(UserManager.instance.m_CurPlayingCharInfo.gModeName[1], nIndex, bCheck);
     }
 
     void SetMiniShopBuff(MapData mData)
