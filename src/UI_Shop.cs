@@ -800,9 +800,9 @@ public class UI_Shop : BaseUIComponent
 
         if (data.CostType == ShopData.eNCOST_TYPE.GOLD)
         {
-            // Gold is charged at Level - 1. This assumes the level has already gone up by the time
-            // the purchase is applied.
-            long COST = GetShopDataCost(data, data.Level - 1);
+            // The level has already gone up by the time the purchase is applied: gold is charged
+            // the price of the level bought, the one shown before the purchase.
+            long COST = GetShopDataCost(data, data.Level);
             UI_Menu.AddGoods(eDROP_TYPE.GOLD, -COST);
         }
 

@@ -55,5 +55,27 @@ namespace Tests.Features
 			FeatureGame.Until(() => UI_Shop.PurchaseState == UI_Shop.ePURCHASE_STATE.NONE);
 			Assert.Equal(50, game.Hero.Account.Cash);
 		}
+
+		[Fact]
+		public void StatBooksInARowCostTheShownPriceOnBothSides()
+		{
+			using var game = new FeatureGame(hero => hero.Info.gold = 100000);
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			FeatureGame.Click("UIRoot/UI_InGameMenu/UI_ButtonGroup/Bt_Shop");
+
+			// The book of attack, each level dearer than the last.
+			PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
+			for (int level = 1; level <= 4; level++)
+			{
+				double gold = player.gold;
+				Buy("Tg_Tab0", "Table0/ScrollView/UIGrid/ShopContents0");
+				FeatureGame.Until(() => player.gold != gold);
+				Assert.Equal(level, game.Hero.MyShop[0].level);
+				Assert.Equal(game.Hero.Info.gold, player.gold);
+			}
+		}
 	}
 }
