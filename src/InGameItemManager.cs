@@ -923,6 +923,8 @@ public class InGameItemManager : ObteVex.IxbeTra {
                 {
                     int c = Random.Range(CDataManager.m_NpcDropDataDic[npcDropIdx][dropIdx].ValueCnt_Min, CDataManager.m_NpcDropDataDic[npcDropIdx][dropIdx].ValueCnt_Max + 1);
                     InGameManager.instance.m_TotalGainCoin += c;
+                    // The coins join the account's (the gold pocket); the reply holds their total.
+                    NetworkManager.instance.networkSender.SendUseGoodsReq(blame_messages.CostType.GOLD_POCKET, c);
 
                     SetGoodsDrop(blame_messages.RewardType.Coin, eREWARD_TYPE.COIN, c, myPos, npcProp);
                     break;

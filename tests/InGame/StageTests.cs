@@ -87,6 +87,19 @@ namespace Tests.InGame
 			FeatureGame.Until(() => game.Hero.Info.playtime > 0, 10);
 			Assert.Equal(1, game.Hero.Info.max_floor);
 		}
+
+		[Fact]
+		public void CoinsPickedUpInAFightJoinTheAccount()
+		{
+			using var game = new FeatureGame();
+			EnterFirstStage();
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+
+			// A goblin drops a coin one time in five (NPC_DROP_DATA): it goes to the server's gold pocket.
+			FeatureGame.Until(() => InGameManager.instance.m_TotalGainCoin > 0, 60);
+			FeatureGame.Until(() => game.Hero.Info.coin == PlayerManager.instance.m_PlayerInfo[0].coin, 10);
+			Assert.True(game.Hero.Info.coin > 0);
+		}
 	}
 }
 
