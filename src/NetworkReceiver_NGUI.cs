@@ -788,6 +788,11 @@ public partial class NetworkReceiver
 			}
 		
 			PlayerManager.instance.m_PlayerInfo[0].m_lRebirthFloor = receiveMessage.rebirth_floor;
+			// One more rebirth: the save below carries the count and the most reached.
+			PlayerInfo rebornInfo = PlayerManager.instance.m_PlayerInfo[0];
+			++rebornInfo.RebirthTimes;
+			if (rebornInfo.RebirthTimes > rebornInfo.m_MaxRebirthTimes)
+				rebornInfo.m_MaxRebirthTimes = rebornInfo.RebirthTimes;
 			// This is read after rebirth_floor is stored above, so the floor computation can see
 			// the new rebirth floor.
 			int skipIdx = InGameManager.instance.GetModefiedCurrentFloor();

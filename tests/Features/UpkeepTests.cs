@@ -43,6 +43,23 @@ namespace Tests.Features
 			FeatureGame.Until(() => game.Hero.Info.savedversion == 4);
 		}
 
+		// A rebirth counts on the client and, with its save, on the server: past it, the offline reward is reached.
+		[Fact]
+		public void ARebirthIsCountedOnTheServer()
+		{
+			using var game = new FeatureGame(hero => { hero.Info.currentstage = 3; hero.Info.max_floor = 3; });
+			EnterTheFirstStage();
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			FeatureGame.Click("UIRoot/UI_InGameMenu/UI_ButtonGroup/Bt_Rebirth");
+			FeatureGame.Click("UIRoot/UI_Rebirth/Bt_Rebirth");
+
+			PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
+			FeatureGame.Until(() => player.m_SavedVersion > 0 && game.Hero.Info.savedversion == player.m_SavedVersion, 20);
+			Assert.Equal(1u, player.m_MaxRebirthTimes);
+			Assert.Equal(1, game.Hero.Info.rebirthtimes);
+			Assert.Equal(1, game.Hero.Info.max_rebirthtimes);
+		}
+
 		// Away for twenty minutes after a fight past the first rebirth: the lobby runs the offline
 		// simulation, the next fight shows its reward, and its button pays the gold.
 		[Fact]
