@@ -628,6 +628,7 @@ public partial class InGameManager : IxbeTra
 	void SaveOnServer(int p_iStageSelect)
 	{
 		LocalDBManager.instance.PutCharacterData(GetMyPlayerInfo());
+		LocalDBManager.instance.PutAllUserGoodsData();
 		LocalDBManager.instance.SaveVersion();
 		LocalDBManager.instance.SaveLocalDB();
 		LocalDBManager.instance.SetSaveVersionNSendPutInCharInfo(p_iStageSelect);

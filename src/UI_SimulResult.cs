@@ -47,6 +47,7 @@ public class UI_SimulResult : BaseUIComponent
         // Character data is written and the save version sent before the local database is saved,
         // so the payout is persisted before the screen is removed.
         LocalDBManager.instance.PutCharacterData(PlayerManager.instance.playerInfoList[0]);
+        LocalDBManager.instance.PutAllUserGoodsData();
         LocalDBManager.instance.SetSaveVersionNSendPutInCharInfo(stageSelect);
         LocalDBManager.instance.SaveLocalDB();
         SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.SimulResult);

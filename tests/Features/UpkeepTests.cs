@@ -25,6 +25,7 @@ namespace Tests.Features
 			using var game = new FeatureGame(hero =>
 			{
 				hero.Info.savedversion = 3;
+				hero.Info.gold = 500;
 				PlayerPrefs.SetString("MyCharacter_eWarrior", "{\"Level\":7,\"Exp\":5,\"CurFloor\":2,\"jobType\":1}");
 				PlayerPrefs.SetString("sVersion_eWarrior", "4");
 			});
@@ -40,6 +41,7 @@ namespace Tests.Features
 
 			Assert.Equal("4", PlayerPrefs.GetString("sVersion_eWarrior"));
 			Assert.Equal(9, JsonUtility.FromJson<LocalDBManager.DBDataInfo_Character>(PlayerPrefs.GetString("MyCharacter_eWarrior")).Exp);
+			Assert.Equal(hero.gold, JsonUtility.FromJson<LocalDBManager.DBDataInfo_Goods>(PlayerPrefs.GetString("Goods")).Gold);
 			FeatureGame.Until(() => game.Hero.Info.savedversion == 4);
 		}
 
