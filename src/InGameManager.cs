@@ -209,6 +209,15 @@ public partial class InGameManager : IxbeTra
 	/// </summary>
 	public override void Destroy()
 	{
+		// A fight played on this client ends with its record saved (on the server and in the local
+		// copy): a give-up or a dungeon's end sends no floor save.
+		if (m_bOffLine && GetMyPlayerInfo() != null)
+		{
+			LocalDBManager.instance.PutCharacterData(GetMyPlayerInfo());
+			LocalDBManager.instance.PutAllUserGoodsData();
+			LocalDBManager.instance.SaveLocalDB();
+			SetSimpleCharacterInfo(eGAME_SAVE_STATE.NONE);
+		}
 		CleanUpFloor();
 		m_eStatus = eSTATUS.eNONE;
 		RestoreTimeScale();

@@ -29,6 +29,36 @@ namespace Tests.Features
 			Assert.True(SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.GoldDungeonResult).gameObject.activeSelf);
 		}
 
+		// A level gained in the dungeon stays after leaving it: the server and the local copy (read back at
+		// the next log-in, its save not behind the server's) hold it.
+		[Fact]
+		public void ALevelGainedInTheDungeonIsKeptOnLeavingIt()
+		{
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Info.level = 4;
+				hero.Info.exp = 300;
+				hero.Info.savedversion = 3;
+				PlayerPrefs.SetString("MyCharacter_eWarrior", "{\"Level\":4,\"Exp\":300,\"CurFloor\":1,\"jobType\":1}");
+				PlayerPrefs.SetString("sVersion_eWarrior", "3");
+			});
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/GoldDungeon/Sp_UnLock");
+			FeatureGame.Click("UIRoot/UI_GoldDungeonLobby/UI_GroupButton/Bt_SinglePlayStart");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+
+			// 300 is level 4's NEXT_EXP: a kill's exp makes level 5.
+			InGameItemManager.instance.GainExp(10);
+			FeatureGame.Until(() => PlayerManager.instance.m_PlayerInfo[0].level == 5);
+			typeof(EventTriggerManager).GetMethod("Run_MissionComplete", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(EventTriggerManager.instance, new object[] { null, null, EventTriggerManager.instance.m_cameraManager });
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_GoldDungeonResult/Bt_GoLobby") != null);
+			FeatureGame.Click("UIRoot/UI_GoldDungeonResult/Bt_GoLobby");
+
+			FeatureGame.Until(() => SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.MyLobby && game.Hero.Info.level == 5, 20);
+			Assert.Equal(5, JsonUtility.FromJson<LocalDBManager.DBDataInfo_Character>(PlayerPrefs.GetString("MyCharacter_eWarrior")).Level);
+		}
+
 		[Fact]
 		public void TheDaysEntriesRunOut()
 		{

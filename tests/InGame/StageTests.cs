@@ -100,6 +100,22 @@ namespace Tests.InGame
 			FeatureGame.Until(() => game.Hero.Info.coin == PlayerManager.instance.m_PlayerInfo[0].coin, 10);
 			Assert.True(game.Hero.Info.coin > 0);
 		}
+
+		[Fact]
+		public void AGiveUpSavesTheGoldPickedUp()
+		{
+			using var game = new FeatureGame(hero => hero.Info.gold = 100);
+			EnterFirstStage();
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+			FeatureGame.Until(() => PlayerManager.instance.m_PlayerInfo[0].gold > 100, 60);
+
+			// The pause's leave: no floor is saved, the fight's record is.
+			FeatureGame.Click("UIRoot/UI_InGamePause/Bt_Pause");
+			FeatureGame.Click("UIRoot/UI_PopupTwoButton/Bt_Right");
+			FeatureGame.Until(() => SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.StageSelect, 20);
+			FeatureGame.Until(() => game.Hero.Info.gold == PlayerManager.instance.m_PlayerInfo[0].gold, 10);
+			Assert.True(game.Hero.Info.gold > 100);
+		}
 	}
 }
 
