@@ -1158,12 +1158,14 @@ public partial class InGameManager : IxbeTra
 	}
 
 	/// <summary>
-	/// The player is reborn: the server gives the reward and the floor to start again from.
+	/// The player is reborn: the server gives the reward (its reply holds the new gold total, so the
+	/// record with the gold picked up goes first) and the floor to start again from.
 	/// </summary>
 	public void SetRebirth()
 	{
 		m_bRibirthPopup = false;
 		m_bRebirthStart = true;
+		SetSimpleCharacterInfo(eGAME_SAVE_STATE.NONE);
 		NetworkManager.instance.networkSender.SendRebirthReward();
 	}
 	#endregion

@@ -49,14 +49,18 @@ namespace Tests.Features
 		[Fact]
 		public void ARebirthIsCountedOnTheServer()
 		{
-			using var game = new FeatureGame(hero => { hero.Info.currentstage = 3; hero.Info.max_floor = 3; });
+			using var game = new FeatureGame();
 			EnterTheFirstStage();
 			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
 			FeatureGame.Click("UIRoot/UI_InGameMenu/UI_ButtonGroup/Bt_Rebirth");
+			// Gold picked up since the last save stays with the reward's.
+			PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
+			UserManager.instance.SetGoods(blame_messages.RewardType.Gold, 50);
+			double gold = player.gold + InGameManager.instance.m_RebirthGoldRewardInifo;
 			FeatureGame.Click("UIRoot/UI_Rebirth/Bt_Rebirth");
 
-			PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
 			FeatureGame.Until(() => player.m_SavedVersion > 0 && game.Hero.Info.savedversion == player.m_SavedVersion, 20);
+			Assert.Equal(gold, player.gold);
 			Assert.Equal(1u, player.m_MaxRebirthTimes);
 			Assert.Equal(1, game.Hero.Info.rebirthtimes);
 			Assert.Equal(1, game.Hero.Info.max_rebirthtimes);
