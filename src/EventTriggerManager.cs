@@ -999,6 +999,8 @@ public class EventTriggerManager : IxbeTra
         // 시련 던전 네트워크 연결
         else if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_TRIAL_DUNGEON)
         {
+            // The clear's reply holds the new gold total: the gold picked up goes first.
+            InGameManager.instance.SetSimpleCharacterInfo(InGameManager.eGAME_SAVE_STATE.NONE);
             NetworkManager.instance.networkSender.SendClearTrialDungeonReq(true);
         }
         else if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eGOLD_DUNGEON)

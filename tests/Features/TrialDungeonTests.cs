@@ -28,6 +28,24 @@ namespace Tests.Features
 			Assert.Equal(1, MissionManager.instance.GetCurrMissionDataList(eMISSION_TYPE.eDAILY).First(m => m.mission_Index == 116001).currentProgress);
 		}
 
+		// The gold picked up on the floor stays with the clear's (its reply holds the server's total).
+		[Fact]
+		public void TheClearKeepsTheGoldPickedUpOnTheFloor()
+		{
+			using var game = new FeatureGame();
+			SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.TrialTowerLobby);
+			EngineHost.Frame();
+			FeatureGame.Click("UIRoot/UI_TrialTowerLobby/UI_Right/UI_Buttons/Bt_Enter");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			UserManager.instance.SetGoods(RewardType.Gold, 50);
+
+			typeof(EventTriggerManager).GetMethod("Run_MissionComplete", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(EventTriggerManager.instance, new object[] { null, null, EventTriggerManager.instance.m_cameraManager });
+			FeatureGame.Until(() => TrialDungeonManager.instance.m_LastFloor == 1);
+			Assert.Equal(550, PlayerManager.instance.m_PlayerInfo[0].gold);
+			Assert.Equal(550, game.Hero.Info.gold);
+		}
+
 		[Fact]
 		public void TheFloorReachedIsKeptOnTheServerAndTheNextFloorIsEntered()
 		{
