@@ -209,6 +209,15 @@ public partial class InGameManager : IxbeTra
 	/// </summary>
 	public override void Destroy()
 	{
+		// A fight played on this client ends with its record saved (on the server and in the local
+		// copy): a give-up or a dungeon's end sends no floor save.
+		if (m_bOffLine && GetMyPlayerInfo() != null)
+		{
+			LocalDBManager.instance.PutCharacterData(GetMyPlayerInfo());
+			LocalDBManager.instance.PutAllUserGoodsData();
+			LocalDBManager.instance.SaveLocalDB();
+			SetSimpleCharacterInfo(eGAME_SAVE_STATE.NONE);
+		}
 		CleanUpFloor();
 		m_eStatus = eSTATUS.eNONE;
 		RestoreTimeScale();
@@ -632,6 +641,7 @@ public partial class InGameManager : IxbeTra
 	void SaveOnServer(int p_iStageSelect)
 	{
 		LocalDBManager.instance.PutCharacterData(GetMyPlayerInfo());
+		LocalDBManager.instance.PutAllUserGoodsData();
 		LocalDBManager.instance.SaveVersion();
 		LocalDBManager.instance.SaveLocalDB();
 		LocalDBManager.instance.SetSaveVersionNSendPutInCharInfo(p_iStageSelect);
@@ -1152,12 +1162,14 @@ public partial class InGameManager : IxbeTra
 	}
 
 	/// <summary>
-	/// The player is reborn: the server gives the reward and the floor to start again from.
+	/// The player is reborn: the server gives the reward (its reply holds the new gold total, so the
+	/// record with the gold picked up goes first) and the floor to start again from.
 	/// </summary>
 	public void SetRebirth()
 	{
 		m_bRibirthPopup = false;
 		m_bRebirthStart = true;
+		SetSimpleCharacterInfo(eGAME_SAVE_STATE.NONE);
 		NetworkManager.instance.networkSender.SendRebirthReward();
 	}
 	#endregion

@@ -25,6 +25,7 @@ namespace Tests.Features
 			using var game = new FeatureGame(hero =>
 			{
 				hero.Info.savedversion = 3;
+				hero.Info.gold = 500;
 				PlayerPrefs.SetString("MyCharacter_eWarrior", "{\"Level\":7,\"Exp\":5,\"CurFloor\":2,\"jobType\":1}");
 				PlayerPrefs.SetString("sVersion_eWarrior", "4");
 			});
@@ -40,7 +41,29 @@ namespace Tests.Features
 
 			Assert.Equal("4", PlayerPrefs.GetString("sVersion_eWarrior"));
 			Assert.Equal(9, JsonUtility.FromJson<LocalDBManager.DBDataInfo_Character>(PlayerPrefs.GetString("MyCharacter_eWarrior")).Exp);
+			Assert.Equal(hero.gold, JsonUtility.FromJson<LocalDBManager.DBDataInfo_Goods>(PlayerPrefs.GetString("Goods")).Gold);
 			FeatureGame.Until(() => game.Hero.Info.savedversion == 4);
+		}
+
+		// A rebirth counts on the client and, with its save, on the server: past it, the offline reward is reached.
+		[Fact]
+		public void ARebirthIsCountedOnTheServer()
+		{
+			using var game = new FeatureGame();
+			EnterTheFirstStage();
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			FeatureGame.Click("UIRoot/UI_InGameMenu/UI_ButtonGroup/Bt_Rebirth");
+			// Gold picked up since the last save stays with the reward's.
+			PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
+			UserManager.instance.SetGoods(blame_messages.RewardType.Gold, 50);
+			double gold = player.gold + InGameManager.instance.m_RebirthGoldRewardInifo;
+			FeatureGame.Click("UIRoot/UI_Rebirth/Bt_Rebirth");
+
+			FeatureGame.Until(() => player.m_SavedVersion > 0 && game.Hero.Info.savedversion == player.m_SavedVersion, 20);
+			Assert.Equal(gold, player.gold);
+			Assert.Equal(1u, player.m_MaxRebirthTimes);
+			Assert.Equal(1, game.Hero.Info.rebirthtimes);
+			Assert.Equal(1, game.Hero.Info.max_rebirthtimes);
 		}
 
 		// Away for twenty minutes after a fight past the first rebirth: the lobby runs the offline
