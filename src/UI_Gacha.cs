@@ -80,7 +80,7 @@ public class UI_Gacha
 
 	/// <summary>
 	/// Every pet is in: the result screen opens and the cards turn. Closing it returns to the shop;
-	/// its summon button closes the shop and opens the summon menu.
+	/// its summon button closes the shop and opens the summon menu (in a fight; the lobby has none).
 	/// </summary>
 	public void PurchaseComplete()
 	{
@@ -90,6 +90,9 @@ public class UI_Gacha
 		m_kGachaSystem.OnSummonMenu += delegate()
 		{
 			ClosePopup();
+			// The lobby has no summon menu (it is the fight's): the button only closes the result.
+			if (InGameManager.instance.m_uiIngameMenu == null)
+				return;
 			InGameManager.instance.m_uiShop.gameObject.SetActive(false);
 			InGameManager.instance.m_uiIngameMenu.ClickPet();
 		};

@@ -83,6 +83,12 @@ namespace Tests.Features
 			FeatureGame.Until(() => GameObject.Find(Card) != null);
 			Assert.Equal("+1", Label(Card));
 			FeatureGame.Until(() => Label("UIRoot/UI_TopInfo/Bt_Cash/Label") == "50");
+			// Its summon button closes the result, back to the shop: the lobby has no summon menu.
+			const string Menu = Tables + "Table4/UI_GACHA/Btn_summonConfirm";
+			FeatureGame.Until(() => GameObject.Find(Menu) != null);
+			FeatureGame.Click(Menu);
+			Assert.Null(GameObject.Find(Card));
+			Assert.True(InGameManager.instance.m_uiShop.gameObject.activeSelf);
 		}
 
 		[Fact]
