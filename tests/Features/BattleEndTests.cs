@@ -9,25 +9,32 @@ namespace Tests.Features
 	[Collection("Engine")]
 	public class BattleEndTests
 	{
-		[Fact]
-		public void TheRaidBossKillsAHeroWhoRebirthsAndTheRaidEnds()
+		// The raid room that the hero makes (Raid02) and the rival joins, started by the hero: on once both are loaded.
+		static PvpTests.Rival StartRaid(FeatureGame game, Character rival)
 		{
-			using var game = new FeatureGame(hero => { hero.Info.level = 30; hero.Info.gold = 1000; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
-			Character rival = PvpTests.Player(game, "Rival");
-
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
 			FeatureGame.Click("UIRoot/UI_WorldMap/Raid02/Sp_UnLock");
 			FeatureGame.Click("UIRoot/UI_PopupRaidDungeonInfo/UI_PopupBase/UI_GroupButton/Bt_Open");
 			FeatureGame.Click("UIRoot/UI_PopupRaidDungeonInfo/UI_PopupBase/UI_GroupButton/Bt_MakeRoom");
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_RaidLobby/BottomUtilGroup/Master/Bt_Start") != null);
 
-			using var other = new PvpTests.Rival(game, rival);
+			var other = new PvpTests.Rival(game, rival);
 			other.Send(new JoinMultiReq { dungeon_uid = 20001, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_RaidLobby/SlotGroup/Sp_PartySlot1/Lb_Name")?.GetComponent<UILabel>().text == "Rival");
 			FeatureGame.Click("UIRoot/UI_RaidLobby/BottomUtilGroup/Master/Bt_Start");
 			FeatureGame.Until(() => GameObject.Find("Npc_101") != null && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
 			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
 			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			return other;
+		}
+
+		[Fact]
+		public void TheRaidBossKillsAHeroWhoRebirthsAndTheRaidEnds()
+		{
+			using var game = new FeatureGame(hero => { hero.Info.level = 30; hero.Info.gold = 1000; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
+			Character rival = PvpTests.Player(game, "Rival");
+
+			using PvpTests.Rival other = StartRaid(game, rival);
 
 			// The boss, played by the hero's client (the room's host), hits through the server: the hero dies once and rebirths.
 			var hero = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
@@ -51,18 +58,7 @@ namespace Tests.Features
 		{
 			using var game = new FeatureGame(hero => { hero.Info.level = 30; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
 			Character rival = PvpTests.Player(game, "Rival");
-			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
-			FeatureGame.Click("UIRoot/UI_WorldMap/Raid02/Sp_UnLock");
-			FeatureGame.Click("UIRoot/UI_PopupRaidDungeonInfo/UI_PopupBase/UI_GroupButton/Bt_Open");
-			FeatureGame.Click("UIRoot/UI_PopupRaidDungeonInfo/UI_PopupBase/UI_GroupButton/Bt_MakeRoom");
-			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_RaidLobby/BottomUtilGroup/Master/Bt_Start") != null);
-			using var other = new PvpTests.Rival(game, rival);
-			other.Send(new JoinMultiReq { dungeon_uid = 20001, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
-			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_RaidLobby/SlotGroup/Sp_PartySlot1/Lb_Name")?.GetComponent<UILabel>().text == "Rival");
-			FeatureGame.Click("UIRoot/UI_RaidLobby/BottomUtilGroup/Master/Bt_Start");
-			FeatureGame.Until(() => GameObject.Find("Npc_101") != null && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
-			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
-			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			using PvpTests.Rival other = StartRaid(game, rival);
 
 			// A skill this client has no info on (code 0) leaves the hero with no hit points on the server: he dies at once.
 			var hero = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;

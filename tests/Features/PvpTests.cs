@@ -45,6 +45,20 @@ namespace Tests.Features
 			return c;
 		}
 
+		// The match that the hero starts from the PvP management screen and the rival joins: on once both are loaded.
+		static Rival StartMatch(FeatureGame game, Character rival)
+		{
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
+			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
+			var other = new Rival(game, rival);
+			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+			return other;
+		}
+
 		[Fact]
 		public void APvpMatchFromTheManagementScreenIsWonByTheFightAndRanked()
 		{
@@ -56,15 +70,7 @@ namespace Tests.Features
 			});
 			Character rival = Player(game, "Rival", new PvpInfo());
 
-			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
-			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
-			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
-			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
-
-			using var other = new Rival(game, rival);
-			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
-			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
-			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+			using Rival other = StartMatch(game, rival);
 
 			// The hero beats the rival, whose hit points the server kept from the damage the hero's client reported.
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpEnd/Result/Outcome/UI_Win") != null, 60);
@@ -80,14 +86,7 @@ namespace Tests.Features
 		{
 			using var game = new FeatureGame(hero => { hero.Info.level = 5; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
 			Character rival = Player(game, "Rival", new PvpInfo());
-			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
-			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
-			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
-			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
-			using var other = new Rival(game, rival);
-			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
-			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
-			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+			using Rival other = StartMatch(game, rival);
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpEnd/Result/Outcome/UI_Win") != null, 60);
 			FeatureGame.Click("UIRoot/UI_PvpEnd/Result/UI_Button/Bt_Exit");
 
@@ -110,14 +109,7 @@ namespace Tests.Features
 		{
 			using var game = new FeatureGame(hero => { hero.Info.level = 5; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
 			Character rival = Player(game, "Rival", new PvpInfo());
-			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
-			FeatureGame.Click("UIRoot/UI_WorldMap/PvP/Sp_UnLock");
-			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart") != null);
-			FeatureGame.Click("UIRoot/UI_PvpManagement/UI_Right/Bt_BattleStart");
-			using var other = new Rival(game, rival);
-			other.Send(new JoinMultiReq { dungeon_uid = 20010, mode = MultiMode.REAL }, MessageType.JoinMultiReq);
-			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
-			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+			using Rival other = StartMatch(game, rival);
 
 			// The rival's blow (object 1 on object 0, the hero) takes all the hero's hit points.
 			var blow = new PcAttackReq { object_id = 1, pos = new Vec3(), new_pos = new Vec3() };
