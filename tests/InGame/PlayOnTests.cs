@@ -126,6 +126,7 @@ namespace Tests.InGame
 			Assert.Equal(NpcManager.instance.m_PlayerSummonList[0].m_PlayerSummonName, Label("UIRoot/UI_StageClear/Panel/Rewards/UI_Reward/Lb_Name"));
 			Assert.Contains(game.Hero.Pets, pet => pet.index == 0 && pet.count == 1);
 			Assert.False(InGameManager.instance.m_bAutoNextFloor);
+			Assert.Equal("Next: floor 16", Label("UIRoot/UI_StageClear/Panel/Bt_Next/Lb_next"));
 			FeatureGame.Click("UIRoot/UI_StageClear/Panel/Bt_Next");
 			FeatureGame.Until(() => game.Hero.Info.max_floor == 16, 30);
 		}
