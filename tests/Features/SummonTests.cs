@@ -11,22 +11,27 @@ namespace Tests.Features
 	{
 		const string Info = "UIRoot/UI_Summon/UI_SummonInfo/";
 		const string Gacha = "UIRoot/UI_Shop/Panel/UI_ScrollView/Table4/UI_GACHA/";
+		const string FreeSummon = "UIRoot/UI_Shop/Panel/UI_ScrollView/Table4/ScrollView/UIGrid/GachaContents0/Bt_Buy";
+
+		// In the first stage, the shop's free normal summon (SHOP_DATA 1, one card) drawn: its result shown.
+		static void DrawTheFreeSummon()
+		{
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			FeatureGame.Click("UIRoot/UI_InGameMenu/UI_ButtonGroup/Bt_Shop");
+			FeatureGame.Click("UIRoot/UI_Shop/Panel/UI_Tab/Tg_Tab4");
+			FeatureGame.Click(FreeSummon);
+			FeatureGame.Until(() => GameObject.Find(Gacha + "Btn_summonConfirm") != null);
+		}
 
 		[Fact]
 		public void ASummonIsDrawnShownEquippedLevelledAndGradedUp()
 		{
 			// The first pet with the pieces of its next grade (NpcManager.NextGradePieceCount: 10).
 			using var game = new FeatureGame(hero => hero.Pets.Add(new PetInfo { index = 0, cont_index = 0, grade = 1, exp_level = 1, acquire = true, count = 10 }));
-			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
-			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
-			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
-			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
-
-			// SHOP_DATA 1: the free normal summon, one card.
-			FeatureGame.Click("UIRoot/UI_InGameMenu/UI_ButtonGroup/Bt_Shop");
-			FeatureGame.Click("UIRoot/UI_Shop/Panel/UI_Tab/Tg_Tab4");
-			FeatureGame.Click("UIRoot/UI_Shop/Panel/UI_ScrollView/Table4/ScrollView/UIGrid/GachaContents0/Bt_Buy");
-			FeatureGame.Until(() => GameObject.Find(Gacha + "Btn_summonConfirm") != null);
+			DrawTheFreeSummon();
 			Assert.Equal("+1", GameObject.Find(Gacha + "SummonCards/SummonCard/Text_GainCardCount").GetComponent<UILabel>().text);
 			Assert.Equal(11, game.Hero.Pets.Sum(p => p.count));
 			game.Hero.Pets[0].count = 10;
@@ -64,17 +69,9 @@ namespace Tests.Features
 		public void ASecondFreeSummonWithinTheHourIsRefused()
 		{
 			using var game = new FeatureGame();
-			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
-			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
-			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
-			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
-			FeatureGame.Click("UIRoot/UI_InGameMenu/UI_ButtonGroup/Bt_Shop");
-			FeatureGame.Click("UIRoot/UI_Shop/Panel/UI_Tab/Tg_Tab4");
-			const string buy = "UIRoot/UI_Shop/Panel/UI_ScrollView/Table4/ScrollView/UIGrid/GachaContents0/Bt_Buy";
-			FeatureGame.Click(buy);
-			FeatureGame.Until(() => GameObject.Find(Gacha + "Btn_summonConfirm") != null);
+			DrawTheFreeSummon();
 
-			FeatureGame.Click(buy);
+			FeatureGame.Click(FreeSummon);
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PopupOneButton") != null);
 			Assert.Equal("Randombox error 1", GameObject.Find("UIRoot/UI_PopupOneButton/Lb_Message").GetComponent<UILabel>().text);
 			Assert.Equal(1, game.Hero.Pets.Sum(p => p.count));

@@ -134,17 +134,29 @@ namespace Tests.Lobby
 		{
 			using var game = new FeatureGame();
 			// A new character from the change screen's empty slot, then back to the first one.
+			MakeMagician();
+			PickHero();
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<CharacterBase>().Where(c => c.gameObject.activeInHierarchy && c.transform.parent == null));
+		}
+
+		// A magician ("Other...") made from the change screen's empty slot, now in the lobby.
+		static void MakeMagician()
+		{
 			FeatureGame.Click(SIDE + "Bt_SelChar");
 			FeatureGame.Click("UIRoot/UI_ChangeCharacter/UI_Slot/Row_1/UI_Empty/Bt_Create");
 			FeatureGame.Click("UIRoot/UI_CharacterSelect/Panel/UI_Create/Tg_Magician");
 			Find("UIRoot/UI_CharacterSelect/Panel/UI_Create/UI_Input").GetComponent<UIInput>().value = "Other" + Guid.NewGuid().ToString("N").Substring(0, 6);
 			FeatureGame.Click("UIRoot/UI_CharacterSelect/Panel/UI_Create/Bt_Create");
 			FeatureGame.Until(() => Find("UIRoot/UI_MyLobby/UI_CharacterInfo/UI_Icon/Lb_Name")?.GetComponent<UILabel>().text.StartsWith("Other") == true);
+		}
+
+		// The first character ("Hero") picked again on the change screen, now in the lobby.
+		static void PickHero()
+		{
 			FeatureGame.Click(SIDE + "Bt_SelChar");
 			FeatureGame.Click(FeatureGame.Row("UIRoot/UI_ChangeCharacter/UI_Slot", "UI_Character/Lb_Name", "Hero").gameObject);
 			FeatureGame.Click("UIRoot/UI_ChangeCharacter/UI_FrontPanel/Bt_GameStart");
 			FeatureGame.Until(() => Find("UIRoot/UI_MyLobby/UI_CharacterInfo/UI_Icon/Lb_Name")?.GetComponent<UILabel>().text == "Hero");
-			Assert.Single(UnityEngine.Object.FindObjectsOfType<CharacterBase>().Where(c => c.gameObject.activeInHierarchy && c.transform.parent == null));
 		}
 
 		// The first stage played (while CONDITION is awaited), then left for the lobby.
@@ -180,20 +192,12 @@ namespace Tests.Lobby
 			Application.logMessageReceived += onLog;
 			try
 			{
-				FeatureGame.Click(SIDE + "Bt_SelChar");
-				FeatureGame.Click("UIRoot/UI_ChangeCharacter/UI_Slot/Row_1/UI_Empty/Bt_Create");
-				FeatureGame.Click("UIRoot/UI_CharacterSelect/Panel/UI_Create/Tg_Magician");
-				Find("UIRoot/UI_CharacterSelect/Panel/UI_Create/UI_Input").GetComponent<UIInput>().value = "Other" + Guid.NewGuid().ToString("N").Substring(0, 6);
-				FeatureGame.Click("UIRoot/UI_CharacterSelect/Panel/UI_Create/Bt_Create");
-				FeatureGame.Until(() => Find("UIRoot/UI_MyLobby/UI_CharacterInfo/UI_Icon/Lb_Name")?.GetComponent<UILabel>().text.StartsWith("Other") == true);
+				MakeMagician();
 				Assert.Equal("1", Label(LEVEL));
 
 				// She plays too, and the warrior is picked again.
 				PlayAndLeave(() => true);
-				FeatureGame.Click(SIDE + "Bt_SelChar");
-				FeatureGame.Click(FeatureGame.Row("UIRoot/UI_ChangeCharacter/UI_Slot", "UI_Character/Lb_Name", "Hero").gameObject);
-				FeatureGame.Click("UIRoot/UI_ChangeCharacter/UI_FrontPanel/Bt_GameStart");
-				FeatureGame.Until(() => Find("UIRoot/UI_MyLobby/UI_CharacterInfo/UI_Icon/Lb_Name")?.GetComponent<UILabel>().text == "Hero");
+				PickHero();
 				Assert.Equal(heroLevel, Label(LEVEL));
 				Assert.True(exceptions.Count == 0, string.Join("\n----\n", exceptions));
 			}
