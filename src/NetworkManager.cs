@@ -819,6 +819,7 @@ public class NetworkManager : IxbeTra
     {
         ItemData newMaterial = ItemManager.instance.GenerateItem((uint)materialInfo.material_index);
         newMaterial.m_nCurrentStackCount = materialInfo.remain;
+        newMaterial.m_jewels = new ItemData[newMaterial.SocketCount];
 
         return newMaterial;
     }

@@ -154,5 +154,16 @@ namespace Tests.Features
 			Assert.Null(GameObject.Find("UIRoot/UI_Inventory"));
 			Assert.NotNull(GameObject.Find("UIRoot/UI_MyLobby"));
 		}
+
+		// A tap outside leaves the lobby's inventory holding a material loaded at sign-in, saving it.
+		[Fact]
+		public void TheLobbysInventoryHoldingAMaterialIsLeftByATapOutside()
+		{
+			using var game = new FeatureGame(hero => hero.Info.materials.Add(new MaterialInfo { material_index = 900001, remain = 2 }));
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Inventory");
+			EngineHost.PressKey(KeyCode.Mouse0);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_MyLobby") != null);
+			Assert.Null(GameObject.Find("UIRoot/UI_Inventory"));
+		}
 	}
 }
