@@ -219,8 +219,9 @@ public sealed partial class FunapiGameServer
 			if (c != null)
 			{
 				// Materials stay the server's stock: the client's save carries no stack counts.
+				List<ItemInfo> saved = req.citeminfo.Where(i => !IsMaterial(i.code)).Select(i => ToItemInfo(i, FindItem(c, i.uids))).ToList();
 				c.Info.items.Clear();
-				c.Info.items.AddRange(req.citeminfo.Where(i => !IsMaterial(i.code)).Select(ToItemInfo));
+				c.Info.items.AddRange(saved);
 				c.Info.gold = req.total_gold;
 			}
 			s.Reply(MessageType.PutInInventory, MessageType.PutInInventoryRepl,
@@ -274,13 +275,14 @@ public sealed partial class FunapiGameServer
 		});
 	}
 
-	// An item as the client saves it (ClintItemDBInfo), in the shape the server hands out (ItemInfo).
-	static ItemInfo ToItemInfo(ClintItemDBInfo item)
+	// An item as the client saves it (ClintItemDBInfo), in the shape the server hands out (ItemInfo). The
+	// save's jewels carry no socket or option: those of the item the server knows stay.
+	static ItemInfo ToItemInfo(ClintItemDBInfo item, ItemInfo known)
 	{
 		var info = new ItemInfo { id = item.code, uid = item.uids, level = item.level, status = item.equipState, gettime = Now };
 		info.stats.AddRange(item.statInfo);
 		info.options.AddRange(item.rand_option.Select(o => new StatInfo { type = o.affect, value = o.value }));
-		info.jewels.AddRange(item.jewels);
+		info.jewels.AddRange(known?.jewels ?? item.jewels);
 		foreach (ItemSocketProperty socket in item.socket_prop)
 		{
 			while (info.socketProps.Count <= socket.socketIdx)

@@ -114,6 +114,29 @@ namespace Tests.Features
 			FeatureGame.Until(() => game.Hero.Info.items.Exists(i => i.uid == 900 && i.level == 1));
 		}
 
+		// A garnet set in the lobby keeps its socket and option on the server through the save as the
+		// inventory is left (the save's jewels carry neither).
+		[Fact]
+		public void AGarnetSetInTheLobbyKeepsItsOptionThroughTheSave()
+		{
+			ItemInfo garnet = Item(901, 11001);
+			garnet.options.Add(new StatInfo { type = 2, value = 7 });
+			using var game = Game(Item(900, 106001), garnet);
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Inventory");
+			FeatureGame.Click(Cell + "0/Bt_Background");
+			FeatureGame.Click("UIRoot/UI_ItemPopup/Sp_Jewels/UI_Socket0/UI_UnEquiped/Bt");
+			FeatureGame.Click("UIRoot/UI_EquipJewelPopup/UI_Button/Bt_Ok");
+			FeatureGame.Until(() => Client(900).m_jewels[0] != null);
+			ItemInfo socketed = game.Hero.Info.items.Single();
+			FeatureGame.Click("UIRoot/UI_BackButton/Bt_Back");
+			FeatureGame.Until(() => game.Hero.Info.items.FirstOrDefault() is ItemInfo saved && saved != socketed);
+
+			JewelInfo jewel = game.Hero.Info.items.Single().jewels.Single();
+			Assert.Equal(0, jewel.socket);
+			Assert.Equal(2, jewel.option.type);
+			Assert.Equal(7, jewel.option.value);
+		}
+
 		// The cell's lock button locks the item on the server.
 		[Fact]
 		public void TheCellsLockButtonLocksTheItem()
