@@ -830,6 +830,7 @@ public class UI_SummonInfo : BaseUIComponent
                 contents[i].m_spSummonAcquireFx.gameObject.SetActive(true);
                 contents[i].m_spSummonBackAcquireOff.gameObject.SetActive(false);
                 contents[i].Update_SetGradeStart(NpcManager.instance.m_PlayerSummonProp[i]);
+                contents[i].Update_SetExpLevel(NpcManager.instance.m_PlayerSummonProp[i]);
             }
 
             if (NpcManager.instance.m_PlayerSummonProp[i].Summon_Check_Acquire)

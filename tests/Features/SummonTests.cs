@@ -77,6 +77,17 @@ namespace Tests.Features
 			Assert.Equal(1, game.Hero.Pets.Sum(p => p.count));
 		}
 
+		// The summon list is built at the fight's start: a first pet drawn there shows its level in it.
+		[Fact]
+		public void APetFirstDrawnInAFightShowsItsLevelInTheSummonList()
+		{
+			using var game = new FeatureGame();
+			DrawTheFreeSummon();
+			FeatureGame.Click(Gacha + "Btn_summonConfirm");
+			string row = Info + "SummonSlotInfo_scroolView/Scroll View/GridContents/Summon_Slot (" + game.Hero.Pets[0].cont_index + ")/Lb_ExpLevel";
+			FeatureGame.Until(() => GameObject.Find(row)?.GetComponent<UILabel>().text == "Level short1");
+		}
+
 		[Fact]
 		public void AnEquippedPetFightsBesideTheHeroAfterSignIn()
 		{
