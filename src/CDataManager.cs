@@ -1082,7 +1082,8 @@ public static class CDataManager
         }
     }
 
-    // The league table holds both rank types: the free fight's rows move to their own list.
+    // The league table holds both rank types, its CODE as PVP_DATA's PVP_CODE (1 PvP, 2 free fight):
+    // the free fight's rows move to their own list.
     private static void LoadFreeFightWeeklyRewardInfo()
     {
         Dictionary<int, ArenaManager.PvPWeeklyRewardInfo> allRewardInfo = pvp_WeeklyRewardInfo;
@@ -1090,7 +1091,7 @@ public static class CDataManager
         freefight_WeeklyRewardInfo = new Dictionary<int, ArenaManager.PvPWeeklyRewardInfo>();
         foreach (ArenaManager.PvPWeeklyRewardInfo rewardInfo in allRewardInfo.Values)
         {
-            Dictionary<int, ArenaManager.PvPWeeklyRewardInfo> rewardInfos = rewardInfo.RankType == (int)blame_messages.RankType.RankType_FreeFight ? freefight_WeeklyRewardInfo : pvp_WeeklyRewardInfo;
+            Dictionary<int, ArenaManager.PvPWeeklyRewardInfo> rewardInfos = rewardInfo.Code == (int)blame_messages.RankType.RankType_FreeFight ? freefight_WeeklyRewardInfo : pvp_WeeklyRewardInfo;
             rewardInfos.Add(rewardInfos.Count, rewardInfo);
         }
     }

@@ -199,9 +199,10 @@ public sealed class GameTables
 			ListOf(StreakRewards, pvp.PVP_DATABASE_GetPVP_CODE(i)).Add((pvp.PVP_DATABASE_GetSTREAK_POINT(i),
 				Reward(pvp.PVP_DATABASE_GetREWARD_TYPE(i), pvp.PVP_DATABASE_GetREWARD_AMOUNT(i))));
 
+		// A row's rank type is its CODE (as CDataManager splits the rows); its range is of ranks (REWARD_RANK_TYPE 0).
 		var weekly = Load(new CExcelData_PVP_LEAGUE_WEEKLY_REWARD_DATA(), t => t.Create(), t => t.MEMORYTEXT_Create());
 		for (int i = 0; i < weekly.PVP_LEAGUE_WEEKLY_REWARD_DATABASE_nRecordCount; i++)
-			WeeklyRewards.Add(new RankRewardRow(weekly.PVP_LEAGUE_WEEKLY_REWARD_DATABASE_GetREWARD_RANK_TYPE(i),
+			WeeklyRewards.Add(new RankRewardRow(weekly.PVP_LEAGUE_WEEKLY_REWARD_DATABASE_GetCODE(i),
 				weekly.PVP_LEAGUE_WEEKLY_REWARD_DATABASE_GetREWARD_RANK_MIN(i), weekly.PVP_LEAGUE_WEEKLY_REWARD_DATABASE_GetREWARD_RANK_MAX(i),
 				Reward(weekly.PVP_LEAGUE_WEEKLY_REWARD_DATABASE_GetREWARD_TYPE(i), weekly.PVP_LEAGUE_WEEKLY_REWARD_DATABASE_GetREWARD_AMOUNT(i))));
 

@@ -136,8 +136,9 @@ namespace Tests.Features
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
 			FeatureGame.Click("UIRoot/UI_WorldMap/FreeFight/Sp_UnLock");
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_FreeFightManagement/UI_Right/Bt_BattleStart") != null);
-			// Its weekly rank rewards list the league table's free-fight rows.
+			// Its weekly rank rewards list the league table's free-fight rows, each with its rank range.
 			FeatureGame.Click("UIRoot/UI_FreeFightManagement/UI_Right/Bt_RankingReward");
+			Assert.Equal("1등", GameObject.Find("UIRoot/UI_WeeklyRewardInfo/UI_List/Row/Lb_Subject").GetComponent<UILabel>().text);
 			Assert.Equal("x300", GameObject.Find("UIRoot/UI_WeeklyRewardInfo/UI_List/Row/UI_Reward_0/Lb_Reward").GetComponent<UILabel>().text);
 			FeatureGame.Click("UIRoot/UI_WeeklyRewardInfo/Btn_Close");
 			FeatureGame.Click("UIRoot/UI_FreeFightManagement/UI_Right/Bt_BattleStart");
