@@ -378,7 +378,9 @@ public partial class NetworkReceiver
             case ErrorCode.SUCCESS:
                 {
                     // The item in the toughen slot becomes its next grade at level 0, keeping what
-                    // the server keeps of it (uid, state, lock, options, sockets and jewels).
+                    // the server keeps of it (uid, state, lock, options, sockets and jewels); its
+                    // socket list and jewels take the new grade's SocketCount, the old ones in place,
+                    // and a new socket takes a jewel kind of ITEM_DATA, rolled as a new item's stats are.
                     UI_Toughen ui = (UI_Toughen)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Toughen);
                     ItemData oldItem = ui.selectedItem;
                     ItemData newItem = ItemManager.instance.GenerateItem(oldItem.ChangeGrade);
@@ -386,8 +388,11 @@ public partial class NetworkReceiver
                     newItem.m_eState = oldItem.m_eState;
                     newItem.itemIsLock = oldItem.itemIsLock;
                     newItem.m_randomOptions = oldItem.m_randomOptions;
-                    newItem.SocketProp = oldItem.SocketProp;
+                    List<ItemData> jewels = CDataManager.ItemDatas.FindAll(item => item.ItemKind == ItemData.eITEM_KIND.JEWEL);
+                    for (int i = 0; i < newItem.SocketCount; i++)
+                        newItem.SocketProp.Add(i < oldItem.SocketProp.Count ? oldItem.SocketProp[i] : new SocketProp { grade = (long)jewels[Random.Range(0, jewels.Count)].ItemSubKind });
                     newItem.m_jewels = oldItem.m_jewels;
+                    System.Array.Resize(ref newItem.m_jewels, (int)newItem.SocketCount);
                     InventoryManager.instance.inventoryItems[InventoryManager.instance.inventoryItems.IndexOf(oldItem)] = newItem;
                     if (PlayerManager.instance.m_PlayerInfo[0].curEquipItems.m_dicItems[oldItem.ItemSubKind] == oldItem)
                         PlayerManager.instance.m_PlayerInfo[0].curEquipItems.SetEquip(newItem);

@@ -81,7 +81,8 @@ public sealed partial class FunapiGameServer
 			s.Reply(MessageType.UpgradeItem, MessageType.UpgradeItemRepl, repl);
 		});
 
-		// An item at its top level with a next grade (CHANGE_GRADE) becomes that item.
+		// An item at its top level with a next grade (CHANGE_GRADE) becomes that item, with that item's
+		// SOCKET_COUNT sockets: the old ones kept, a new one rolled as a new item's.
 		On<AdvanceItemReq>(MessageType.AdvanceItemReq, (s, req) =>
 		{
 			ItemInfo item = FindItem(Selected(s), req.item_uid);
@@ -91,6 +92,7 @@ public sealed partial class FunapiGameServer
 			{
 				item.id = row.ChangeGrade;
 				item.level = 0;
+				item.socketProps.AddRange(Tables.NewItem(Tables.Items[row.ChangeGrade], item.uid, 0, rng).socketProps.Skip(item.socketProps.Count));
 			}
 			s.Reply(MessageType.AdvanceItem, MessageType.AdvanceItemRepl,
 				new AdvanceItemRepl { error_code = can ? ErrorCode.SUCCESS : row == null ? ErrorCode.INVALID_ID : ErrorCode.INVALID_REQUEST });

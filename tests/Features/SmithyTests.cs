@@ -46,6 +46,27 @@ namespace Tests.Features
 			Assert.Equal("Wizard fine weapon", GameObject.Find("UIRoot/UI_Toughen/UI_Item/Sp_Name/Label").GetComponent<UILabel>().text);
 		}
 
+		// A worn one-socket weapon advanced to its two-socket grade keeps its garnet in its socket, and
+		// the lobby's inventory then shows both sockets on the worn weapon.
+		[Fact]
+		public void AWornWeaponAdvancedShowsBothSocketsInTheInventory()
+		{
+			ItemInfo weapon = ItemTests.Item(900, 106001, 20, blame_messages.ItemStatus.Worn);
+			weapon.jewels.Add(new JewelInfo { socket = 0, id = 11001, option = new StatInfo { type = 2, value = 7 } });
+			using var game = Smithy("UI_Toughen", 0, weapon);
+			FeatureGame.Click(Cell + "0/Bt_Background");
+			FeatureGame.Click("UIRoot/UI_ItemPopup/UI_Buttons/Bt_RegistToughen");
+			FeatureGame.Click("UIRoot/UI_Toughen/Bt_Toughen");
+			FeatureGame.Until(() => PlayerManager.instance.m_PlayerInfo[0].curEquipItems.m_dicItems[ItemData.eITEM_SUB_KIND.HAND_RIGHT].ItemCode == 106002);
+			FeatureGame.Click("UIRoot/UI_BackButton/Bt_Back");
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Inventory");
+
+			const string jewels = "UIRoot/UI_MyCharacterInfo/Character/UI_Slot/Sp_Slot6/Bt_Item/UI_Jewels/";
+			Assert.NotNull(GameObject.Find(jewels + "UI_Slot0/Sp_Jewel"));
+			Assert.NotNull(GameObject.Find(jewels + "UI_Slot1/Sp_Socket"));
+			Assert.Null(GameObject.Find(jewels + "UI_Slot1/Sp_Jewel"));
+		}
+
 		// Dismantle: the item's DIS_PRICE in gold, its DISMANTLE_ID's material (iron ore) to the stock.
 		[Fact]
 		public void AHelmetIsDismantledIntoIronOre()
