@@ -68,11 +68,14 @@ public class UI_Inventory : BaseUIComponent
         m_tweenPosition = UI_Menu.GetTweener<TweenPosition>(m_inventoryItems.transform);
 
         // Outside the fight the inventory is a screen of its own: its back button leaves it, and the
-        // character's status (the fight menu's Status screen) opens with it.
+        // character's status (the fight menu's Status screen) opens with it, counted from the worn items.
         if (MainManager.instance.currentFlow != eMAIN_FLOW.eINGAME)
         {
             UI_BackButton backButton = (UI_BackButton)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.BackButton);
             backButton.AddCallback(() => { NetworkManager.instance.networkSender.SendPutInInventory(); Destroy(gameObject); });
+            PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
+            player.m_ItemStatus = new ItemStatus(player.curEquipItems.m_dicItems);
+            player.playerCharBase.damageCalculationData.DataSetting(player, player.playerCharBase.m_BuffController);
             ((UI_MyCharacterInfo)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.MyCharacterInfo)).Show(null);
         }
     }

@@ -74,6 +74,17 @@ namespace Tests.Features
 			Assert.Equal(0f, Status.attack);
 		}
 
+		// The lobby's inventory opens with the character panel counted from the worn weapon.
+		[Fact]
+		public void TheLobbysInventoryShowsTheWornWeaponsAttack()
+		{
+			using var game = Game(Item(900, 106002, 2, blame_messages.ItemStatus.Worn));
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Inventory");
+			Transform row = FeatureGame.Row("UIRoot/UI_MyCharacterInfo/DetailInfo/UI_ScrollView/UI_Info/Tb_Info/ScrollView/Grid", "Lb_Left", "Weapon attack");
+			Assert.True(Status.attack > 0);
+			Assert.Equal(UI_Menu.NumToUnitStr(Status.attack), row.Find("Lb_Right").GetComponent<UILabel>().text);
+		}
+
 		// Sell mode: the chosen helmet goes for its level's price (ITEM_LV_UP_FACTOR: 10 x 3^1.5 x 0.5),
 		// in gold; selling with nothing chosen only says so.
 		[Fact]
