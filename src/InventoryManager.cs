@@ -759,6 +759,7 @@ public class InventoryManager : IxbeTra
 		//아이템 강화 후 보유한 돈으로 강화가 가능 하기 때문에, 강화 했을 경우 강화 팝업이 있으면 refresh
 		if(UI_Inventory.Current.m_ItemPopup != null)
 			UI_Inventory.Current.m_ItemPopup.Refresh();
+		RefreshStatus();
 	}
 	
 	/// <summary>
@@ -850,6 +851,12 @@ public class InventoryManager : IxbeTra
 		UI_Inventory inven = UI_Inventory.Current;
 		inven.Refresh();
 		inven.CloseItemPopup();
+		RefreshStatus();
+	}
+
+	// The character's status panel, where it shows, counted again.
+	void RefreshStatus()
+	{
 		UI_MyCharacterInfo status = (UI_MyCharacterInfo)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.MyCharacterInfo);
 		if (status != null && status.gameObject.activeSelf)
 			status.Refresh();

@@ -107,7 +107,8 @@ namespace Tests.Features
 			Assert.DoesNotContain(InventoryManager.instance.inventoryItems, i => i.m_lServerUniqueId == 900);
 		}
 
-		// An upgrade from the worn weapon's popup in the lobby reaches the server as the inventory is left.
+		// An upgrade from the worn weapon's popup in the lobby counts in the character panel and reaches the
+		// server as the inventory is left.
 		[Fact]
 		public void TheLobbysUpgradeIsSavedAsTheInventoryIsLeft()
 		{
@@ -121,6 +122,8 @@ namespace Tests.Features
 			FeatureGame.Click(Cell + "0/Bt_Background");
 			FeatureGame.Click("UIRoot/UI_ItemPopup/UI_Buttons/Bt_Upgrade");
 			Assert.Equal(1, Client(900).m_lLevel);
+			Transform row = FeatureGame.Row("UIRoot/UI_MyCharacterInfo/DetailInfo/UI_ScrollView/UI_Info/Tb_Info/ScrollView/Grid", "Lb_Left", "Weapon attack");
+			Assert.Equal(UI_Menu.NumToUnitStr(Status.attack), row.Find("Lb_Right").GetComponent<UILabel>().text);
 			FeatureGame.Click("UIRoot/UI_BackButton/Bt_Back");
 			FeatureGame.Until(() => game.Hero.Info.items.Exists(i => i.uid == 900 && i.level == 1));
 		}
