@@ -112,8 +112,10 @@ public class UI_InGamePause : BaseUIComponent
 	void ClickPauseConfirm()
 	{
         // The status is set to eEND first, so in-game logic treats play as over before any result
-        // screen appears.
+        // screen appears; the triggers stop as at a fail, so no clear held back for the boss's
+        // death scene comes after the give-up.
         InGameManager.instance.m_eStatus = InGameManager.eSTATUS.eEND;
+        EventTriggerManager.instance.InvokeStop();
 		
         if (SceneManager.instance.GetCurGameMode () == SceneManager.eGAMEMODE.eMODE_RAID ||
             SceneManager.instance.GetCurGameMode () == SceneManager.eGAMEMODE.eMODE_PVP ||
@@ -156,7 +158,8 @@ public class UI_InGamePause : BaseUIComponent
 			}
 			else if ( SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eGOLD_DUNGEON )
 			{
-				// 실패도 골드던전 결과로: 모은 골드를 서버에 (결과창은 답에서)
+				// 실패도 골드던전 결과로: 모은 골드를 서버에 (결과창은 답에서), 클리어 골드 없이
+				GoldDungeonManager.instance.nClearRewardGold = 0;
 				NetworkManager.instance.networkSender.SendClearGoldDungeon(true, GoldDungeonManager.instance.nKillMonsterCount, GoldDungeonManager.instance.m_nTotalGold);
 			}
 			else if ( SceneManager.instance.GetCurGameMode() != SceneManager.eGAMEMODE.eMODE_PVP &&

@@ -71,6 +71,30 @@ namespace Tests.Features
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_TrialDungeonFail/UI_Infos/UI_Time/Lb_Value").GetComponent<UILabel>().text == time);
 		}
 
+		// A give-up while the boss's death scene plays: no clear comes when the scene ends (the next entry's
+		// reply comes after any reply to a clear sent then).
+		[Fact]
+		public void AGiveUpDuringTheBossDeathSceneClearsNothing()
+		{
+			using var game = new FeatureGame(hero => hero.Info.level = 7);
+			SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.TrialTowerLobby);
+			EngineHost.Frame();
+			FeatureGame.Click("UIRoot/UI_TrialTowerLobby/UI_Right/UI_Buttons/Bt_Enter");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+			FeatureGame.Until(() => CinemaSceneManager.instance.m_bBossCutScenePlaying, 60);
+			FeatureGame.Click("UIRoot/UI_InGamePause/Bt_Pause");
+			FeatureGame.Click("UIRoot/UI_PopupTwoButton/Bt_Right");
+			FeatureGame.Until(() => !CinemaSceneManager.instance.m_bBossCutScenePlaying, 20);
+			EngineHost.RunFor(2);
+			FeatureGame.Click("UIRoot/UI_TrialDungeonFail/UI_Buttons/Bt_Retry");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_TrialTowerLobby/UI_Right/UI_Buttons/Bt_Enter") != null, 20);
+			FeatureGame.Click("UIRoot/UI_TrialTowerLobby/UI_Right/UI_Buttons/Bt_Enter");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			Assert.Equal(0, TrialDungeonManager.instance.m_LastFloor);
+			Assert.DoesNotContain(game.Hero.Info.maps, m => m.dungeon_id == 36001);
+		}
+
 		[Fact]
 		public void ABoughtBuffIsPaidAndOnTheHero()
 		{
