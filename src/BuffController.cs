@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class BuffController
 {
 
-    private const int m_iMaxVisibleBuff = 8;
+    public const int m_iMaxVisibleBuff = 8;
 
 
     public enum eBuffDeleteCondition

@@ -26,6 +26,8 @@ public class UI_InGameCharacterInfo : BaseUIComponent
 		m_Hero = p_Hero;
 		m_dbShownHP = -1;
 		m_lShownLevel = -1;
+		// The hero's buff row: a slot for each buff shown at once.
+		transform.FindChild("UI_Buff").GetComponent<UI_Buff>().Init(p_Hero, BuffController.m_iMaxVisibleBuff);
 
 		PlayerInfo playerInfo = (p_Hero.m_CharAi != null) ? p_Hero.m_CharAi.GetPlayProp() : null;
 		if (playerInfo != null)

@@ -11,10 +11,12 @@ namespace Tests.InGame
 	[Collection("Engine")]
 	public class StageTests
 	{
-		static void EnterFirstStage()
+		static void EnterFirstStage(int buffSlot = -1)
 		{
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
 			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			if (buffSlot >= 0)
+				FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_MiniShop/UI_BuffItem" + buffSlot + "/Tg_BuffItem");
 			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
 			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
 			for (int i = 0; i < 3; i++) EngineHost.Frame();
@@ -63,6 +65,18 @@ namespace Tests.InGame
 			Assert.Equal(10002, InGameManager.instance.GetCurrentMapData().StageIndex);
 			Assert.Equal("2 Floor", Label("UIRoot/UI_InGameFloor/Lb_Floor"));
 			Assert.Equal(Hero.damageCalculationData.fMAX_HIT_POINT, Hero.damageCalculationData.fCURRENT_HIT_POINT);
+		}
+
+		// The mini shop's third buff (skill 9003, max HP +20%) is paid at the entry, on the hero in the fight
+		// and shown in its buff row.
+		[Fact]
+		public void ABuffBoughtInTheStageLobbyIsOnTheHeroWithItsIcon()
+		{
+			using var game = new FeatureGame(hero => hero.Info.gold = 100);
+			EnterFirstStage(2);
+			Assert.Equal(0, game.Hero.Info.gold);
+			Assert.Equal(20, Hero.m_BuffController.GetBuffDataValue(eAffectCode.eMAX_HP_RATIO));
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_InGameCharacterInfo/UI_Buff/Sp_Anchor/Sp_Slot0") != null);
 		}
 
 		[Fact]
