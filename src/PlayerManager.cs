@@ -1193,6 +1193,7 @@ public sealed class PlayerManager : IxbeTra
 
 	public void SetMyPurchasedSkillPoint(List<blame_messages.ShopPurchasedInfo> myPShop)
 	{
+		UserManager.instance.PurchaseSkillPoint = 0;
 		for (int i = 0; i < myPShop.Count; ++i)
 		{
 			if( CDataManager.ShopDataDic.ContainsKey( (uint)myPShop[i].shop_code ) )
@@ -1201,9 +1202,8 @@ public sealed class PlayerManager : IxbeTra
 				{
 					if( CDataManager.ShopDataDic[(uint)myPShop[i].shop_code][j].ItemType == ShopData.eNITEM_TYPE.SKILL_POINT )
 					{
-                        // The purchased skill points are the item value times the purchase count.
-                        // They accumulate on every call, so repeating the same list adds them
-                        // again.
+                        // The purchased skill points are the item value times the purchase count,
+                        // summed over the selected character's list.
                         UserManager.instance.PurchaseSkillPoint += CDataManager.ShopDataDic[(uint)myPShop[i].shop_code][j].ItemValue*myPShop[i].count;
 					}
 				}

@@ -293,6 +293,10 @@ public sealed partial class FunapiGameServer
 				c.Account.Cash -= price;
 				c.Info.skillpoint1 += req.skillPoint_num;
 				repl.purchase_skillpoint = c.PurchasedSkillPoints += req.skillPoint_num;
+				// Bought as SHOP_DATA's one-point product, which the sign-in lists (SetMyPurchasedSkillPoint).
+				ShopPurchasedInfo bought = Purchased(c, Tables.Shop.First(r => r.ItemType == GameTables.GiveSkillPoint && r.ItemValue == 1).Index);
+				bought.count += req.skillPoint_num;
+				bought.purchased_time = Now;
 				repl.wallet = Wallet(RewardType.Cash, c.Account.Cash);
 			}
 			s.Reply(MessageType.PurchaseSkillPointRepl, MessageType.purchase_skillpoint_repl, repl);

@@ -110,6 +110,29 @@ namespace Tests.Features
 			Assert.Empty(exceptions);
 		}
 
+		// Points bought in the lobby count again when the character is signed in again (its
+		// selection's reply lists the products bought).
+		[Fact]
+		public void PointsBoughtCountAtTheNextSignIn()
+		{
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Account.Cash = 30;
+				hero.Skills.AddRange(new long[] { 1111, 1112, 1113, 1114 }.Select((id, at) => new SkillInfo { id = id, slot_no = at + 1, stance = 1 }));
+			});
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Skill");
+			FeatureGame.Click("UIRoot/UI_Skill/Sp_SkillPoint/Bt_Buy");
+			FeatureGame.Click("UIRoot/UI_BuySkillPoint/Bt_Right");
+			FeatureGame.Click("UIRoot/UI_BuySkillPoint/Bt_Right");
+			FeatureGame.Click("UIRoot/UI_BuySkillPoint/Bt_Confirm");
+			FeatureGame.Until(() => Label("UIRoot/UI_Skill/Sp_SkillPoint/Lb_Value") == "3/3");
+
+			PlayerInfo before = PlayerManager.instance.m_PlayerInfo[0];
+			NetworkManager.instance.networkSender.SendSelectCharacterReq(game.Hero.Info.uid);
+			FeatureGame.Until(() => PlayerManager.instance.m_PlayerInfo.Count > 0 && PlayerManager.instance.m_PlayerInfo[0] != before);
+			Assert.Equal(3, UserManager.instance.PurchaseSkillPoint);
+		}
+
 		[Fact]
 		public void SkillsWithMorePointsThanOwnedAreNotKept()
 		{
