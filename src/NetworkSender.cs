@@ -1524,6 +1524,8 @@ public class NetworkSender
 
 	public void SendRewardMissionReq(long missionIdx)
 	{
+		// The server counts the missions from the character's save: the counts shown go first.
+		SendPutInCharacterInfoReq(PlayerManager.instance.m_PlayerInfo[0].m_CurFloor);
 		SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Indicator);
 		RewardMissionReq kMessage = new RewardMissionReq();
 		

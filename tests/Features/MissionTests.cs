@@ -11,7 +11,7 @@ namespace Tests.Features
 		[Fact]
 		public void ClaimingACompletedMissionTakesItsReward()
 		{
-			using var game = new FeatureGame(hero => hero.Missions.Add(new MissionInfo { index = 115001, count = 1 }));
+			using var game = new FeatureGame(hero => { hero.Missions.Add(new MissionInfo { index = 115001, count = 1 }); hero.MyShop.Add(new MyShopInfo { code = 101 }); });
 			FeatureGame.Click("UIRoot/UI_MyLobby/Tg_SideButtons/UI_Left/UI_Buttons/Bt_Achievement");
 			MissionData mission = MissionManager.instance.GetCurrMissionDataList(eMISSION_TYPE.eDAILY).First(m => m.mission_Index == 115001);
 			Assert.Equal(eMISSION_CLEAR_STATE.eCLEAR, mission.missionState);
@@ -20,9 +20,24 @@ namespace Tests.Features
 			FeatureGame.Click(row.Find("Bt_ButtonCommon").gameObject);
 			FeatureGame.Until(() => mission.missionState == eMISSION_CLEAR_STATE.eHAVE_CLEARED);
 
-			Assert.True(game.Hero.Missions[0].is_reward);
+			Assert.True(game.Hero.Missions.Single(m => m.index == 115001).is_reward);
 			Assert.Equal(500, PlayerManager.instance.m_PlayerInfo[0].gold);
 			Assert.True(row.Find("Bt_ButtonCommon/Sp_img_complete").gameObject.activeSelf);
+		}
+
+		// A count outside a floor save (the trial tower's clear) reaches the server before the claim,
+		// and the lobby's window shows the reward.
+		[Fact]
+		public void AMissionCountedOutsideAFloorSaveIsClaimedInTheLobby()
+		{
+			using var game = new FeatureGame(hero => hero.MyShop.Add(new MyShopInfo { code = 101 }));
+			MissionManager.instance.CheckMission(eMISSION_KIND.eCLEAR_TRIAL_DUNGEON);
+			FeatureGame.Click("UIRoot/UI_MyLobby/Tg_SideButtons/UI_Left/UI_Buttons/Bt_Achievement");
+			Transform row = FeatureGame.Row("UIRoot/UI_Mission/Panel/UI_ScrollView/Grid", "Lb_MissionName", "Climber");
+			FeatureGame.Click(row.Find("Bt_ButtonCommon").gameObject);
+			FeatureGame.Until(() => UserManager.instance.cash == 10);
+			Assert.Equal(10, game.Hero.Account.Cash);
+			Assert.NotNull(GameObject.Find("UIRoot/UI_MissionReward/Panel/Bt_Ok"));
 		}
 
 		static void EnterFirstStage()
