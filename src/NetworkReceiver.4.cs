@@ -446,7 +446,7 @@ public partial class NetworkReceiver
         var message = funMessage as BroadcastCompleteMultiLoadRepl;
 
         // The broadcast means every player has finished loading. The loading UI is removed and
-        // play starts; only PvP shows the ready countdown.
+        // play starts; PvP shows the ready countdown, the free fight starts its clock.
         UI_Loading ui = (UI_Loading)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Loading);
         ui.DestroyLoadingUI();
 
@@ -455,6 +455,8 @@ public partial class NetworkReceiver
 		
 		if(SceneManager.instance.GetCurGameMode().Equals(SceneManager.eGAMEMODE.eMODE_PVP))
 			SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.PvpReadyCountDown);
+		else if(SceneManager.instance.GetCurGameMode().Equals(SceneManager.eGAMEMODE.eMODE_FREEFIGHT))
+			((UI_InGameFreeFightInfo)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.InGameFreeFightInfo)).SetRemainingTime();
     }
 
     public void ReceiveOpenScenarioRepl(string strMessageType, object body)

@@ -38,10 +38,6 @@ public class UI_InGameFreeFightInfo : BaseUIComponent {
 		SetPlayerInfo();
 	}
 
-	void Start()
-	{
-		SetRemainingTime();
-	}
 	// Update is called once per frame
 	void Update () 
 	{
@@ -158,7 +154,8 @@ public class UI_InGameFreeFightInfo : BaseUIComponent {
 		}
 	}
 
-	void SetRemainingTime()
+	// Started once every player has loaded (BroadcastCompleteMultiLoadRepl), as the server's fight time.
+	public void SetRemainingTime()
 	{
 		m_lbRemainingTime = transform.Find("CountDown/Lb_CountDown").GetComponent<UILabel>();
 		// DoTimer runs immediately and then every second, so the first value shown is the full

@@ -120,6 +120,16 @@ namespace Tests.Features
 		}
 	
 
+		// The free fight that the hero starts from its management screen and the rival joins: both on its map, the rival not yet loaded.
+		static Rival JoinFreeFight(FeatureGame game, Character rival)
+		{
+			FeatureGame.Click("UIRoot/UI_FreeFightManagement/UI_Right/Bt_BattleStart");
+			var other = new Rival(game, rival);
+			other.Send(new JoinMultiReq { dungeon_uid = 20020, mode = MultiMode.MultiMode_Free }, MessageType.JoinMultiReq);
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			return other;
+		}
+
 		[Fact]
 		public void AFreeFightCountsTheKillsToItsEndAndRank()
 		{
@@ -140,11 +150,7 @@ namespace Tests.Features
 			FeatureGame.Click("UIRoot/UI_FreeFightManagement/UI_Right/Bt_RankingReward");
 			Assert.Equal("x300", GameObject.Find("UIRoot/UI_WeeklyRewardInfo/UI_List/Row/UI_Reward_0/Lb_Reward").GetComponent<UILabel>().text);
 			FeatureGame.Click("UIRoot/UI_WeeklyRewardInfo/Btn_Close");
-			FeatureGame.Click("UIRoot/UI_FreeFightManagement/UI_Right/Bt_BattleStart");
-
-			using var other = new Rival(game, rival);
-			other.Send(new JoinMultiReq { dungeon_uid = 20020, mode = MultiMode.MultiMode_Free }, MessageType.JoinMultiReq);
-			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY && PlayerManager.instance.m_PlayerInfo.Count == 2, 20);
+			using Rival other = JoinFreeFight(game, rival);
 			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
 			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
 
@@ -161,6 +167,24 @@ namespace Tests.Features
 			Assert.Equal(kills + " 킬", GameObject.Find("UIRoot/UI_FreeFightManagement/UI_Right/UI_WinningStreakCount/Lb_WinningStreak").GetComponent<UILabel>().text);
 		}
 	
+
+		[Fact]
+		public void AFreeFightsClockStartsWhenEveryoneHasLoadedSoLateKillsCount()
+		{
+			using var game = new FeatureGame(hero => { hero.Info.level = 8; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
+			Character rival = Player(game, "Rival");
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/FreeFight/Sp_UnLock");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_FreeFightManagement/UI_Right/Bt_BattleStart") != null);
+			using Rival other = JoinFreeFight(game, rival);
+
+			// The rival loads longer than the fight's 150 s; the hero's clock, like the server's, starts once both have.
+			float loaded = Time.time;
+			FeatureGame.Until(() => Time.time > loaded + 160, 60);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_InGameFreeFightInfo/UserInfo/User0/Lb_ScoreValue").GetComponent<UILabel>().text == "1점", 30);
+		}
 
 		[Fact]
 		public void ARaidRoomTakesTheInvitedPlayerToItsLobbyAndMap()
