@@ -150,11 +150,11 @@ public partial class NetworkReceiver
                 uiRaidEnd.SetRewardItem(1, null, 0);
 
             // The gold slot is filled only when the wallet holds gold. The wallet is still applied
-            // below whatever its type. It holds the new total, so the slot shows what it adds to
-            // the balance not applied yet.
+            // below whatever its type. It holds the new total in whole gold, so the slot shows what it
+            // adds to the whole gold of the balance not applied yet.
             if (BroadCastRaidResultRepl.wallet.type == RewardType.REWARD_TYPE_GOLD)
             {
-                uiRaidEnd.SetRewardGold(2, (int)(BroadCastRaidResultRepl.wallet.value - PlayerManager.instance.m_PlayerInfo[0].gold));    
+                uiRaidEnd.SetRewardGold(2, (int)(BroadCastRaidResultRepl.wallet.value - (long)PlayerManager.instance.m_PlayerInfo[0].gold));    
             }
 
             UserManager.instance.SetGoods(BroadCastRaidResultRepl.wallet);

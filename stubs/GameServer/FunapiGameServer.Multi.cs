@@ -396,14 +396,14 @@ public sealed partial class FunapiGameServer
 		}
 	}
 
-	// The attacker's reported damage comes off its targets' hit points; each target carries what is left.
-	// Returns the attacker's hit points.
+	// The attacker's reported damage comes off its targets' hit points (its damage counts up to what they had
+	// left); each target carries what is left. Returns the attacker's hit points.
 	static double Hit(Room room, long attacker, List<AffectedTargetInfo> targets)
 	{
 		foreach (AffectedTargetInfo target in targets.Where(t => room.Hp.ContainsKey(t.object_id)))
 		{
+			room.Damage[attacker] = room.Damage.GetValueOrDefault(attacker) + (long)Math.Min(target.damage, room.Hp[target.object_id]);
 			target.remain_hp = room.Hp[target.object_id] = Math.Max(0, room.Hp[target.object_id] - target.damage);
-			room.Damage[attacker] = room.Damage.GetValueOrDefault(attacker) + target.damage;
 		}
 		return room.Hp.GetValueOrDefault(attacker);
 	}

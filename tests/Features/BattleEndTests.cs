@@ -54,6 +54,28 @@ namespace Tests.Features
 		}
 
 		[Fact]
+		public void ARaidEndedByTheRivalsBlowShowsTheWholeGoldGainedAndShares()
+		{
+			using var game = new FeatureGame(hero => { hero.Info.level = 30; hero.Info.gold = 1000.5; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
+			Character rival = PvpTests.Player(game, "Rival");
+			using PvpTests.Rival other = StartRaid(game, rival);
+
+			// The hero hurts the boss, then the rival's blow takes more than it has left: the shares make no more than 100%;
+			// the hero's gold with a fraction gains the stage's 300.
+			CharacterBase boss = NpcManager.instance.NpcBoss;
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+			FeatureGame.Until(() => boss.damageCalculationData.fCURRENT_HIT_POINT < boss.damageCalculationData.fMAX_HIT_POINT, 30);
+			var blow = new PcAttackReq { object_id = 1, pos = new Vec3(), new_pos = new Vec3() };
+			blow.targets.Add(new AffectedTargetInfo { object_id = boss.m_IngameObjectID, damage = 100000, current_pos = new Vec3(), new_pos = new Vec3() });
+			other.Send(blow, MessageType.PcAttackReq);
+			FeatureGame.Until(() => SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.RaidEnd) != null, 30);
+			Transform end = SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.RaidEnd).transform;
+			Assert.Equal("300골드", end.Find("UI_Top/victory_info/UI_ItemGroup/UI_Item2/Lb_Item").GetComponent<UILabel>().text);
+			int share(int i) => int.Parse(end.Find("UI_Top/UI_PartyRank/UI_PartyMember" + i + "/UI_LevelOfContribution/Lb_Value").GetComponent<UILabel>().text.TrimEnd('%'));
+			Assert.InRange(share(0) + share(1), 99, 100);
+		}
+
+		[Fact]
 		public void ARaidHeroLeftWithNoHitPointsByASkillDies()
 		{
 			using var game = new FeatureGame(hero => { hero.Info.level = 30; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
