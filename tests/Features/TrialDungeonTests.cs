@@ -8,6 +8,15 @@ namespace Tests.Features
 	[Collection("Engine")]
 	public class TrialDungeonTests
 	{
+		// From the tower's lobby, its enter button, to the fight's play.
+		static void EnterTheTower()
+		{
+			SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.TrialTowerLobby);
+			EngineHost.Frame();
+			FeatureGame.Click("UIRoot/UI_TrialTowerLobby/UI_Right/UI_Buttons/Bt_Enter");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+		}
+
 		[Fact]
 		public void EnteringAndClearingTheFirstFloorPaysItsGold()
 		{
@@ -33,10 +42,7 @@ namespace Tests.Features
 		public void TheClearKeepsTheGoldPickedUpOnTheFloor()
 		{
 			using var game = new FeatureGame();
-			SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.TrialTowerLobby);
-			EngineHost.Frame();
-			FeatureGame.Click("UIRoot/UI_TrialTowerLobby/UI_Right/UI_Buttons/Bt_Enter");
-			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			EnterTheTower();
 			UserManager.instance.SetGoods(RewardType.Gold, 50);
 
 			typeof(EventTriggerManager).GetMethod("Run_MissionComplete", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
@@ -61,10 +67,7 @@ namespace Tests.Features
 		public void GivingUpShowsTheFailScreenWithTheFightsTime()
 		{
 			using var game = new FeatureGame();
-			SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.TrialTowerLobby);
-			EngineHost.Frame();
-			FeatureGame.Click("UIRoot/UI_TrialTowerLobby/UI_Right/UI_Buttons/Bt_Enter");
-			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			EnterTheTower();
 			FeatureGame.Click("UIRoot/UI_InGamePause/Bt_Pause");
 			FeatureGame.Click("UIRoot/UI_PopupTwoButton/Bt_Right");
 			string time = System.TimeSpan.FromSeconds((int)InGameManager.instance.m_TrialDungeonPTime).ToString().Substring(3);
@@ -77,10 +80,7 @@ namespace Tests.Features
 		public void AGiveUpDuringTheBossDeathSceneClearsNothing()
 		{
 			using var game = new FeatureGame(hero => hero.Info.level = 7);
-			SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.TrialTowerLobby);
-			EngineHost.Frame();
-			FeatureGame.Click("UIRoot/UI_TrialTowerLobby/UI_Right/UI_Buttons/Bt_Enter");
-			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			EnterTheTower();
 			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
 			FeatureGame.Until(() => CinemaSceneManager.instance.m_bBossCutScenePlaying, 60);
 			FeatureGame.Click("UIRoot/UI_InGamePause/Bt_Pause");
