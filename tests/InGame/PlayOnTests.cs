@@ -109,12 +109,14 @@ namespace Tests.InGame
 		}
 
 		// Floor 15's chief drops the pet of group 30008 (RANDOMBOX_DATA: the first of the summon list); the
-		// clear waits for his death scene, in which the drop comes back, and shows the pet.
+		// clear waits for his death scene, in which the drop comes back, and shows the pet. The hero is of level
+		// 10, who outlasts him (at level 1 he falls to him now and then).
 		[Fact]
 		public void TheChiefOfFloor15DropsHisPetAndTheClearShowsIt()
 		{
 			using var game = new FeatureGame(hero =>
 			{
+				hero.Info.level = 10;
 				hero.Info.maps.Add(new WorldMapInfo { dungeon_id = 10001, rank = 3 });
 				hero.Info.maps.Add(new WorldMapInfo { dungeon_id = 10002, rank = 3 });
 			});
