@@ -59,6 +59,14 @@ namespace Tests.Features
 			Until(() => SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.MyLobby, 20);
 		}
 
+		// A warrior as the server stand-in makes one: the first stance's active skills in the four slots.
+		// Without them a level 1 hero falls in the first stage now and then.
+		public static void Warrior(Character hero)
+		{
+			for (int i = 0; i < 4; i++)
+				hero.Skills.Add(new SkillInfo { id = 1111 + i, slot_no = i + 1, stance = (long)StanceType.NORMAL_ATTACK });
+		}
+
 		public void Dispose()
 		{
 			EngineHost.Reset();

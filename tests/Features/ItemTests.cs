@@ -36,7 +36,7 @@ namespace Tests.Features
 		[Fact]
 		public void TheFirstStageDropsItemsIntoTheInventory()
 		{
-			using var game = Game();
+			using var game = new FeatureGame(FeatureGame.Warrior);
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
 			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
 			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");

@@ -57,7 +57,7 @@ namespace Tests.Features
 		[Fact]
 		public void KillsAndAFloorClearCompleteTheDailyHunterAndAnAchievement()
 		{
-			using var game = new FeatureGame();
+			using var game = new FeatureGame(FeatureGame.Warrior);
 			UI_Menu.DailyCheckTime = UI_Menu.CurrTime;
 			EnterFirstStage();
 			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");

@@ -30,13 +30,6 @@ namespace Tests.InGame
 
 		static GameObject Popup() => GameObject.Find("UIRoot/UI_PopupOneButton");
 
-		// A warrior as the server stand-in makes one: the first stance's active skills in the four slots.
-		static void Warrior(GameServer.Character hero)
-		{
-			for (int i = 0; i < 4; i++)
-				hero.Skills.Add(new SkillInfo { id = 1111 + i, slot_no = i + 1, stance = (long)StanceType.NORMAL_ATTACK });
-		}
-
 		[Fact]
 		public void TheSecondStageIsTheSecondFloorWithItsGoblins()
 		{
@@ -72,7 +65,7 @@ namespace Tests.InGame
 		[Fact]
 		public void TheSkillButtonsUseTheSlottedSkills()
 		{
-			using var game = new FeatureGame(Warrior);
+			using var game = new FeatureGame(FeatureGame.Warrior);
 			Enter(0);
 			Play();
 			Assert.Equal(new long[] { 1111, 1112, 1113, 1114 }, Player.curSkillSlots);
@@ -100,7 +93,7 @@ namespace Tests.InGame
 		[Fact]
 		public void TheNewSkillNoticeHidesAgain()
 		{
-			using var game = new FeatureGame(Warrior);
+			using var game = new FeatureGame(FeatureGame.Warrior);
 			Enter(0);
 			Play();
 			GameObject notice = InGameManager.instance.m_uiNotice.m_SkillAcquire;
@@ -136,7 +129,7 @@ namespace Tests.InGame
 		[Fact]
 		public void ANewCharacterPlaysTheFirstFloorsTutorialToItsEnd()
 		{
-			using var game = new FeatureGame(hero => { Warrior(hero); hero.TutorialComplete = false; });
+			using var game = new FeatureGame(hero => { FeatureGame.Warrior(hero); hero.TutorialComplete = false; });
 			Enter(0);
 			FeatureGame.Until(() => TutorialManager.instance.m_TutoriaStart, 20);
 			FeatureGame.Click("UIRoot/UI_Talk/Lb_Skip");

@@ -31,7 +31,7 @@ namespace Tests.InGame
 		[Fact]
 		public void TheWarriorClearsTheFirstStageAndGoesUpAFloor()
 		{
-			using var game = new FeatureGame();
+			using var game = new FeatureGame(FeatureGame.Warrior);
 			EnterFirstStage();
 			Assert.Equal(10001, MapManager.instance.LastPlayMapData.StageIndex);
 			Assert.Equal("1 Floor", Label("UIRoot/UI_InGameFloor/Lb_Floor"));
