@@ -134,7 +134,7 @@ public class EventTriggerManager : IxbeTra
             }
         }
 
-        // 시련의 탑, 요일 던전, 골드 던전, 챕터: 미니샵에서 산 버프
+        // 시련의 탑, 요일 던전, 골드 던전, 챕터, 시나리오: 미니샵에서 산 버프
         if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_TRIAL_DUNGEON)
         {
             TrialDungeonManager.instance.ApplyMiniShopBuffs(PlayerManager.instance.GetMyPlayerInfo().playerCharBase, CommonValue.eSHOPINFOMODE.TRIAL_DUNGEON, TrialDungeonManager.instance.curTrialDungeonIdx);
@@ -147,7 +147,7 @@ public class EventTriggerManager : IxbeTra
         {
             TrialDungeonManager.instance.ApplyMiniShopBuffs(PlayerManager.instance.GetMyPlayerInfo().playerCharBase, CommonValue.eSHOPINFOMODE.GOLD_DUNGEON, GoldDungeonManager.instance.GetStageIndex());
         }
-        else if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
+        else if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER || SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_SCENARIO)
         {
             // The entry paid for its first floor only: the floors after it go up without buying.
             TrialDungeonManager.instance.ApplyMiniShopBuffs(PlayerManager.instance.GetMyPlayerInfo().playerCharBase, CommonValue.eSHOPINFOMODE.MAIN_SHOP, MapManager.instance.LastPlayMapData.StageIndex);

@@ -79,6 +79,22 @@ namespace Tests.InGame
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_InGameCharacterInfo/UI_Buff/Sp_Anchor/Sp_Slot0") != null);
 		}
 
+		// The scenario stage's (37001) mini shop sells the same buff, put on the hero in its fight.
+		[Fact]
+		public void ABuffBoughtForTheScenarioStageIsOnTheHeroWithItsIcon()
+		{
+			using var game = new FeatureGame(hero => hero.Info.gold = 100);
+			CDataManager.ScenarioDatas[0].State = ScenarioData.eSCENARIO_STATE.OPEN;
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Quest");
+			FeatureGame.Click("UIRoot/UI_Scenario/Sp_Right/Bt_Ok");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_MiniShop/UI_BuffItem2/Tg_BuffItem");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			Assert.Equal(0, game.Hero.Info.gold);
+			Assert.Equal(20, Hero.m_BuffController.GetBuffDataValue(eAffectCode.eMAX_HP_RATIO));
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_InGameCharacterInfo/UI_Buff/Sp_Anchor/Sp_Slot0") != null);
+		}
+
 		[Fact]
 		public void AWarriorWhoDoesNotFightFailsTheStage()
 		{
