@@ -29,12 +29,11 @@ while (!EngineHost.QuitRequested)
 	if (lines.TryTake(out var line))
 	{
 		if (!Run(line.Trim())) break;
-		for (int i = 0; i < 5; i++) EngineHost.Frame();
+		RealTime.Run(5 * EngineHost.FrameTime);
 		continue;
 	}
 	if (lines.IsCompleted) break;
-	EngineHost.Frame();
-	Thread.Sleep(TimeSpan.FromSeconds(EngineHost.FrameTime));
+	RealTime.Run(EngineHost.FrameTime);
 }
 
 static bool Run(string line)
@@ -68,11 +67,7 @@ static bool Run(string line)
 		case "wait":
 			if (Seconds(arg, out var seconds))
 				// paced as the frames run between commands, so the servers' replies come in meanwhile
-				for (float left = seconds; left > 0f && !EngineHost.QuitRequested; left -= EngineHost.FrameTime)
-				{
-					EngineHost.RunFor(Math.Min(left, EngineHost.FrameTime));
-					Thread.Sleep(TimeSpan.FromSeconds(EngineHost.FrameTime));
-				}
+				RealTime.Run(seconds);
 			else Console.WriteLine("wait SECONDS");
 			break;
 		case "away":
@@ -81,6 +76,7 @@ static bool Run(string line)
 			EngineHost.SetPaused(true);
 			Thread.Sleep(TimeSpan.FromSeconds(away));
 			EngineHost.SetPaused(false);
+			RealTime.Resume();
 			break;
 		case "show":
 			foreach (var root in EngineHost.RootObjects()) Show(root.transform, root.name);

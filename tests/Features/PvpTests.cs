@@ -188,6 +188,25 @@ namespace Tests.Features
 		}
 
 		[Fact]
+		public void AtTheHostAFreeFightsClockKeepsToTheRealOneThatEndsTheFight()
+		{
+			using var game = new FeatureGame(hero => { hero.Info.level = 8; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
+			Character rival = Player(game, "Rival");
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/FreeFight/Sp_UnLock");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_FreeFightManagement/UI_Right/Bt_BattleStart") != null);
+			using Rival other = JoinFreeFight(game, rival);
+			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
+			UILabel countdown = null;
+			FeatureGame.Until(() => (countdown = GameObject.Find("UIRoot/UI_InGameFreeFightInfo/CountDown/Lb_CountDown")?.GetComponent<UILabel>())?.text == "02 : 30");
+
+			// Three seconds of typed commands, each with the host's frames: the clock has gone three seconds.
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			while (clock.Elapsed.TotalSeconds < 3) Host.RealTime.Run(5 * EngineHost.FrameTime);
+			Assert.InRange(countdown.text, "02 : 26", "02 : 28");
+		}
+
+		[Fact]
 		public void ARaidRoomTakesTheInvitedPlayerToItsLobbyAndMap()
 		{
 			using var game = new FeatureGame(hero => hero.MyShop.Add(new MyShopInfo { code = 101 }));
