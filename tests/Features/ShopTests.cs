@@ -72,6 +72,21 @@ namespace Tests.Features
 			FeatureGame.Until(() => Label("UIRoot/UI_TopInfo/Bt_Gold/Label") == "900");
 		}
 
+		// The lobby's inventory short of gems for more slots: "Not enough gem"'s OK opens the lobby's
+		// shop on the gems' tab, the lobby's time running.
+		[Fact]
+		public void TheLobbysInventoryShortOfGemsOpensTheShopsGems()
+		{
+			using var game = new FeatureGame();
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Inventory");
+			FeatureGame.Click("UIRoot/UI_InventoryItems/UI_Extend/Bt_PurchaseInventorySlot");
+			FeatureGame.Click("UIRoot/UI_InventoryItems/UI_PurchaseInventorySlotPopup/Buttons/Bt_Right");
+			Assert.Equal(CDataManager.m_LocalText["not_enough_gem"], Label("UIRoot/UI_PopupOneButton/Lb_Message"));
+			FeatureGame.Click("UIRoot/UI_PopupOneButton/Bt_OK");
+			Assert.NotNull(GameObject.Find("UIRoot/UI_Shop/Panel/UI_Tab/Tg_Tab3/On"));
+			Assert.Equal(1f, Time.timeScale);
+		}
+
 		// The lobby's high summon: its card shown, its gems charged on the top bar.
 		[Fact]
 		public void TheLobbysShopSummons()
