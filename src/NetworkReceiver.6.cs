@@ -554,9 +554,9 @@ public partial class NetworkReceiver
                     // The inventory view is put back to step 1 after the extension.
                     scene.inventoryStep = 1;
 
-                    // Closing the confirmation also closes the in-game inventory popup.
+                    // Closing the confirmation also closes the inventory's popup (the fight's or the lobby's).
                     PopupManager.instance.ShowPopupOneButton(CDataManager.m_LocalText["inventorySlotPurchaseConfirm"], CDataManager.m_LocalText["ok"],
-                                                                new EventDelegate.Callback(() => { InGameManager.instance.m_uiInven.ClickPopupClose(); }), false);
+                                                                new EventDelegate.Callback(() => { UI_Inventory.Current.ClickPopupClose(); }), false);
                 }
                 break; // case ErrorCode.ok:
 

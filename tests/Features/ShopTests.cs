@@ -72,19 +72,33 @@ namespace Tests.Features
 			FeatureGame.Until(() => Label("UIRoot/UI_TopInfo/Bt_Gold/Label") == "900");
 		}
 
-		// The lobby's inventory short of gems for more slots: "Not enough gem"'s OK opens the lobby's
-		// shop on the gems' tab, the lobby's time running.
+		// The lobby's inventory, more slots: bought with the gems held, the confirmation's OK closes its popup and a
+		// tap outside leaves the inventory; short of gems, "Not enough gem"'s OK opens the lobby's shop on the gems'
+		// tab, the lobby's time running.
 		[Fact]
-		public void TheLobbysInventoryShortOfGemsOpensTheShopsGems()
+		public void TheLobbysInventoryBuysSlotsThenShortOfGemsOpensTheShopsGems()
 		{
-			using var game = new FeatureGame();
-			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Inventory");
-			FeatureGame.Click("UIRoot/UI_InventoryItems/UI_Extend/Bt_PurchaseInventorySlot");
-			FeatureGame.Click("UIRoot/UI_InventoryItems/UI_PurchaseInventorySlotPopup/Buttons/Bt_Right");
+			using var game = new FeatureGame(hero => hero.Account.Cash = 50);
+			ExtendTheLobbysInventory();
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_PopupOneButton") != null);
+			Assert.Equal(CDataManager.m_LocalText["inventorySlotPurchaseConfirm"], Label("UIRoot/UI_PopupOneButton/Lb_Message"));
+			FeatureGame.Click("UIRoot/UI_PopupOneButton/Bt_OK");
+			EngineHost.RunFor(1);
+			EngineHost.PressKey(KeyCode.Mouse0);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_MyLobby") != null);
+
+			ExtendTheLobbysInventory();
 			Assert.Equal(CDataManager.m_LocalText["not_enough_gem"], Label("UIRoot/UI_PopupOneButton/Lb_Message"));
 			FeatureGame.Click("UIRoot/UI_PopupOneButton/Bt_OK");
 			Assert.NotNull(GameObject.Find("UIRoot/UI_Shop/Panel/UI_Tab/Tg_Tab3/On"));
 			Assert.Equal(1f, Time.timeScale);
+		}
+
+		static void ExtendTheLobbysInventory()
+		{
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Inventory");
+			FeatureGame.Click("UIRoot/UI_InventoryItems/UI_Extend/Bt_PurchaseInventorySlot");
+			FeatureGame.Click("UIRoot/UI_InventoryItems/UI_PurchaseInventorySlotPopup/Buttons/Bt_Right");
 		}
 
 		// The lobby's high summon: its card shown, its gems charged on the top bar.
