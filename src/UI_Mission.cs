@@ -23,11 +23,16 @@ public class UI_Mission : BaseUIComponent
 	int					m_nTab = 0;
 
 	/// <summary>
-	/// The mission lists shown, one a tab, in tab order.
+	/// The mission lists shown, one a tab, in tab order; the lobby's window (the Mission scene, which its
+	/// achievement button opens) lists the achievements too.
 	/// </summary>
 	protected virtual eMISSION_TYPE[] MissionTypes
 	{
-		get { return new eMISSION_TYPE[] { eMISSION_TYPE.eDAILY, eMISSION_TYPE.eNORMAL }; }
+		get
+		{
+			return IsLoadedAsScene() ? new eMISSION_TYPE[] { eMISSION_TYPE.eDAILY, eMISSION_TYPE.eNORMAL, eMISSION_TYPE.eACHIEVEMENT }
+				: new eMISSION_TYPE[] { eMISSION_TYPE.eDAILY, eMISSION_TYPE.eNORMAL };
+		}
 	}
 
 	protected virtual void SetTitle(UI_MenuTitle p_Title)

@@ -40,6 +40,20 @@ namespace Tests.Features
 			Assert.NotNull(GameObject.Find("UIRoot/UI_MissionReward/Panel/Bt_Ok"));
 		}
 
+		// The lobby's achievement button opens the missions with the achievements' tab, whose reward says so.
+		[Fact]
+		public void AnAchievementIsClaimedInTheLobbyAsAnAchievement()
+		{
+			using var game = new FeatureGame(hero => { hero.Missions.Add(new MissionInfo { index = 911001, count = 1 }); hero.MyShop.Add(new MyShopInfo { code = 101 }); });
+			FeatureGame.Click("UIRoot/UI_MyLobby/Tg_SideButtons/UI_Left/UI_Buttons/Bt_Achievement");
+			FeatureGame.Click("UIRoot/UI_Mission/Panel/UI_Tab/Tg_2");
+			Transform row = FeatureGame.Row("UIRoot/UI_Mission/Panel/UI_ScrollView/Grid", "Lb_MissionName", "First Steps");
+			FeatureGame.Click(row.Find("Bt_ButtonCommon").gameObject);
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_MissionReward/Panel/Lb_Title") != null);
+			Assert.Equal(CDataManager.m_LocalText["achievement_reward"], GameObject.Find("UIRoot/UI_MissionReward/Panel/Lb_Title").GetComponent<UILabel>().text);
+			Assert.Equal(5, game.Hero.Account.Cash);
+		}
+
 		static void EnterFirstStage()
 		{
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
@@ -61,11 +75,10 @@ namespace Tests.Features
 			UI_Menu.DailyCheckTime = UI_Menu.CurrTime;
 			EnterFirstStage();
 			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
-			// The floor's clear is saved with the missions' counts.
-			FeatureGame.Until(() => game.Hero.Info.max_floor == 2, 90);
+			// The floor's clear is saved with the missions' counts (the server's thread writes the floor first).
+			FeatureGame.Until(() => game.Hero.Info.max_floor == 2 && game.Hero.Missions.Any(m => m.index == 911001 && m.count == 1), 90);
 			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 30);
 			Assert.Equal(3, game.Hero.Missions.Single(m => m.index == 122001).count);
-			Assert.Equal(1, game.Hero.Missions.Single(m => m.index == 911001).count);
 
 			TakeReward(UI_Menu.eSTATE.ACHIEVEMENT, "UIRoot/UI_Achievement/Panel/UI_ScrollView/Grid", "First Steps");
 			FeatureGame.Until(() => UserManager.instance.cash == 5);
