@@ -377,22 +377,11 @@ public partial class NetworkReceiver
         {
             case ErrorCode.SUCCESS:
                 {
-                    // The item in the toughen slot becomes its next grade at level 0, keeping what
-                    // the server keeps of it (uid, state, lock, options, sockets and jewels); its
-                    // socket list and jewels take the new grade's SocketCount, the old ones in place,
-                    // and a new socket takes a jewel kind of ITEM_DATA, rolled as a new item's stats are.
+                    // The item in the toughen slot becomes its next grade at level 0, as the server
+                    // keeps it (the reply's item: its stats, sockets and jewels).
                     UI_Toughen ui = (UI_Toughen)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Toughen);
                     ItemData oldItem = ui.selectedItem;
-                    ItemData newItem = ItemManager.instance.GenerateItem(oldItem.ChangeGrade);
-                    newItem.m_lServerUniqueId = oldItem.m_lServerUniqueId;
-                    newItem.m_eState = oldItem.m_eState;
-                    newItem.itemIsLock = oldItem.itemIsLock;
-                    newItem.m_randomOptions = oldItem.m_randomOptions;
-                    List<ItemData> jewels = CDataManager.ItemDatas.FindAll(item => item.ItemKind == ItemData.eITEM_KIND.JEWEL);
-                    for (int i = 0; i < newItem.SocketCount; i++)
-                        newItem.SocketProp.Add(i < oldItem.SocketProp.Count ? oldItem.SocketProp[i] : new SocketProp { grade = (long)jewels[Random.Range(0, jewels.Count)].ItemSubKind });
-                    newItem.m_jewels = oldItem.m_jewels;
-                    System.Array.Resize(ref newItem.m_jewels, (int)newItem.SocketCount);
+                    ItemData newItem = NetworkManager.instance.ParseItemInfo(msg.item);
                     InventoryManager.instance.inventoryItems[InventoryManager.instance.inventoryItems.IndexOf(oldItem)] = newItem;
                     if (PlayerManager.instance.m_PlayerInfo[0].curEquipItems.m_dicItems[oldItem.ItemSubKind] == oldItem)
                         PlayerManager.instance.m_PlayerInfo[0].curEquipItems.SetEquip(newItem);

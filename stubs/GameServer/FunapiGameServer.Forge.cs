@@ -82,7 +82,7 @@ public sealed partial class FunapiGameServer
 		});
 
 		// An item at its top level with a next grade (CHANGE_GRADE) becomes that item, with that item's
-		// SOCKET_COUNT sockets: the old ones kept, a new one rolled as a new item's.
+		// SOCKET_COUNT sockets: the old ones kept, a new one rolled as a new item's. The reply carries it.
 		On<AdvanceItemReq>(MessageType.AdvanceItemReq, (s, req) =>
 		{
 			ItemInfo item = FindItem(Selected(s), req.item_uid);
@@ -95,7 +95,7 @@ public sealed partial class FunapiGameServer
 				item.socketProps.AddRange(Tables.NewItem(Tables.Items[row.ChangeGrade], item.uid, 0, rng).socketProps.Skip(item.socketProps.Count));
 			}
 			s.Reply(MessageType.AdvanceItem, MessageType.AdvanceItemRepl,
-				new AdvanceItemRepl { error_code = can ? ErrorCode.SUCCESS : row == null ? ErrorCode.INVALID_ID : ErrorCode.INVALID_REQUEST });
+				new AdvanceItemRepl { error_code = can ? ErrorCode.SUCCESS : row == null ? ErrorCode.INVALID_ID : ErrorCode.INVALID_REQUEST, item = can ? item : null });
 		});
 
 		// The item's DIS_PRICE in gold; its dismantle row (DISMANTLE_ID) gives its material, with that

@@ -67,6 +67,25 @@ namespace Tests.Features
 			Assert.Null(GameObject.Find(jewels + "UI_Slot1/Sp_Jewel"));
 		}
 
+		// The advanced weapon is at once what the server keeps, as a new sign-in reads it: the attack
+		// of its kept ratios in the smithy's list, and its sockets' jewel kinds.
+		[Fact]
+		public void AnAdvancedWeaponIsAtOnceWhatTheServerKeeps()
+		{
+			ItemInfo weapon = ItemTests.Item(900, 106001, 20, blame_messages.ItemStatus.Worn);
+			weapon.stats.ForEach(stat => stat.value = 1.2);
+			weapon.socketProps.RemoveAt(1);
+			using var game = Smithy("UI_Toughen", 0, weapon);
+			FeatureGame.Click(Cell + "0/Bt_Background");
+			FeatureGame.Click("UIRoot/UI_ItemPopup/UI_Buttons/Bt_RegistToughen");
+			FeatureGame.Click("UIRoot/UI_Toughen/Bt_Toughen");
+			FeatureGame.Until(() => InventoryManager.instance.inventoryItems.Single().ItemCode == 106002);
+
+			ItemData kept = NetworkManager.instance.ParseItemInfo(game.Hero.Info.items.Single());
+			Assert.Equal("Att. " + kept.unItemAttack, GameObject.Find(Cell + "0/UI_ItemInfo/Lb_Stat").GetComponent<UILabel>().text);
+			Assert.Equal(kept.SocketProp.Select(p => p.grade), InventoryManager.instance.inventoryItems.Single().SocketProp.Select(p => p.grade));
+		}
+
 		// Dismantle: the item's DIS_PRICE in gold, its DISMANTLE_ID's material (iron ore) to the stock.
 		[Fact]
 		public void AHelmetIsDismantledIntoIronOre()

@@ -7,5 +7,8 @@ namespace blame_messages
 	{
 		[ProtoMember(1)]
 		public ErrorCode error_code;
+
+		[ProtoMember(2)]
+		public ItemInfo item;
 	}
 }
