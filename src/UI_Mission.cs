@@ -22,6 +22,9 @@ public class UI_Mission : BaseUIComponent
 	List<UI_Mission_Contents> m_Contents = new List<UI_Mission_Contents>();
 	int					m_nTab = 0;
 
+	// Whether this window was loaded as the lobby's Mission scene (the menu made later doesn't change it).
+	bool				m_bLoadedAsScene = false;
+
 	/// <summary>
 	/// The mission lists shown, one a tab, in tab order; the lobby's window (the Mission scene, which its
 	/// achievement button opens) lists the achievements too.
@@ -30,7 +33,7 @@ public class UI_Mission : BaseUIComponent
 	{
 		get
 		{
-			return IsLoadedAsScene() ? new eMISSION_TYPE[] { eMISSION_TYPE.eDAILY, eMISSION_TYPE.eNORMAL, eMISSION_TYPE.eACHIEVEMENT }
+			return m_bLoadedAsScene ? new eMISSION_TYPE[] { eMISSION_TYPE.eDAILY, eMISSION_TYPE.eNORMAL, eMISSION_TYPE.eACHIEVEMENT }
 				: new eMISSION_TYPE[] { eMISSION_TYPE.eDAILY, eMISSION_TYPE.eNORMAL };
 		}
 	}
@@ -52,6 +55,7 @@ public class UI_Mission : BaseUIComponent
 
 	void Awake()
 	{
+		m_bLoadedAsScene = IsLoadedAsScene();
 		Transform tfPanel = transform.FindChild("Panel");
 		m_TweenScale = UI_Menu.GetTweener<TweenScale>(tfPanel);
 
@@ -78,7 +82,7 @@ public class UI_Mission : BaseUIComponent
 
 		m_goEmpty = tfPanel.FindChild("Lb_Empty").gameObject;
 
-		if (IsLoadedAsScene())
+		if (m_bLoadedAsScene)
 		{
 			// SceneManager keeps the scene's BaseScene as the current scene and destroys it on
 			// the next scene change.

@@ -52,6 +52,7 @@ namespace Tests.Features
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_MissionReward/Panel/Lb_Title") != null);
 			Assert.Equal(CDataManager.m_LocalText["achievement_reward"], GameObject.Find("UIRoot/UI_MissionReward/Panel/Lb_Title").GetComponent<UILabel>().text);
 			Assert.Equal(5, game.Hero.Account.Cash);
+			Assert.True(row.Find("Bt_ButtonCommon/Sp_img_complete").gameObject.activeSelf);
 		}
 
 		static void EnterFirstStage()
