@@ -170,7 +170,7 @@ namespace Tests.Features
 	
 
 		[Fact]
-		public void AFreeFightsClockStartsWhenEveryoneHasLoadedSoLateKillsCount()
+		public void AFreeFightsClockStartsWhenEveryoneHasLoadedAndKeepsToTheRealOneSoLateKillsCount()
 		{
 			using var game = new FeatureGame(hero => { hero.Info.level = 8; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
 			Character rival = Player(game, "Rival");
@@ -183,27 +183,15 @@ namespace Tests.Features
 			float loaded = Time.time;
 			FeatureGame.Until(() => Time.time > loaded + 160, 60);
 			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
-			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
-			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_InGameFreeFightInfo/UserInfo/User0/Lb_ScoreValue").GetComponent<UILabel>().text == "1점", 30);
-		}
-
-		[Fact]
-		public void AtTheHostAFreeFightsClockKeepsToTheRealOneThatEndsTheFight()
-		{
-			using var game = new FeatureGame(hero => { hero.Info.level = 8; hero.MyShop.Add(new MyShopInfo { code = 101 }); });
-			Character rival = Player(game, "Rival");
-			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
-			FeatureGame.Click("UIRoot/UI_WorldMap/FreeFight/Sp_UnLock");
-			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_FreeFightManagement/UI_Right/Bt_BattleStart") != null);
-			using Rival other = JoinFreeFight(game, rival);
-			other.Send(new CompleteMultiLoadReq(), MessageType.CompleteMultiLoadReq);
 			UILabel countdown = null;
 			FeatureGame.Until(() => (countdown = GameObject.Find("UIRoot/UI_InGameFreeFightInfo/CountDown/Lb_CountDown")?.GetComponent<UILabel>())?.text == "02 : 30");
 
-			// Three seconds of typed commands, each with the host's frames: the clock has gone three seconds.
+			// Three seconds of typed commands, each with the host's frames: the clock has gone three seconds, as the server's.
 			var clock = System.Diagnostics.Stopwatch.StartNew();
 			while (clock.Elapsed.TotalSeconds < 3) Host.RealTime.Run(5 * EngineHost.FrameTime);
 			Assert.InRange(countdown.text, "02 : 26", "02 : 28");
+			FeatureGame.Click("UIRoot/UI_InGameButtons/Bt_AutoSkill");
+			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_InGameFreeFightInfo/UserInfo/User0/Lb_ScoreValue").GetComponent<UILabel>().text == "1점", 30);
 		}
 
 		[Fact]
