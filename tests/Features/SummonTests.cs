@@ -110,6 +110,7 @@ namespace Tests.Features
 		{
 			using var game = new FeatureGame(hero =>
 			{
+				FeatureGame.Warrior(hero);
 				hero.Info.maps.Add(new WorldMapInfo { dungeon_id = 10001, rank = 3 });
 				hero.Pets.Add(new PetInfo { index = 1, cont_index = 1, grade = 1, exp_level = 1, acquire = true, count = 1, is_equip = true, equip_index = 0 });
 			});
