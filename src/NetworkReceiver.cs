@@ -848,8 +848,9 @@ public partial class NetworkReceiver
 
 				// The reward popup is shown when the mission or achievement menu is open and its
 				// panel exists, or over the lobby's mission window (an achievement on its achievements' tab).
-				bool bLobbyAchievement = SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.Mission && MissionManager.instance.m_eMissionUITab == eMISSION_TYPE.eACHIEVEMENT;
-				if( UI_Menu.Instance.STATE == UI_Menu.eSTATE.MISSION && UI_Menu.Instance.m_uiMission != null || SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.Mission && !bLobbyAchievement)
+				bool bLobby = SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.Mission;
+				bool bLobbyAchievement = bLobby && MissionManager.instance.m_eMissionUITab == eMISSION_TYPE.eACHIEVEMENT;
+				if( UI_Menu.Instance.STATE == UI_Menu.eSTATE.MISSION && UI_Menu.Instance.m_uiMission != null || bLobby && !bLobbyAchievement)
 					UI_Menu.Instance.m_uiMissionReward.Show( CDataManager.m_LocalText[ "mission_reward"], missionData.reward_Type, missionData.reward_Index_Warrior, missionData.reward_Value);
 				else if( UI_Menu.Instance.STATE == UI_Menu.eSTATE.ACHIEVEMENT && UI_Menu.Instance.m_uiAchievement != null || bLobbyAchievement)
 					UI_Menu.Instance.m_uiMissionReward.Show( CDataManager.m_LocalText[ "achievement_reward"], missionData.reward_Type, missionData.reward_Index_Warrior, missionData.reward_Value);
