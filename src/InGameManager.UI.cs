@@ -28,7 +28,7 @@ public partial class InGameManager
 
 	// 메뉴와 팝업
 	public UI_Menu m_uiMenu;
-	public UI_Shop m_uiShop;
+	UI_Shop m_Shop;
 	public UI_Inventory m_uiInven;
 	public UI_Skill m_uiSkill;
 	public UI_Summon m_uiSummon;
@@ -80,7 +80,7 @@ public partial class InGameManager
 		if (MainManager.instance.m_bSimReward)
 			SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.SimulResult);
 
-		m_uiShop = (UI_Shop)CreateClosed(SceneManager.eCOMPONENT.Shop);
+		m_Shop = (UI_Shop)CreateClosed(SceneManager.eCOMPONENT.Shop);
 		m_uiInven = (UI_Inventory)CreateClosed(SceneManager.eCOMPONENT.Inventory);
 		m_uiSkill = (UI_Skill)CreateClosed(SceneManager.eCOMPONENT.Skill);
 		m_uiRebirth = (UI_Rebirth)CreateClosed(SceneManager.eCOMPONENT.Rebirth);
@@ -89,6 +89,20 @@ public partial class InGameManager
 		m_uiPurchasePopup = (UI_PurchasePopup)CreateClosed(SceneManager.eCOMPONENT.PurchasePopup);
 		m_uiGoldShopPopup = (UI_GoldShopPopup)CreateClosed(SceneManager.eCOMPONENT.GoldShopPopup);
 		m_uiGotoMarket = (UI_GotoMarket)CreateClosed(SceneManager.eCOMPONENT.GotoMarket);
+	}
+
+	/// <summary>
+	/// The shop panel, wherever the game opens it: made closed where it is missing (the lobby's screens
+	/// make none, and a change of scene drops it with the other panels).
+	/// </summary>
+	public UI_Shop m_uiShop
+	{
+		get
+		{
+			if (m_Shop == null)
+				m_Shop = (UI_Shop)CreateClosed(SceneManager.eCOMPONENT.Shop);
+			return m_Shop;
+		}
 	}
 
 	static BaseUIComponent CreateClosed(SceneManager.eCOMPONENT p_eComponent)

@@ -1452,11 +1452,8 @@ public class UI_Menu : BaseUIComponent
 		// 강화 포인트 부족 팝업에서 상점 가기시에 
 		InGameManager.instance.m_GameSaveState = InGameManager.eGAME_SAVE_STATE.NONE;
 
-		// Outside the fight the shop panel is made where it is missing, as the top bar makes it, and
-		// it opens with no slow time.
+		// Outside the fight the shop opens with no slow time.
 		bool bInGame = MainManager.instance.currentFlow == eMAIN_FLOW.eINGAME;
-		if (InGameManager.instance.m_uiShop == null)
-			InGameManager.instance.m_uiShop = (UI_Shop)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Shop);
 
 		if (InGameManager.instance.m_uiShop.gameObject.activeSelf == false)
 		{

@@ -386,9 +386,7 @@ public class UI_MyLobby : BaseScene
 
     void ClickShop()
     {
-        // The shop is a panel over the lobby, made here as the top bar makes it.
-        if (InGameManager.instance.m_uiShop == null)
-            InGameManager.instance.m_uiShop = (UI_Shop)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Shop);
+        // The shop is a panel over the lobby, as the top bar opens it.
         InGameManager.instance.m_uiShop.Show(UI_Shop.eSTATE.STAT_ITEM);
     }
 

@@ -218,10 +218,7 @@ public class UI_TopInfo : BaseUIComponent
 	private void GoShop(ShopData.eSHOP_TYPE eShopType)
 	{
 			// Opens the shop only when it is not already showing, on the gems' tab for cash and on
-			// STAT_ITEM otherwise. Outside the battle the shop panel is made here (a change of scene
-			// drops it with the other panels).
-			if (InGameManager.instance.m_uiShop == null)
-				InGameManager.instance.m_uiShop = (UI_Shop)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Shop);
+			// STAT_ITEM otherwise.
 			if (!InGameManager.instance.m_uiShop.gameObject.activeSelf)
 			{
                 InGameManager.instance.m_uiShop.Show(eShopType == ShopData.eSHOP_TYPE.CASH ? UI_Shop.eSTATE.CASH : UI_Shop.eSTATE.STAT_ITEM);

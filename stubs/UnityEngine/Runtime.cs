@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -235,6 +236,48 @@ namespace UnityEngine
 		static bool IsSerialized(FieldInfo f) =>
 			!f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
 
+		// A field of the game's own scripts that their code stores (a popup that it makes when it opens it,
+		// ...) is not one that the prefab set: it starts empty, as that code reads it until it stores it. A
+		// constructor's stores (before the prefab's values) and stores of null (a clearing) do not count.
+		static readonly Dictionary<Module, HashSet<int>> s_StoredFields = new Dictionary<Module, HashSet<int>>();
+		static readonly Dictionary<short, OpCode> s_OpCodes = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
+			.Select(fi => (OpCode)fi.GetValue(null)).ToDictionary(op => op.Value);
+
+		static bool IsStoredByCode(FieldInfo f)
+		{
+			if (IsStandInAssembly(f.DeclaringType)) return false;
+			if (!s_StoredFields.TryGetValue(f.Module, out var stored))
+				s_StoredFields[f.Module] = stored = StoredFields(f.Module);
+			return stored.Contains(f.MetadataToken);
+		}
+
+		static HashSet<int> StoredFields(Module module)
+		{
+			var stored = new HashSet<int>();
+			foreach (var method in module.GetTypes().SelectMany(t => t.GetMethods(kInstance | BindingFlags.Static)))
+			{
+				byte[] il = method.GetMethodBody()?.GetILAsByteArray();
+				OpCode prev = OpCodes.Nop;
+				for (int i = 0; il != null && i < il.Length; )
+				{
+					OpCode op = s_OpCodes[il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : (short)il[i]];
+					i += op.Size;
+					if (op == OpCodes.Stfld && prev != OpCodes.Ldnull) stored.Add(BitConverter.ToInt32(il, i));
+					switch (op.OperandType)
+					{
+						case OperandType.InlineNone: break;
+						case OperandType.ShortInlineBrTarget: case OperandType.ShortInlineI: case OperandType.ShortInlineVar: i += 1; break;
+						case OperandType.InlineVar: i += 2; break;
+						case OperandType.InlineI8: case OperandType.InlineR: i += 8; break;
+						case OperandType.InlineSwitch: i += 4 + 4 * BitConverter.ToInt32(il, i); break;
+						default: i += 4; break;
+					}
+					prev = op;
+				}
+			}
+			return stored;
+		}
+
 		static bool IsEngineAssembly(Type t) => t.Assembly == typeof(Object).Assembly;
 		static bool IsStandInAssembly(Type t) => IsEngineAssembly(t) || t.Assembly.GetName().Name == "Plugins";
 
@@ -258,7 +301,7 @@ namespace UnityEngine
 			{
 				foreach (var f in t.GetFields(kInstance))
 				{
-					if (!IsSerialized(f)) continue;
+					if (!IsSerialized(f) || IsStoredByCode(f)) continue;
 					var ft = f.FieldType;
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
 					if (f.GetValue(comp) != null) continue;

@@ -74,6 +74,24 @@ namespace Tests.Features
 			Assert.Equal(0f, Status.attack);
 		}
 
+		// A cell's own Equip button puts the weapon on, no item popup opened before; its refresh
+		// closes no popup that was never opened, so nothing throws.
+		[Fact]
+		public void ACellsEquipButtonWearsTheWeapon()
+		{
+			using var game = Game(Item(900, 106002, 2));
+			var exceptions = new System.Collections.Generic.List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text + "\n" + stack); };
+			Application.logMessageReceived += onLog;
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Inventory");
+			FeatureGame.Click(Cell + "0/UI_ItemInfo/Bt_Equip");
+			FeatureGame.Until(() => Client(900).m_eState == blame_messages.ItemStatus.Worn);
+			EngineHost.RunFor(1);
+			Application.logMessageReceived -= onLog;
+			Assert.Equal(blame_messages.ItemStatus.Worn, game.Hero.Info.items[0].status);
+			Assert.Empty(exceptions);
+		}
+
 		// The lobby's inventory opens with the character panel counted from the worn weapon.
 		[Fact]
 		public void TheLobbysInventoryShowsTheWornWeaponsAttack()

@@ -133,6 +133,23 @@ namespace Tests.Features
 			Assert.Equal(3, UserManager.instance.PurchaseSkillPoint);
 		}
 
+		// Short of gems for the points, the lobby's way to the shop opens it on the gems' tab.
+		[Fact]
+		public void TheLobbysPointsShortOfGemsOpenTheShopsGems()
+		{
+			using var game = new FeatureGame(hero =>
+			{
+				hero.Account.Cash = 10;
+				hero.Skills.AddRange(new long[] { 1111, 1112, 1113, 1114 }.Select((id, at) => new SkillInfo { id = id, slot_no = at + 1, stance = 1 }));
+			});
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Skill");
+			FeatureGame.Click("UIRoot/UI_Skill/Sp_SkillPoint/Bt_Buy");
+			FeatureGame.Click("UIRoot/UI_BuySkillPoint/Bt_Right");
+			FeatureGame.Click("UIRoot/UI_BuySkillPoint/Bt_Confirm");
+			FeatureGame.Click("UIRoot/UI_PopupTwoButton/Bt_Right");
+			Assert.NotNull(GameObject.Find("UIRoot/UI_Shop/Panel/UI_Tab/Tg_Tab3/On"));
+		}
+
 		[Fact]
 		public void SkillsWithMorePointsThanOwnedAreNotKept()
 		{
