@@ -137,11 +137,7 @@ namespace Tests.Features
 		[Fact]
 		public void TheLobbysPointsShortOfGemsOpenTheShopsGems()
 		{
-			using var game = new FeatureGame(hero =>
-			{
-				hero.Account.Cash = 10;
-				hero.Skills.AddRange(new long[] { 1111, 1112, 1113, 1114 }.Select((id, at) => new SkillInfo { id = id, slot_no = at + 1, stance = 1 }));
-			});
+			using var game = new FeatureGame(hero => { hero.Account.Cash = 10; FeatureGame.Warrior(hero); });
 			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Skill");
 			FeatureGame.Click("UIRoot/UI_Skill/Sp_SkillPoint/Bt_Buy");
 			FeatureGame.Click("UIRoot/UI_BuySkillPoint/Bt_Right");
