@@ -8,6 +8,13 @@ namespace ObteVex
 	/// </summary>
 	public class KSWrapContent : UIWrapContent
 	{
+		// As NGUI's wrap content does when it starts: the rows are bound afresh, so a table first shown
+		// after its list changed (a tab's page) lists what its list holds then.
+		void Start()
+		{
+			InitChild();
+		}
+
 		/// <summary>
 		/// Puts the rows one under another from the top, in their order under this object.
 		/// </summary>

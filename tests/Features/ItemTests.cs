@@ -92,6 +92,20 @@ namespace Tests.Features
 			Assert.Empty(exceptions);
 		}
 
+		// The inventory's tabs are one group (as the prefab makes them): after an Equip on the Defence tab
+		// the grid lists the defence items again, not the Weapon tab's.
+		[Fact]
+		public void AnEquipOnTheDefenceTabKeepsTheDefenceItemsListed()
+		{
+			using var game = Game(Item(900, 106002, 2), Item(901, 101001));
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Left/Bt_Inventory");
+			FeatureGame.Click("UIRoot/UI_InventoryItems/UI_Tab/UI_Defence");
+			FeatureGame.Click(Cell + "0/UI_ItemInfo/Bt_Equip");
+			FeatureGame.Until(() => Client(901).m_eState == blame_messages.ItemStatus.Worn);
+			EngineHost.RunFor(1);
+			Assert.Equal("Warrior helmet", GameObject.Find(Cell + "0/Lb_Name").GetComponent<UILabel>().text);
+		}
+
 		// The lobby's inventory opens with the character panel counted from the worn weapon.
 		[Fact]
 		public void TheLobbysInventoryShowsTheWornWeaponsAttack()
