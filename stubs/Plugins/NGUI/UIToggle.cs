@@ -1,9 +1,10 @@
 // Stand-in for NGUI's UIToggle: an on/off switch (check box, tab). A click flips it; turning one on
 // turns off the others of its group: a group other than 0, or in group 0 (the placeholders' prefabs
 // set none) the toggles side by side under one parent, as each screen's prefab groups its tabs; a
-// toggle alone under its parent stays on its own. Each change runs onChange with
-// UIToggle.current set to it; then a tab of such a group shows its page while it is on, as the prefab ties
-// them: the object of the tab's name beside its tab bar (UI_Tab/UI_Weapon and UI_ScrollViews/UI_Weapon). The state set before Start (startsActive) is applied at Start.
+// toggle alone under its parent stays on its own. Each change runs onChange with UIToggle.current set
+// to it; then a tab of such a group shows its page while it is on, as the prefab ties them: the object
+// of the tab's name beside its tab bar (UI_Tab/UI_Weapon and UI_ScrollViews/UI_Weapon). The state set
+// before Start (startsActive) is applied at Start.
 using System.Collections.Generic;
 using UnityEngine;
 
