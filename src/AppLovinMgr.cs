@@ -57,12 +57,16 @@ public class AppLovinMgr : MonoBehaviour
 		if( _ev.Contains( "DISPLAYEDINTER" ) ) { // 전면 광고를 표시할 때.
 		} else if( _ev.Contains( "HIDDENINTER" ) ) { // 전면 광고가 숨겨질 때.
 			if( m_onFinish != null ) {
-				m_onFinish( true );
+				System.Action<bool> onFinish = m_onFinish;
+				m_onFinish = null;
+				onFinish( true );
 			}
 		} else if( _ev.Contains( "LOADEDINTER" ) ) { // 전면 광고를 로딩할 수 있을 때.
 		} else if( _ev == "LOADINTERFAILED" ) { // 전면 광고 로딩을 할 수 없을 때.
 			if( m_onFinish != null ) {
-				m_onFinish( false );
+				System.Action<bool> onFinish = m_onFinish;
+				m_onFinish = null;
+				onFinish( false );
 			}
 		}
 	}
