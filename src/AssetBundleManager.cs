@@ -299,7 +299,7 @@ public class AssetBundleManager : IxbeTra
                         _strPath = Regex.Split(strPath, "assets/resourcedownloadfiles/")[1];
                         _strPath = _strPath.Split('.')[0];
                     }
-                    a_dicAssetbundlePaths.Add(_strPath, strSavedfilePath);
+                    a_dicAssetbundlePaths[_strPath] = strSavedfilePath;
                 }
                 ab.Unload(true);
             }
@@ -357,6 +357,11 @@ public class AssetBundleManager : IxbeTra
                 WWW www = new WWW(string.Format("{0}/{1}/{2}/{3}", m_strUrl, strTargetFolder, "patchlists", strVersion));
 
                 yield return www;
+                if (!string.IsNullOrEmpty(www.error))
+                {
+                    www = null;
+                    continue;
+                }
                 byte[] bytes = www.bytes;
                 string strData = System.Text.Encoding.UTF8.GetString(www.bytes);
                 List<PatchForm.AssetBundleData> loadedData = JsonMapper.ToObject<PatchForm>(strData).m_datas;
@@ -464,7 +469,6 @@ public class AssetBundleManager : IxbeTra
                 yield return www;
                 if (!string.IsNullOrEmpty(www.error))
                 {
-                    i--;
                     continue;
                 }
                 WriteFile("resources", data.m_strName, FileMode.CreateNew, www.bytes);
