@@ -488,6 +488,8 @@ public class BuffController
         }
 
         AddBuff(iInsertPos, p_kBuffInfo);
+        if (!m_BuffDatas.Contains(p_kBuffInfo))
+            return eBuffResult.eNONE;
         p_kBuffInfo.Start();
         
 
@@ -587,7 +589,7 @@ public class BuffController
     }
 
     /// <summary>
-    /// Ends and frees every buff, then clears the list. The visible lists are not emptied.
+    /// Ends and frees every buff, then clears the list and the visible lists.
     /// </summary>
     public void End()
     {
@@ -597,6 +599,8 @@ public class BuffController
             FreeBuff(m_BuffDatas[i]);
         }
         m_BuffDatas.Clear();
+        m_VisibleBuffDatas.Clear();
+        m_VisibleDeBuffDatas.Clear();
 
         m_CharBase.BuffDataChangeCallBack(null);
     }
