@@ -480,7 +480,7 @@ public class CExcelData_ITEM_DATA
 		// The offset value is total memory offset, including byte order mark
 		
 		nLen = newOffset - oldOffset;
-		char[] szText = new char[nLen];
+		char[] szText = new char[(nLen + 1) / 2];
 		Buffer.BlockCopy(pData, oldOffset, szText, 0, nLen);
 
 		// The text is cut at the first carriage return, so a row ending in CR LF yields only the
