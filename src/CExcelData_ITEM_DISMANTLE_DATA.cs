@@ -205,7 +205,7 @@ public class CExcelData_ITEM_DISMANTLE_DATA
 		// The offset value is total memory offset, including byte order mark
 		
 		nLen = newOffset - oldOffset;
-		char[] szText = new char[nLen];
+		char[] szText = new char[(nLen + 1) / 2];
 		Buffer.BlockCopy(pData, oldOffset, szText, 0, nLen);
 
 		// The text stops at the first carriage return.
