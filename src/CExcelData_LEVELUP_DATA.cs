@@ -270,9 +270,9 @@ public class CExcelData_LEVELUP_DATA
 
         // get byte size
         length = to - from;
-        char[] chString1 = new char[length];
+        char[] chString1 = new char[(length + 1) / 2];
         // The bytes are copied raw into chars, two bytes per char, so the text is read as UTF-16
-        // in the platform byte order. Only length/2 chars are filled and the rest stay '\0'.
+        // in the platform byte order. The (length + 1) / 2 chars are all filled.
         Buffer.BlockCopy(pData, from, chString1, 0, length);
         // real size exclude cr, lf
         l = 0;
