@@ -339,7 +339,7 @@ public class CExcelData_MAP_FACTOR_DATA
         // 오프셋 - 2 했는데 도 길이 만큼 트림되는 것임.
         nLength = OffsetEnd - OffsetBegin;
 
-        char[] CharBuf = new char[nLength];
+        char[] CharBuf = new char[(nLength + 1) / 2];
 
 
         // The bytes are copied into a char array and read as UTF-16 code units.
