@@ -494,7 +494,7 @@ public class CExcelData_NPC_DATA
             nTextLen += 2;
 
         nLength = nTextTotalLen - nTextLen;
-        char[] RawBuffer = new char[nLength];
+        char[] RawBuffer = new char[(nLength + 1) / 2];
         // BlockCopy copies raw bytes into a char array, two bytes per char in the platform's byte
         // order. With offsets 10 and 20, that gives 10 bytes, or 5 chars.
         Buffer.BlockCopy(pData, nTextLen, RawBuffer, 0, nLength);
