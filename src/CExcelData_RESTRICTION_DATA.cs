@@ -310,7 +310,7 @@ public class CExcelData_RESTRICTION_DATA{
 		// The raw bytes are copied into chars, each char taking 2 bytes.
 		int nByteCount = (int)(nEnd -nStart);
 		
-		char [] chStringData = new char[nByteCount ];
+		char [] chStringData = new char[(nByteCount + 1) / 2];
 		Buffer.BlockCopy(pData , (int) nStart , chStringData , 0, nByteCount);
 	
 		// The line is cut at the first '\r'. If there is none, the whole slice is kept.
