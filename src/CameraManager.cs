@@ -480,7 +480,9 @@ public class CameraManager : MonoBehaviour
 			{
 				// Once every material is opaque, the renderer gets back the shared materials saved
 				// before the shader swap, and the saved entry is dropped.
-				m_RemoveOcculudedObject[i].m_Renderer.materials = mOldMaterials[m_RemoveOcculudedObject[i].m_Obj];
+				Material[] oldMaterials;
+				if(mOldMaterials.TryGetValue(m_RemoveOcculudedObject[i].m_Obj, out oldMaterials))
+					m_RemoveOcculudedObject[i].m_Renderer.materials = oldMaterials;
 				mOldMaterials.Remove(m_RemoveOcculudedObject[i].m_Obj);
 				m_RemoveOcculudedObject.RemoveAt(i);
 			}
@@ -827,7 +829,7 @@ public class CameraManager : MonoBehaviour
 		m_rayCameraExceptionProcess.origin = m_v3CameraExceptionStartPosition;
 		m_rayCameraExceptionProcess.direction = (m_v3CameraExceptionEndPosition - m_v3CameraExceptionStartPosition);
 
-		RaycastHit[] tempHit = Physics.RaycastAll(m_rayCameraExceptionProcess, Mathf.Max(m_fFarDistance, m_fDistance) + 1, 1 << LayerMask.NameToLayer("Occlude"));
+		RaycastHit[] tempHit = Physics.RaycastAll(m_rayCameraExceptionProcess, Vector3.Distance(m_v3CameraExceptionStartPosition, m_v3CameraExceptionEndPosition), 1 << LayerMask.NameToLayer("Occlude"));
 		if(tempHit != null) {
 			for(int i=0; i<tempHit.Length; i++) {
 				if(tempHit[i].collider.gameObject.GetComponent<Renderer>() == null) {
