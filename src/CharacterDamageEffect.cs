@@ -448,7 +448,7 @@ public class CharacterDamageEffect : KSMono
 			for (int nMeshIndex = m_nArrayCount2; nMeshIndex >= 0; --nMeshIndex)
 			{
                 m_mtTempTest.Add(e.Current.Key.materials[nMeshIndex]);
-                if (m_mtTempTest[m_mtTempTest.Count - 1].shader.name == "Britevik/matcap" || m_mtTempTest[m_mtTempTest.Count - 1].shader.name == "Britevik/CartoonRim")
+                if (null != m_mtTempTest[m_mtTempTest.Count - 1] && (m_mtTempTest[m_mtTempTest.Count - 1].shader.name == "Britevik/matcap" || m_mtTempTest[m_mtTempTest.Count - 1].shader.name == "Britevik/CartoonRim"))
 				{
                     m_mtTempTest[m_mtTempTest.Count - 1].SetColor("_RimColor", m_crDamage);
 
@@ -498,8 +498,9 @@ public class CharacterDamageEffect : KSMono
                     {
                         m_DefaultMaterial.Remove(m_MeshRenderer[Index]);
                         m_DefaultMaterial.Add(p_meshReneres, p_meshReneres.sharedMaterials);
-                        m_mtDefault = p_meshReneres.sharedMaterials[j];
+                        m_mtDefault = j < p_meshReneres.sharedMaterials.Length ? p_meshReneres.sharedMaterials[j] : m_mtDefault;
                         m_MeshRenderer[Index] = p_meshReneres;
+                        break;
                     }
                 }
             }
