@@ -349,9 +349,9 @@ public class DamageCalculationData
         m_nCharacterLV = (int)p_PlayerInfo.level;
 
         //weapon weightvalue
-        if (PlayerManager.instance.m_PlayerInfo[0].curEquipItems.m_dicItems[ItemData.eITEM_SUB_KIND.HAND_RIGHT] != null)
+        if (p_PlayerInfo.curEquipItems.m_dicItems[ItemData.eITEM_SUB_KIND.HAND_RIGHT] != null)
         {
-            m_nWeaponLV = (int)PlayerManager.instance.m_PlayerInfo[0].curEquipItems.m_dicItems[ItemData.eITEM_SUB_KIND.HAND_RIGHT].m_lLevel;
+            m_nWeaponLV = (int)p_PlayerInfo.curEquipItems.m_dicItems[ItemData.eITEM_SUB_KIND.HAND_RIGHT].m_lLevel;
         }
         else
         {
