@@ -151,6 +151,7 @@ public class DamageManager : IxbeTra
         if (defenderType == 1 || defenderType == 2)
         {
             PetManager.Instance.AdditiveCharBuff(ref finalDefence, EPetAbilityCharBuff.eCHAR_PHYSICAL_DEFENSE_UP_RATIO);
+            fDefenseTemp = finalDefence;
         }
 
 		// -------------------------최종 위력 판정 --------------------//
@@ -194,7 +195,7 @@ public class DamageManager : IxbeTra
 
             // fINC_ATTACK is scaled by 0.001 here but 0.01 in the attack formula, so 100 raises
             // the level term by 10%.
-            defenderGuard = (float)defenderData.fTOTAL_DEFENSE * (1 + defenderData.fINC_DEFENSE * 0.01f) / ((attackerData.nCharacterLV * factor * (1 + attackerData.fINC_ATTACK * 0.001f) + attackerData.nWeaponLV) * 100f + (float)defenderData.fTOTAL_DEFENSE * (1 + defenderData.fINC_DEFENSE * 0.01f)); // 스킬의 공격력과 캐릭터 레벨, 방어력의 비율을 변경
+            defenderGuard = (float)finalDefence * (1 + defenderData.fINC_DEFENSE * 0.01f) / ((attackerData.nCharacterLV * factor * (1 + attackerData.fINC_ATTACK * 0.001f) + attackerData.nWeaponLV) * 100f + (float)finalDefence * (1 + defenderData.fINC_DEFENSE * 0.01f)); // 스킬의 공격력과 캐릭터 레벨, 방어력의 비율을 변경
         }
 
         // 3. 데미지 감산 적용---------------------------------------------------------------------------------------------
@@ -370,8 +371,8 @@ public class DamageManager : IxbeTra
         {
             // Type 4 here uses the plain level, with no log factor and no item defence bonus,
             // unlike DamageProcess.
-            defenderGuard = defenderData.fTOTAL_DEFENSE * (1 + defenderData.fINC_DEFENSE * 0.01f) /
-                            (attackerData.nCharacterLV * 100f + defenderData.fTOTAL_DEFENSE * (1 + defenderData.fINC_DEFENSE * 0.01f));
+            defenderGuard = finalDefence * (1 + defenderData.fINC_DEFENSE * 0.01f) /
+                            (attackerData.nCharacterLV * 100f + finalDefence * (1 + defenderData.fINC_DEFENSE * 0.01f));
         }
         else
         {
@@ -382,8 +383,8 @@ public class DamageManager : IxbeTra
                 factor = attackerData.nCharacterLV;
             }
 
-            defenderGuard = defenderData.fTOTAL_DEFENSE * (1 + defenderData.fINC_DEFENSE * 0.01f) /
-                           ((attackerData.nCharacterLV * factor * (1 + attackerData.fINC_ATTACK * 0.001f) + attackerData.nWeaponLV) * 100f + defenderData.fTOTAL_DEFENSE * (1 + defenderData.fINC_DEFENSE * 0.01f)); // 스킬의 공격력과 캐릭터 레벨, 방어력의 비율을 변경
+            defenderGuard = finalDefence * (1 + defenderData.fINC_DEFENSE * 0.01f) /
+                           ((attackerData.nCharacterLV * factor * (1 + attackerData.fINC_ATTACK * 0.001f) + attackerData.nWeaponLV) * 100f + finalDefence * (1 + defenderData.fINC_DEFENSE * 0.01f)); // 스킬의 공격력과 캐릭터 레벨, 방어력의 비율을 변경
         }
 
         // 3. 데미지 감산 적용---------------------------------------------------------------------------------------------
