@@ -93,6 +93,11 @@ public class EventTriggerManager : IxbeTra
 
         m_ExtraGroupArr = new int[EXTRA_GROUP_MAX];
         m_TgrIdxExtraGrp = new int[EXTRA_GROUP_MAX];
+        for (int i = 0; i < EXTRA_GROUP_MAX; ++i)
+        {
+            m_ExtraGroupArr[i] = EMPTY_VALUE;
+            m_TgrIdxExtraGrp[i] = EMPTY_VALUE;
+        }
         
         InitExtraGroupArr();
 
@@ -249,15 +254,15 @@ public class EventTriggerManager : IxbeTra
 
     public void SetDieGroupArrAsIndex(int groupNum)
     {
-        // m_CurTriggerDataIndex holds a TriggerIndex from Run_Spawn but is used here as a list
-        // position, so this only lines up while trigger indexes match list order.
-        if(m_CurTriggerDataIndex > m_CurDatas.Count - 1)
+        // m_CurTriggerDataIndex holds a one-based TriggerIndex from Run_Spawn, so its row sits at
+        // list position index minus one; this only lines up while trigger indexes match list order.
+        if(m_CurTriggerDataIndex < 1 || m_CurTriggerDataIndex > m_CurDatas.Count)
         {
             return;
         }
 
-        if (m_CurDatas[m_CurTriggerDataIndex].ActionType == EventTriggerData.eACTION_TYPE.SPAWN ||
-            m_CurDatas[m_CurTriggerDataIndex].ActionType == EventTriggerData.eACTION_TYPE.RESET_CONDITION_STATUS)
+        if (m_CurDatas[m_CurTriggerDataIndex - 1].ActionType == EventTriggerData.eACTION_TYPE.SPAWN ||
+            m_CurDatas[m_CurTriggerDataIndex - 1].ActionType == EventTriggerData.eACTION_TYPE.RESET_CONDITION_STATUS)
         {
             int emptyIdx = GetEmptyIdxOfDieGroupArr();
 
@@ -336,7 +341,7 @@ public class EventTriggerManager : IxbeTra
     #region 처리 함수들
     /// <summary>
     /// Only fills the slots when a boss trigger exists; otherwise the arrays keep whatever they
-    /// held, which right after Initialize is all zeros, not EMPTY_VALUE.
+    /// held, which right after Initialize is EMPTY_VALUE in every slot.
     /// </summary>
     private void InitExtraGroupArr()
     {
@@ -1270,8 +1275,8 @@ public class EventTriggerManager : IxbeTra
 
         for(int i = 0; i < m_TgrIdxExtraGrp.Length; ++i)
         {
-            // After InitExtraGroupArr has run with no boss trigger, these slots keep their initial
-            // zero rather than EMPTY_VALUE, and a zero passes this check and reaches index -1.
+            // After InitExtraGroupArr has run with no boss trigger, unfilled slots keep their
+            // initial EMPTY_VALUE and are skipped by this check.
             if(m_TgrIdxExtraGrp[i] != EMPTY_VALUE)
             {
                 m_eventTriggerCheckers[m_TgrIdxExtraGrp[i] - 1].ResetChecker();
