@@ -156,10 +156,10 @@ public class GoldDungeonManager : IxbeTra
     public void GoldGain()
     {
         m_nKillMonsterCount++;
-        // m_nGold is a running sum, and each kill then adds that whole sum to the total. With 10
-        // gold per kill, three kills give m_nGold 30 but m_nTotalGold 10+20+30 = 60.
+        // m_nGold is a running sum, and each kill adds one kill's reward to the total. With 10
+        // gold per kill, three kills give m_nGold 30 and m_nTotalGold 30.
         m_nGold += m_nKillMonsterRewardGold;
-        m_nTotalGold += m_nGold;
+        m_nTotalGold += m_nKillMonsterRewardGold;
         ((UI_InGamePause)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.InGamePause)).AddGold(m_nGold);
     }
 
