@@ -257,6 +257,10 @@ public class ItemStatus
     {
         for (int i = 0; i < setItems.Count; i++)
         {
+            // Attack speed and move speed set bonuses are never added, so they are not removed.
+            if (setItems[i].affect.affectCode == eAffectCode.eATTACK_SPEED_UP_RATIO ||
+                setItems[i].affect.affectCode == eAffectCode.eMOVE_SPEED_UP_RATIO) continue;
+
             if (affects.ContainsKey(setItems[i].affect.affectCode))
             {
                 affects[setItems[i].affect.affectCode].value -= setItems[i].affect.value;
