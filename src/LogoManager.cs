@@ -55,7 +55,20 @@ public sealed class LogoManager : ObteVex.IxbeTra
             Debug.Log(wwwText);
             // A missing field in the JSON leaves server_status at 0, which is read as the server
             // being open.
-            Response serverResponse = JsonUtility.FromJson<ServerResponse.Response>(wwwText);
+            Response serverResponse = null;
+            try
+            {
+                serverResponse = JsonUtility.FromJson<ServerResponse.Response>(wwwText);
+            }
+            catch (System.ArgumentException)
+            {
+            }
+            if (serverResponse == null)
+            {
+                PopupManager.instance.ShowPopupOneButton("네트워크 연결이 실패하였습니다\n게임을 종료합니다.\n잠시후 다시 시도해 주세요.",
+                    CDataManager.m_LocalText["ok"], () => { MainManager.instance.ApplicationExit(); }, false);
+                yield break;
+            }
             int server_status = serverResponse.server_status;
             string message = serverResponse.message;
             // Only status 0 lets startup continue; any other value shows the server's own message
