@@ -133,7 +133,8 @@ public class LowEnergyMode : MonoBehaviour
 			break;
 
 		case ELowEnergyMode.OFF:
-			SetLowEnergyModeState( ELowEnergyModeState.STOP );
+			SetState( ELowEnergyModeState.STOP );
+			m_kScreenSaver.Switch( EScreenSaverState.OFF );
 			break;
 		}
 	}
