@@ -156,13 +156,13 @@ public class MapData
 	}
 
 	/// <summary>
-	/// True when the shop info for mName has no slot bought; the loop count is the number of shop
-	/// infos, not the length of the buy flags.
+	/// True when the shop info for mName has no slot bought; the loop count is the length of the
+	/// buy flags.
 	/// </summary>
 	public bool IsAllBuffItemOff(string mName)
 	{
 		CharacterLobbyInfo cInfo = UserManager.instance.m_CurPlayingCharInfo;
-		for(int i=0 ; i<cInfo.mShopInfos.Count ; i++)
+		for(int i=0 ; i<cInfo.mShopInfos[mName].bMiniShopBuy.Length ; i++)
 		{	
 			if(cInfo.mShopInfos[mName].bMiniShopBuy[i])
 			{
