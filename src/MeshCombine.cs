@@ -25,8 +25,8 @@ public class MeshCombine : MonoBehaviour {
     // blam ex
     private readonly string m_strShaderName = "Blame/Cube";
     /// <summary>
-    /// Order matters: UVs are remapped only from the rects of the first entry, so its textures set
-    /// the layout for the whole mesh.
+    /// Order matters: UVs are remapped only from the rects of the first entry that has textures, so
+    /// its textures set the layout for the whole mesh.
     /// </summary>
     private readonly string[] m_strShaderProperty = new string[] { "_MainTex", "_Normal", "_Specular" };
 
@@ -52,9 +52,12 @@ public class MeshCombine : MonoBehaviour {
 
         SkinnedMeshRenderer[] renderer_ = GetComponentsInChildren<SkinnedMeshRenderer>();
 
-        // No skinned children: nothing to merge, so the component just removes itself.
+        // No skinned children: nothing to merge, so the component restores the animator and
+        // removes itself.
         if (renderer_.Length == 0)
         {
+            if (m_animator != null)
+                m_animator.enabled = true;
             Destroy(this);
             return;
         }
@@ -103,11 +106,9 @@ public class MeshCombine : MonoBehaviour {
                 string strProperty = atlasInfos[k].strShaderTextureProperty;
 
                 // Reading .material instantiates a per-renderer material copy. A missing texture
-                // is skipped, so the list can be shorter than the renderer list and stop lining up
-                // with packing rects.
+                // is kept as null, so the list lines up with the renderer list and packing rects.
                 Texture2D texture2D = renderer_[i].material.GetTexture(strProperty) as Texture2D;
-                if (texture2D != null)
-                    atlasInfos[k].textures.Add(texture2D);
+                atlasInfos[k].textures.Add(texture2D);
             }
 
             // Meshes
@@ -154,20 +155,21 @@ public class MeshCombine : MonoBehaviour {
 
         for (int i = 0; i < atlasInfos.Count; i++)
         {
-            if (atlasInfos[i].textures.Count == 0)
+            if (atlasInfos[i].textures.TrueForAll(t => t == null))
                 continue;
 
-            // Atlas uses the first texture's format; PackTextures may shrink rects to fit the 1024
-            // limit with zero padding.
-            atlasInfos[i].textureAtlas = new Texture2D(1024, 1024, atlasInfos[i].textures[0].format, false);
-            atlasInfos[i].packingAtlas = atlasInfos[i].textureAtlas.PackTextures(atlasInfos[i].textures.ToArray(), 0, 1024);
+            // Atlas uses the first present texture's format; PackTextures may shrink rects to fit
+            // the 1024 limit with zero padding.
+            atlasInfos[i].textureAtlas = new Texture2D(1024, 1024, atlasInfos[i].textures.Find(t => t != null).format, false);
+            atlasInfos[i].packingAtlas = atlasInfos[i].textureAtlas.PackTextures(GetPackingTextures(atlasInfos[i].textures), 0, 1024);
         }
 
         // UV
         Vector2[] originalUVs = skinnedMeshRenderer.sharedMesh.uv;
-        // Every texture slot shares the rects from the first slot, so all slots must hold the same
-        // textures in the same order.
-        Vector2[] atlasUVs = GetAtlasUV(originalUVs, atlasInfos[0].packingAtlas, nMeshIndexes);
+        // Every texture slot shares the rects from the first slot with textures, so all slots must
+        // hold the same textures in the same order.
+        AtlasInfo uvSource = atlasInfos.Find(a => a.packingAtlas != null);
+        Vector2[] atlasUVs = uvSource != null ? GetAtlasUV(originalUVs, uvSource.packingAtlas, nMeshIndexes) : originalUVs;
 
         // Material
         Material mat = new Material(Shader.Find(m_strShaderName));
@@ -224,6 +226,8 @@ public class MeshCombine : MonoBehaviour {
 
         if (renderer_.Length == 0)
         {
+            if (m_animator != null)
+                m_animator.enabled = true;
             Destroy(this);
             return;
         }
@@ -265,8 +269,7 @@ public class MeshCombine : MonoBehaviour {
                 string strProperty = atlasInfos[k].strShaderTextureProperty;
 
                 Texture2D texture2D = renderer_[i].material.GetTexture(strProperty) as Texture2D;
-                if (texture2D != null)
-                    atlasInfos[k].textures.Add(texture2D);
+                atlasInfos[k].textures.Add(texture2D);
             }
 
             // Meshes
@@ -302,17 +305,18 @@ public class MeshCombine : MonoBehaviour {
 
         for (int i = 0; i < atlasInfos.Count; i++)
         {
-            if (atlasInfos[i].textures.Count == 0)
+            if (atlasInfos[i].textures.TrueForAll(t => t == null))
                 continue;
 
-            atlasInfos[i].textureAtlas = new Texture2D(1024, 1024, atlasInfos[i].textures[0].format, false);
-            atlasInfos[i].packingAtlas = atlasInfos[i].textureAtlas.PackTextures(atlasInfos[i].textures.ToArray(), 0, 1024);
+            atlasInfos[i].textureAtlas = new Texture2D(1024, 1024, atlasInfos[i].textures.Find(t => t != null).format, false);
+            atlasInfos[i].packingAtlas = atlasInfos[i].textureAtlas.PackTextures(GetPackingTextures(atlasInfos[i].textures), 0, 1024);
         }
 
         // UV
         Vector2[] originalUVs = skinnedMeshRenderer.sharedMesh.uv;
-        // Rects from the first NPC slot drive the UVs for every slot here as well.
-        Vector2[] atlasUVs = GetAtlasUV(originalUVs, atlasInfos[0].packingAtlas, nMeshIndexes);
+        // Rects from the first NPC slot with textures drive the UVs for every slot here as well.
+        AtlasInfo uvSource = atlasInfos.Find(a => a.packingAtlas != null);
+        Vector2[] atlasUVs = uvSource != null ? GetAtlasUV(originalUVs, uvSource.packingAtlas, nMeshIndexes) : originalUVs;
 
         // Material
         Material mat = new Material(Shader.Find(m_strShaderName2));
@@ -345,6 +349,25 @@ public class MeshCombine : MonoBehaviour {
             m_animator.enabled = true;
 
         Destroy(this);
+    }
+
+    /// <summary>
+    /// Fills the gaps left by parts without a texture in a slot with a white 1x1 texture so each
+    /// part keeps its own rect.
+    /// </summary>
+    private Texture2D[] GetPackingTextures(List<Texture2D> textures)
+    {
+        Texture2D[] result = textures.ToArray();
+        for (int i = 0; i < result.Length; i++)
+        {
+            if (result[i] == null)
+            {
+                result[i] = new Texture2D(1, 1);
+                result[i].SetPixel(0, 0, Color.white);
+                result[i].Apply();
+            }
+        }
+        return result;
     }
 
     private int GetSubMeshCount(SkinnedMeshRenderer[] smRenderers)
