@@ -291,7 +291,7 @@ public partial class NetworkReceiver
 
         for (int iaffectcount = 0; iaffectcount < AttackInfo.skillinfo.system_Affect_Code.Count; ++iaffectcount)
         {
-            if( p_ApplyBuffList[iaffectcount] == (long)blame_messages.AffectType.eAPPLY)
+            if( p_ApplyBuffList[0] == (long)blame_messages.AffectType.eAPPLY)
             {          
                 // An applied affect is shown only when the skill's target state matches the
                 // relation: friendly skills on allies, hostile skills on enemies, or any target.
@@ -321,7 +321,7 @@ public partial class NetworkReceiver
                     }
                 }
             }
-            else if (p_ApplyBuffList[iaffectcount] == (long)blame_messages.AffectType.eRESIST)
+            else if (p_ApplyBuffList[0] == (long)blame_messages.AffectType.eRESIST)
             {
                 // Resist feedback is shown only when the local character (unique ID zero) is the
                 // attacker or the target.
@@ -369,7 +369,7 @@ public partial class NetworkReceiver
         {
             // Unlike link processing, there is no friend or foe or self check here; every flagged
             // affect is applied.
-            if (p_ApplyBuffList[iaffectcount] == 1)
+            if (p_ApplyBuffList[0] == 1)
             {
                 p_Srcchar.m_SkillNetReturnData.m_Target = p_Destchar;
                 p_Destchar.m_HitSkillNetData.m_NetBuffData.Add(BuffController.CreateBuffFactory(p_Srcchar, p_Destchar.m_BuffController, AttackInfo.skillinfo, iaffectcount));
