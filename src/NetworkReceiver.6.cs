@@ -161,6 +161,7 @@ public partial class NetworkReceiver
                     if (NpcManager.instance.m_PlayerSummonList[(int)repl.p_petcode].Acquire)    // 해당 펫 보유 중
                     {
                         NpcManager.instance.m_PlayerSummonList[(int)repl.p_petcode].nCount++;
+                        NpcManager.instance.m_PlayerSummonProp[(int)repl.p_petcode].Summon_nCount = NpcManager.instance.m_PlayerSummonList[(int)repl.p_petcode].nCount;
                         NpcManager.instance.m_PlayerSummonList[(int)repl.p_petcode].isAcquire
                              = NpcManager.instance.m_PlayerSummonProp[(int)repl.p_petcode].Summon_Check_isAcquire
                              = true;
