@@ -1103,9 +1103,8 @@ public class NetworkSender
 		{
 			ReNameSoulPageReq kMessage = new ReNameSoulPageReq();
 
-			// This page number is sent as passed, without the +1 used by the other soul page
-			// requests.
-			kMessage.soulpage = p_nSelectPage;
+			// Converts the zero-based page to one-based, as in the other soul page requests.
+			kMessage.soulpage = p_nSelectPage + 1;
 			kMessage.rename = p_strName;
 
 			NetworkManager.instance.SendMessageToNetwork(kMessage, Fun.MessageType.ReNameSoulPageReq);
