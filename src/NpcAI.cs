@@ -1858,9 +1858,8 @@ public class NpcAI : AI
 	{
 		m_bBattleStart = false;
 
-		// The flag is set back to true straight after being cleared, so once a battle has begun
-		// this method leaves it set to true.
-		m_bBattleStart = true;
+		// The flag stays cleared here, so the NPC leaves battle and can patrol again.
+		m_bBattleStart = false;
 	}
 	
 	public void GatherAggro(GameObject p_Source, uint p_iAggroValue, bool p_bImmedately = false)
