@@ -274,11 +274,14 @@ public class PetManager : PetAbilityData
 
     /// <summary>
     /// Revival stays OVERUSED once spent, so re-summing cannot rearm it; only
-    /// ResetConsumableAbility clears it. HP_ALL is set here but never cleared by this loop.
+    /// ResetConsumableAbility clears it. HP_ALL is cleared and set again on every re-sum.
     /// </summary>
     private void SumAllPetInGameBuff()
     {
         ResetInGameBuff();
+        m_eHPAll = EPetAbilityInGameBuff.INVALID_CODE;
+        if (m_eAutoResurrection != EPetAbilityInGameBuff.OVERUSED)
+            m_eAutoResurrection = EPetAbilityInGameBuff.INVALID_CODE;
 
         Pet kPet = null;
         Transform tfObj = null;
