@@ -430,7 +430,7 @@ public sealed class PlayerManager : IxbeTra
         player_info.m_MaxKillMonsterCount = info.m_MaxKillMonsterCount;
         player_info.m_GainGold = info.m_GainGold;
         player_info.m_MaxGainGold = info.m_MaxGainGold;
-        player_info.m_GainCoin = info.coin;
+        player_info.m_GainCoin = info.m_GainCoin;
         player_info.m_MaxGainCoin = info.m_MaxGainCoin;
 
 
@@ -1021,12 +1021,22 @@ public sealed class PlayerManager : IxbeTra
 
             if ( m_PlayerInfo[playerIdx].jobType == eCharacter.eWizard )
             {
-                // Wizard weapons are found by tag across the whole scene, not under this
-                // character, so every tagged object in the scene is collected.
-                m_PlayerInfo[playerIdx].m_MWeapons = GameObject.FindGameObjectsWithTag( "HAND_RIGHT" );
-                m_PlayerInfo[playerIdx].m_Weapons = GameObject.FindGameObjectsWithTag( "HAND_LEFT" );
+                // Wizard weapons are found by tag under this character only.
+                m_PlayerInfo[playerIdx].m_MWeapons = FindChildrenWithTag( m_PlayerInfo[playerIdx].playerObj, "HAND_RIGHT" );
+                m_PlayerInfo[playerIdx].m_Weapons = FindChildrenWithTag( m_PlayerInfo[playerIdx].playerObj, "HAND_LEFT" );
             }
         }
+    }
+
+    private static GameObject[] FindChildrenWithTag(GameObject root, string tag)
+    {
+        List<GameObject> found = new List<GameObject>();
+        foreach (Transform t in root.GetComponentsInChildren<Transform>())
+        {
+            if (t.CompareTag(tag))
+                found.Add(t.gameObject);
+        }
+        return found.ToArray();
     }
 
     public List<PlayerInfo> playerInfoList
@@ -1314,9 +1324,9 @@ public sealed class PlayerManager : IxbeTra
         }
         else
         {
-            // AddPotion and SetTotalPotion pass the code itself to this constructor, unlike
-            // GetPotionData, which passes code - 1.
-            PotionData tmpPotionData = new PotionData(code);
+            // Like GetPotionData, AddPotion and SetTotalPotion pass code - 1, since this
+            // constructor takes a 0-based index.
+            PotionData tmpPotionData = new PotionData(code - 1);
             tmpPotionData.PotionCount = count;
 
             m_PlayerInfo[MYPLAYER_INDEX].myPotionDic.Add(code, tmpPotionData);
@@ -1334,7 +1344,7 @@ public sealed class PlayerManager : IxbeTra
         }
         else
         {
-            PotionData tmpPotionData = new PotionData(code);
+            PotionData tmpPotionData = new PotionData(code - 1);
             tmpPotionData.PotionCount = count;
 
             m_PlayerInfo[MYPLAYER_INDEX].myPotionDic.Add(code, tmpPotionData);
