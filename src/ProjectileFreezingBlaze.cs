@@ -303,9 +303,9 @@ public class ProjectileFreezingBlaze : KSMono
             m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[0].m_EffPrefab.transform.rotation = Quaternion.LookRotation(m_forward);
             m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[0].m_EffPrefab.SetActive(true);
 
-            m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[m_iObjListIdx].m_bIsPlaying = true;
+            m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[0].m_bIsPlaying = true;
 
-            m_charObject.m_EffectSkillManager.m_PlayingEffObjs.Add(m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[m_iObjListIdx]);
+            m_charObject.m_EffectSkillManager.m_PlayingEffObjs.Add(m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[0]);
         }
 
         // Also set by arrival, so EndAction runs only once per flight.
@@ -337,7 +337,7 @@ public class ProjectileFreezingBlaze : KSMono
             List<CharacterBase> targets = new List<CharacterBase>();
             if (p_SkillInfo.target_Type != eTargetType.eAREA)
             {
-                m_SkillSender.DoSkill(m_charObject, m_goTarget, p_SkillInfo, 0, true);
+                m_SkillSender.DoSkill(m_charObject, m_goTarget, p_SkillInfo, p_iHitIndex, true);
             }
             else
             {
