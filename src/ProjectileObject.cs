@@ -102,9 +102,9 @@ public class ProjectileObject : KSMono
         {
             UnityEngine.NavMeshHit navMeshPos;
             // Area shots snap their landing point onto the NavMesh within 10 units on all areas;
-            // with no hit, navMeshPos keeps its default position.
-            UnityEngine.NavMesh.SamplePosition(m_targetPosition, out navMeshPos, 10f, 255);
-            m_targetPosition = navMeshPos.position;
+            // with no hit, the computed landing point is kept.
+            if (UnityEngine.NavMesh.SamplePosition(m_targetPosition, out navMeshPos, 10f, 255))
+                m_targetPosition = navMeshPos.position;
         }
 
         m_SkillSender = gameObject.GetComponent<SkillSender>();
