@@ -130,6 +130,7 @@ public class ScreenSaver
     public void FindSceneCamera()
     {
         Camera[] akCamera               = Camera.allCameras;
+        Dictionary<Camera, int> dicPrevCameras = new Dictionary<Camera, int>(m_dicCameras);
         // Clearing first stops Add from throwing on a camera already in the map.
         ClearSceneCamera();
 
@@ -139,8 +140,11 @@ public class ScreenSaver
                 kCamera.tag == CAMERATAG_UICAMERA)
             {
                 // The mask is saved here, before any change, so RESTORE can put back the scene's
-                // own value.
-                m_dicCameras.Add(kCamera, kCamera.cullingMask);
+                // own value; a camera already blanked by the saver keeps its earlier saved mask.
+                int nSavedMask;
+                if (m_eState != EScreenSaverState.ON || !dicPrevCameras.TryGetValue(kCamera, out nSavedMask))
+                    nSavedMask = kCamera.cullingMask;
+                m_dicCameras.Add(kCamera, nSavedMask);
             }
         }
 
