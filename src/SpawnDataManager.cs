@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 using System.Collections.Generic;
 
 // 읽는건 AssetBundleManager 에서 처리함..(강제)
@@ -89,17 +90,17 @@ public class SpawnDataManager : ObteVex.IxbeTra
 
             heroSpawnerData.m_nHeroSpawnerID = br.ReadInt32();
             heroSpawnerData.m_nHeroSpawnerGroup = br.ReadInt32();
-            heroSpawnerData.m_v3Position = new Vector3(float.Parse(br.ReadString()),
-                                        float.Parse(br.ReadString()),
-                                        float.Parse(br.ReadString()));
+            heroSpawnerData.m_v3Position = new Vector3(float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                        float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                        float.Parse(br.ReadString(), CultureInfo.InvariantCulture));
 
-            heroSpawnerData.m_v3EulerAngles = new Vector3(float.Parse(br.ReadString()),
-                                        float.Parse(br.ReadString()),
-                                        float.Parse(br.ReadString()));
+            heroSpawnerData.m_v3EulerAngles = new Vector3(float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                        float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                        float.Parse(br.ReadString(), CultureInfo.InvariantCulture));
 
-            heroSpawnerData.m_v3LocalScale = new Vector3(float.Parse(br.ReadString()),
-                                        float.Parse(br.ReadString()),
-                                        float.Parse(br.ReadString()));
+            heroSpawnerData.m_v3LocalScale = new Vector3(float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                        float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                        float.Parse(br.ReadString(), CultureInfo.InvariantCulture));
 
             m_HeroSpawnerDataList.Add(heroSpawnerData);
         }
@@ -125,17 +126,17 @@ public class SpawnDataManager : ObteVex.IxbeTra
                 npcSpawnerData.m_nFreeActivityRadius_cm = br.ReadInt32();
                 npcSpawnerData.m_nAIGroupID = br.ReadInt32();
 
-                npcSpawnerData.m_v3Position = new Vector3(float.Parse(br.ReadString()),
-                                            float.Parse(br.ReadString()),
-                                            float.Parse(br.ReadString()));
+                npcSpawnerData.m_v3Position = new Vector3(float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                            float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                            float.Parse(br.ReadString(), CultureInfo.InvariantCulture));
 
-                npcSpawnerData.m_v3EulerAngles = new Vector3(float.Parse(br.ReadString()),
-                                            float.Parse(br.ReadString()),
-                                            float.Parse(br.ReadString()));
+                npcSpawnerData.m_v3EulerAngles = new Vector3(float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                            float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                            float.Parse(br.ReadString(), CultureInfo.InvariantCulture));
 
-                npcSpawnerData.m_v3LocalScale = new Vector3(float.Parse(br.ReadString()),
-                                            float.Parse(br.ReadString()),
-                                            float.Parse(br.ReadString()));
+                npcSpawnerData.m_v3LocalScale = new Vector3(float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                            float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                            float.Parse(br.ReadString(), CultureInfo.InvariantCulture));
 
 #if true
                 // 위로는 웨이포인트
