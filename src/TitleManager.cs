@@ -17,6 +17,7 @@ public sealed class TitleManager : ObteVex.IxbeTra
 
     private static TitleManager m_Instance;
     private eSTATUS m_eStatus;
+    private bool m_bTitleLoaded;
 
     public bool m_bFromTitle = false;
 
@@ -43,6 +44,7 @@ public sealed class TitleManager : ObteVex.IxbeTra
     public override void Initialize()
     {
         m_eStatus = eSTATUS.ePREPARE;
+        m_bTitleLoaded = false;
     }
 
     public override void Process()
@@ -50,9 +52,12 @@ public sealed class TitleManager : ObteVex.IxbeTra
         switch(m_eStatus)
         {
             case eSTATUS.ePREPARE:
-                // Runs on every Process call while the state stays ePREPARE, so the scene is
-                // reloaded each frame until the move to eREADY.
-                UnityEngine.SceneManagement.SceneManager.LoadScene("Title");
+                // The scene is loaded once, even if the state stays ePREPARE for several frames.
+                if (!m_bTitleLoaded)
+                {
+                    UnityEngine.SceneManagement.SceneManager.LoadScene("Title");
+                    m_bTitleLoaded = true;
+                }
                 // After a guest-to-Google switch the manager waits for a live connection before
                 // going on; other login types go on at once.
                 if (MainManager.instance.m_LastLogInType == eLOGIN_TYPE.GUEST_TO_GOOGLE)
