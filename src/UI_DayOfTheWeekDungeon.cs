@@ -245,6 +245,7 @@ public class UI_DayOfTheWeekDungeon : BaseScene
         DayOfTheWeekDungeonManager.instance.eDayOfTheWeek = p_eCurrentTab;
 
         SelectDayOfTheWeekLevelOfDifficultySetting(p_eCurrentTab);
+        MyInformation();
     }
 
     /// <summary>
@@ -388,6 +389,7 @@ public class UI_DayOfTheWeekDungeon : BaseScene
         DayOfTheWeekDungeonManager.instance.eDungeonLevel = p_eCurrentTab;
 
         SelectLevelOfDifficulty(p_eCurrentTab);
+        MyInformation();
     }
 
     void SelectLevelOfDifficulty(DungeonLevel p_eDungeonLevel)
