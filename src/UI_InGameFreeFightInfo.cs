@@ -134,6 +134,7 @@ public class UI_InGameFreeFightInfo : BaseUIComponent {
 		{
 			if(i < m_userInfoList.Count)
 			{
+				m_userInfoList[i].m_fCurHP = -1f;
 				if(m_userInfoList[i].m_strName != null)
 				{
 					if(!m_userInfoUI[i].m_goUserInfoUI.activeInHierarchy)
