@@ -1029,7 +1029,9 @@ public class UI_InventoryItems : BaseUIComponent
         m_BtWholeSell.gameObject.SetActive(true);
         m_BtDetSell.gameObject.SetActive(false);
         m_BtCancelSell.gameObject.SetActive(false);
-        SetSortButtons(true);
+        // ClickTab shows no sort button for the etc tab.
+        if (m_curTab != eTAB.ETC)
+            m_BtSort[(int)m_curTab].gameObject.SetActive(true);
 
         // Every cell showing a selected item is unchecked before the selection is cleared, because
         // after clearing, the items can no longer be matched to their cells.
