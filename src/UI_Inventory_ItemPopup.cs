@@ -712,8 +712,9 @@ public class UI_Inventory_ItemPopup : BaseUIComponent
 	/// <param name="itemdata"></param>
 	private void UnEquipItemThenRegComp(ItemData itemdata)
 	{
-		// Unequip is applied locally only; no equip request is sent to the server on this path.
+		// Unequip is applied locally and an unequip request is sent to the server.
 		PlayerManager.instance.m_PlayerInfo[0].curEquipItems.SetUnEquip(itemdata);
+		NetworkManager.instance.networkSender.SendEquipItem(itemdata.m_lServerUniqueId, blame_messages.ItemStatus.Normal);
 		RegistCompositionFromInven(itemdata);
 	}
 }
