@@ -579,6 +579,11 @@ public class UI_ItemProduction : BaseUIComponent
             btItemSlot.normalSprite = "bg_item_info_" + cProductionItem.itemData.Grade.ToString().ToLower();
 
             goWindowClosed.SetActive(false);
+            spIcon.gameObject.SetActive(true);
+            goContent.transform.Find("UI_ItemInfo/UI_Jewels").gameObject.SetActive(true);
+            lbItemName.gameObject.SetActive(true);
+            lbGrade.gameObject.SetActive(true);
+            lbStat.gameObject.SetActive(true);
 
             spIcon.atlas = ResourceManager.instance.GetAtlas(cProductionItem.itemData.AtlasName);
             spIcon.spriteName = cProductionItem.itemData.SpriteName;
@@ -814,7 +819,7 @@ public class UI_ItemProduction : BaseUIComponent
         // what gets redrawn.
         for(int nContentIndex = 0, nSelectCount = m_spSelectProductionTotalList.Count; nContentIndex < nSelectCount; ++nContentIndex)
         {
-            Transform trInventoryContent = m_spSelectProductionTotalList[nContentIndex].transform.parent.parent;
+            Transform trInventoryContent = m_spSelectProductionTotalList[nContentIndex].transform.parent;
             TableItemRealIndex cTableItemRealIndex = trInventoryContent.GetComponent<TableItemRealIndex>();
 
             if (cTableItemRealIndex == null)
@@ -840,7 +845,7 @@ public class UI_ItemProduction : BaseUIComponent
     {
         for (int nContentIndex = 0, nSelectCount = m_spSelectProductionWeaponList.Count; nContentIndex < nSelectCount; ++nContentIndex)
         {
-            Transform trInventoryContent = m_spSelectProductionWeaponList[nContentIndex].transform.parent.parent;
+            Transform trInventoryContent = m_spSelectProductionWeaponList[nContentIndex].transform.parent;
             TableItemRealIndex cTableItemRealIndex = trInventoryContent.GetComponent<TableItemRealIndex>();
 
             if (cTableItemRealIndex == null)
@@ -862,7 +867,7 @@ public class UI_ItemProduction : BaseUIComponent
     {
         for (int nContentIndex = 0, nSelectCount = m_spSelectProductionDefenceList.Count; nContentIndex < nSelectCount; ++nContentIndex)
         {
-            Transform trInventoryContent = m_spSelectProductionDefenceList[nContentIndex].transform.parent.parent;
+            Transform trInventoryContent = m_spSelectProductionDefenceList[nContentIndex].transform.parent;
             TableItemRealIndex cTableItemRealIndex = trInventoryContent.GetComponent<TableItemRealIndex>();
 
             if (cTableItemRealIndex == null)
