@@ -176,9 +176,9 @@ public class UI_Loading : BaseUIComponent
 				
 				if (callback != null)
 				{
-                    // EventDelegate.Add keeps callbacks added earlier, so each call with a
-                    // callback adds one more to onFinished on this tween.
-                    EventDelegate.Add(m_twAlphaIn.onFinished, callback);
+                    // EventDelegate.Set replaces callbacks added earlier, so onFinished on this
+                    // tween holds only the latest callback.
+                    EventDelegate.Set(m_twAlphaIn.onFinished, callback);
 				}
 
 				break;
@@ -193,7 +193,7 @@ public class UI_Loading : BaseUIComponent
 				
 				if (callback != null)
 				{
-                    EventDelegate.Add(m_twAlphaOut.onFinished, callback);
+                    EventDelegate.Set(m_twAlphaOut.onFinished, callback);
 				}
 
                 break;
