@@ -108,7 +108,7 @@ public class UI_Mission_Contents : MonoBehaviour {
             m_lbCurGaugeTxt.text = string.Format("{0} / {1}", nCurVal, _data.mission_Value);
         }
 
-        m_ProgressBar.value = _data.currentProgress / _data.mission_Value;
+        m_ProgressBar.value = (_data.mission_Value != 0) ? (float)_data.currentProgress / _data.mission_Value : 1.0f;
 
 
         string _spriteName = UI_Menu.GetRewardSpriteName(_data.reward_Type, _data.reward_Index_Warrior);
