@@ -127,6 +127,7 @@ public class UI_MultiPlayUserInfo : BaseUIComponent
         
         // 유저 이름, 레벨
         SetUserInfo();
+        SetUserClass(m_userInfoList.Count - 1);
     }
 
     /// <summary>
