@@ -180,7 +180,8 @@ public class UI_MyLobby : BaseScene
     
     public void SetTalkActive(bool bActive)
     {
-        m_btTalk.gameObject.SetActive(bActive);
+        if (m_btTalk != null)
+            m_btTalk.gameObject.SetActive(bActive);
     }
 
     /// <summary>
