@@ -43,6 +43,7 @@ public class UI_NChapter : BaseUIComponent
     public void Init(string strTitle, List<MapData> mapDatas, ClickStage clickStageCallback)
     {
         int idx = mapDatas[0].ThemeIndex;
+        m_NextStageIdx = GetNextPlayableStageIdx(mapDatas);
 
         UILabel title = transform.Find("Sp_TitleBar/Lb_Value").GetComponent<UILabel>();
         title.text = string.Format("챕터 {0}. {1}", mapDatas[0].ThemeIndex, strTitle);
