@@ -266,12 +266,12 @@ public class UI_Option : BaseUIComponent
         if (obj.name.Equals("SL_EffSound"))
         {
             MainManager.instance.SaveOptionData(eOPTIONVALUE.OP_FX_VOL, m_FxSndLevel.value);
-            AudioController.SetCategoryVolume("05_Effect", m_FxSndLevel.value);
+            AudioController.SetCategoryVolume("05_Effect", m_tg_bFxMute.value ? 0f : m_FxSndLevel.value);
         }
         else if(obj.name.Equals("SL_BgSound"))
         {
             MainManager.instance.SaveOptionData(eOPTIONVALUE.OP_BG_VOL, m_BgSndLevel.value);
-            AudioController.SetCategoryVolume("01_Music", m_BgSndLevel.value);
+            AudioController.SetCategoryVolume("01_Music", m_tg_bBgMute.value ? 0f : m_BgSndLevel.value);
         }        
   
     }
@@ -298,7 +298,7 @@ public class UI_Option : BaseUIComponent
                     }
 
                     MainManager.instance.SaveOptionData(eOPTIONVALUE.OP_FX_VOL, m_FxSndLevel.value);
-                    AudioController.SetCategoryVolume("05_Effect", m_FxSndLevel.value);
+                    AudioController.SetCategoryVolume("05_Effect", m_tg_bFxMute.value ? 0f : m_FxSndLevel.value);
                 } break;
             case eOPTIONVALUE.OP_BG_VOL:
                 {
@@ -314,7 +314,7 @@ public class UI_Option : BaseUIComponent
                     }
 
                     MainManager.instance.SaveOptionData(eOPTIONVALUE.OP_BG_VOL, m_BgSndLevel.value);
-                    AudioController.SetCategoryVolume("01_Music", m_BgSndLevel.value);
+                    AudioController.SetCategoryVolume("01_Music", m_tg_bBgMute.value ? 0f : m_BgSndLevel.value);
                 } break;                
             default:
                 break;
