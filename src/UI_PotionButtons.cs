@@ -82,8 +82,8 @@ public class UI_PotionButtons : BaseUIComponent
         }
         else
         {
-            // Resuming restarts the auto-heal loop whether or not it was on before the pause.
-            AutoHpPotion();
+            // Resuming restarts the auto-heal loop only when its toggle is still on.
+            Click_SetAutoPotion(HP);
             UpdateCoolTimeAttack();
             UpdateCoolTimeSpeed();
         }
