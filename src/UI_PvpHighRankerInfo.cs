@@ -71,8 +71,10 @@ public class UI_PvpHighRankerInfo : MonoBehaviour
  			m_SpPcPic.spriteName = "r_f_face";
  		}
  
- 		// Assumes at most three pets, one for each pet slot. Null entries leave their slot as it
- 		// was.
+ 		for (int i = 0; i < m_SpPetPics.Length; i++)
+ 			m_SpPetPics[i].gameObject.SetActive(false);
+ 		// Assumes at most three pets, one for each pet slot. Null entries leave their slot
+ 		// hidden.
  		for (int i = 0; i < userInfo.pet_info.Count; i++ )
  		{
 			if ( userInfo.pet_info[i] != null )
