@@ -7,13 +7,15 @@ using System.Collections.Generic;
 public class UI_Quest : BaseUIComponent
 {
 	/// <summary>
-	/// Never assigned in this class, so Reset reaches m_questContents[0] only if the list is set
-	/// elsewhere before Awake.
+	/// Filled from the child content slots in Awake unless the list is set elsewhere before Awake.
 	/// </summary>
 	private List<UI_QuestContent>	m_questContents;
 
 	void Awake()
 	{
+		if ( m_questContents == null ) {
+			m_questContents = new List<UI_QuestContent>( GetComponentsInChildren<UI_QuestContent>( true ) );
+		}
 		Reset();
 	}
 
