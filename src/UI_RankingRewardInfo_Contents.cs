@@ -44,8 +44,7 @@ public class UI_RankingRewardInfo_Contents : MonoBehaviour
 												, _rinfo.RewardRank_Max, CDataManager.m_LocalText["rank_order"]);
 		}
 		
-		// Extra reward types beyond 3 are dropped. Slots past the list's count keep their previous
-		// state, which comes from an earlier tier when the row is reused.
+		// Extra reward types beyond 3 are dropped. Slots past the list's count are hidden.
 		int _nCnt = Mathf.Min(m_spRewardIcons.Length, _rinfo.RewardType.Count);
 		for(int i=0; i<_nCnt; i++)
 		{
@@ -59,6 +58,10 @@ public class UI_RankingRewardInfo_Contents : MonoBehaviour
 			m_spRewardIcons[i].atlas = ResourceManager.instance.GetAtlas(_rinfo.RewardAtlas[i]);
 			m_spRewardIcons[i].spriteName = _rinfo.RewardSprite[i];
 			m_lbRewardCnts[i].text = string.Format("x{0}", UI_Menu.NumToUnitStr(_rinfo.RewardAmount[i]));
+		}
+		for(int i=_nCnt; i<m_spRewardIcons.Length; i++)
+		{
+			m_spRewardIcons[i].transform.parent.gameObject.SetActive(false);
 		}
 	}
 }
