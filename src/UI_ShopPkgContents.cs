@@ -35,9 +35,9 @@ public class UI_ShopPkgContents : UI_ShopContent
 
         m_lbInfo.text       = _shopdata.ItemDesc;
 
-        // Items are built only once: if the group already holds at least as many children as
-        // items, the existing layout from an earlier Init is kept.
-        if(originP.childCount >= datas.Count)
+        // Items are built only once: if the group already holds clones and at least as many item
+        // children (the info label excluded) as items, the existing layout from an earlier Init is kept.
+        if(originP.childCount > 2 && originP.childCount - 1 >= datas.Count)
             return;
 
         // Items are spaced 50 apart and centered, e.g. three items sit at -50, 0 and 50.
