@@ -427,7 +427,7 @@ public class UI_StageNewLobby : BaseScene
         string col = (0 < (nDef - nOpDef)) ? "[FF370A]" : "[008CFF]";
         string sign = (0 < (nDef - nOpDef)) ? "+" : "-";
 
-        m_DefPer = ((float)nDiff / nOpDef) * 100;
+        m_DefPer = (nOpDef != 0) ? ((float)nDiff / nOpDef) * 100 : 0;
 
         return string.Format("{0} ({1}{2}{3}[-])", nOpDef.ToString("n0"), col, sign, Math.Abs(nDiff).ToString("n0"));
     }
