@@ -621,6 +621,7 @@ public class UI_SummonInfo : BaseUIComponent
                         m_uiSummonSkillIconList[setCount].go_SkillIcon.SetActive(true);
                     }
 
+                    UIEventListener.Get(m_uiSummonSkillIconList[setCount].go_SkillIcon).onPress -= new UIEventListener.BoolDelegate(PressSkillIcon);
                     UIEventListener.Get(m_uiSummonSkillIconList[setCount].go_SkillIcon).onPress += new UIEventListener.BoolDelegate(PressSkillIcon);
                     setCount++;
 
