@@ -19,6 +19,12 @@ public class UI_TestInfo : MonoBehaviour
         }
     }
 
+    void Start()
+    {
+        m_strVersion = PlayerPrefs.GetString("Version");
+        SetText(NetworkManager.instance.ServerIp, m_strLocal, m_strVersion);
+    }
+
     /// <summary>
     /// When the label is missing its prefab is created again and filled; the text is set only on
     /// that frame.
