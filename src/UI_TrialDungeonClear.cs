@@ -93,6 +93,7 @@ public class UI_TrialDungeonClear : BaseUIComponent
         			break;
         	}
         	
+        	LbExp.text = nBonus.ToString();
         	ExpObj.gameObject.SetActive(true);
 		}
 			 
