@@ -86,11 +86,13 @@ public class UI_TrialTowerLobby : BaseScene
             contentObjects.Add(uiContent.gameObject);
         }
 		
-		// Guards the reward lookup against a negative index; mapDatas must still hold at least
-		// nDungeonFloorCnt entries or the indexing throws.
+		// Guards the reward lookup against a negative index and against an index past the last
+		// floor.
 		int tempIndex = nDungeonFloorCnt - 1;
 		if(nDungeonFloorCnt <= 0)
 			tempIndex = 0;
+		if(tempIndex >= mapDatas.Count)
+			tempIndex = mapDatas.Count - 1;
 
 		SetReward(mapDatas[tempIndex].StageIndex);
 		// 시련의탑에 입장하게될 층수로 세팅
@@ -147,9 +149,8 @@ public class UI_TrialTowerLobby : BaseScene
 			UserManager.instance.m_CurPlayingCharInfo.SetModeNewMark(mode, false);
 		}
 
-        // Assumes the list holds an entry for the next floor; with nDungeonFloorCnt above the
-        // floor count this index is out of range.
-        StartCoroutine(SetCenter(tbContents.GetComponent<UICenterOnChild>(), contentObjects[nDungeonFloorCnt - 1].transform));
+        // Centers on the next floor, or on the last floor when every floor is cleared.
+        StartCoroutine(SetCenter(tbContents.GetComponent<UICenterOnChild>(), contentObjects[tempIndex].transform));
 	}
 
 	void Start()
@@ -251,6 +252,8 @@ public class UI_TrialTowerLobby : BaseScene
 		}
 		else
 		{
+			if (nIndex == 3)
+				PlayerManager.instance.m_bAutoPlay_SKill = false;
 			// On untick, the label falls back to the first still-ticked buff and returns early;
 			// the placeholder text is only reached when none is ticked.
 			for(int i = 0 ; i < (int)eMINISHOP_BUFFITEM_TYPE.eMAX ; i++)
