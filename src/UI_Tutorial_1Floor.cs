@@ -471,6 +471,7 @@ public class UI_Tutorial_1Floor : BaseUIComponent
                 {
                     SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.Talk);
                     TutorialManager.instance.m_TutorialFlag_Proc = false;
+                    TutorialManager.instance.SetInGameProc_Pause(false);
                 }
                 break;
 
