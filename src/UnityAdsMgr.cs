@@ -49,7 +49,15 @@ public class UnityAdsMgr : MonoBehaviour
 			yield break;
 		}
 
+		if( Advertisement.isInitialized == false ) {
+			Init();
+		}
+
 		while( Advertisement.isInitialized == false || Advertisement.IsReady( _zoneID ) == false ) {
+			if( Application.internetReachability == NetworkReachability.NotReachable ) {
+				SetResult( false );
+				yield break;
+			}
 			Debug.Log( "Advertisement.isInitialized == " + Advertisement.isInitialized );
 			Debug.Log( "Advertisement.IsReady(_zoneID) == " + Advertisement.IsReady( _zoneID ) );
 			yield return new WaitForSecondsRealtime( 0.5f );
