@@ -20,7 +20,7 @@ public class UnscaledTimeUpdater : MonoBehaviour
 
         foreach (ParticleSystem kParticle in m_arrayParticles)
         {
-            kParticle.Simulate(Time.unscaledDeltaTime, true, false);
+            kParticle.Simulate(Time.unscaledDeltaTime, false, false);
         }
     }
 }
