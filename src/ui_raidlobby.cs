@@ -92,10 +92,16 @@ public class UI_RaidLobby : BaseScene
         {
             if (RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName != null)
             {
-                // A slot that already has a model keeps it, so repeated calls do not spawn
-                // duplicates; the leader badges are still updated.
-                if (m_RaidUserInfo[nRaidUserIndex].m_goCharacter == null)
+                // A slot that already shows this member keeps its model, so repeated calls do not
+                // spawn duplicates; the leader badges are still updated.
+                if (m_RaidUserInfo[nRaidUserIndex].m_goCharacter == null
+                    || !RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName.Equals(m_RaidUserInfo[nRaidUserIndex].m_lbSlotName.text))
                 {
+                    if (m_RaidUserInfo[nRaidUserIndex].m_goCharacter != null)
+                    {
+                        GameObject.DestroyObject(m_RaidUserInfo[nRaidUserIndex].m_goCharacter);
+                    }
+
                     if (RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName.Equals(PlayerManager.instance.playerInfoList[0].strName))
                     {
                         m_RaidUserInfo[nRaidUserIndex].m_spBackGround.spriteName = "raid_party_me";
@@ -109,9 +115,8 @@ public class UI_RaidLobby : BaseScene
                     m_RaidUserInfo[nRaidUserIndex].m_lbSlotName.text = RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName;
                     m_RaidUserInfo[nRaidUserIndex].m_lbSlotLevel.text = RaidManager.instance.m_PartyMemberList[i].rMemInfo.level.ToString();
 
-                    // The icon reads m_PartyMemberList at the slot index, not at i, so it only
-                    // matches when no empty entries come before this member.
-                    SetCharacterIcon(nRaidUserIndex);
+                    // The icon is set on the slot index from the member entry at i.
+                    SetCharacterIcon(nRaidUserIndex, i);
 
                     // CharacterFactory gets an empty equipment map rather than null.
                     if (RaidManager.instance.m_PartyMemberList[i].rMemInfo.equipedItems == null)
@@ -143,6 +148,21 @@ public class UI_RaidLobby : BaseScene
             }
         }
 
+        for (int j = nRaidUserIndex; j < m_RaidUserInfo.Count; ++j)
+        {
+            if (m_RaidUserInfo[j].m_goCharacter != null)
+            {
+                GameObject.DestroyObject(m_RaidUserInfo[j].m_goCharacter);
+                m_RaidUserInfo[j].m_goCharacter = null;
+            }
+            m_RaidUserInfo[j].m_lbSlotName.text = null;
+            m_RaidUserInfo[j].m_lbSlotLevel.text = null;
+            m_RaidUserInfo[j].m_spCharacterIcon.gameObject.SetActive(false);
+            m_RaidUserInfo[j].m_spBackGround.spriteName = "raid_party_off";
+            m_RaidUserInfo[j].m_spMaster.gameObject.SetActive(false);
+            m_RaidUserInfo[j].m_lbGuest.gameObject.SetActive(false);
+        }
+
         nRaidUserIndex = 0;
 
         for (int i = 0; i < RaidManager.instance.m_DeletedMembers.Length; ++i)
@@ -165,9 +185,10 @@ public class UI_RaidLobby : BaseScene
 
                         m_RaidUserInfo[j].m_spMaster.gameObject.SetActive(false);
 
-                        // The slot's model reference is kept after this Destroy, so the null check
-                        // above will not rebuild a model for this slot.
+                        // The slot's model reference is cleared after this Destroy, so the slot
+                        // can be rebuilt on a later refresh.
                         GameObject.DestroyObject(m_RaidUserInfo[j].m_goCharacter);
+                        m_RaidUserInfo[j].m_goCharacter = null;
 
                         int nIndex = PlayerManager.instance.GetPlayerIndexByName(RaidManager.instance.m_DeletedMembers[i]);
                         if (nIndex != -1 && PlayerManager.instance.m_PlayerInfo[nIndex].playerObj != null)
@@ -185,10 +206,10 @@ public class UI_RaidLobby : BaseScene
         }
     }
 
-    private void SetCharacterIcon(int nPlayerIndex)
+    private void SetCharacterIcon(int nPlayerIndex, int nMemberIndex)
     {
         m_RaidUserInfo[nPlayerIndex].m_spCharacterIcon.gameObject.SetActive(true);
-        switch (RaidManager.instance.m_PartyMemberList[nPlayerIndex].rMemInfo.jobType)
+        switch (RaidManager.instance.m_PartyMemberList[nMemberIndex].rMemInfo.jobType)
         {
             case eCharacter.eWarrior:
                 m_RaidUserInfo[nPlayerIndex].m_spCharacterIcon.spriteName = "ico_worrior_S";
