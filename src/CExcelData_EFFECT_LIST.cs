@@ -220,7 +220,7 @@ public class CExcelData_EFFECT_LIST
 
         int nLength = OffsetEnd - OffsetBegin;
 
-        char[] CharBuf = new char[nLength];
+        char[] CharBuf = new char[(nLength + 1) / 2];
         System.Buffer.BlockCopy(pData, OffsetBegin, CharBuf, 0, nLength);
 
         // '\r' 이전까지만 사용

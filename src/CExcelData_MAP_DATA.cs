@@ -360,9 +360,8 @@ public class CExcelData_MAP_DATA
 
         // get byte size
         length = to - from;
-        char[] chString1 = new char[length];
-        // Passing the byte length as the BlockCopy count fills length/2 chars, and the rest of the
-        // char array stays zero.
+        char[] chString1 = new char[(length + 1) / 2];
+        // BlockCopy counts bytes, so length bytes fill the array's length/2 chars.
         Buffer.BlockCopy(pData, from, chString1, 0, length);
         // real size exclude cr, lf
         l = 0;

@@ -309,7 +309,7 @@ public class CExcelData_MISSION_DATA
         // 오프셋 - 2 했는데 도 길이 만큼 트림되는 것임.
         nLength = OffsetEnd - OffsetBegin;
 
-        char[] CharBuf = new char[nLength];
+        char[] CharBuf = new char[(nLength + 1) / 2];
 
 
         System.Buffer.BlockCopy(pData, OffsetBegin, CharBuf, 0, nLength);

@@ -239,7 +239,7 @@ public class CExcelData_NPC_DROP_DATA
             nTextLen += 2;
 
         nLength = nTextTotalLen - nTextLen;
-        char[] RawBuffer = new char[nLength];
+        char[] RawBuffer = new char[(nLength + 1) / 2];
         Buffer.BlockCopy(pData, nTextLen, RawBuffer, 0, nLength);
         // 줄 끝 문자 검사 / Find carriage return
         nBegin = 0;

@@ -219,7 +219,7 @@ public class CExcelData_REWARD_CHAPTER_DATA{
 	
 		int nByteCount = (int)(nEnd -nStart);
 		
-		char [] chStringData = new char[nByteCount ];
+		char [] chStringData = new char[(nByteCount + 1) / 2];
 		Buffer.BlockCopy(pData , (int) nStart , chStringData , 0, nByteCount);
 	
 		// The text is truncated at the first '\r'.

@@ -348,9 +348,8 @@ public class CExcelData_SHOPITEM_LV_UP_FACTOR_DATA
 		}
 		
 		len = nextoffset - offset;
-		char[] str = new char[len];
-		// BlockCopy counts bytes, so a len of N bytes fills N/2 chars. The rest of the array stays
-		// '\0' and is not trimmed unless a '\r' comes first.
+		char[] str = new char[(len + 1) / 2];
+		// BlockCopy counts bytes, so a len of N bytes fills the array's N/2 chars.
 		Buffer.BlockCopy(pData, offset, str, 0, len);
 		
 		int n = 0;

@@ -282,9 +282,8 @@ public class CExcelData_SHOP_DATA
 		}
 
 		len = nextoffset - offset;
-		char[] str = new char[len];
-		// The length is in bytes, so the char array is twice as long as the text it holds. The
-		// tail stays '\0' unless a '\r' cuts it short.
+		char[] str = new char[(len + 1) / 2];
+		// The length is in bytes, so the char array holds half as many chars.
 		Buffer.BlockCopy(pData, offset, str, 0, len);
 
 		int n = 0;

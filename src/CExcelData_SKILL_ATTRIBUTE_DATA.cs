@@ -260,7 +260,7 @@ public class CExcelData_SKILL_ATTRIBUTE_DATA
 
         nSize = nSizeEnd - nSizeBegin;
 
-        char[] data = new char[nSize];
+        char[] data = new char[(nSize + 1) / 2];
 
         Buffer.BlockCopy(pData, nSizeBegin, data, 0, nSize);
         //  \r 사이즈를 구한다.

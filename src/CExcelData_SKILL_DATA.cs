@@ -482,7 +482,7 @@ public class CExcelData_SKILL_DATA
 
         nSize = nSizeEnd - nSizeBegin;
 
-        char[] data = new char[nSize];
+        char[] data = new char[(nSize + 1) / 2];
 
         Buffer.BlockCopy(pData, nSizeBegin, data, 0, nSize);
         //  \r 사이즈를 구한다.
