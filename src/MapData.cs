@@ -173,8 +173,8 @@ public class MapData
 	}
 
 	/// <summary>
-	/// A mini shop toggle of mode mName was set (bCheck) or cleared: the buy flag follows it, slot 3
-	/// turns the auto skill on, and the description of the chosen (else the first still chosen) buff
+	/// A mini shop toggle of mode mName was set (bCheck) or cleared: the buy flag and, for slot 3,
+	/// the auto skill follow it, and the description of the chosen (else the first still chosen) buff
 	/// is returned.
 	/// </summary>
 	public string ChooseMiniShopBuff(string mName, int nIndex, bool bCheck)
@@ -182,9 +182,9 @@ public class MapData
 		CharacterLobbyInfo lobbyInfo = UserManager.instance.m_CurPlayingCharInfo;
 		bool[] bought = lobbyInfo.mShopInfos[mName].bMiniShopBuy;
 		bought[nIndex] = bCheck;
-		if (bCheck && nIndex == 3)
+		if (nIndex == 3)
 		{
-			PlayerManager.instance.m_bAutoPlay_SKill = true;
+			PlayerManager.instance.m_bAutoPlay_SKill = bCheck;
 		}
 
 		// 선택한 버프, 해제했으면 아직 선택된 첫 버프의 설명

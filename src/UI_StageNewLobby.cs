@@ -348,6 +348,8 @@ public class UI_StageNewLobby : BaseScene
         }
         else
         {
+            if (nIndex == 3)
+                PlayerManager.instance.m_bAutoPlay_SKill = false;
             // After an uncheck, the label shows the lowest-index slot that is still checked and
             // returns. Only when none is checked does the code fall through to the prompt below.
             for (int i = 0; i < 4; ++i)
