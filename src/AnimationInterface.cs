@@ -75,13 +75,13 @@ public class AnimationInterface : MonoBehaviour
     public void MoveForward(string eventParams)
     {
         // Expects at least two comma-separated floats, e.g. "1.5,0.2". Fewer throws
-        // IndexOutOfRangeException, and float.Parse follows the current culture.
+        // IndexOutOfRangeException.
         var parser = eventParams.Split(',');
 
         // 캐릭터 AttactMove사용모습
         m_charScr.m_AniMove.AttactMoveSet_Distance(m_charObj.gameObject,
-						float.Parse(parser[ 0 ]),
-						float.Parse(parser[ 1 ])
+						float.Parse(parser[ 0 ], System.Globalization.CultureInfo.InvariantCulture),
+						float.Parse(parser[ 1 ], System.Globalization.CultureInfo.InvariantCulture)
 						);  
     }
 
@@ -133,7 +133,7 @@ public class AnimationInterface : MonoBehaviour
     {
         var parser = eventParams.Split(',');
 
-        m_charScr.StartRadialBlur(float.Parse(parser[0]), float.Parse(parser[1]));
+        m_charScr.StartRadialBlur(float.Parse(parser[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(parser[1], System.Globalization.CultureInfo.InvariantCulture));
     }
 
     public void RadialBlur_Stop()

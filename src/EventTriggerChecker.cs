@@ -42,7 +42,7 @@ public class EventTriggerChecker
 		if ((eCONDITION_TYPE)p_EventData.ConditionType == eCONDITION_TYPE.AREA)
 		{
 			string[] values = p_EventData.ConditionValue.TrimStart('`').Split(',');
-			m_Area = new AreaChecker(new Vector3(float.Parse(values[0]), 0.0f, float.Parse(values[1])), float.Parse(values[2]));
+			m_Area = new AreaChecker(new Vector3(float.Parse(values[0], System.Globalization.CultureInfo.InvariantCulture), 0.0f, float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture)), float.Parse(values[2], System.Globalization.CultureInfo.InvariantCulture));
 		}
 	}
 

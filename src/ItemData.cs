@@ -124,7 +124,7 @@ public class ItemData
                 // A new AffectData is built from the shared template, so setting value does not
                 // change the entry in CDataManager.m_dyAffectData.
                 AffectData tempData = new AffectData(CDataManager.m_dyAffectData[int.Parse(Line2[0])]);
-                tempData.value = float.Parse(Line2[1]);
+                tempData.value = float.Parse(Line2[1], System.Globalization.CultureInfo.InvariantCulture);
                 m_baseOptions.Add(tempData);
             }
         }

@@ -173,7 +173,7 @@ public class SkillDataManager : IxbeTra
 
 		DataValues					            = GetDataValue( CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetCASTING_TIME(m_SkillCodeDic[skill_idx]), ",");      // 시전 시간
 
-		kSkillInfo.skillinfo.casting_Time		= float.Parse(DataValues[0]);
+		kSkillInfo.skillinfo.casting_Time		= float.Parse(DataValues[0], System.Globalization.CultureInfo.InvariantCulture);
 		kSkillInfo.skillinfo.casting_Time_Count	= int.Parse(DataValues[1]);
 
         kSkillInfo.skillinfo.skill_Cancel     = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_CANCEL(m_SkillCodeDic[skill_idx]);      // 스킬 사용 중 캔슬 유무
@@ -213,7 +213,7 @@ public class SkillDataManager : IxbeTra
 		kSkillInfo.skillinfo.Stop_time = new List<float>();
 		for (int i = 0; i < DataValues.Length; i++)
 		{
-			kSkillInfo.skillinfo.Stop_time.Add(float.Parse(DataValues[i]));
+			kSkillInfo.skillinfo.Stop_time.Add(float.Parse(DataValues[i], System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		kSkillInfo.skillinfo.link_Skill_Code	= new List<int>();
@@ -257,7 +257,7 @@ public class SkillDataManager : IxbeTra
 		kSkillInfo.skillinfo.default_buff_Time      = new float[DataValues.Length];
 		for (int i = 0; i < DataValues.Length; i++)
 		{
-			kSkillInfo.skillinfo.buff_Time[i] = float.Parse(DataValues[i]);
+			kSkillInfo.skillinfo.buff_Time[i] = float.Parse(DataValues[i], System.Globalization.CultureInfo.InvariantCulture);
 			kSkillInfo.skillinfo.default_buff_Time[i]	= kSkillInfo.skillinfo.buff_Time[i];
 		}
 		
@@ -313,7 +313,7 @@ public class SkillDataManager : IxbeTra
 		DataValues = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetPROJECTILE_SPEED(m_SkillCodeDic[skill_idx]), ",");        // 투사체가 날아가는 속도
 		for( int i = 0; i < DataValues.Length; i++ )
 		{
-			kSkillInfo.skillinfo.projectile_Speed.Add(float.Parse(DataValues[i])/1000.0f);	// 테이블에 ms 단위로 들어있기 때문.
+			kSkillInfo.skillinfo.projectile_Speed.Add(float.Parse(DataValues[i], System.Globalization.CultureInfo.InvariantCulture)/1000.0f);	// 테이블에 ms 단위로 들어있기 때문.
 		}
 
 		kSkillInfo.skillinfo.projectile_Effect = new List<int>();

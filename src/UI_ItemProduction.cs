@@ -648,8 +648,8 @@ public class UI_ItemProduction : BaseUIComponent
                 strMinValue = itemdata.strItemAttackMinRatio.Replace("`", string.Empty).Split(',');
                 strMaxValue = itemdata.strItemAttackMaxRatio.Replace("`", string.Empty).Split(',');
 
-                float fMin = float.Parse(strMinValue[0]) * itemdata.unItemAttack;
-                float fMax = float.Parse(strMaxValue[1]) * itemdata.unItemAttack;
+                float fMin = float.Parse(strMinValue[0], System.Globalization.CultureInfo.InvariantCulture) * itemdata.unItemAttack;
+                float fMax = float.Parse(strMaxValue[1], System.Globalization.CultureInfo.InvariantCulture) * itemdata.unItemAttack;
 
                 return InventoryManager.instance.GetItemStatName(itemdata) + " " + (int)((fMin + fMax) / 2.0f);
             default:
