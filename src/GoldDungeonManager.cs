@@ -160,7 +160,7 @@ public class GoldDungeonManager : IxbeTra
         // gold per kill, three kills give m_nGold 30 and m_nTotalGold 30.
         m_nGold += m_nKillMonsterRewardGold;
         m_nTotalGold += m_nKillMonsterRewardGold;
-        ((UI_InGamePause)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.InGamePause)).AddGold(m_nGold);
+        ((UI_InGamePause)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.InGamePause)).AddGold(m_nKillMonsterRewardGold);
     }
 
     // 골드던전 결과창 보여주기
