@@ -71,6 +71,12 @@ public class UI_WeeklyReward_Contents : MonoBehaviour
                 m_LbReward[i] = transform.Find("UI_Reward_" + i + "/Lb_Reward").GetComponent<UILabel>();
                 SetReward(pvpData, i);
             }
+            // Slots past this entry's reward count are hidden.
+            for (int i = pvpData.RewardType.Count; i < 3; ++i)
+            {
+                transform.Find("UI_Reward_" + i + "/Sp_Reward").gameObject.SetActive(false);
+                transform.Find("UI_Reward_" + i + "/Lb_Reward").gameObject.SetActive(false);
+            }
         }
     }
 
@@ -93,8 +99,7 @@ public class UI_WeeklyReward_Contents : MonoBehaviour
                 {
                     m_SpReward[idx].atlas = ResourceManager.instance.GetAtlas(pvpData.RewardAtlas[idx]);
                     m_SpReward[idx].spriteName = pvpData.RewardSprite[idx];
-                    // Only the label is re-enabled here, so a sprite hidden by an earlier eNONE
-                    // stays hidden on a reused row.
+                    m_SpReward[idx].gameObject.SetActive(true);
                     m_LbReward[idx].gameObject.SetActive(true);
                     m_LbReward[idx].text = string.Format("x{0}", pvpData.RewardAmount[idx]);
                 }
