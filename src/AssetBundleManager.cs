@@ -334,6 +334,11 @@ public class AssetBundleManager : IxbeTra
         patchUI.SetProgress(0, 1);
 
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            patchIndex.m_strDatas = new List<PatchIndex.Data>();
+            yield break;
+        }
 
         patchUI.SetProgress(1, 1);
         string strJson = System.Text.Encoding.UTF8.GetString(www.bytes);
