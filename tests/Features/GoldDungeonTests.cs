@@ -59,6 +59,23 @@ namespace Tests.Features
 			Assert.Equal(5, JsonUtility.FromJson<LocalDBManager.DBDataInfo_Character>(PlayerPrefs.GetString("MyCharacter_eWarrior")).Level);
 		}
 
+		// Each kill's gold (the drop hands it on by GoldGain) adds only itself to the run's total.
+		[Fact]
+		public void EachKillAddsOnlyItsOwnGoldToTheTotal()
+		{
+			using var game = new FeatureGame(hero => hero.Info.level = 4);
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Battle");
+			FeatureGame.Click("UIRoot/UI_WorldMap/GoldDungeon/Sp_UnLock");
+			FeatureGame.Click("UIRoot/UI_GoldDungeonLobby/UI_GroupButton/Bt_SinglePlayStart");
+			FeatureGame.Until(() => InGameManager.instance.m_eStatus == InGameManager.eSTATUS.ePLAY, 20);
+			for (int i = 0; i < 3; i++)
+			{
+				GoldDungeonManager.instance.nKillMonsterRewardGold = 10;
+				GoldDungeonManager.instance.GoldGain();
+			}
+			Assert.Equal(30u, GoldDungeonManager.instance.m_nTotalGold);
+		}
+
 		[Fact]
 		public void TheDaysEntriesRunOut()
 		{

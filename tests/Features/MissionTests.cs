@@ -25,6 +25,16 @@ namespace Tests.Features
 			Assert.True(row.Find("Bt_ButtonCommon/Sp_img_complete").gameObject.activeSelf);
 		}
 
+		// A mission partly done fills its gauge in part: the hunt at 1 of 3 kills.
+		[Fact]
+		public void APartlyDoneMissionFillsItsGaugeInPart()
+		{
+			using var game = new FeatureGame(hero => hero.Missions.Add(new MissionInfo { index = 122001, count = 1 }));
+			FeatureGame.Click("UIRoot/UI_MyLobby/Tg_SideButtons/UI_Left/UI_Buttons/Bt_Achievement");
+			Transform row = FeatureGame.Row("UIRoot/UI_Mission/Panel/UI_ScrollView/Grid", "Lb_MissionName", "Hunter");
+			Assert.Equal(1f / 3, row.Find("Sp_Gauge").GetComponent<UIProgressBar>().value, 3);
+		}
+
 		// A count outside a floor save (the trial tower's clear) reaches the server before the claim,
 		// and the lobby's window shows the reward.
 		[Fact]

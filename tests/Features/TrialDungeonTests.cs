@@ -63,6 +63,18 @@ namespace Tests.Features
 			FeatureGame.Until(() => game.Hero.Dungeon != null);
 			Assert.Equal(36002, game.Hero.Dungeon.Id);
 		}
+		// With every floor cleared the lobby still sets itself up (the last floor's reward shown).
+		[Fact]
+		public void TheLobbyOpensWhenEveryFloorIsCleared()
+		{
+			using var game = new FeatureGame();
+			int floors = TrialDungeonManager.instance.GetTrialTowerMapdatas(CDataManager.MapDatas).Count;
+			TrialDungeonManager.instance.SetDungeonFloor(floors);
+			SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.TrialTowerLobby);
+			EngineHost.Frame();
+			Assert.Equal(36000 + floors + 1, TrialDungeonManager.instance.curTrialDungeonIdx);
+		}
+
 		[Fact]
 		public void GivingUpShowsTheFailScreenWithTheFightsTime()
 		{

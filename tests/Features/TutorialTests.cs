@@ -28,5 +28,20 @@ namespace Tests.Features
 			Assert.Equal(9, TutorialManager.instance.m_tutorial_1.m_CompleteFlag_Number);
 			Assert.False(InGameManager.instance.m_bPauseAll);
 		}
+
+		// The tenth floor's tutorial (the shop's) ends on its last talk, which lets the battle go on.
+		[Fact]
+		public void TheTenthFloorsLastTalkLetsTheBattleGoOn()
+		{
+			using var game = new FeatureGame(hero => hero.TutorialComplete = false);
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			FeatureGame.Click("UIRoot/UI_NChapter_1/UI_Stage00/Sp_StageOn0");
+			FeatureGame.Click("UIRoot/UI_StageNewLobby/UI_Buttons/Bt_Start");
+			FeatureGame.Until(() => TutorialManager.instance.m_TutoriaStart, 20);
+			Assert.True(InGameManager.instance.m_bPauseAll);
+			TutorialManager.instance.m_FoorStepInStep = 5;
+			TutorialManager.instance.m_tutorial_1.SetChangeStep_10Floor(0);
+			Assert.False(InGameManager.instance.m_bPauseAll);
+		}
 	}
 }

@@ -30,6 +30,17 @@ namespace Tests.InGame
 
 		static GameObject Popup() => GameObject.Find("UIRoot/UI_PopupOneButton");
 
+		// With the first stage cleared the chapter marks the second as the one to go to.
+		[Fact]
+		public void TheChapterMarksTheFirstStageNotClearedAsTheNext()
+		{
+			using var game = new FeatureGame(hero => hero.Info.maps.Add(new WorldMapInfo { dungeon_id = 10001, rank = 3 }));
+			FeatureGame.Click("UIRoot/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture");
+			Transform chapter = GameObject.Find("UIRoot/UI_NChapter_1").transform;
+			Assert.True(chapter.Find("UI_Stage01/UI_Going").gameObject.activeSelf);
+			Assert.False(chapter.Find("UI_Stage00/UI_Going").gameObject.activeSelf);
+		}
+
 		[Fact]
 		public void TheSecondStageIsTheSecondFloorWithItsGoblins()
 		{
