@@ -801,7 +801,7 @@ public class UI_PotionButtons : BaseUIComponent
 
         if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_PVP)
         {
-            // PVP때 종료시 issue-#217
+            // PVP때 종료시
             DeactivateValue(ATTACKPOWER);
             DeactivateValue(SPEEDUP);
         }
