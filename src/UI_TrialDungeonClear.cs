@@ -75,9 +75,9 @@ public class UI_TrialDungeonClear : BaseUIComponent
 		// The trial value row shows only when the current index is below 36000 + m_LastFloor. For
 		// example, with a last floor of 10 the threshold is 36010, and index 36009 gives
 		// nMinusFloor 1.
-		if(TrialDungeonManager.instance.curTrialDungeonIdx < 36000 + TrialDungeonManager.instance.m_LastFloor)
+		if(TrialDungeonManager.instance.curTrialDungeonIdx < TrialDungeonManager.FLOOR_STAGE_BASE + TrialDungeonManager.instance.m_LastFloor)
 		{       	        	
-			int nMinusFloor = 36000 + TrialDungeonManager.instance.m_LastFloor - TrialDungeonManager.instance.curTrialDungeonIdx;
+			int nMinusFloor = TrialDungeonManager.FLOOR_STAGE_BASE + TrialDungeonManager.instance.m_LastFloor - TrialDungeonManager.instance.curTrialDungeonIdx;
         	int nBonus = 0;
         	
         	switch(nMinusFloor)

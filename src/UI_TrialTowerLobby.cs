@@ -96,7 +96,7 @@ public class UI_TrialTowerLobby : BaseScene
 
 		SetReward(mapDatas[tempIndex].StageIndex);
 		// 시련의탑에 입장하게될 층수로 세팅
-		TrialDungeonManager.instance.curTrialDungeonIdx = 36000 + TrialDungeonManager.instance.m_LastFloor+1;
+		TrialDungeonManager.instance.curTrialDungeonIdx = TrialDungeonManager.FLOOR_STAGE_BASE + TrialDungeonManager.instance.m_LastFloor+1;
 		TrialDungeonManager.instance.m_SelFloor = TrialDungeonManager.instance.m_PlayableFloor;
 
 		// 미니상점
@@ -169,7 +169,7 @@ public class UI_TrialTowerLobby : BaseScene
 	void ClickContent(MapData mapData) {
 		// Floors beyond the next unlocked one are shown but cannot be entered: the start button
 		// loses both its collider and its enabled look.
-		if (mapData.StageIndex > 36000 + TrialDungeonManager.instance.m_LastFloor + 1)
+		if (mapData.StageIndex > TrialDungeonManager.FLOOR_STAGE_BASE + TrialDungeonManager.instance.m_LastFloor + 1)
 		{
 			btStart.GetComponent<BoxCollider>().enabled = false;
 			btStart.state = UIButtonColor.State.Disabled;
@@ -181,7 +181,7 @@ public class UI_TrialTowerLobby : BaseScene
 			btStart.state = UIButtonColor.State.Normal;
 		}
 		// Converts the stage index back to a floor number, clamped to at least 1.
-		TrialDungeonManager.instance.m_SelFloor = mapData.StageIndex-36000;
+		TrialDungeonManager.instance.m_SelFloor = mapData.StageIndex-TrialDungeonManager.FLOOR_STAGE_BASE;
 		if(TrialDungeonManager.instance.m_SelFloor < 1)
 			TrialDungeonManager.instance.m_SelFloor = 1;
 		
