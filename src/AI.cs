@@ -2,7 +2,7 @@ using ObteVex;
 using UnityEngine;
 using System.Collections.Generic;
 //-------------------------------------------------------------------------------
-public abstract class AI : MelveLin
+public abstract class AI : CharacterAIBase
 {
     /// <summary>
     /// The action is passed by ref, so the callback can replace the caller's copy.

@@ -7,7 +7,7 @@ using ObteVex;
 /// Lazily created singleton; without a MainManager it is created with new instead of as a
 /// component.
 /// </summary>
-public class ArenaManager : IxbeTra
+public class ArenaManager : BaseManager
 {
 	private static ArenaManager m_Instance = null;
 	public static ArenaManager instance

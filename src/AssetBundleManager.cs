@@ -103,7 +103,7 @@ public class PatchIndex
 #endregion
 
 
-public class AssetBundleManager : IxbeTra
+public class AssetBundleManager : BaseManager
 {
     private string m_strUrl = string.Empty;
     private Dictionary<string, string> m_dicAssetbundleScenePaths = null;

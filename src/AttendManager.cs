@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Attendance manager singleton; its lifecycle hooks do nothing yet.
 /// </summary>
-public class AttendManager : ObteVex.IxbeTra
+public class AttendManager : ObteVex.BaseManager
 {
 	private static AttendManager m_Instance = null;
 	public static AttendManager instance

@@ -5,7 +5,7 @@ using ObteVex;
 /// Keeps the chat channel joined for each kind of chat; joining a channel of a kind leaves the
 /// one joined before.
 /// </summary>
-public sealed class ChatNetworkManager : IxbeTra
+public sealed class ChatNetworkManager : BaseManager
 {
 	public enum eCHANNEL
 	{

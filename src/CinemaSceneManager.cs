@@ -9,7 +9,7 @@ using ObteVex;
 /// entrance or death scene ends, the stage's triggers are told as the scene's own end events
 /// would.
 /// </summary>
-public class CinemaSceneManager : IxbeTra
+public class CinemaSceneManager : BaseManager
 {
 	private const string CINEMA_PATH = "Cinema/";
 

@@ -6,7 +6,7 @@ using ObteVex;
 /// 
 /// 명중 = A의 명중률 - B의 회피율에 대한 확률로 체크 
 /// </summary>
-public class DamageManager : IxbeTra
+public class DamageManager : BaseManager
 {
     private const int RCFACTOR = 100;
     private static DamageManager m_Instance;
@@ -29,11 +29,11 @@ public class DamageManager : IxbeTra
             // Created on first access only, so Initialize runs once per instance.
             if (m_Instance == null)
             {
-                // With MainManager present the instance is built through IxbeTra.CreateManager;
+                // With MainManager present the instance is built through BaseManager.CreateManager;
                 // otherwise it is constructed directly.
                 if (MainManager.instance != null)
                 {
-                    m_Instance = IxbeTra.CreateManager(typeof(DamageManager).Name).AddComponent<DamageManager>();
+                    m_Instance = BaseManager.CreateManager(typeof(DamageManager).Name).AddComponent<DamageManager>();
                 }
                 else
                 {                    

@@ -7,7 +7,7 @@ using ObteVex;
 /// heals, dropped gold, miss/dodge/resist marks). A number that finished its animation hides itself
 /// and is handed out again; RemoveDamageGroupPool hides them all (at the end of a stage).
 /// </summary>
-public class DamageUIManager : IxbeTra
+public class DamageUIManager : BaseManager
 {
 	public enum eDAMAGE_UI_KIND
 	{

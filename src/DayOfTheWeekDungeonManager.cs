@@ -7,7 +7,7 @@ using ObteVex;
 /// The day-of-the-week dungeon: the day and difficulty chosen in its lobby, the stage being
 /// played, the day's free pass, and the run's entry, next stage and clear.
 /// </summary>
-public class DayOfTheWeekDungeonManager : IxbeTra
+public class DayOfTheWeekDungeonManager : BaseManager
 {
 	private static DayOfTheWeekDungeonManager m_Instance = null;
 

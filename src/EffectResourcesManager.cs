@@ -6,7 +6,7 @@ using ObteVex;
 /// Keeps the effect objects of the stage by prefab name, so an effect that played once is shown
 /// again instead of being loaded again. Destroy removes them all (before the next stage loads).
 /// </summary>
-public class EffectResourcesManager : IxbeTra
+public class EffectResourcesManager : BaseManager
 {
 	private static EffectResourcesManager m_Instance;
 	public static EffectResourcesManager instance

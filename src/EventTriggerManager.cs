@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ObteVex;
 
 
-public class EventTriggerManager : IxbeTra
+public class EventTriggerManager : BaseManager
 {
     private const int EXTRA_GROUP_MAX = 2;
     private const int EMPTY_VALUE = -1;
@@ -40,7 +40,7 @@ public class EventTriggerManager : IxbeTra
             {
                 if (Application.isPlaying)
                 {
-                    m_Instance = IxbeTra.CreateManager(typeof(EventTriggerManager).Name).AddComponent<EventTriggerManager>();
+                    m_Instance = BaseManager.CreateManager(typeof(EventTriggerManager).Name).AddComponent<EventTriggerManager>();
                 }
                 else
                 {

@@ -6,7 +6,7 @@ using ObteVex;
 /// Singleton that picks the gold dungeon stage from the player's level, tracks gold earned in a run
 /// and builds the result screen.
 /// </summary>
-public class GoldDungeonManager : IxbeTra
+public class GoldDungeonManager : BaseManager
 {
     private List<int> m_nStageIndexList;        // 골드던전 스테이지 인덱스 리스트
     private uint m_nKillMonsterRewardGold;      // 몬스터에게서 얻는 골드
@@ -38,7 +38,7 @@ public class GoldDungeonManager : IxbeTra
                 // attached one.
                 if (MainManager.instance != null)
                 {
-                    m_Instance = IxbeTra.CreateManager(typeof(GoldDungeonManager).Name).AddComponent<GoldDungeonManager>();
+                    m_Instance = BaseManager.CreateManager(typeof(GoldDungeonManager).Name).AddComponent<GoldDungeonManager>();
                 }
                 else
                 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 
-public class InGameItemManager : ObteVex.IxbeTra {
+public class InGameItemManager : ObteVex.BaseManager {
     private const int ITEM_LEVELUP_VALUE = 44;
     public const long ITEM_UNIQUEIDBOX_EMPTY_INDEX = -100;
     public const long ITEM_UNIQUEIDBOX_REMOVE_INDEX = -1L;
@@ -16,7 +16,7 @@ public class InGameItemManager : ObteVex.IxbeTra {
             {
                 if (MainManager.instance != null)
                 {
-                    m_Instance = ObteVex.IxbeTra.CreateManager(typeof(InGameItemManager).Name).AddComponent<InGameItemManager>();
+                    m_Instance = ObteVex.BaseManager.CreateManager(typeof(InGameItemManager).Name).AddComponent<InGameItemManager>();
                 }
                 else
                 {

@@ -11,7 +11,7 @@ using ObteVex;
 /// clear and fail, and the move to the next floor (saved on the server first). The UI half of the
 /// class is in InGameManager.UI.cs.
 /// </summary>
-public partial class InGameManager : IxbeTra
+public partial class InGameManager : BaseManager
 {
 	public enum eSTATUS
 	{
@@ -154,7 +154,7 @@ public partial class InGameManager : IxbeTra
 	bool m_bStageLoading;
 	#endregion
 
-	#region IxbeTra
+	#region BaseManager
 	/// <summary>
 	/// Entering the battle field: the stage loads, then play starts.
 	/// </summary>

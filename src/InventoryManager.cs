@@ -6,7 +6,7 @@ using LitJson;
 
 using ObteVex;
 
-public class InventoryManager : IxbeTra
+public class InventoryManager : BaseManager
 {
 	public const int INVENTORY_SLOT_MAX = 100;
 

@@ -6,7 +6,7 @@ using ObteVex;
 /// Singleton that owns item templates and the level-price and upgrade tables looked up by Tgl and
 /// Ctsg keys.
 /// </summary>
-public class ItemManager : IxbeTra
+public class ItemManager : BaseManager
 {
     static ItemManager m_Instance;
     public Dictionary<uint, ItemData> m_dicItemdataByItemCode;

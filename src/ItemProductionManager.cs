@@ -7,7 +7,7 @@ using ObteVex;
 /// The recipes of ITEM_MAKE_DATA by tab (all, weapons, defence), the item production screen's
 /// selection and sort state, the material check and the result of a make request.
 /// </summary>
-public class ItemProductionManager : IxbeTra
+public class ItemProductionManager : BaseManager
 {
 	private static ItemProductionManager m_Instance = null;
 

@@ -5,7 +5,7 @@ using ObteVex;
 /// Changes the main flow (logo, title, contents, in game). ChanageMainFlow asks for the change;
 /// it is made on the next PrepareNext, from this manager's Process or the Loading object.
 /// </summary>
-public sealed class LoadingManager : IxbeTra
+public sealed class LoadingManager : BaseManager
 {
 	public enum eSTATUS
 	{
@@ -100,7 +100,7 @@ public sealed class LoadingManager : IxbeTra
 		}
 	}
 
-	private IxbeTra GetFlowManager(eMAIN_FLOW eFlow)
+	private BaseManager GetFlowManager(eMAIN_FLOW eFlow)
 	{
 		switch (eFlow)
 		{

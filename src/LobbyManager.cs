@@ -5,7 +5,7 @@ using ObteVex;
 /// Keeps the account's character list in step with the lobby (a deleted character leaves it) and
 /// the other players shown in the village.
 /// </summary>
-public sealed class LobbyManager : IxbeTra
+public sealed class LobbyManager : BaseManager
 {
 	/// <summary>
 	/// Another player present in the village.

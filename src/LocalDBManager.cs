@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using ObteVex;
 
-public class LocalDBManager : IxbeTra
+public class LocalDBManager : BaseManager
 {
     #region PlayerPrefs Keys...
     private string SaveKey_Char;
@@ -27,7 +27,7 @@ public class LocalDBManager : IxbeTra
             // manager object.
             if (m_Instance == null)
 			    if (MainManager.instance != null)
-                     m_Instance = IxbeTra.CreateManager(typeof(LocalDBManager).Name).AddComponent<LocalDBManager>() as LocalDBManager;
+                     m_Instance = BaseManager.CreateManager(typeof(LocalDBManager).Name).AddComponent<LocalDBManager>() as LocalDBManager;
                 else
                     m_Instance = new LocalDBManager();
             return m_Instance;

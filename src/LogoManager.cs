@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using ServerResponse;
 
-public sealed class LogoManager : ObteVex.IxbeTra
+public sealed class LogoManager : ObteVex.BaseManager
 {
     private static LogoManager m_Instance;
     

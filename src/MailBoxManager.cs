@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 using blame_messages;
 
-public class MailBoxManager : IxbeTra
+public class MailBoxManager : BaseManager
 {
 	// Singleton
 	private static MailBoxManager	m_Instance;

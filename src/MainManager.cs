@@ -13,8 +13,8 @@ public sealed class MainManager : KSMono
 
 	[SerializeField] private eMAIN_FLOW m_ePrevFlow;			// 이전 flow 상태
 	[SerializeField] private eMAIN_FLOW m_eCurrentFlow;			// 현재 flow 상태
-	private IxbeTra m_FlowManager;							// flow 매니저
-	private List<IxbeTra> m_SystemManagers;					// system 매니져들.
+	private BaseManager m_FlowManager;							// flow 매니저
+	private List<BaseManager> m_SystemManagers;					// system 매니져들.
 
 	public float m_FxVolume;
 	public eTOGGLESTATE m_FxMuteState;
@@ -93,7 +93,7 @@ public sealed class MainManager : KSMono
 	}
 
 	// flow manager
-	public IxbeTra flowManager
+	public BaseManager flowManager
 	{
 		get { return m_FlowManager; }
 		set { m_FlowManager = value; }
@@ -118,7 +118,7 @@ public sealed class MainManager : KSMono
 		InitFlow();
 
 		// 시스템 매니저 초기화
-		m_SystemManagers = new List<IxbeTra>();
+		m_SystemManagers = new List<BaseManager>();
 
 		// Managers are processed every frame in the order they are added, so this order sets the
 		// update order.

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using blame_messages;
 using ObteVex;
 
-public class MapManager : IxbeTra
+public class MapManager : BaseManager
 {
 	#region variable.
 	private static MapManager m_Instance;

@@ -9,7 +9,7 @@ using ObteVex;
 /// tracks which rewards are ready (the new marks) and which was last asked for
 /// (m_RewardMissionData).
 /// </summary>
-public class MissionManager : IxbeTra
+public class MissionManager : BaseManager
 {
 	private static MissionManager m_Instance = null;
 

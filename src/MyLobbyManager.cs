@@ -7,7 +7,7 @@ using ObteVex;
 /// Manager for the lobby that switches characters on tap, hides the lobby interface after 40 idle
 /// seconds and starts loading the dungeon.
 /// </summary>
-public class MyLobbyManager : IxbeTra
+public class MyLobbyManager : BaseManager
 {
     public bool m_bReload;
     public GameObject m_MainCam;
@@ -31,7 +31,7 @@ public class MyLobbyManager : IxbeTra
             {
                 if (MainManager.instance != null)
                 {
-                    m_Instance = IxbeTra.CreateManager(typeof(MyLobbyManager).Name).AddComponent<MyLobbyManager>();
+                    m_Instance = BaseManager.CreateManager(typeof(MyLobbyManager).Name).AddComponent<MyLobbyManager>();
                 }
                 else
                 {

@@ -23,7 +23,7 @@ using com.ootii.Cameras;
 
 using ObteVex;
 
-public class NetworkManager : IxbeTra
+public class NetworkManager : BaseManager
 {
 
 #region MEMBERS
@@ -84,7 +84,7 @@ public class NetworkManager : IxbeTra
             if (m_Instance == null)
             {
                 if (MainManager.instance != null)
-                    m_Instance = IxbeTra.CreateManager(typeof(NetworkManager).Name).AddComponent<NetworkManager>();
+                    m_Instance = BaseManager.CreateManager(typeof(NetworkManager).Name).AddComponent<NetworkManager>();
                 else
                     m_Instance = new NetworkManager();
             }

@@ -9,7 +9,7 @@ using ObteVex;
 /// an event trigger spawns it, keeps the list of NPCs in the fight, and tears them down with the
 /// stage. It also keeps the player's summons (their table data, state and objects).
 /// </summary>
-public class NpcManager : IxbeTra
+public class NpcManager : BaseManager
 {
 	public enum eSTATUS
 	{

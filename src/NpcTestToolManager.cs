@@ -2,7 +2,7 @@ using UnityEngine;
 using ObteVex;
 
 
-public class NpcTestToolManager : IxbeTra
+public class NpcTestToolManager : BaseManager
 {
 	#region variable.
 	private NpcTestToolController	m_NpcTestToolController;

@@ -9,7 +9,7 @@ using System;
 /// Loads class, stance and level tables, then builds the heroes. Slot 0 of m_PlayerInfo is always
 /// the local player.
 /// </summary>
-public sealed class PlayerManager : IxbeTra
+public sealed class PlayerManager : BaseManager
 {
 
     // 직업 당 캐릭터 최대 Level.
@@ -1397,7 +1397,7 @@ public sealed class PlayerManager : IxbeTra
         m_CharInfo.m_PvpAttackPower = totalAttack + totalAttack_STONE;
     }
 
-    #region IxbeTra Override Function
+    #region BaseManager Override Function
     public override void Initialize()
     {
         // The tables must be created before the class loop below reads them. The stance table is

@@ -5,7 +5,7 @@ using ObteVex;
 /// Opens the common popups: one button, two buttons (and a second two-button popup above it),
 /// and the tip. A field holds the popup while it is open and is null once it is closed.
 /// </summary>
-public sealed class PopupManager : IxbeTra
+public sealed class PopupManager : BaseManager
 {
 	private const string PREFAB_PATH = "UI/Prefabs/";
 

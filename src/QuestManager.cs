@@ -7,7 +7,7 @@ using ObteVex;
 /// The scenario quests (CDataManager.ScenarioDatas) by index, the one the player is on, the lobby's
 /// new-quest mark and the kills counted in a scenario dungeon.
 /// </summary>
-public class QuestManager : IxbeTra
+public class QuestManager : BaseManager
 {
 	private const string NEW_MARK_KEY = "QuestNew";
 

@@ -6,7 +6,7 @@ using ObteVex;
 /// players the server placed, the dungeon and the raid boss's fury. The server's broadcasts fill it;
 /// the lobby screens and the in-game managers read it.
 /// </summary>
-public class RaidManager : IxbeTra
+public class RaidManager : BaseManager
 {
 	public const int PARTY_MEMBER_MAX = 4;
 

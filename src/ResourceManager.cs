@@ -5,7 +5,7 @@ using ObteVex;
 /// <summary>
 /// Gives the UI atlases by name, loading each once from "UI/Atlas/".
 /// </summary>
-public sealed class ResourceManager : IxbeTra
+public sealed class ResourceManager : BaseManager
 {
 	private const string ATLAS_PATH = "UI/Atlas/";
 

@@ -6,7 +6,7 @@ using System;
 /// Loads one scene UI at a time, keeps a back stack of earlier states, and owns the named UI
 /// panels.
 /// </summary>
-public class SceneManager : ObteVex.IxbeTra
+public class SceneManager : ObteVex.BaseManager
 {
 	//////////////////////////////////
 	// 씬 상태

@@ -9,7 +9,7 @@ using blame_messages;
 /// 스킬 데이터 로드 및 관리 
 /// </summary>
 
-public class SkillDataManager : IxbeTra  
+public class SkillDataManager : BaseManager  
 {
 
 	#region ##### Const Var #####
@@ -27,7 +27,7 @@ public class SkillDataManager : IxbeTra
 			{
                 if( MainManager.instance != null )
                 {
-					m_Instance = IxbeTra.CreateManager(typeof(SkillDataManager).Name).AddComponent<SkillDataManager>();
+					m_Instance = BaseManager.CreateManager(typeof(SkillDataManager).Name).AddComponent<SkillDataManager>();
                 }
 				else
 				{

@@ -5,7 +5,7 @@ using ObteVex;
 /// Plays the game's music and sound effects by name through the audio controller. One music
 /// plays at a time: a new one replaces the last.
 /// </summary>
-public sealed class SoundManager : IxbeTra
+public sealed class SoundManager : BaseManager
 {
 	private static SoundManager m_Instance;
 

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Collections.Generic;
 
 // 읽는건 AssetBundleManager 에서 처리함..(강제)
-public class SpawnDataManager : ObteVex.IxbeTra
+public class SpawnDataManager : ObteVex.BaseManager
 {
     List<HeroSpawnerData> m_HeroSpawnerDataList;
     List<NpcSpawnerData> m_NpcSpawnerDataList;

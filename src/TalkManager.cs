@@ -6,7 +6,7 @@ using ObteVex;
 /// The talk lines of TALK_EVENT grouped by INDEX_GROUP (in TALK_INDEX order), which the talk
 /// window plays, and the village's talk with its characters.
 /// </summary>
-public class TalkManager : IxbeTra
+public class TalkManager : BaseManager
 {
 	private static TalkManager m_Instance = null;
 

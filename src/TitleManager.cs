@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public sealed class TitleManager : ObteVex.IxbeTra
+public sealed class TitleManager : ObteVex.BaseManager
 {
     /// <summary>
     /// Only ePREPARE and eREADY do work in Process; the other states leave the manager idle.

@@ -8,7 +8,7 @@ using ObteVex;
 /// last floor cleared, the floor chosen in the lobby, the run's timer, and the run's entry and
 /// results.
 /// </summary>
-public class TrialDungeonManager : IxbeTra
+public class TrialDungeonManager : BaseManager
 {
 	public const int FLOOR_STAGE_BASE = 36000;
 

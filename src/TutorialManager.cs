@@ -8,7 +8,7 @@ using ObteVex;
 /// screen (UI_Tutorial_1Floor), and the progress the server keeps. A floor's sequence starts when
 /// the floor is played; the screens report the player's actions through Check_CompleteTutorial.
 /// </summary>
-public class TutorialManager : IxbeTra
+public class TutorialManager : BaseManager
 {
 	/// <summary>
 	/// Named steps of the floor-2 sequence: the step that waits for the defence tab.

@@ -13,7 +13,7 @@ public class UI_Menu : BaseUIComponent
 	private readonly Vector3 PANEL_END_POS = new Vector3(-670f, 0f, 0f);
 
 	private TweenPosition m_tweenPosition;
-	private ObteVex.VelnoVel m_table;
+	private ObteVex.MenuTable m_table;
 
 	private Transform m_tfArrow;
 
@@ -180,7 +180,7 @@ public class UI_Menu : BaseUIComponent
 		m_MenuTextLists.Add(new MenuText(CDataManager.m_LocalText["option_en"], CDataManager.m_LocalText["option"]));
 		m_MenuTextLists.Add(new MenuText(string.Empty, string.Empty));
 
-		m_table = tfPanel.FindChild("UI_ScrollView/UI_Menu/Tb_Menu").gameObject.AddComponent<ObteVex.VelnoVel>();
+		m_table = tfPanel.FindChild("UI_ScrollView/UI_Menu/Tb_Menu").gameObject.AddComponent<ObteVex.MenuTable>();
 		m_table.SetInit(InitContentMenu, m_MenuTextLists.Count);
 
 		m_uiMissionReward = (UI_MissionReward)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.MissionReward);

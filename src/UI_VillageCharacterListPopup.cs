@@ -27,7 +27,7 @@ public class UI_VillageCharacterListPopup : BaseUIComponent
 		float	fPosY = (m_nCntTotal - 1) * 50;
 		for (int i = 0; i < goListNPC.Count; i++)
 		{
-			goButton = ObdaTra.Instantiate("UI/Prefabs/UI_VillageCharacterListButton", gameObject.transform);
+			goButton = PrefabUtil.Instantiate("UI/Prefabs/UI_VillageCharacterListButton", gameObject.transform);
 			goButton.transform.localPosition = new Vector3(0, fPosY, 0);
 			goButton.transform.localScale = Vector3.one;
 			UI_VillageCharacterListButton	uiVillageCharacterListButton = goButton.AddComponent<UI_VillageCharacterListButton>();
@@ -37,7 +37,7 @@ public class UI_VillageCharacterListPopup : BaseUIComponent
 
 		for (int i = 0; i < playerInfoListPC.Count; i++)
 		{
-			goButton = ObdaTra.Instantiate("UI/Prefabs/UI_VillageCharacterListButton", gameObject.transform);
+			goButton = PrefabUtil.Instantiate("UI/Prefabs/UI_VillageCharacterListButton", gameObject.transform);
 			goButton.transform.localPosition = new Vector3(0, fPosY, 0);
 			goButton.transform.localScale = Vector3.one;
 			UI_VillageCharacterListButton	uiVillageCharacterListButton = goButton.AddComponent<UI_VillageCharacterListButton>();

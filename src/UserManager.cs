@@ -8,7 +8,7 @@ using ObteVex;
 /// state the server sends about the account (attendance, chapter counts, mail). Gold and the
 /// other goods of the played character are kept on its PlayerInfo in PlayerManager.
 /// </summary>
-public sealed class UserManager : IxbeTra
+public sealed class UserManager : BaseManager
 {
 	private static UserManager m_Instance;
 

@@ -8,7 +8,7 @@ using ObteVex;
 /// Shared helpers: splitting the data tables' cell texts, random numbers, math tables, times and
 /// their display, and small UI and render fixes.
 /// </summary>
-public sealed class UtilManager : IxbeTra
+public sealed class UtilManager : BaseManager
 {
 	// Data cells start with a backtick so the sheet keeps them as text: "`1,2,3".
 	private const string CELL_MARK = "`";

@@ -4,7 +4,7 @@ using ObteVex;
 /// System manager of the version check. The check itself is the server check of LogoManager
 /// (the client version goes with it); this manager only takes its place in MainManager's order.
 /// </summary>
-public sealed class VersionManager : IxbeTra
+public sealed class VersionManager : BaseManager
 {
 	private static VersionManager m_Instance;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace ObteVex
 {
-    public class IxbeTra : MonoBehaviour
+    public class BaseManager : MonoBehaviour
     {
         virtual public void Initialize() { }
         virtual public void Process() { }

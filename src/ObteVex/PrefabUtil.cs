@@ -5,7 +5,7 @@ namespace ObteVex
 	/// <summary>
 	/// Makes UI objects from prefabs under Resources, placed under a parent.
 	/// </summary>
-	public static class ObdaTra
+	public static class PrefabUtil
 	{
 		/// <summary>
 		/// Instantiates the prefab at strPath under trParent (keeping the prefab's local placement)
@@ -16,7 +16,7 @@ namespace ObteVex
 			GameObject prefab = Resources.Load(strPath) as GameObject;
 			if (prefab == null)
 			{
-				Debug.LogError("ObdaTra.Instantiate: no prefab at " + strPath);
+				Debug.LogError("PrefabUtil.Instantiate: no prefab at " + strPath);
 				return null;
 			}
 

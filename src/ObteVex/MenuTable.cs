@@ -3,7 +3,7 @@ namespace ObteVex
 	/// <summary>
 	/// The table of the menu screen: a KSTableUtil set inside its scroll view.
 	/// </summary>
-	public class VelnoVel : KSTableUtil
+	public class MenuTable : KSTableUtil
 	{
 	}
 }
