@@ -1857,9 +1857,6 @@ public class NpcAI : AI
 	public void BattleEnd()
 	{
 		m_bBattleStart = false;
-
-		// The flag stays cleared here, so the NPC leaves battle and can patrol again.
-		m_bBattleStart = false;
 	}
 	
 	public void GatherAggro(GameObject p_Source, uint p_iAggroValue, bool p_bImmedately = false)
