@@ -63,6 +63,7 @@ namespace Tests.Features
 			FeatureGame.Until(() => game.Hero.Dungeon != null);
 			Assert.Equal(36002, game.Hero.Dungeon.Id);
 		}
+
 		// With every floor cleared the lobby still sets itself up (the last floor's reward shown).
 		[Fact]
 		public void TheLobbyOpensWhenEveryFloorIsCleared()
