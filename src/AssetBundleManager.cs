@@ -141,11 +141,11 @@ public class AssetBundleManager : BaseManager
         if(NetworkManager.instance.m_strServerIp.Contains("192.168.1") == false)
         {
             string strHost = System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
-            m_strUrl = strHost != null ? "http://" + strHost + "/patch" : "ftp://patch.example/patch";
+            m_strUrl = strHost != null ? "http://" + strHost + "/patch" : "https://patch.example/patch";
         }
         else
         {
-            m_strUrl = "ftp://192.168.1.99/patch";
+            m_strUrl = "https://192.168.1.99/patch";
         }
         m_dicAssetbundlePaths = new Dictionary<string, string>();
         m_dicAssetbundleScenePaths = new Dictionary<string, string>();
