@@ -35,8 +35,7 @@ public class MapEventArea : MonoBehaviour
 	// OnTriggerEnter
 	public void OnTriggerEnter(Collider p_Collider)
 	{
-		// The flag is set on any first entry, even from another layer, so later Character entries
-		// do nothing.
+		// Only the first Character-layer entry sets the flag; other layers leave it unset.
 		if( !m_bEvent)
 		{
 			if(p_Collider.gameObject.layer == LayerMask.NameToLayer("Character"))
@@ -51,8 +50,8 @@ public class MapEventArea : MonoBehaviour
 				{
 					m_as.Play ();
 				}
+				m_bEvent = true;
 			}
-			m_bEvent = true;
 		}
 	}
 }
