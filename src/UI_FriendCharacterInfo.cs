@@ -313,7 +313,7 @@ public class UI_FriendCharacterInfo : BaseUIComponent
 		m_lbPvpDefValue.text = fStat.ToString("f2")+"%";
 		
 		// 이동 속도
-		fStat 				= pInfo.playerCharBase.damageCalculationData.fATTACK_SPEED_UP_RATIO;
+		fStat 				= pInfo.playerCharBase.damageCalculationData.fMOVE_SPEED_UP_RATIO;
 		m_lbMoveSpeed.text 	= fStat.ToString("f2") + "%";
 
 		// 디버프 저항
