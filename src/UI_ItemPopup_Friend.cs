@@ -224,6 +224,8 @@ public class UI_ItemPopup_Friend : UI_Inventory_ItemPopup
 						EventDelegate.Set (bt.onClick, delegate() {
 							ClickEquipJewel (itemdata, nIndex);
 						});
+						// This popup offers only close, so the open socket's button is off.
+						bt.isEnabled = false;
 					}
 					else
 					{
