@@ -185,8 +185,8 @@ public class UI_PvpLoading : BaseUIComponent
                     otherStatusDef.text = CDataManager.m_LocalText["status_defense"];
                     otherStatusDefNum.text = otherDef.ToString();
                     otherStatusHp.text = CDataManager.m_LocalText["status_hp"];
-                    // The opponent's HP is the item HP total alone, with no level base added.
-                    otherStatusHpNum.text = (fITEM_MAX_HIT_POINT).ToString();
+                    // The opponent's HP is the level HP plus the item HP total.
+                    otherStatusHpNum.text = (otherFactorInfo.m_nLV_MAX_HP + fITEM_MAX_HIT_POINT).ToString();
 
                     otherScore.text = CDataManager.m_LocalText["pvp_score"];
                     otherScoreNum.text = RaidManager.instance.m_PartyMemberList[i].pvpScore.ToString();
