@@ -32,10 +32,6 @@ public class UI_StageMission_Contents : MonoBehaviour
             //--Lb_Subject
             m_LbSubject.text = string.Format("별 {0}개 달성", mData.mission_Value);
 
-            // The reward type on the shared mission object is overwritten to gacha before the
-            // switch, so only the gacha branch runs and the change stays on that mission.
-            mData.reward_Type = eMISSION_REWARD_TYPE.eGACHA;
-
             switch (mData.reward_Type)
             {
                 case eMISSION_REWARD_TYPE.eGOLD:
