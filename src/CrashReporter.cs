@@ -72,9 +72,9 @@ public class CrashReporter : MonoBehaviour {
 	/// </summary>  
 	public void OnEnable()  
 	{  
-		// Only one log callback can be registered, so disabling this object sets it to null for
-		// the whole app.
-		Application.RegisterLogCallback(HandleLog);  
+		// Only one log callback can be registered, so only the kept instance sets or clears it.
+		if (instance == this)
+			Application.RegisterLogCallback(HandleLog);  
 	}  
 	
 	/// <summary>  
@@ -82,7 +82,8 @@ public class CrashReporter : MonoBehaviour {
 	/// </summary>  
 	private void OnDisable()  
 	{  
-		Application.RegisterLogCallback(null);  
+		if (instance == this)
+			Application.RegisterLogCallback(null);  
 	}  
 	
 	/// <summary>  
@@ -172,6 +173,8 @@ public class CrashReporter : MonoBehaviour {
 		if (!m_bSend)  
 		{
 			m_bSend = true;
+			// The screenshot is read once the frame is drawn.
+			yield return new WaitForEndOfFrame();
 			WWWForm bugReport = new WWWForm();  
 
 			bugReport.AddField("image", GetScreenShot());
@@ -206,8 +209,7 @@ public class CrashReporter : MonoBehaviour {
 	{  
 		//Take screenshot  
 		Texture2D screenshot = new Texture2D(Screen.width, Screen.height);  
-		// ReadPixels reads from the frame being drawn, so the capture matches whatever is being
-		// rendered at that moment.
+		// ReadPixels reads the frame just drawn (SendDebugToServer waits for its end).
 		screenshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);  
 		screenshot.Apply();  
 		
