@@ -54,11 +54,11 @@ public class UI_DayilyStreak_Contents : MonoBehaviour
 			m_LbReward[idx].text		= string.Format( "x{0}" , pvpData.rewardAmount[idx] );
 			break;
 		case ePVP_REWARD_TYPE.eITEM:
-			// For item rewards rewardAmount is used both as the item id and as the amount shown.
+			// For item rewards rewardAmount is the id of the one item given.
 			ItemData itemData			= ItemManager.instance.GenerateItem( (uint)pvpData.rewardAmount[idx] );
 			m_SpReward[idx].atlas		= ResourceManager.instance.GetAtlas( pvpData.rewardAtlas[idx] );
 			m_SpReward[idx].spriteName	= pvpData.rewardSprite[idx];
-			m_LbReward[idx].text		= string.Format( "{0} x{1}" , itemData.ItemNameId , pvpData.rewardAmount[idx] );
+			m_LbReward[idx].text		= string.Format( "{0} x{1}" , itemData.ItemNameId , 1 );
 			break;
 		case ePVP_REWARD_TYPE.eGACHA:
 			m_SpReward[idx].atlas		= ResourceManager.instance.GetAtlas( pvpData.rewardAtlas[idx] );

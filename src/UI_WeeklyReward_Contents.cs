@@ -108,13 +108,12 @@ public class UI_WeeklyReward_Contents : MonoBehaviour
             // 아이템.
             case ePVP_REWARD_TYPE.eITEM:
                 {
-                    // For items RewardAmount is used as the item id passed to GenerateItem and
-                    // again as the shown count.
+                    // For items RewardAmount is the id of the one item given.
                     ItemData item = ItemManager.instance.GenerateItem((uint)pvpData.RewardAmount[idx]);
 
                     m_SpReward[idx].atlas = ResourceManager.instance.GetAtlas(pvpData.RewardAtlas[idx]);
                     m_SpReward[idx].spriteName = pvpData.RewardSprite[idx];
-                    m_LbReward[idx].text = string.Format("{0} x{1}",item.ItemNameId, pvpData.RewardAmount[idx]);
+                    m_LbReward[idx].text = string.Format("{0} x{1}",item.ItemNameId, 1);
                     m_SpReward[idx].gameObject.SetActive(true);
                     m_LbReward[idx].gameObject.SetActive(true);
                 }
