@@ -700,12 +700,13 @@ public class UI_AttendNew : BaseScene
                 }
         }
 
-        // Switching to SELECT replays the card tweens. Their end brings the screen back to IDLE.
-        SetAttendState(eATTENDUI_STATE.SELECT);
-        
         this.SetCurAttendPage(m_uiStart, m_CurWeekIdx);
         this.SetCurAttendPage(m_uiIdle, m_CurWeekIdx);
         this.SetCurAttendPage(m_uiSelect, m_CurWeekIdx);
+
+        // Switching to SELECT replays the card tweens. Their end brings the screen back to IDLE.
+        // It comes after the pages are redrawn, so the detail panel copies the new week's icon.
+        SetAttendState(eATTENDUI_STATE.SELECT);
         
         // The page dots follow the browsed week, not the week of the current reward day.
         this.SetWeekIndexer(m_CurWeekIdx);
