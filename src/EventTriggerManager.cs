@@ -281,10 +281,6 @@ public class EventTriggerManager : BaseManager
                 m_TgrIdxExtraGrp[0] = m_TgrIdxExtraGrp[1];
                 m_TgrIdxExtraGrp[1] = m_CurTriggerDataIndex;
             }
-
-            // Runs right after storing, so when a boss trigger exists the entry just written is
-            // overwritten by the configured defaults.
-            InitExtraGroupArr();
         }
     }
 
