@@ -593,7 +593,7 @@ public class LocalDBManager : BaseManager
                 allSummonCodes = allSummonCodes + sCode + div;
 
                 // Save Summon...
-                string key = SaveKey_Summon + sCode;
+                string key = SaveKey_Summon + PlayerManager.instance.m_PlayerInfo[0].jobType + "_" + sCode;
                 string data = GetSummonDBData(m_DbDataInfoPoolSummon[i]);
                 PlayerPrefs.SetString(key, data);
 
@@ -608,7 +608,7 @@ public class LocalDBManager : BaseManager
     public void SavePotions()
     {
         // Example for potion codes 3 and 7: the index holds "`3,7", and the entries go under the
-        // potion prefix plus "3" and plus "7".
+        // potion prefix plus the job type and "_3" and "_7".
         string allPotionCodes = "`";
 
         // An empty list writes nothing, so the old index and entries remain in storage.
@@ -624,14 +624,14 @@ public class LocalDBManager : BaseManager
 
 
                 // Save Potion...
-                string key = SaveKey_Potion + sCode;
+                string key = SaveKey_Potion + PlayerManager.instance.m_PlayerInfo[0].jobType + "_" + sCode;
                 string data = GetPotionDBData(m_DbDataInfo_Potion[i]);
                 PlayerPrefs.SetString(key, data);
 
             }
 
-            // The index key is the potion prefix plus the job type, while entry keys are the same
-            // prefix plus the code.
+            // The index key is the potion prefix plus the job type, and entry keys add "_" and the
+            // code, so each job type keeps its own entries.
             string allCode = SaveKey_Potion + PlayerManager.instance.m_PlayerInfo[0].jobType;
             PlayerPrefs.SetString(allCode, allPotionCodes);
         }
@@ -653,13 +653,13 @@ public class LocalDBManager : BaseManager
 
 
                 // Save MyShop...
-                string key = SaveKey_MyShop + sCode;
+                string key = SaveKey_MyShop + PlayerManager.instance.m_PlayerInfo[0].jobType + "_" + sCode;
                 string data = GetMyShopDBData(m_DbDataInfo_MyShop[i]);
                 PlayerPrefs.SetString(key, data);
 
             }
 
-            // The index key is per job type; the entry keys use only the code.
+            // The index key is per job type; the entry keys add "_" and the code.
             string allCode = SaveKey_MyShop + PlayerManager.instance.m_PlayerInfo[0].jobType;
             PlayerPrefs.SetString(allCode, allPShopCodes);
         }
@@ -734,7 +734,7 @@ public class LocalDBManager : BaseManager
 
         for (int i = 0; i < allCodes.Length; i++)
         {
-            string sKey = SaveKey_Potion + allCodes[i];
+            string sKey = SaveKey_Potion + PlayerManager.instance.m_PlayerInfo[0].jobType + "_" + allCodes[i];
             // A code listed in the index but with no entry of its own is skipped silently.
             if (PlayerPrefs.HasKey(sKey))
             {
@@ -775,7 +775,7 @@ public class LocalDBManager : BaseManager
 
         for (int i = 0; i < allCodes.Length; i++)
         {
-            string sKey = SaveKey_MyShop + allCodes[i];
+            string sKey = SaveKey_MyShop + PlayerManager.instance.m_PlayerInfo[0].jobType + "_" + allCodes[i];
             if (PlayerPrefs.HasKey(sKey))
             {
                 string sData = PlayerPrefs.GetString(sKey);
