@@ -31,6 +31,7 @@ namespace Tests.Features
 		{
 			using var game = new FeatureGame();
 			Character kai = Other(game, "Kai");
+			kai.Info.items.Add(ItemTests.Item(950, 106001, status: blame_messages.ItemStatus.Worn));
 			game.Hero.FriendMails.Add(new FriendMailInfo { index = 900, cname = "Kai", level = 1, attrclass = CharacterClass.CLASS_WARRIOR });
 
 			FeatureGame.Click("UIRoot/UI_MyLobby/Tg_SideButtons/UI_Left/UI_Buttons/Bt_Friend");
@@ -52,6 +53,11 @@ namespace Tests.Features
 
 			FeatureGame.Click(Friends + "/Sp_Content0/Bt_Detail");
 			FeatureGame.Until(() => GameObject.Find("UIRoot/UI_FriendCharacterInfo/UI_Name/Lb_Name")?.GetComponent<UILabel>().text == "Kai");
+
+			// The friend's item is only shown: its open socket's button equips nothing.
+			FeatureGame.Click(Enumerable.Range(0, 9).Select(i => GameObject.Find("UIRoot/UI_FriendCharacterInfo/UI_Slot/Sp_Slot" + i + "/Bt_Item")).Single(b => b != null));
+			FeatureGame.Click("UIRoot/UI_ItemPopup_Friend/Sp_Jewels/UI_Socket0/UI_UnEquiped/Bt");
+			Assert.Null(SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.EquipJewelPopup));
 		}
 
 		[Fact]

@@ -45,6 +45,24 @@ namespace Tests.Features
 			FeatureGame.Until(() => game.Hero.Info.savedversion == 4);
 		}
 
+		// Each class keeps its own potions in the local copy: a wizard's save leaves the warrior's.
+		[Fact]
+		public void EachClassKeepsItsOwnPotionsInTheLocalCopy()
+		{
+			using var game = new FeatureGame();
+			PlayerInfo hero = PlayerManager.instance.m_PlayerInfo[0];
+			foreach (var (job, count) in new[] { (eCharacter.eWarrior, 3u), (eCharacter.eWizard, 5u) })
+			{
+				hero.jobType = job;
+				LocalDBManager.instance.m_DbDataInfo_Potion.Clear();
+				LocalDBManager.instance.m_DbDataInfo_Potion.Add(new LocalDBManager.DBData_Potion { Code = 1, Count = count });
+				LocalDBManager.instance.SavePotions();
+			}
+			hero.jobType = eCharacter.eWarrior;
+			LocalDBManager.instance.LoadPotionData();
+			Assert.Equal(3u, hero.myPotionDic[1].PotionCount);
+		}
+
 		// A rebirth counts on the client and, with its save, on the server: past it, the offline reward is reached.
 		[Fact]
 		public void ARebirthIsCountedOnTheServer()
@@ -103,7 +121,7 @@ namespace Tests.Features
 			Assert.True(PlayerPrefs.HasKey("BgTime_eWarrior"));
 		}
 
-		// An exception in play sends a report, with the player's id, that the server keeps.
+		// An exception in play sends a report, with the player's id, that the server keeps, also after a second reporter came and went.
 		[Fact]
 		public void AnExceptionSendsACrashReportWithThePlayersId()
 		{
@@ -112,6 +130,9 @@ namespace Tests.Features
 			try
 			{
 				using var game = new FeatureGame();
+				// A second reporter, as a scene loaded again makes, is destroyed and leaves the first one listening.
+				new GameObject("CrashReporter").AddComponent<CrashReporter>();
+				for (int i = 0; i < 3; i++) EngineHost.Frame();
 				Debug.LogException(new InvalidOperationException("test crash"));
 
 				// one report for the reporter's life: the first exception's (this one, unless the start logged one)

@@ -210,5 +210,24 @@ namespace Tests.InGame
 			Assert.NotEqual(SHIELDGUARD_STATE.eGUARDING, npc.m_GuardState);
 			Assert.Equal(eAffectCode.eGUARDBREAK, npc.m_BuffController.FindFrontReActionBuff().m_AffectCode);
 		}
+
+		// A map's event area shows its hidden children to the first character that walks in, also after
+		// a collider of another layer came first.
+		[Fact]
+		public void AMapEventAreaShowsItsChildrenToTheFirstCharacterIn()
+		{
+			GameObject area = new GameObject("area");
+			GameObject child = new GameObject("event");
+			child.transform.parent = area.transform;
+			MapEventArea events = area.AddComponent<MapEventArea>();
+			Assert.False(child.activeSelf);
+
+			events.OnTriggerEnter(new GameObject("arrow").AddComponent<BoxCollider>());
+			Assert.False(child.activeSelf);
+			GameObject hero = new GameObject("hero");
+			hero.layer = LayerMask.NameToLayer("Character");
+			events.OnTriggerEnter(hero.AddComponent<BoxCollider>());
+			Assert.True(child.activeSelf);
+		}
 	}
 }
