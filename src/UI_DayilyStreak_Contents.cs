@@ -58,7 +58,7 @@ public class UI_DayilyStreak_Contents : MonoBehaviour
 			ItemData itemData			= ItemManager.instance.GenerateItem( (uint)pvpData.rewardAmount[idx] );
 			m_SpReward[idx].atlas		= ResourceManager.instance.GetAtlas( pvpData.rewardAtlas[idx] );
 			m_SpReward[idx].spriteName	= pvpData.rewardSprite[idx];
-			m_LbReward[idx].text		= string.Format( "{0} x{1}" , itemData.ItemNameId , 1 );
+			m_LbReward[idx].text		= string.Format( "{0} x1" , itemData.ItemNameId );
 			break;
 		case ePVP_REWARD_TYPE.eGACHA:
 			m_SpReward[idx].atlas		= ResourceManager.instance.GetAtlas( pvpData.rewardAtlas[idx] );

@@ -113,7 +113,7 @@ public class UI_WeeklyReward_Contents : MonoBehaviour
 
                     m_SpReward[idx].atlas = ResourceManager.instance.GetAtlas(pvpData.RewardAtlas[idx]);
                     m_SpReward[idx].spriteName = pvpData.RewardSprite[idx];
-                    m_LbReward[idx].text = string.Format("{0} x{1}",item.ItemNameId, 1);
+                    m_LbReward[idx].text = string.Format("{0} x1",item.ItemNameId);
                     m_SpReward[idx].gameObject.SetActive(true);
                     m_LbReward[idx].gameObject.SetActive(true);
                 }
